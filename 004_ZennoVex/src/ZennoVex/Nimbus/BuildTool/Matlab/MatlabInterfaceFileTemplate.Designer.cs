@@ -1,0 +1,219 @@
+namespace ZennoVex.Nimbus.BuildTool.Matlab {
+    /// <summary>
+    ///   A strongly-typed resource class, for looking up localized strings, etc.
+    /// </summary>
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+    internal class MatlabInterfaceFileTemplate {
+        
+        private static global::System.Resources.ResourceManager resourceMan;
+        
+        private static global::System.Globalization.CultureInfo resourceCulture;
+        
+        [global::System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
+        internal MatlabInterfaceFileTemplate() {
+        }
+        
+        /// <summary>
+        ///   Returns the cached ResourceManager instance used by this class.
+        /// </summary>
+        internal static global::System.Resources.ResourceManager ResourceManager {
+            get {
+                if (object.ReferenceEquals(resourceMan, null)) {
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("ZennoVex.Nimbus.BuildTool.Matlab.MatlabInterfaceFileTemplate", typeof(MatlabInterfaceFileTemplate).Assembly);
+                    resourceMan = temp;
+                }
+                return resourceMan;
+            }
+        }
+        
+        /// <summary>
+        ///   Gets the culture used for all resource lookups using this strongly typed resource class.
+        /// </summary>
+        internal static global::System.Globalization.CultureInfo Culture {
+            get {
+                return resourceCulture;
+            }
+        }
+        
+        /// <summary>
+        ///   Overrides the current thread's CurrentUICulture property for all
+        ///   resource lookups using this strongly typed resource class.
+        /// </summary>
+        internal static void SetCulture(global::System.Globalization.CultureInfo culture) {
+            resourceCulture = culture;
+        }
+        
+        internal static string GetResourceText00() {
+            return ResourceManager.GetString("fwrite_h", resourceCulture);
+        }
+        
+        internal static string GetResourceText01() {
+            return ResourceManager.GetString("fwrite_m", resourceCulture);
+        }
+        
+        internal static string GetResourceText02() {
+            return ResourceManager.GetString("fwriteFindFieldInList_h", resourceCulture);
+        }
+        
+        internal static string GetResourceText03() {
+            return ResourceManager.GetString("fwriteFindFieldInList_m", resourceCulture);
+        }
+        
+        internal static string GetResourceText04() {
+            return ResourceManager.GetString("fwriteIVIFile_h", resourceCulture);
+        }
+        
+        internal static string GetResourceText05() {
+            return ResourceManager.GetString("fwriteIVIFile_m", resourceCulture);
+        }
+        
+        internal static string GetResourceText06() {
+            return ResourceManager.GetString("fwriteList_h", resourceCulture);
+        }
+        
+        internal static string GetResourceText07() {
+            return ResourceManager.GetString("fwriteList_m", resourceCulture);
+        }
+        
+        internal static string GetResourceText08() {
+            return ResourceManager.GetString("fwriteStrArray_h", resourceCulture);
+        }
+        
+        internal static string GetResourceText09() {
+            return ResourceManager.GetString("fwriteSimpleVar_h", resourceCulture);
+        }
+        
+        internal static string GetResourceText10() {
+            return ResourceManager.GetString("fwriteSimpleVar_m", resourceCulture);
+        }
+        
+        internal static string GetResourceText11() {
+            return ResourceManager.GetString("fwriteStruct_h", resourceCulture);
+        }
+        
+        internal static string GetResourceText12() {
+            return ResourceManager.GetString("fwriteStruct_m", resourceCulture);
+        }
+        
+        internal static string GetResourceText13() {
+            return ResourceManager.GetString("fwriteStructHead_h", resourceCulture);
+        }
+        
+        internal static string GetResourceText14() {
+            return ResourceManager.GetString("fwriteStructHead_m", resourceCulture);
+        }
+        
+        internal static string GetResourceText15() {
+            return ResourceManager.GetString("fwriteStructHeadSimple_h", resourceCulture);
+        }
+        
+        internal static string GetResourceText16() {
+            return ResourceManager.GetString("fwriteStructHeadSimple_m", resourceCulture);
+        }
+        
+        internal static string GetResourceText17() {
+            return ResourceManager.GetString("fwriteSubStruct_h", resourceCulture);
+        }
+        
+        internal static string GetResourceText18() {
+            return ResourceManager.GetString("fwriteSubStruct_m", resourceCulture);
+        }
+        
+        internal static string GetResourceText19() {
+            return ResourceManager.GetString("fwriteSubStructHead_h", resourceCulture);
+        }
+        
+        internal static string GetResourceText20() {
+            return ResourceManager.GetString("fwriteSubStructHead_m", resourceCulture);
+        }
+        
+        internal static string GetResourceText21() {
+            return ResourceManager.GetString("MatlabSessionDriverSingleton_h", resourceCulture);
+        }
+        
+        internal static string GetResourceText22() {
+            return ResourceManager.GetString("MatlabSessionDriverSingleton_m", resourceCulture);
+        }
+        
+        internal static string GetResourceText23() {
+            return ResourceManager.GetString("MATLAB_Initialize_matlab", resourceCulture);
+        }
+        
+        internal static string GetResourceText24() {
+            return ResourceManager.GetString("MatlabObject_RangeChangedCallback_matlab", resourceCulture);
+        }
+        
+        internal static string GetResourceText25() {
+            return ResourceManager.GetString("matlabConstruction_m", resourceCulture);
+        }
+        
+        internal static string GetResourceText26() {
+            return ResourceManager.GetString("SDCallback_DDEExecuteScript", resourceCulture);
+        }
+        
+        internal static string GetResourceText27() {
+            return ResourceManager.GetString("SDCallback_DDEPokeTopics", resourceCulture);
+        }
+        
+        internal static string GetResourceText28() {
+            return ResourceManager.GetString("SDCallback_MFunction", resourceCulture);
+        }
+        
+        internal static string GetResourceText29() {
+            return ResourceManager.GetString("SDCallback_MFunctionParameters", resourceCulture);
+        }
+        
+        internal static string GetResourceText30() {
+            return ResourceManager.GetString("ResourceText30", resourceCulture);
+        }
+        
+        internal static string GetResourceText31() {
+            return ResourceManager.GetString("ResourceText31", resourceCulture);
+        }
+        
+        internal static string GetResourceText32() {
+            return ResourceManager.GetString("ResourceText32", resourceCulture);
+        }
+        
+        internal static string GetResourceText33() {
+            return ResourceManager.GetString("ResourceText33", resourceCulture);
+        }
+        
+        internal static string GetResourceText34() {
+            return ResourceManager.GetString("ResourceText34", resourceCulture);
+        }
+        
+        internal static string GetResourceText35() {
+            return ResourceManager.GetString("ResourceText35", resourceCulture);
+        }
+        
+        internal static string GetResourceText36() {
+            return ResourceManager.GetString("ResourceText36", resourceCulture);
+        }
+        
+        internal static string GetResourceText37() {
+            return ResourceManager.GetString("ResourceText37", resourceCulture);
+        }
+        
+        internal static string GetResourceText38() {
+            return ResourceManager.GetString("ResourceText38", resourceCulture);
+        }
+        
+        internal static string GetResourceText39() {
+            return ResourceManager.GetString("ResourceText39", resourceCulture);
+        }
+        
+        internal static string GetResourceText40() {
+            return ResourceManager.GetString("ResourceText40", resourceCulture);
+        }
+        
+        internal static string GetResourceText41() {
+            return ResourceManager.GetString("ResourceText41", resourceCulture);
+        }
+        
+        internal static string GetResourceText42() {
+            return ResourceManager.GetString("ResourceText42", resourceCulture);
+        }
+    }
+}
