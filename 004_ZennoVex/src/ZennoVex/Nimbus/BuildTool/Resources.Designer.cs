@@ -95,5 +95,17 @@ namespace ZennoVex.Nimbus.BuildTool {
         internal static string GetStringM() {
             return ResourceManager.GetString("StringM", resourceCulture);
         }
+        
+        internal static string ExecutionElapsedTime {
+            get {
+                return ResourceManager.GetString("ExecutionElapsedTime", resourceCulture);
+            }
+        }
+        
+        internal static string ImportPropertyGroup_ProjectDoesNotExist {
+            get {
+                return ResourceManager.GetString("ImportPropertyGroup_ProjectDoesNotExist", resourceCulture);
+            }
+        }
     }
 }
