@@ -1,0 +1,13 @@
+namespace ZennoVex.IviDriver.ObjectModel
+{
+    /// <summary>
+    /// View a driver project is shown in.
+    /// </summary>
+    public enum ProjectView
+    {
+        /// <summary>
+        /// Standard.
+        /// </summary>
+        Standard
+    }
+}
