@@ -1,5 +1,7 @@
 namespace ZennoVex.IviDriver.ObjectModel
 {
+    using System;
+    using System.Reflection;
     using ZennoVex.IviDriver.ObjectModel.IviC;
     using ZennoVex.IviDriver.ObjectModel.IviCom;
     using ZennoVex.IviDriver.ObjectModel.IviNet;
@@ -9,12 +11,16 @@ namespace ZennoVex.IviDriver.ObjectModel
     /// </summary>
     public abstract partial class DriverBase
     {
+        private IviNetTypeCache iviNetTypeCache;
+
         /// <summary>
         /// Creates an empty driver object model.
         /// </summary>
         protected DriverBase()
         {
             this.InstrumentFamilies = new NamedItemCollection<InstrumentFamily>(f => f.Name);
+            this.RepeatedCapabilities = new NamedItemCollection<RepeatedCapability>(r => r.Name);
+            this.IviInstrumentClasses = new NamedItemCollection<IviInstrumentClassInfo>(c => c.Name);
         }
 
         #region '[ Kind and persistence ]'
@@ -81,6 +87,21 @@ namespace ZennoVex.IviDriver.ObjectModel
         /// </summary>
         public NamedItemCollection<InstrumentFamily> InstrumentFamilies { get; private set; }
 
+        /// <summary>
+        /// Gets the repeated capabilities.
+        /// </summary>
+        public NamedItemCollection<RepeatedCapability> RepeatedCapabilities { get; private set; }
+
+        /// <summary>
+        /// Gets the IVI instrument classes the driver complies with.
+        /// </summary>
+        public NamedItemCollection<IviInstrumentClassInfo> IviInstrumentClasses { get; private set; }
+
+        /// <summary>
+        /// Gets the LXI settings, null when none are set.
+        /// </summary>
+        public LxiInfo Lxi { get; internal set; }
+
         #endregion
 
         #region '[ Sub-models ]'
@@ -99,6 +120,64 @@ namespace ZennoVex.IviDriver.ObjectModel
         /// Gets or sets the IVI-C part, null when there is no IVI-C wrapper.
         /// </summary>
         public IviCInfo IviC { get; set; }
+
+        /// <summary>
+        /// Gets the well-known types of the IVI.NET part.
+        /// </summary>
+        public IviNetTypeCache IviNetTypeCache
+        {
+            get { return this.iviNetTypeCache ?? (this.iviNetTypeCache = new IviNetTypeCache(this)); }
+        }
+
+        #endregion
+
+        #region '[ Standard members ]'
+
+        /// <summary>
+        /// Adds the standard IVI.NET constructors to the specified driver class: resource name, ID query and
+        /// reset, and the same with an option string.
+        /// </summary>
+        public static void AddStandardIviNetConstructors(DriverBase driver, IviNetClass driverClass)
+        {
+            IviNetType stringType = IviNetPrimitiveType.FromType(typeof(string));
+            IviNetType booleanType = IviNetPrimitiveType.FromType(typeof(bool));
+            for (int parameterCount = 3; parameterCount <= 4; parameterCount++)
+            {
+                IviNetMethod constructor = new IviNetMethod(ConstructorInfo.ConstructorName, driverClass, IviNetPrimitiveType.FromType(typeof(void)));
+                constructor.IsConstructor = true;
+                constructor.HelpSummary = "Creates an instance of the " + driver.ProjectName + " driver and opens an I/O session to the instrument.";
+                constructor.Parameters.Add(new IviNetParameter("resourceName", stringType, ParameterDirection.In, constructor));
+                constructor.Parameters.Add(new IviNetParameter("idQuery", booleanType, ParameterDirection.In, constructor));
+                constructor.Parameters.Add(new IviNetParameter("reset", booleanType, ParameterDirection.In, constructor));
+                if (4 == parameterCount)
+                {
+                    constructor.Parameters.Add(new IviNetParameter("options", stringType, ParameterDirection.In, constructor));
+                }
+
+                driverClass.Methods.Add(constructor);
+            }
+        }
+
+        /// <summary>
+        /// Returns the value a simulated property starts with: false, zero, the empty string, or the
+        /// name of the first member of an enumeration; null for other types.
+        /// </summary>
+        public static object GetFactoryDefaultValueForSimulatedProperty(IviNetProperty property)
+        {
+            IviNetEnum enumType = property.Type as IviNetEnum;
+            if (null != enumType)
+            {
+                return 0 == enumType.Members.Count ? null : enumType.Members[0].Name;
+            }
+
+            IviNetPrimitiveType primitive = property.Type as IviNetPrimitiveType;
+            if (null == primitive || typeof(void) == primitive.RuntimeType)
+            {
+                return null;
+            }
+
+            return typeof(string) == primitive.RuntimeType ? string.Empty : Activator.CreateInstance(primitive.RuntimeType);
+        }
 
         #endregion
     }

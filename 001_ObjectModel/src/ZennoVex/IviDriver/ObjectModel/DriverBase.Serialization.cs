@@ -1,0 +1,99 @@
+namespace ZennoVex.IviDriver.ObjectModel
+{
+    using System.Linq;
+    using System.Xml.Linq;
+    using ZennoVex.IviDriver.ObjectModel.IviNet;
+    using ZennoVex.IviDriver.ObjectModel.Serialization;
+
+    /// <summary>
+    /// XML form of the driver object model. Each part writes and reads its own element:
+    /// <c>internal XElement WriteXml(XNamespace ns)</c> and <c>internal void ReadXml(XElement element, XNamespace ns)</c>.
+    /// </summary>
+    public abstract partial class DriverBase
+    {
+        /// <summary>
+        /// Writes the model into the root element.
+        /// </summary>
+        internal void WriteXml(XElement root, XNamespace ns, IviNetAssembly[] importedAssembliesToEmbed)
+        {
+            root.Add(
+                XmlModel.Attribute("ProjectName", this.ProjectName),
+                XmlModel.Attribute("Copyright", this.Copyright),
+                XmlModel.Attribute("DefaultInstrumentModel", this.DefaultInstrumentModel),
+                XmlModel.Attribute("DriverVendor", this.DriverVendor),
+                XmlModel.Attribute("InstrumentManufacturer", this.InstrumentManufacturer));
+            root.Add(this.InstrumentFamilies.Select(f => new XElement(ns + "InstrumentFamily", new XAttribute("Name", f.Name), f.Models.Select(m => new XElement(ns + "Model", m)))));
+            root.Add(this.RepeatedCapabilities.Select(r => new XElement(
+                ns + "RepeatedCapability",
+                new XAttribute("Name", r.Name),
+                new XAttribute("Style", r.Style),
+                new XAttribute("IsDynamic", r.IsDynamic),
+                XmlModel.Attribute("Parent", null == r.Parent ? null : r.Parent.Name),
+                r.PhysicalNameLists.Select(l => new XElement(ns + "PhysicalNameList", l)))));
+            if (null != this.Lxi)
+            {
+                root.Add(new XElement(ns + "Lxi", new XAttribute("ComplianceLevel", this.Lxi.ComplianceLevel)));
+            }
+
+            if (null != this.IviNet)
+            {
+                root.Add(this.IviNet.WriteXml(ns, importedAssembliesToEmbed));
+                root.Add(this.IviInstrumentClasses.Select(c => new XElement(
+                    ns + "InstrumentClass",
+                    new XAttribute("Name", c.Name),
+                    XmlModel.Attribute("Version", c.Version),
+                    IviNetXmlWriter.WriteTypeReference(ns + "RootInterface", c.IviNetRootInterface))));
+            }
+        }
+
+        /// <summary>
+        /// Fills this (new) model from the root element.
+        /// </summary>
+        internal void ReadXml(XElement root, XNamespace ns)
+        {
+            this.ProjectName = (string)root.Attribute("ProjectName");
+            this.Copyright = (string)root.Attribute("Copyright");
+            this.DefaultInstrumentModel = (string)root.Attribute("DefaultInstrumentModel");
+            this.DriverVendor = (string)root.Attribute("DriverVendor");
+            this.InstrumentManufacturer = (string)root.Attribute("InstrumentManufacturer");
+            foreach (XElement family in root.Elements(ns + "InstrumentFamily"))
+            {
+                this.InstrumentFamilies.Add(new InstrumentFamily((string)family.Attribute("Name"), family.Elements(ns + "Model").Select(m => m.Value).ToArray()));
+            }
+
+            foreach (XElement element in root.Elements(ns + "RepeatedCapability"))
+            {
+                RepeatedCapability repeatedCapability = new RepeatedCapability((string)element.Attribute("Name"))
+                {
+                    Style = XmlModel.ReadEnum<RepeatedCapabilityStyle>(element, "Style"),
+                    IsDynamic = (bool)element.Attribute("IsDynamic")
+                };
+                element.Elements(ns + "PhysicalNameList").Select(l => l.Value).ToList().ForEach(repeatedCapability.PhysicalNameLists.Add);
+                this.RepeatedCapabilities.Add(repeatedCapability);
+            }
+
+            foreach (XElement element in root.Elements(ns + "RepeatedCapability").Where(e => null != e.Attribute("Parent")))
+            {
+                this.RepeatedCapabilities[(string)element.Attribute("Name")].Parent = this.RepeatedCapabilities[(string)element.Attribute("Parent")];
+            }
+
+            XElement lxi = root.Element(ns + "Lxi");
+            if (null != lxi)
+            {
+                this.Lxi = new LxiInfo(XmlModel.ReadEnum<LxiComplianceLevel>(lxi, "ComplianceLevel"));
+            }
+
+            XElement iviNet = root.Element(ns + "IviNet");
+            if (null != iviNet)
+            {
+                this.IviNet = new IviNetInfo(this);
+                IviNetXmlReader reader = this.IviNet.ReadXml(iviNet, ns);
+                foreach (XElement element in root.Elements(ns + "InstrumentClass"))
+                {
+                    IviNetInterface rootInterface = (IviNetInterface)reader.ReadTypeReference(element.Element(ns + "RootInterface"));
+                    this.IviInstrumentClasses.Add(new IviInstrumentClassInfo((string)element.Attribute("Name"), XmlModel.ReadVersion(element, "Version"), rootInterface));
+                }
+            }
+        }
+    }
+}

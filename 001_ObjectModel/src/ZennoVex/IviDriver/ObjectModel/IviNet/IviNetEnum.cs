@@ -1,0 +1,21 @@
+namespace ZennoVex.IviDriver.ObjectModel.IviNet
+{
+    /// <summary>
+    /// An enumeration type.
+    /// </summary>
+    public class IviNetEnum : IviNetType
+    {
+        /// <summary>
+        /// Creates an empty enumeration.
+        /// </summary>
+        internal IviNetEnum()
+        {
+            this.Members = new NamedItemCollection<IviNetEnumMember>(m => m.Name);
+        }
+
+        /// <summary>
+        /// Gets the members of the enumeration.
+        /// </summary>
+        internal NamedItemCollection<IviNetEnumMember> Members { get; private set; }
+    }
+}

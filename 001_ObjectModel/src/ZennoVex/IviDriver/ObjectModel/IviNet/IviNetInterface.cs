@@ -1,0 +1,9 @@
+namespace ZennoVex.IviDriver.ObjectModel.IviNet
+{
+    /// <summary>
+    /// An interface type.
+    /// </summary>
+    public class IviNetInterface : IviNetTypeMemberContainer
+    {
+    }
+}

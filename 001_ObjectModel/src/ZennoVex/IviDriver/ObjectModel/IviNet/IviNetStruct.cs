@@ -1,0 +1,15 @@
+namespace ZennoVex.IviDriver.ObjectModel.IviNet
+{
+    /// <summary>
+    /// A value type with members.
+    /// </summary>
+    public class IviNetStruct : IviNetTypeMemberContainer
+    {
+        /// <summary>
+        /// Creates an empty struct.
+        /// </summary>
+        internal IviNetStruct()
+        {
+        }
+    }
+}
