@@ -93,8 +93,9 @@ namespace ZennoVex.Tests.ObjectModel
         [Fact]
         public void ImporterBaseReadsBackWhatExporterBaseWrote()
         {
+            // Ivi.Visa is embedded (read back from the XML), the other imported assemblies are imported again.
             Driver driver = Create("DMM2030", "Acme", "M200");
-            string xml = new XmlExporterBase("Project", "urn:test").Export(driver);
+            string xml = new XmlExporterBase("Project", "urn:test").Export(driver, driver.IviNet.Assembly.ReferencedAssemblies["Ivi.Visa"]);
             XmlSchema schema = XmlSchema.Read(new StringReader(
                 "<xs:schema xmlns:xs='http://www.w3.org/2001/XMLSchema' targetNamespace='urn:test'><xs:element name='Project'/></xs:schema>"), null);
 

@@ -38,12 +38,13 @@ namespace ZennoVex.IviDriver.ObjectModel
             if (null != this.IviNet)
             {
                 root.Add(this.IviNet.WriteXml(ns, importedAssembliesToEmbed));
-                root.Add(this.IviInstrumentClasses.Select(c => new XElement(
-                    ns + "InstrumentClass",
-                    new XAttribute("Name", c.Name),
-                    XmlModel.Attribute("Version", c.Version),
-                    IviNetXmlWriter.WriteTypeReference(ns + "RootInterface", c.IviNetRootInterface))));
             }
+
+            root.Add(this.IviInstrumentClasses.Select(c => new XElement(
+                ns + "InstrumentClass",
+                new XAttribute("Name", c.Name),
+                XmlModel.Attribute("Version", c.Version),
+                null == c.IviNetRootInterface ? null : IviNetXmlWriter.WriteTypeReference(ns + "IviNetRootInterface", c.IviNetRootInterface))));
         }
 
         /// <summary>
@@ -84,15 +85,20 @@ namespace ZennoVex.IviDriver.ObjectModel
             }
 
             XElement iviNet = root.Element(ns + "IviNet");
+            IviNetXmlReader reader = null;
             if (null != iviNet)
             {
                 this.IviNet = new IviNetInfo(this);
-                IviNetXmlReader reader = this.IviNet.ReadXml(iviNet, ns);
-                foreach (XElement element in root.Elements(ns + "InstrumentClass"))
-                {
-                    IviNetInterface rootInterface = (IviNetInterface)reader.ReadTypeReference(element.Element(ns + "RootInterface"));
-                    this.IviInstrumentClasses.Add(new IviInstrumentClassInfo((string)element.Attribute("Name"), XmlModel.ReadVersion(element, "Version"), rootInterface));
-                }
+                reader = this.IviNet.ReadXml(iviNet, ns);
+            }
+
+            foreach (XElement element in root.Elements(ns + "InstrumentClass"))
+            {
+                XElement iviNetRootInterface = element.Element(ns + "IviNetRootInterface");
+                this.IviInstrumentClasses.Add(new IviInstrumentClassInfo(
+                    (string)element.Attribute("Name"),
+                    XmlModel.ReadVersion(element, "Version"),
+                    null == iviNetRootInterface ? null : (IviNetInterface)reader.ReadTypeReference(iviNetRootInterface)));
             }
         }
     }

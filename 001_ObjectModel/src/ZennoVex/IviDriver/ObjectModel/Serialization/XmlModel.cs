@@ -14,7 +14,7 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
         /// </summary>
         internal static XAttribute Attribute(string name, object value)
         {
-            return null == value ? null : new XAttribute(name, value is Version ? value.ToString() : value);
+            return null == value ? null : new XAttribute(name, value);
         }
 
         /// <summary>
