@@ -141,7 +141,7 @@ namespace ZennoVex.IviDriver.ObjectModel
         {
             IviNetType stringType = IviNetPrimitiveType.FromType(typeof(string));
             IviNetType booleanType = IviNetPrimitiveType.FromType(typeof(bool));
-            for (int parameterCount = 3; parameterCount <= 4; parameterCount++)
+            foreach (bool withOptions in new[] { false, true })
             {
                 IviNetMethod constructor = new IviNetMethod(ConstructorInfo.ConstructorName, driverClass, IviNetPrimitiveType.FromType(typeof(void)));
                 constructor.IsConstructor = true;
@@ -149,7 +149,7 @@ namespace ZennoVex.IviDriver.ObjectModel
                 constructor.Parameters.Add(new IviNetParameter("resourceName", stringType, ParameterDirection.In, constructor));
                 constructor.Parameters.Add(new IviNetParameter("idQuery", booleanType, ParameterDirection.In, constructor));
                 constructor.Parameters.Add(new IviNetParameter("reset", booleanType, ParameterDirection.In, constructor));
-                if (4 == parameterCount)
+                if (withOptions)
                 {
                     constructor.Parameters.Add(new IviNetParameter("options", stringType, ParameterDirection.In, constructor));
                 }
