@@ -35,7 +35,7 @@ namespace ZennoVex.IviDriver.CodeGenerators
 					content = new StringBuilder(SolutionFileTemplate.template2010);
 					break;
 				default:
-					throw new InvalidOperationException(Resources.InvalidVisualStudioVersion);
+					throw new InvalidOperationException(Resources.UnsupportedVisualStudioVersion);
 			}
 
 			// The declarations are spliced in before the configuration entries, so a placeholder

@@ -3,6 +3,11 @@ namespace ZennoVex.IviDriver.CodeGenerators.VppFunctionPanelSerializer {
     ///
     /// </summary>
     public abstract class FPConstants {
+        /// <summary>
+        /// Joins the names of function tree nodes and sub file classes into a path.
+        /// </summary>
+        public const string FunctionTreeNodeSeparator = "/";
+
         public int FP_FILE_MAGIC_NUM {
             // Written and checked as the file signature, so this value must not change.
             get { return 0x73FE01BA; }
