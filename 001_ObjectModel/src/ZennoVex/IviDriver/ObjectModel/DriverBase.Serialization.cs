@@ -2,6 +2,8 @@ namespace ZennoVex.IviDriver.ObjectModel
 {
     using System.Linq;
     using System.Xml.Linq;
+    using ZennoVex.IviDriver.ObjectModel.IviC;
+    using ZennoVex.IviDriver.ObjectModel.IviCom;
     using ZennoVex.IviDriver.ObjectModel.IviNet;
     using ZennoVex.IviDriver.ObjectModel.Serialization;
 
@@ -44,6 +46,8 @@ namespace ZennoVex.IviDriver.ObjectModel
                     XmlModel.Attribute("Version", c.Version),
                     IviNetXmlWriter.WriteTypeReference(ns + "RootInterface", c.IviNetRootInterface))));
             }
+
+            root.Add(this.IviCom?.WriteXml(ns), this.IviC?.WriteXml(ns));
         }
 
         /// <summary>
@@ -94,6 +98,9 @@ namespace ZennoVex.IviDriver.ObjectModel
                     this.IviInstrumentClasses.Add(new IviInstrumentClassInfo((string)element.Attribute("Name"), XmlModel.ReadVersion(element, "Version"), rootInterface));
                 }
             }
+
+            root.Elements(ns + "IviCom").ToList().ForEach(e => (this.IviCom = new IviComInfo(this)).ReadXml(e, ns));
+            root.Elements(ns + "IviC").ToList().ForEach(e => (this.IviC = new IviCInfo(this)).ReadXml(e, ns));
         }
     }
 }

@@ -32,7 +32,11 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
         public void Import(string xml, DriverBase driver)
         {
             XmlReaderSettings settings = new XmlReaderSettings { ValidationType = ValidationType.Schema };
-            settings.Schemas.Add(this.schema);
+            if (null != this.schema)
+            {
+                settings.Schemas.Add(this.schema);
+            }
+
             XDocument document;
             using (XmlReader reader = XmlReader.Create(new StringReader(xml), settings))
             {

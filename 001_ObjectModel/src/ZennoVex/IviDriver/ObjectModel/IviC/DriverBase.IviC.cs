@@ -1,0 +1,22 @@
+namespace ZennoVex.IviDriver.ObjectModel
+{
+    using System.Linq;
+    using ZennoVex.IviDriver.ObjectModel.IviC;
+
+    /// <summary>
+    /// The IVI-C members of the driver object model.
+    /// </summary>
+    public abstract partial class DriverBase
+    {
+        /// <summary>
+        /// Removes from the IVI-C library every attribute that only an IVI class driver implements.
+        /// </summary>
+        public void RemoveIviCClassDriverAttributes()
+        {
+            foreach (IviCBranchNode branch in this.IviC.Library.RootNode.GetSubtree())
+            {
+                branch.Attributes.Where(a => a.IsClassDriverAttribute).ToList().ForEach(a => branch.Attributes.Remove(a));
+            }
+        }
+    }
+}

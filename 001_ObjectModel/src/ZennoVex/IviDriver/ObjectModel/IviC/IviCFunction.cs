@@ -1,0 +1,9 @@
+namespace ZennoVex.IviDriver.ObjectModel.IviC
+{
+    /// <summary>
+    /// This type represents a function of an IVI-C library.
+    /// </summary>
+    public class IviCFunction : IviCNode
+    {
+    }
+}

@@ -1,0 +1,23 @@
+namespace ZennoVex.IviDriver.ObjectModel.IviCom
+{
+    /// <summary>
+    /// This type represents an IVI-COM interface.
+    /// </summary>
+    public class IviComInterface : IviComType
+    {
+        private readonly NamedItemCollection<IviComProperty> properties = new NamedItemCollection<IviComProperty>(x => x.Name);
+
+        /// <summary>
+        /// Gets or sets the interface this interface derives from.
+        /// </summary>
+        public IviComInterface BaseInterface { get; set; }
+
+        /// <summary>
+        /// Gets the properties declared by this interface.
+        /// </summary>
+        public NamedItemCollection<IviComProperty> Properties
+        {
+            get { return this.properties; }
+        }
+    }
+}

@@ -1,0 +1,189 @@
+namespace ZennoVex.IviDriver.ObjectModel.IviCom
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Globalization;
+    using System.Linq;
+    using System.Xml.Linq;
+    using ZennoVex.IviDriver.ObjectModel.Serialization;
+
+    /// <summary>
+    /// Writes the IVI-COM type libraries of a driver as XML and reads them back. Types refer to
+    /// each other by name; names are resolved over the driver's type library and every library
+    /// it references once all of them are read.
+    /// </summary>
+    internal static class IviComXml
+    {
+        internal static XElement WriteTypeLibrary(XNamespace ns, IviComTypeLibrary lib)
+        {
+            return new XElement(ns + "TypeLibrary",
+                XmlModel.Attribute("Name", lib.Name),
+                XmlModel.Attribute("Namespace", lib.Namespace),
+                XmlModel.Attribute("FileName", lib.FileName),
+                XmlModel.Attribute("AssemblyName", lib.AssemblyName),
+                XmlModel.Attribute("AssemblyFileName", lib.AssemblyFileName),
+                XmlModel.Attribute("HelpSummary", lib.HelpSummary),
+                XmlModel.Attribute("HelpContextId", lib.HelpContextId),
+                XmlModel.Attribute("VersionMajor", lib.VersionMajor),
+                XmlModel.Attribute("VersionMinor", lib.VersionMinor),
+                XmlModel.Attribute("ErrorCodeBase", lib.ErrorCodeBase),
+                XmlModel.Attribute("WarningCodeBase", lib.WarningCodeBase),
+                lib.ReferencedTypeLibraries.Select(r => WriteTypeLibrary(ns, r)),
+                lib.Interfaces.Select(i => WriteType(ns + "Interface", i,
+                    XmlModel.Attribute("BaseInterface", i.BaseInterface == null ? null : i.BaseInterface.Name),
+                    i.Properties.Select(p => WriteProperty(ns, p)))),
+                lib.Classes.Select(c => WriteType(ns + "Class", c,
+                    XmlModel.Attribute("ProgId", c.ProgId),
+                    XmlModel.Attribute("DefaultInterface", c.DefaultInterface == null ? null : c.DefaultInterface.Name),
+                    c.BaseInterfaces.Select(i => new XElement(ns + "BaseInterface", XmlModel.Attribute("Name", i.Name))))),
+                lib.ErrorAndWarningCodesEnum == null ? null : WriteType(ns + "ErrorAndWarningCodesEnum", lib.ErrorAndWarningCodesEnum,
+                    lib.ErrorAndWarningCodesEnum.Members.Select(m => new XElement(ns + "Member",
+                        XmlModel.Attribute("Name", m.Name), XmlModel.Attribute("Value", m.Value), XmlModel.Attribute("ErrorMessage", m.ErrorMessage)))));
+        }
+
+        /// <summary>
+        /// Fills the type library from its element, then resolves the names its types refer to.
+        /// </summary>
+        internal static void ReadTypeLibrary(XElement element, XNamespace ns, IviComTypeLibrary lib)
+        {
+            var fixups = new List<Action<Func<string, IviComType>>>();
+            ReadTypeLibrary(element, ns, lib, fixups);
+            var all = GetLibraryAndReferences(lib).ToList();
+            Func<string, IviComType> resolve = name => IviComPrimitiveType.All.Cast<IviComType>()
+                .Concat(all.SelectMany(l => l.Interfaces))
+                .Concat(all.Where(l => l.ErrorAndWarningCodesEnum != null).Select(l => l.ErrorAndWarningCodesEnum))
+                .First(t => t.Name == name);
+            fixups.ForEach(f => f(resolve));
+        }
+
+        private static IEnumerable<IviComTypeLibrary> GetLibraryAndReferences(IviComTypeLibrary lib)
+        {
+            return new[] { lib }.Concat(lib.ReferencedTypeLibraries.SelectMany(GetLibraryAndReferences));
+        }
+
+        private static void ReadTypeLibrary(XElement element, XNamespace ns, IviComTypeLibrary lib,
+            List<Action<Func<string, IviComType>>> fixups)
+        {
+            lib.Name = (string)element.Attribute("Name");
+            lib.Namespace = (string)element.Attribute("Namespace");
+            lib.FileName = (string)element.Attribute("FileName");
+            lib.AssemblyName = (string)element.Attribute("AssemblyName");
+            lib.AssemblyFileName = (string)element.Attribute("AssemblyFileName");
+            lib.HelpSummary = (string)element.Attribute("HelpSummary");
+            lib.HelpContextId = (int)element.Attribute("HelpContextId");
+            lib.VersionMajor = (int)element.Attribute("VersionMajor");
+            lib.VersionMinor = (int)element.Attribute("VersionMinor");
+            lib.ErrorCodeBase = (uint)element.Attribute("ErrorCodeBase");
+            lib.WarningCodeBase = (int)element.Attribute("WarningCodeBase");
+            foreach (XElement e in element.Elements(ns + "TypeLibrary"))
+            {
+                var referenced = new IviComTypeLibrary();
+                ReadTypeLibrary(e, ns, referenced, fixups);
+                lib.ReferencedTypeLibraries.Add(referenced);
+            }
+            foreach (XElement e in element.Elements(ns + "Interface"))
+            {
+                var iface = ReadType(e, lib, new IviComInterface());
+                string baseName = (string)e.Attribute("BaseInterface");
+                if (baseName != null)
+                {
+                    fixups.Add(resolve => iface.BaseInterface = (IviComInterface)resolve(baseName));
+                }
+                foreach (XElement p in e.Elements(ns + "Property"))
+                {
+                    iface.Properties.Add(ReadProperty(p, ns, fixups));
+                }
+                lib.Interfaces.Add(iface);
+            }
+            foreach (XElement e in element.Elements(ns + "Class"))
+            {
+                var cls = ReadType(e, lib, new IviComClass());
+                cls.ProgId = (string)e.Attribute("ProgId");
+                string defaultName = (string)e.Attribute("DefaultInterface");
+                if (defaultName != null)
+                {
+                    fixups.Add(resolve => cls.DefaultInterface = (IviComInterface)resolve(defaultName));
+                }
+                foreach (XElement b in e.Elements(ns + "BaseInterface"))
+                {
+                    string name = (string)b.Attribute("Name");
+                    fixups.Add(resolve => cls.BaseInterfaces.Add((IviComInterface)resolve(name)));
+                }
+                lib.Classes.Add(cls);
+            }
+            XElement codes = element.Element(ns + "ErrorAndWarningCodesEnum");
+            if (codes != null)
+            {
+                lib.ErrorAndWarningCodesEnum = ReadType(codes, lib, new IviComEnum());
+                foreach (XElement m in codes.Elements(ns + "Member"))
+                {
+                    lib.ErrorAndWarningCodesEnum.Members.Add(new IviComEnumMember
+                    {
+                        Name = (string)m.Attribute("Name"),
+                        Value = (int)m.Attribute("Value"),
+                        ErrorMessage = (string)m.Attribute("ErrorMessage")
+                    });
+                }
+            }
+        }
+
+        private static XElement WriteType(XName name, IviComType type, params object[] content)
+        {
+            return new XElement(name,
+                XmlModel.Attribute("Name", type.Name),
+                XmlModel.Attribute("HelpSummary", type.HelpSummary),
+                XmlModel.Attribute("HelpContextId", type.HelpContextId),
+                XmlModel.Attribute("Guid", type.Guid),
+                content);
+        }
+
+        private static T ReadType<T>(XElement element, IviComTypeLibrary lib, T type) where T : IviComType
+        {
+            type.Name = (string)element.Attribute("Name");
+            type.HelpSummary = (string)element.Attribute("HelpSummary");
+            type.HelpContextId = (int)element.Attribute("HelpContextId");
+            type.Guid = (Guid)element.Attribute("Guid");
+            type.ParentTypeLibrary = lib;
+            return type;
+        }
+
+        private static XElement WriteProperty(XNamespace ns, IviComProperty p)
+        {
+            return new XElement(ns + "Property",
+                XmlModel.Attribute("Name", p.Name),
+                XmlModel.Attribute("Access", p.Access),
+                XmlModel.Attribute("Type", p.Type == null ? null : p.Type.Name),
+                new XElement(ns + "Simulation", XmlModel.Attribute("Style", p.Simulation.Style),
+                    p.Simulation.DataMap.Select(d => new XElement(ns + "Data",
+                        XmlModel.Attribute("Model", d.Key),
+                        XmlModel.Attribute("ValueType", d.Value.Value == null ? null : d.Value.Value.GetType().FullName),
+                        XmlModel.Attribute("Value", d.Value.Value == null ? null : Convert.ToString(d.Value.Value, CultureInfo.InvariantCulture))))));
+        }
+
+        private static IviComProperty ReadProperty(XElement element, XNamespace ns, List<Action<Func<string, IviComType>>> fixups)
+        {
+            var p = new IviComProperty
+            {
+                Name = (string)element.Attribute("Name"),
+                Access = XmlModel.ReadEnum<PropertyAccess>(element, "Access")
+            };
+            string typeName = (string)element.Attribute("Type");
+            if (typeName != null)
+            {
+                fixups.Add(resolve => p.Type = resolve(typeName));
+            }
+            XElement simulation = element.Element(ns + "Simulation");
+            p.Simulation.Style = XmlModel.ReadEnum<SimulationStyle>(simulation, "Style");
+            foreach (XElement d in simulation.Elements(ns + "Data"))
+            {
+                string valueType = (string)d.Attribute("ValueType");
+                p.Simulation.DataMap.Add((string)d.Attribute("Model"), new SimulationData
+                {
+                    Value = valueType == null ? null
+                        : Convert.ChangeType((string)d.Attribute("Value"), Type.GetType(valueType), CultureInfo.InvariantCulture)
+                });
+            }
+            return p;
+        }
+    }
+}
