@@ -7,12 +7,27 @@ using ZennoVex.IviDriver.ObjectModel.IviCom;
 
 namespace ZennoVex.Tests.IviComObjectModel
 {
+    /// <summary>Interop interfaces of the instrument class "IviTestCounter" that the tests add.</summary>
+    public interface IIviTestCounter
+    {
+        double Gate { get; set; }
+
+        bool Overflow { get; }
+
+        IIviTestCounterTrigger Trigger { get; }
+    }
+
+    public interface IIviTestCounterTrigger
+    {
+        int Count { get; set; }
+    }
+
     public class IviComDriverTests
     {
-        private static Driver Create(string name, bool iviC)
+        private static Driver Create(string name, bool iviC, bool cloning = false)
         {
             return IviComDriverFactory.CreateDriver(name, name + "-1", "Vendor", "Maker", "Corp", iviC, name.ToUpperInvariant(),
-                false, LxiComplianceLevel.None, new string[0], string.Empty, string.Empty, false, false);
+                true, LxiComplianceLevel.None, new[] { "IviTestCounter" }, string.Empty, "IviTestCounter", false, cloning);
         }
 
         [Fact]
@@ -26,7 +41,7 @@ namespace ZennoVex.Tests.IviComObjectModel
             Assert.Same(iface, cls.DefaultInterface);
             Assert.True(cls.IsRootClass);
             Assert.Contains(iface, cls.BaseInterfaces);
-            Assert.Contains(iface.BaseInterface, lib.ReferencedTypeLibraries.Single().Interfaces);
+            Assert.Contains(iface.BaseInterface, lib.ReferencedTypeLibraries.First().Interfaces);
             Assert.Equal(new[] { 1, 2, 3, 4 }, new[] { lib.HelpContextId, iface.HelpContextId, lib.ErrorAndWarningCodesEnum.HelpContextId, cls.HelpContextId });
             Assert.All(lib.ErrorAndWarningCodesEnum.Members, m => Assert.Contains("_ACME34_", m.Name));
             Assert.Equal("ACME34", driver.IviC.Library.Prefix);
@@ -34,12 +49,24 @@ namespace ZennoVex.Tests.IviComObjectModel
             // Without Int64 attributes the factory removed the Int64 accessors again.
             Assert.Empty(driver.IviC.Library.RootNode.Functions);
             Assert.Null(Create("Plain", false).IviC);
+
+            // The instrument class: the root class implements its interfaces; simulatable properties get defaults.
+            Assert.Same(driver.IviInstrumentClasses.Single(), driver.IviCom.MatlabPrimaryInstrumentClass);
+            IviComInterface counter = cls.BaseInterfaces["IIviTestCounter"];
+            IviComInterface trigger = cls.BaseInterfaces["IIviTestCounterTrigger"];
+            Assert.Same(trigger, counter.Properties["Trigger"].Type);
+            Assert.Empty(counter.Properties["Trigger"].Simulation.DataMap);
+            Assert.Equal(SimulationStyle.Dynamic, counter.Properties["Gate"].Simulation.Style);
+            Assert.Equal(0.0, counter.Properties["Gate"].Simulation.DataMap[string.Empty].Value);
+            Assert.Equal(SimulationStyle.Static, counter.Properties["Overflow"].Simulation.Style);
+            Assert.Equal(false, counter.Properties["Overflow"].Simulation.DataMap[string.Empty].Value);
+            Assert.Equal(0, trigger.Properties["Count"].Simulation.DataMap[string.Empty].Value);
         }
 
         [Fact]
         public void SaveToXmlAndLoadFromXmlGiveBackTheProject()
         {
-            foreach (Driver driver in new[] { Create("Acme34", true), Create("Other", false) })
+            foreach (Driver driver in new[] { Create("Acme34", true), Create("Other", false, true) })
             {
                 string xml = driver.SaveToXml();
                 Driver loaded = (Driver)new Driver().LoadFromXml(xml);
@@ -47,7 +74,8 @@ namespace ZennoVex.Tests.IviComObjectModel
                 IviComTypeLibrary lib = loaded.IviCom.TypeLib;
                 Assert.Equal(driver.ProjectName, loaded.ProjectName);
                 Assert.Equal(driver.IviCom.TypeLib.Namespace, lib.Namespace);
-                Assert.Contains(lib.Interfaces.Single().BaseInterface, lib.ReferencedTypeLibraries.Single().Interfaces);
+                Assert.Contains(lib.Interfaces["I" + driver.ProjectName].BaseInterface, lib.ReferencedTypeLibraries.First().Interfaces);
+                Assert.Equal("IviTestCounter", loaded.IviCom.MatlabPrimaryInstrumentClass.Name);
                 Assert.Equal(driver.IviC == null, loaded.IviC == null);
             }
             Assert.NotEqual(Create("Acme34", true).SaveToXml(), Create("Other", false).SaveToXml());

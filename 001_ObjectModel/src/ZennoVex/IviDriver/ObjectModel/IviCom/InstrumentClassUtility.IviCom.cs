@@ -1,5 +1,11 @@
 namespace ZennoVex.IviDriver.ObjectModel
 {
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+    using System.Reflection;
+    using ZennoVex.IviDriver.ObjectModel.IviCom;
+
     /// <summary>
     /// The IVI-COM and IVI-C parts of adding capabilities to a driver.
     /// </summary>
@@ -15,6 +21,118 @@ namespace ZennoVex.IviDriver.ObjectModel
             {
                 driver.IviC.AddInherentCapabilities();
             }
+        }
+
+        /// <summary>
+        /// Adds the named IVI instrument class to an IVI-COM driver: its root interface ("I" + class
+        /// name) is taken from the referenced type libraries or else imported, with the interfaces
+        /// its properties return, from the loaded interop assembly that defines it. With cloning the
+        /// driver's type library gets its own copy of the root interface. The root class implements
+        /// the root interface and the interfaces its properties return.
+        /// </summary>
+        static partial void AddIviComInstrumentClass(DriverBase driver, string instrumentClassName, DriverTypes driverTypes, bool deriveRootInterface, bool isCloningEnabled)
+        {
+            if ((driverTypes & DriverTypes.IviComDriver) == 0 || null != driver.IviInstrumentClasses[instrumentClassName])
+            {
+                return;
+            }
+
+            IviComTypeLibrary typeLib = driver.IviCom.TypeLib;
+            string interfaceName = 'I' + instrumentClassName;
+            IviComInterface classInterface = typeLib.ReferencedTypeLibraries.SelectMany(l => l.Interfaces).FirstOrDefault(i => i.Name == interfaceName);
+            if (null == classInterface)
+            {
+                Type type = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).SelectMany(a => a.GetExportedTypes())
+                    .FirstOrDefault(t => t.IsInterface && t.Name == interfaceName);
+                if (null == type)
+                {
+                    throw new ArgumentException("No loaded assembly defines the IVI-COM interface of the instrument class " + instrumentClassName + ".", "instrumentClassName");
+                }
+
+                AssemblyName assemblyName = type.Assembly.GetName();
+                IviComTypeLibrary imported = new IviComTypeLibrary { Name = assemblyName.Name, VersionMajor = assemblyName.Version.Major, VersionMinor = assemblyName.Version.Minor };
+                classInterface = ImportIviComInterface(type, imported);
+                typeLib.ReferencedTypeLibraries.Add(imported);
+            }
+
+            IviComTypeLibrary classTypeLib = classInterface.ParentTypeLibrary;
+            driver.IviInstrumentClasses.Add(new IviInstrumentClassInfo(instrumentClassName, new Version(classTypeLib.VersionMajor, classTypeLib.VersionMinor), null));
+            var implemented = new List<IviComInterface>();
+            CollectReturnedInterfaces(classInterface, implemented);
+            if (isCloningEnabled)
+            {
+                IviComInterface clone = new IviComInterface { Name = classInterface.Name, HelpSummary = classInterface.HelpSummary, ParentTypeLibrary = typeLib, BaseInterface = classInterface.BaseInterface };
+                classInterface.Properties.Select(p => new IviComProperty { Name = p.Name, Access = p.Access, Type = p.Type }).ToList().ForEach(clone.Properties.Add);
+                typeLib.Interfaces.Add(clone);
+                classInterface = clone;
+            }
+
+            implemented.Remove(classInterface);
+            implemented.Insert(0, classInterface);
+            foreach (IviComClass rootClass in typeLib.Classes.Where(c => c.IsRootClass))
+            {
+                implemented.ForEach(rootClass.BaseInterfaces.Add);
+            }
+        }
+
+        /// <summary>
+        /// Adds the interfaces the interface's properties return, and theirs in turn, to the list.
+        /// </summary>
+        private static void CollectReturnedInterfaces(IviComInterface iface, List<IviComInterface> found)
+        {
+            foreach (IviComInterface returned in iface.Properties.Select(p => p.Type).OfType<IviComInterface>().Where(i => !found.Contains(i)))
+            {
+                found.Add(returned);
+                CollectReturnedInterfaces(returned, found);
+            }
+        }
+
+        /// <summary>
+        /// Imports an interface of an interop assembly into the type library, with its properties of
+        /// primitive, enum and interface types; an interface a property returns is imported as well.
+        /// </summary>
+        private static IviComInterface ImportIviComInterface(Type type, IviComTypeLibrary typeLib)
+        {
+            IviComInterface iface = typeLib.Interfaces[type.Name];
+            if (null == iface)
+            {
+                iface = new IviComInterface { Name = type.Name, ParentTypeLibrary = typeLib };
+                typeLib.Interfaces.Add(iface);
+                foreach (PropertyInfo property in type.GetProperties())
+                {
+                    IviComType propertyType = ImportIviComType(property.PropertyType, typeLib);
+                    if (null != propertyType)
+                    {
+                        PropertyAccess access = !property.CanWrite ? PropertyAccess.ReadOnly : property.CanRead ? PropertyAccess.ReadWrite : PropertyAccess.WriteOnly;
+                        iface.Properties.Add(new IviComProperty { Name = property.Name, Access = access, Type = propertyType });
+                    }
+                }
+            }
+
+            return iface;
+        }
+
+        private static IviComType ImportIviComType(Type type, IviComTypeLibrary typeLib)
+        {
+            if (type.IsInterface)
+            {
+                return ImportIviComInterface(type, typeLib);
+            }
+
+            if (type.IsEnum)
+            {
+                IviComEnum enumType = typeLib.Enums[type.Name];
+                if (null == enumType)
+                {
+                    enumType = new IviComEnum { Name = type.Name, ParentTypeLibrary = typeLib };
+                    Enum.GetNames(type).Select(n => new IviComEnumMember { Name = n, Value = Convert.ToInt32(Enum.Parse(type, n)) }).ToList().ForEach(enumType.Members.Add);
+                    typeLib.Enums.Add(enumType);
+                }
+
+                return enumType;
+            }
+
+            return IviComPrimitiveType.All.FirstOrDefault(p => p.DefaultValue != null && p.DefaultValue.GetType() == type);
         }
     }
 }

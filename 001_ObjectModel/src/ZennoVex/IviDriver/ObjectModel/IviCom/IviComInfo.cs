@@ -91,6 +91,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
                 XmlModel.Attribute("MatlabWrapperEnabled", this.MatlabWrapperEnabled),
                 XmlModel.Attribute("MatlabPrimaryInstrumentClass",
                     this.MatlabPrimaryInstrumentClass == null ? null : this.MatlabPrimaryInstrumentClass.Name),
+                this.Driver.IviNet != null ? null : this.Driver.IviInstrumentClasses.Select(c => new XElement(ns + "InstrumentClass",
+                    new XAttribute("Name", c.Name), XmlModel.Attribute("Version", c.Version))),
                 IviComXml.WriteTypeLibrary(ns, this.typeLib));
         }
 
@@ -103,6 +105,10 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
             this.MinimalIviVersion = XmlModel.ReadVersion(element, "MinimalIviVersion");
             this.Description = (string)element.Attribute("Description");
             this.MatlabWrapperEnabled = (bool)element.Attribute("MatlabWrapperEnabled");
+            foreach (XElement e in element.Elements(ns + "InstrumentClass"))
+            {
+                this.Driver.IviInstrumentClasses.Add(new IviInstrumentClassInfo((string)e.Attribute("Name"), XmlModel.ReadVersion(e, "Version"), null));
+            }
             this.MatlabPrimaryInstrumentClass = this.Driver.IviInstrumentClasses[(string)element.Attribute("MatlabPrimaryInstrumentClass")];
             IviComXml.ReadTypeLibrary(element.Element(ns + "TypeLibrary"), ns, this.typeLib);
         }

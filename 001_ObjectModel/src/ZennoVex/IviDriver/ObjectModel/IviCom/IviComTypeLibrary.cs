@@ -9,6 +9,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
     {
         private readonly NamedItemCollection<IviComClass> classes = new NamedItemCollection<IviComClass>(x => x.Name);
         private readonly NamedItemCollection<IviComInterface> interfaces = new NamedItemCollection<IviComInterface>(x => x.Name);
+        private readonly NamedItemCollection<IviComEnum> enums = new NamedItemCollection<IviComEnum>(x => x.Name);
         private readonly NamedItemCollection<IviComTypeLibrary> referencedTypeLibraries = new NamedItemCollection<IviComTypeLibrary>(x => x.Name);
 
         /// <summary>
@@ -88,6 +89,14 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
         }
 
         /// <summary>
+        /// Gets the enums of the type library.
+        /// </summary>
+        public NamedItemCollection<IviComEnum> Enums
+        {
+            get { return this.enums; }
+        }
+
+        /// <summary>
         /// Gets the type libraries whose types this type library uses.
         /// </summary>
         public NamedItemCollection<IviComTypeLibrary> ReferencedTypeLibraries
@@ -101,7 +110,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
         /// <returns>One more than the highest help context ID in use.</returns>
         public int GetUniqueHelpContextId()
         {
-            var types = this.classes.Cast<IviComType>().Concat(this.interfaces);
+            var types = this.classes.Cast<IviComType>().Concat(this.interfaces).Concat(this.enums);
             if (this.ErrorAndWarningCodesEnum != null)
             {
                 types = types.Concat(new IviComType[] { this.ErrorAndWarningCodesEnum });

@@ -32,13 +32,33 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
                 lib.Interfaces.Select(i => WriteType(ns + "Interface", i,
                     XmlModel.Attribute("BaseInterface", i.BaseInterface == null ? null : i.BaseInterface.Name),
                     i.Properties.Select(p => WriteProperty(ns, p)))),
+                lib.Enums.Select(e => WriteEnum(ns + "Enum", ns, e)),
                 lib.Classes.Select(c => WriteType(ns + "Class", c,
                     XmlModel.Attribute("ProgId", c.ProgId),
                     XmlModel.Attribute("DefaultInterface", c.DefaultInterface == null ? null : c.DefaultInterface.Name),
                     c.BaseInterfaces.Select(i => new XElement(ns + "BaseInterface", XmlModel.Attribute("Name", i.Name))))),
-                lib.ErrorAndWarningCodesEnum == null ? null : WriteType(ns + "ErrorAndWarningCodesEnum", lib.ErrorAndWarningCodesEnum,
-                    lib.ErrorAndWarningCodesEnum.Members.Select(m => new XElement(ns + "Member",
-                        XmlModel.Attribute("Name", m.Name), XmlModel.Attribute("Value", m.Value), XmlModel.Attribute("ErrorMessage", m.ErrorMessage)))));
+                lib.ErrorAndWarningCodesEnum == null ? null : WriteEnum(ns + "ErrorAndWarningCodesEnum", ns, lib.ErrorAndWarningCodesEnum));
+        }
+
+        private static XElement WriteEnum(XName name, XNamespace ns, IviComEnum enumType)
+        {
+            return WriteType(name, enumType, enumType.Members.Select(m => new XElement(ns + "Member",
+                XmlModel.Attribute("Name", m.Name), XmlModel.Attribute("Value", m.Value), XmlModel.Attribute("ErrorMessage", m.ErrorMessage))));
+        }
+
+        private static IviComEnum ReadEnum(XElement element, XNamespace ns, IviComTypeLibrary lib)
+        {
+            IviComEnum enumType = ReadType(element, lib, new IviComEnum());
+            foreach (XElement m in element.Elements(ns + "Member"))
+            {
+                enumType.Members.Add(new IviComEnumMember
+                {
+                    Name = (string)m.Attribute("Name"),
+                    Value = (int)m.Attribute("Value"),
+                    ErrorMessage = (string)m.Attribute("ErrorMessage")
+                });
+            }
+            return enumType;
         }
 
         /// <summary>
@@ -51,6 +71,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
             var all = GetLibraryAndReferences(lib).ToList();
             Func<string, IviComType> resolve = name => IviComPrimitiveType.All.Cast<IviComType>()
                 .Concat(all.SelectMany(l => l.Interfaces))
+                .Concat(all.SelectMany(l => l.Enums))
                 .Concat(all.Where(l => l.ErrorAndWarningCodesEnum != null).Select(l => l.ErrorAndWarningCodesEnum))
                 .First(t => t.Name == name);
             fixups.ForEach(f => f(resolve));
@@ -111,19 +132,14 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
                 }
                 lib.Classes.Add(cls);
             }
+            foreach (XElement e in element.Elements(ns + "Enum"))
+            {
+                lib.Enums.Add(ReadEnum(e, ns, lib));
+            }
             XElement codes = element.Element(ns + "ErrorAndWarningCodesEnum");
             if (codes != null)
             {
-                lib.ErrorAndWarningCodesEnum = ReadType(codes, lib, new IviComEnum());
-                foreach (XElement m in codes.Elements(ns + "Member"))
-                {
-                    lib.ErrorAndWarningCodesEnum.Members.Add(new IviComEnumMember
-                    {
-                        Name = (string)m.Attribute("Name"),
-                        Value = (int)m.Attribute("Value"),
-                        ErrorMessage = (string)m.Attribute("ErrorMessage")
-                    });
-                }
+                lib.ErrorAndWarningCodesEnum = ReadEnum(codes, ns, lib);
             }
         }
 
