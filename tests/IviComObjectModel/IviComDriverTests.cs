@@ -14,6 +14,8 @@ namespace ZennoVex.Tests.IviComObjectModel
 
         bool Overflow { get; }
 
+        long Ticks { get; }
+
         IIviTestCounterTrigger Trigger { get; }
     }
 
@@ -24,10 +26,10 @@ namespace ZennoVex.Tests.IviComObjectModel
 
     public class IviComDriverTests
     {
-        private static Driver Create(string name, bool iviC, bool cloning = false)
+        private static Driver Create(string name, bool iviC, bool cloning = false, string iviCClass = "IviTestCounter")
         {
             return IviComDriverFactory.CreateDriver(name, name + "-1", "Vendor", "Maker", "Corp", iviC, name.ToUpperInvariant(),
-                true, LxiComplianceLevel.None, new[] { "IviTestCounter" }, string.Empty, "IviTestCounter", false, cloning);
+                true, LxiComplianceLevel.None, new[] { "IviTestCounter" }, iviCClass, "IviTestCounter", false, cloning);
         }
 
         [Fact]
@@ -46,8 +48,14 @@ namespace ZennoVex.Tests.IviComObjectModel
             Assert.All(lib.ErrorAndWarningCodesEnum.Members, m => Assert.Contains("_ACME34_", m.Name));
             Assert.Equal("ACME34", driver.IviC.Library.Prefix);
             Assert.Equal("ACME34", driver.SoftwareModuleName);
-            // Without Int64 attributes the factory removed the Int64 accessors again.
-            Assert.Empty(driver.IviC.Library.RootNode.Functions);
+            // The IVI-C class gives the IVI-C library its attributes; with an Int64 one the Int64 accessors stay.
+            IviCBranchNode root = driver.IviC.Library.RootNode;
+            Assert.Equal(2, root.Functions.Count);
+            Assert.Equal(new[] { "Gate", "Overflow", "Ticks", "Count" }, root.Branches.SelectMany(b => b.Attributes).Select(a => a.Name));
+            Assert.Same(IviCPrimitiveType.Int64, root.Branches.First().Attributes.Last().Type);
+            IviCBranchNode noIviCClass = Create("Wrap", true, iviCClass: string.Empty).IviC.Library.RootNode;
+            Assert.Empty(noIviCClass.Branches);
+            Assert.Empty(noIviCClass.Functions);
             Assert.Null(Create("Plain", false).IviC);
 
             // The instrument class: the root class implements its interfaces; simulatable properties get defaults.

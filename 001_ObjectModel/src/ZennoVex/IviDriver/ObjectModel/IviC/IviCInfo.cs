@@ -1,7 +1,9 @@
 namespace ZennoVex.IviDriver.ObjectModel.IviC
 {
+    using System.Collections.Generic;
     using System.Linq;
     using System.Xml.Linq;
+    using ZennoVex.IviDriver.ObjectModel.IviCom;
     using ZennoVex.IviDriver.ObjectModel.Serialization;
 
     /// <summary>
@@ -33,6 +35,27 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
         {
             this.library.RootNode.Functions.Add(new IviCFunction { Name = StringDecoder.Decode("ᒰᓎᓝᒪᓝᓝᓛᓒᓋᓞᓝᓎᒿᓒᒲᓗᓝᒟᒝ") });
             this.library.RootNode.Functions.Add(new IviCFunction { Name = StringDecoder.Decode("ᒼᓎᓝᒪᓝᓝᓛᓒᓋᓞᓝᓎᒿᓒᒲᓗᓝᒟᒝ") });
+        }
+
+        /// <summary>
+        /// Adds a branch per IVI-COM interface, named after it, holding an attribute for each of its
+        /// properties whose value an IVI-C attribute can carry.
+        /// </summary>
+        internal void AddAttributes(IEnumerable<IviComInterface> interfaces)
+        {
+            foreach (IviComInterface iface in interfaces)
+            {
+                var branch = new IviCBranchNode { Name = iface.Name, DisplayName = iface.Name };
+                foreach (IviComProperty property in iface.Properties)
+                {
+                    IviCPrimitiveType type = IviCPrimitiveType.FromIviCom(property.Type);
+                    if (type != null)
+                    {
+                        branch.Attributes.Add(new IviCAttribute { Name = property.Name, DisplayName = property.Name, Type = type });
+                    }
+                }
+                this.library.RootNode.Branches.Add(branch);
+            }
         }
 
         /// <summary>

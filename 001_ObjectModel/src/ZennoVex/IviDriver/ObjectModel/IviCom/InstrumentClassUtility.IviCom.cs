@@ -28,7 +28,8 @@ namespace ZennoVex.IviDriver.ObjectModel
         /// name) is taken from the referenced type libraries or else imported, with the interfaces
         /// its properties return, from the loaded interop assembly that defines it. With cloning the
         /// driver's type library gets its own copy of the root interface. The root class implements
-        /// the root interface and the interfaces its properties return.
+        /// the root interface and the interfaces its properties return; for the class of the IVI-C
+        /// wrapper the IVI-C library gets their attributes.
         /// </summary>
         static partial void AddIviComInstrumentClass(DriverBase driver, string instrumentClassName, DriverTypes driverTypes, bool deriveRootInterface, bool isCloningEnabled)
         {
@@ -72,6 +73,11 @@ namespace ZennoVex.IviDriver.ObjectModel
             foreach (IviComClass rootClass in typeLib.Classes.Where(c => c.IsRootClass))
             {
                 implemented.ForEach(rootClass.BaseInterfaces.Add);
+            }
+
+            if ((driverTypes & DriverTypes.IviCWrapperDll) != 0)
+            {
+                driver.IviC.AddAttributes(implemented);
             }
         }
 

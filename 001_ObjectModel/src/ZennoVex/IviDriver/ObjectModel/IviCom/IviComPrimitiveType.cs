@@ -21,6 +21,9 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
         /// <summary>The 32-bit integer type.</summary>
         public static readonly IviComPrimitiveType Int32 = new IviComPrimitiveType("LONG", 0);
 
+        /// <summary>The 64-bit integer type.</summary>
+        public static readonly IviComPrimitiveType Int64 = new IviComPrimitiveType("__int64", 0L);
+
         /// <summary>The string type.</summary>
         public static readonly IviComPrimitiveType String = new IviComPrimitiveType("BSTR", string.Empty);
 
@@ -32,6 +35,6 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
         /// <summary>
         /// All primitive types, looked up by name when a project is read back.
         /// </summary>
-        internal static readonly IviComPrimitiveType[] All = { Boolean, Double, Int32, String };
+        internal static readonly IviComPrimitiveType[] All = { Boolean, Double, Int32, Int64, String };
     }
 }
