@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Xunit;
 using ZennoVex.IviComDriver.ObjectModel;
@@ -69,6 +70,8 @@ namespace ZennoVex.Tests.IviComObjectModel
             Assert.Equal(SimulationStyle.Static, counter.Properties["Overflow"].Simulation.Style);
             Assert.Equal(false, counter.Properties["Overflow"].Simulation.DataMap[string.Empty].Value);
             Assert.Equal(0, trigger.Properties["Count"].Simulation.DataMap[string.Empty].Value);
+            Assert.Throws<ArgumentException>(() => IviComDriverFactory.CreateDriver("X", "X", "V", "M", "C", false, string.Empty,
+                false, LxiComplianceLevel.None, new[] { "IviNoSuchClass" }, string.Empty, string.Empty, false, false));
         }
 
         [Fact]

@@ -29,7 +29,8 @@ namespace ZennoVex.IviDriver.ObjectModel
         /// its properties return, from the loaded interop assembly that defines it. With cloning the
         /// driver's type library gets its own copy of the root interface. The root class implements
         /// the root interface and the interfaces its properties return; for the class of the IVI-C
-        /// wrapper the IVI-C library gets their attributes.
+        /// wrapper the IVI-C library gets their attributes. An IVI-COM interface has one base
+        /// interface, which the root interface already has, so deriveRootInterface does not apply.
         /// </summary>
         static partial void AddIviComInstrumentClass(DriverBase driver, string instrumentClassName, DriverTypes driverTypes, bool deriveRootInterface, bool isCloningEnabled)
         {
@@ -60,6 +61,7 @@ namespace ZennoVex.IviDriver.ObjectModel
             driver.IviInstrumentClasses.Add(new IviInstrumentClassInfo(instrumentClassName, new Version(classTypeLib.VersionMajor, classTypeLib.VersionMinor), null));
             var implemented = new List<IviComInterface>();
             CollectReturnedInterfaces(classInterface, implemented);
+            implemented.Remove(classInterface);
             if (isCloningEnabled)
             {
                 IviComInterface clone = new IviComInterface { Name = classInterface.Name, HelpSummary = classInterface.HelpSummary, ParentTypeLibrary = typeLib, BaseInterface = classInterface.BaseInterface };
@@ -68,7 +70,6 @@ namespace ZennoVex.IviDriver.ObjectModel
                 classInterface = clone;
             }
 
-            implemented.Remove(classInterface);
             implemented.Insert(0, classInterface);
             foreach (IviComClass rootClass in typeLib.Classes.Where(c => c.IsRootClass))
             {

@@ -173,7 +173,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
                     p.Simulation.DataMap.Select(d => new XElement(ns + "Data",
                         XmlModel.Attribute("Model", d.Key),
                         XmlModel.Attribute("ValueType", d.Value.Value == null ? null : d.Value.Value.GetType().FullName),
-                        XmlModel.Attribute("Value", d.Value.Value == null ? null : Convert.ToString(d.Value.Value, CultureInfo.InvariantCulture))))));
+                        XmlModel.Attribute("Value", d.Value.Value)))));
         }
 
         private static IviComProperty ReadProperty(XElement element, XNamespace ns, List<Action<Func<string, IviComType>>> fixups)
