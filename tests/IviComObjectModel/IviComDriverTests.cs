@@ -49,17 +49,14 @@ namespace ZennoVex.Tests.IviComObjectModel
             Assert.All(lib.ErrorAndWarningCodesEnum.Members, m => Assert.Contains("_ACME34_", m.Name));
             Assert.Equal("ACME34", driver.IviC.Library.Prefix);
             Assert.Equal("ACME34", driver.SoftwareModuleName);
-            // The IVI-C class gives the IVI-C library its attributes; with an Int64 one the Int64 accessors stay.
-            IviCBranchNode root = driver.IviC.Library.RootNode;
-            Assert.Equal(2, root.Functions.Count);
-            Assert.Equal(new[] { "Gate", "Overflow", "Ticks", "Count" }, root.Branches.SelectMany(b => b.Attributes).Select(a => a.Name));
-            Assert.Same(IviCPrimitiveType.Int64, root.Branches.First().Attributes.Last().Type);
-            IviCBranchNode noIviCClass = Create("Wrap", true, iviCClass: string.Empty).IviC.Library.RootNode;
-            Assert.Empty(noIviCClass.Branches);
-            Assert.Empty(noIviCClass.Functions);
             Assert.Null(Create("Plain", false).IviC);
+        }
 
-            // The instrument class: the root class implements its interfaces; simulatable properties get defaults.
+        [Fact]
+        public void InstrumentClassGivesInterfacesSimulationAndIviCAttributes()
+        {
+            Driver driver = Create("Acme34", true);
+            IviComClass cls = driver.IviCom.TypeLib.Classes["Acme34"];
             Assert.Same(driver.IviInstrumentClasses.Single(), driver.IviCom.MatlabPrimaryInstrumentClass);
             IviComInterface counter = cls.BaseInterfaces["IIviTestCounter"];
             IviComInterface trigger = cls.BaseInterfaces["IIviTestCounterTrigger"];
@@ -70,6 +67,16 @@ namespace ZennoVex.Tests.IviComObjectModel
             Assert.Equal(SimulationStyle.Static, counter.Properties["Overflow"].Simulation.Style);
             Assert.Equal(false, counter.Properties["Overflow"].Simulation.DataMap[string.Empty].Value);
             Assert.Equal(0, trigger.Properties["Count"].Simulation.DataMap[string.Empty].Value);
+
+            // The IVI-C class gives the IVI-C library its attributes; with an Int64 one the Int64 accessors stay.
+            IviCBranchNode root = driver.IviC.Library.RootNode;
+            Assert.Equal(2, root.Functions.Count);
+            Assert.Equal(new[] { "Gate", "Overflow", "Ticks", "Count" }, root.Branches.SelectMany(b => b.Attributes).Select(a => a.Name));
+            Assert.Same(IviCPrimitiveType.Int64, root.Branches.First().Attributes.Last().Type);
+            IviCBranchNode noIviCClass = Create("Wrap", true, iviCClass: string.Empty).IviC.Library.RootNode;
+            Assert.Empty(noIviCClass.Branches);
+            Assert.Empty(noIviCClass.Functions);
+
             Assert.Throws<ArgumentException>(() => IviComDriverFactory.CreateDriver("X", "X", "V", "M", "C", false, string.Empty,
                 false, LxiComplianceLevel.None, new[] { "IviNoSuchClass" }, string.Empty, string.Empty, false, false));
         }
