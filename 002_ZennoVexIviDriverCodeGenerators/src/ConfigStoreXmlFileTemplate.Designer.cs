@@ -51,6 +51,33 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to the whole config store of one driver, with __Name__ placeholders.
+        /// </summary>
+        internal static string Content {
+            get {
+                return ResourceManager.GetString("Content", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to &lt;Specification Name=&quot;__Name__&quot; MajorVersion=&quot;__VersionMajor__&quot; MinorVersion=&quot;__VersionMinor__&quot; Alias=&quot;p__IdIndex__&quot; Type=&quot;__Type__&quot; /&gt;.
+        /// </summary>
+        internal static string PublishedApi {
+            get {
+                return ResourceManager.GetString("PublishedApi", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to &lt;IviPhysicalName Alias=&quot;n__IdIndex__&quot;&gt;&lt;Name&gt;__PhysicalName__&lt;/Name&gt;&lt;PrefixedName&gt;__RepCap__&lt;/PrefixedName&gt;&lt;/IviPhysicalName&gt;.
+        /// </summary>
+        internal static string PhysicalName {
+            get {
+                return ResourceManager.GetString("PhysicalName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to &lt;IviConfigurationStore&gt;
         ///  &lt;Grouping&gt;
         ///    &lt;InstrumentDriverTechnology&gt;

@@ -26,6 +26,16 @@ namespace ZennoVex.IviDriver.CodeGenerators.DriverProject
         /// </summary>
         public const int PhysicalNameIndexBase = 100;
 
+        /// <summary>
+        /// Type of the published API of an IVI-COM driver specification
+        /// </summary>
+        public const string ComIviDriverSpecificationPrefix = "__ComObject";
+
+        /// <summary>
+        /// Type of the published API of an IVI-C driver specification
+        /// </summary>
+        public const string CIviDriverSpecificationPrefix = "IntPtr";
+
         #endregion
 
         #endregion

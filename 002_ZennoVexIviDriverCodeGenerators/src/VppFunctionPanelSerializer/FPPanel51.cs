@@ -136,10 +136,9 @@ namespace ZennoVex.IviDriver.CodeGenerators.VppFunctionPanelSerializer
             // plus the start of the fn-position field. Load reads FnPos there, which is written
             // here as zero.
             writer.Write((short) 0);    // Padding.
-            // Y is written before X. Load reads the first of these as X, so the order matters for
-            // round trips.
-            writer.Write(bac.Int16ToByteArray((short) Y));
+            // X is written before Y, the order Load reads them in.
             writer.Write(bac.Int16ToByteArray((short) X));
+            writer.Write(bac.Int16ToByteArray((short) Y));
             writer.Write(bac.Int16ToByteArray((short) Height));
             writer.Write(bac.Int16ToByteArray((short) Width));
             writer.Write((short) 0);    // Padding.

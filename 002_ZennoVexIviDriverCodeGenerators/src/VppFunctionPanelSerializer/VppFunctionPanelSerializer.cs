@@ -794,9 +794,9 @@ namespace ZennoVex.IviDriver.CodeGenerators.VppFunctionPanelSerializer
 					break;
 			}
 
-			//write out command function
+			//write out command function; the data type goes without its "Vi", e.g. IviFPType_Int32 as Load reads it
 			writer.WriteLine("7 \"{0}\" {1} {2} 1 {3} IviFPType_{4}",
-				this.Name, this.AttributeIDPosition, this.AttributeValuePosition, access, this.VisaType);
+				this.Name, this.AttributeIDPosition, this.AttributeValuePosition, access, this.VisaType.ToString().Substring(2));
 		}
 
 		#endregion
