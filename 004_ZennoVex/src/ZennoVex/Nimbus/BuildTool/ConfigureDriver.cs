@@ -56,7 +56,7 @@ namespace ZennoVex.Nimbus.BuildTool
       string command = String.Empty;
       // Each value is wrapped in quotes so paths containing spaces stay single arguments.
       return command +
-             string.Format("-targetAssemblyPath \"{0}\" -intermediateDirectory \"{1}\" -store \"{2}\"",
+             string.Format("/configure \"{0}\" \"{1}\" \"{2}\"",
                            TargetAssemblyPath,
                            RemoveTrailingSlash(IntermediateOutputDirectory),
                            ConfigStoreFilePath);

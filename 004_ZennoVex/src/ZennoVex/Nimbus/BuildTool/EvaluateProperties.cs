@@ -10,7 +10,7 @@ namespace ZennoVex.Nimbus.BuildTool
     using Microsoft.Build.Framework;
     using Microsoft.Build.Utilities;
 
-    using Resources;
+    using static Resources;
 
     /// <summary>
     /// Runs a separate MSBuild process against the project and turns the key=value lines it writes

@@ -4,7 +4,7 @@ namespace ZennoVex.Nimbus.BuildTool
 
     using Microsoft.Build.Framework;
 
-    using Resources;
+    using static Resources;
 
     /// <summary>
     /// Runs this same assembly as an external tool to build the version resource library.

@@ -51,10 +51,10 @@ namespace ZennoVex.Nimbus.BuildTool
                 {
                     using (Process process = Process.Start(startInfo))
                     {
-                        // Standard output is read to the end before the exit code is checked;
-                        // reading it lets the process finish, and ExitCode can only be read once
-                        // it has.
+                        // Standard output is read to the end before waiting, so a full pipe cannot
+                        // block makecab; ExitCode can only be read once the process has exited.
                         string output = process.StandardOutput.ReadToEnd();
+                        process.WaitForExit();
 
                         if (process.ExitCode != 0)
                         {

@@ -206,10 +206,10 @@ namespace ZennoVex.Nimbus.BuildTool
     private IEnumerable<ToolLogEntry> GetLogEntries(XDocument srcDoc)
     {
       // A missing root element yields no entries rather than an exception.
-      var outputs = ((srcDoc.Element("Outputs") != null) ? srcDoc.Element("Outputs").Elements("Output") : Enumerable.Empty<XElement>());
+      var outputs = ((srcDoc.Element("output") != null) ? srcDoc.Element("output").Elements("entry") : Enumerable.Empty<XElement>());
       foreach(XElement output in outputs)
       {
-        XAttribute xItemType = output.Attribute("ItemType");
+        XAttribute xItemType = output.Attribute("outputCollection");
         if(xItemType == null) continue;
 
         OutputCollection? collection = null;
@@ -266,13 +266,13 @@ namespace ZennoVex.Nimbus.BuildTool
         {
           // A non-exception entry without a Message element throws here and stops output
           // processing.
-          Message = entry.Element("Message").Value;
+          Message = entry.Element("message").Value;
         }
         
-        XElement xStartLineNumber = entry.Element("StartLineNumber");
-        XElement xEndLineNumber = entry.Element("EndLineNumber");
-        XElement xStartColumn = entry.Element("StartColumn");
-        XElement xEndColumn = entry.Element("EndColumn");
+        XElement xStartLineNumber = entry.Element("startLine");
+        XElement xEndLineNumber = entry.Element("endLine");
+        XElement xStartColumn = entry.Element("startColumn");
+        XElement xEndColumn = entry.Element("endColumn");
         XElement xSourceFilePath = entry.Element(StringDecoder.Decode("ᓜᓘᓞᓛᓌᓎᒯᓒᓕᓎᒹᓊᓝᓑ"));
         // Location details are used only when all five elements exist and every number parses;
         // otherwise the entry is logged without a location.
@@ -300,9 +300,9 @@ namespace ZennoVex.Nimbus.BuildTool
       /// <param name="entry">The exception entry to be formatted.</param>
       private string FormatAsMessage(XElement entry)
       {
-        var srcMsg = string.Format("[{0}] {1}", entry.Element("Type").Value, entry.Element("Message").Value);
+        var srcMsg = string.Format("[{0}] {1}", entry.Element("type").Value, entry.Element("message").Value);
 
-        var innerException = entry.Element("InnerException");
+        var innerException = entry.Element("innerException");
         // An empty InnerException element ends the chain, matching the empty marker that the
         // report writer emits.
         if(innerException != null && innerException.HasElements)

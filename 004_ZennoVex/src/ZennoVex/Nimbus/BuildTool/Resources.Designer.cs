@@ -107,5 +107,130 @@ namespace ZennoVex.Nimbus.BuildTool {
                 return ResourceManager.GetString("ImportPropertyGroup_ProjectDoesNotExist", resourceCulture);
             }
         }
+        
+        internal static string GenerateVersionPolicyFiles_Executing {
+            get {
+                return ResourceManager.GetString("GenerateVersionPolicyFiles_Executing", resourceCulture);
+            }
+        }
+        
+        internal static string MakeCab_CmdLineFormatString {
+            get {
+                return ResourceManager.GetString("MakeCab_CmdLineFormatString", resourceCulture);
+            }
+        }
+        
+        internal static string MakeCab_InputFileDoesNotExist {
+            get {
+                return ResourceManager.GetString("MakeCab_InputFileDoesNotExist", resourceCulture);
+            }
+        }
+        
+        internal static string MakeCab_MakeCabFailed {
+            get {
+                return ResourceManager.GetString("MakeCab_MakeCabFailed", resourceCulture);
+            }
+        }
+        
+        internal static string MakeCab_MakeCabFailed2 {
+            get {
+                return ResourceManager.GetString("MakeCab_MakeCabFailed2", resourceCulture);
+            }
+        }
+        
+        internal static string SignFile_SignToolFailed {
+            get {
+                return ResourceManager.GetString("SignFile_SignToolFailed", resourceCulture);
+            }
+        }
+        
+        internal static string SignFile_SignToolFailed2 {
+            get {
+                return ResourceManager.GetString("SignFile_SignToolFailed2", resourceCulture);
+            }
+        }
+        
+        internal static string SignFile_SignToolNotPresent {
+            get {
+                return ResourceManager.GetString("SignFile_SignToolNotPresent", resourceCulture);
+            }
+        }
+        
+        internal static string SignFile_TargetFileDoesNotExist {
+            get {
+                return ResourceManager.GetString("SignFile_TargetFileDoesNotExist", resourceCulture);
+            }
+        }
+        
+        internal static string _uExecuting {
+            get {
+                return ResourceManager.GetString("_uExecuting", resourceCulture);
+            }
+        }
+        
+        internal static string _uGenerateVersionPolicyComponentGroup_Executing {
+            get {
+                return ResourceManager.GetString("_uGenerateVersionPolicyComponentGroup_Executing", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   The strings that the tasks look up as Resource.Name.
+        /// </summary>
+        internal static class Resource {
+            internal static string CommandLine {
+                get {
+                    return ResourceManager.GetString("CommandLine", resourceCulture);
+                }
+            }
+            
+            internal static string MsBuildCommandLine {
+                get {
+                    return ResourceManager.GetString("MsBuildCommandLine", resourceCulture);
+                }
+            }
+            
+            internal static string MsBuildExe {
+                get {
+                    return ResourceManager.GetString("MsBuildExe", resourceCulture);
+                }
+            }
+            
+            internal static string MSBuildExeFileIsNotFoundInTheP1Directory {
+                get {
+                    return ResourceManager.GetString("MSBuildExeFileIsNotFoundInTheP1Directory", resourceCulture);
+                }
+            }
+            
+            internal static string MSBuildProjectFileFullPath {
+                get {
+                    return ResourceManager.GetString("MSBuildProjectFileFullPath", resourceCulture);
+                }
+            }
+            
+            internal static string MSBuildProjectFileValue {
+                get {
+                    return ResourceManager.GetString("MSBuildProjectFileValue", resourceCulture);
+                }
+            }
+            
+            internal static string P1ReplacementsMade {
+                get {
+                    return ResourceManager.GetString("P1ReplacementsMade", resourceCulture);
+                }
+            }
+            
+            internal static string PropertyTarget {
+                get {
+                    return ResourceManager.GetString("PropertyTarget", resourceCulture);
+                }
+            }
+            
+            internal static string ReplacingContentOfP1 {
+                get {
+                    return ResourceManager.GetString("ReplacingContentOfP1", resourceCulture);
+                }
+            }
+        }
     }
 }

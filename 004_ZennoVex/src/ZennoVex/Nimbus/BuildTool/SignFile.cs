@@ -84,9 +84,10 @@ namespace ZennoVex.Nimbus.BuildTool
                 {
                     using (Process process = Process.Start(startInfo))
                     {
-                        // Standard error is read to the end before the exit code is checked;
-                        // ExitCode can only be read once the process has exited.
+                        // Standard error is read to the end before waiting, so a full pipe cannot
+                        // block signtool; ExitCode can only be read once the process has exited.
                         string output = process.StandardError.ReadToEnd();
+                        process.WaitForExit();
 
                         if (process.ExitCode != 0)
                         {

@@ -5,11 +5,11 @@ namespace ZennoVex.Nimbus.BuildTool
 
     using Microsoft.Build.Framework;
 
-    using Resources;
+    using static Resources;
 
     /// <summary>
     /// Runs this assembly, or a copy of it with the same file name in ToolDirectory, in weave or
-    /// rename mode.
+    /// finalize (rename) mode.
     /// </summary>
     public sealed class WeaveDriver : NimbusToolTask
     {
@@ -34,7 +34,7 @@ namespace ZennoVex.Nimbus.BuildTool
 
         protected override string GenerateCommandLineCommands()
         {
-            var cmdSwitch = Rename ? "/rename" : "/weave";
+            var cmdSwitch = Rename ? "/finalize" : "/weave";
             // Both paths are quoted so paths containing spaces stay single arguments.
             return string.Format("{0} \"{1}\" \"{2}\"", cmdSwitch, TargetAssemblyPath, RemoveTrailingSlash(IntermediateOutputDirectory));
         }

@@ -1,0 +1,44 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Security.Cryptography.X509Certificates;
+using Xunit;
+
+namespace ZennoVex.Tests.Tasks
+{
+    /// <summary>Runs the example project under xbuild, which loads the tasks from the built 004 assembly.</summary>
+    public class XbuildTests
+    {
+        [Fact]
+        public void TasksRunUnderXbuild()
+        {
+            string dir = Tools.TempDir();
+            var environment = new Dictionary<string, string>
+            {
+                { "PATH", Tools.Stub("makecab") + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH") },
+                { "XDG_CONFIG_HOME", Path.Combine(dir, "config") },
+                { "MONO_IOMAP", "all" }
+            };
+            string p12 = Path.Combine(dir, "signer.p12");
+            Assert.Equal(0, Tools.Run("makecert", $"-r -n \"CN=Example Signer\" -p12 \"{p12}\" pw \"{dir}/signer.cer\"", out _));
+            Assert.Equal(0, Tools.Run("certmgr", $"-add -c -p pw My \"{p12}\"", out _, environment));
+            string thumbprint = new X509Certificate2(p12, "pw").Thumbprint;
+
+            int exitCode = Tools.Run("xbuild", $"/nologo /v:n /p:CertificateThumbprint={thumbprint} \"{Path.Combine(Tools.Root, "examples/Tasks.proj")}\"", out string log, environment);
+
+            Assert.True(exitCode == 0, log);
+            Assert.Contains("UpdateFile: AssemblyVersion=2.1.0.0 AssemblyFileVersion=1.0.0.0", log);
+            Assert.Contains("ImportPropertyGroup: 2 Major=2 Minor=1", log);
+            Assert.Contains("EvaluateProperties: DriverName=SampleDriver DriverVersion=3.0.1", log);
+            Assert.Contains("MakeCab: ", log);
+            Assert.Contains("SignDriver: strong name verified", log);
+            Assert.Equal(thumbprint, new X509Certificate2(X509Certificate.CreateFromSignedFile(Path.Combine(Tools.Root, "examples/obj/tasks/Signed.dll"))).Thumbprint);
+            // Each task's mistake case logs its error, turned into a warning by ContinueOnError.
+            Assert.Contains("Missing.proj' does not exist.", log);
+            Assert.Contains("MSBuild.exe was not found in the directory", log);
+            Assert.Contains("Missing.txt' does not exist.", log);
+            Assert.Contains("Missing.dll' does not exist.", log);
+            Assert.Contains("sn.exe' could not be found", log);
+        }
+    }
+}
