@@ -7,6 +7,7 @@ using Ivi.ConfigServer.Interop;
 using Microsoft.Cci;
 using Microsoft.Cci.MutableCodeModel;
 using ZennoVex.Cil.Extensions;
+using ZennoVex.Cil.Operations;
 
 namespace ZennoVex.Nimbus.BuildTool
 {

@@ -5,6 +5,7 @@ using Microsoft.Cci;
 using Microsoft.Cci.MutableCodeModel;
 
 using ZennoVex.Cil.Extensions;
+using ZennoVex.Cil.Operations;
 using ZennoVex.IviDriver.CodeGenerators;
 using System.IO;
 

@@ -28,7 +28,7 @@ namespace ZennoVex.Nimbus.BuildTool
             try
             {
                 Assembly driverAssembly = Assembly.LoadFrom (driverAssemblyPath);
-                StringBuilder content   = new StringBuilder (IviVersionIdFileTemplate.VersionInfo);
+                StringBuilder content   = new StringBuilder (IviVersionIdFileTemplate.IviVersionIdFile);
 
                 Version fileVersion = GetFileVersion (driverAssembly);
                 content.Replace ("%driver.majorVersion%", fileVersion.Major.ToString());

@@ -24,7 +24,7 @@ namespace ZennoVex.Nimbus.BuildTool
             {
                 // This must run before anything that loads referenced assemblies, including
                 // argument parsing and CCI types.
-                EmbeddedAssemblyResolver.Initialize();
+                EmbeddedAssemblyLoader.Preload();
 
                 CommandLineArguments commandLineArgs = CommandLineArguments.Parse(args);
                 if (commandLineArgs == null)

@@ -1,0 +1,9 @@
+// Namespaces that the weaver files name only in a using directive; no type of them is used, so they
+// only have to exist for those directives to bind.
+namespace Ivi.ConfigServer.Interop { }
+namespace Ivi.Driver { }
+namespace ZennoVex.IviComDriver.CodeGenerators { }
+namespace ZennoVex.IviNetDriver.CodeGenerators { }
+namespace ZennoVex.IviDriver.CodeGenerators.Extensions { }
+namespace ZennoVex.IviDriver.ObjectModel { }
+namespace ZennoVex.Utility { }
