@@ -32,6 +32,10 @@ namespace ZennoVex.Tests.Tasks
             Assert.Contains("EvaluateProperties: DriverName=SampleDriver DriverVersion=3.0.1", log);
             Assert.Contains("MakeCab: ", log);
             Assert.Contains("SignDriver: strong name verified", log);
+            Assert.Contains("Help3/Content/topic.htm", log);
+            Assert.Contains("AssemblyHasAttribute: True SampleDriver", log);
+            Assert.Contains("GenerateVersionPolicyFiles: policy.1.0.Driver.config policy.1.0.Driver.dll", log);
+            Assert.True(File.Exists(Path.Combine(Tools.Root, "examples/obj/tasks/policy/VersionPolicy.wxs")));
             Assert.Equal(thumbprint, new X509Certificate2(X509Certificate.CreateFromSignedFile(Path.Combine(Tools.Root, "examples/obj/tasks/Signed.dll"))).Thumbprint);
             // Each task's mistake case logs its error, turned into a warning by ContinueOnError.
             Assert.Contains("Missing.proj' does not exist.", log);
@@ -39,6 +43,8 @@ namespace ZennoVex.Tests.Tasks
             Assert.Contains("Missing.txt' does not exist.", log);
             Assert.Contains("Missing.dll' does not exist.", log);
             Assert.Contains("sn.exe' could not be found", log);
+            Assert.Contains("Input folder was not found", log);
+            Assert.Contains("Driver assembly not found", log);
         }
     }
 }

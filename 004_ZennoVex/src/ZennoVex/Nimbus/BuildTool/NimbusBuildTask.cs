@@ -52,5 +52,21 @@ namespace ZennoVex.Nimbus.BuildTool
 
             return path;
         }
+
+        /// <summary>
+        /// The WiX platform name of the bitness: "x86" or "x64".
+        /// </summary>
+        private protected string GetBitness(Bitness bitness)
+        {
+            return (bitness == Bitness.Bit64) ? "x64" : "x86";
+        }
+
+        /// <summary>
+        /// The Win64 attribute, with its leading space, for a WiX component of the bitness.
+        /// </summary>
+        private protected string GetWin64Attribute(Bitness bitness)
+        {
+            return (bitness == Bitness.Bit64) ? @" Win64=""yes""" : @" Win64=""no""";
+        }
     }
 }

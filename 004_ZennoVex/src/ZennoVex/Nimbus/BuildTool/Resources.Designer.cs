@@ -174,6 +174,84 @@ namespace ZennoVex.Nimbus.BuildTool {
             }
         }
         
+        internal static string HelpCompileGroupCode {
+            get {
+                return ResourceManager.GetString("HelpCompileGroupCode", resourceCulture);
+            }
+        }
+        
+        internal static string HelpCompileGroupFilename {
+            get {
+                return ResourceManager.GetString("HelpCompileGroupFilename", resourceCulture);
+            }
+        }
+        
+        internal static string HelpCompileGroupMessage {
+            get {
+                return ResourceManager.GetString("HelpCompileGroupMessage", resourceCulture);
+            }
+        }
+        
+        internal static string HelpCompileLogMessage {
+            get {
+                return ResourceManager.GetString("HelpCompileLogMessage", resourceCulture);
+            }
+        }
+        
+        internal static string HelpCompileOutput {
+            get {
+                return ResourceManager.GetString("HelpCompileOutput", resourceCulture);
+            }
+        }
+        
+        internal static string HelpCompileOutputCompress {
+            get {
+                return ResourceManager.GetString("HelpCompileOutputCompress", resourceCulture);
+            }
+        }
+        
+        internal static string HelpCompileOutputInvalidAttribute {
+            get {
+                return ResourceManager.GetString("HelpCompileOutputInvalidAttribute", resourceCulture);
+            }
+        }
+        
+        internal static string HelpCompileOutputError {
+            get {
+                return ResourceManager.GetString("HelpCompileOutputError", resourceCulture);
+            }
+        }
+        
+        internal static string HelpCompileOutputWarning {
+            get {
+                return ResourceManager.GetString("HelpCompileOutputWarning", resourceCulture);
+            }
+        }
+        
+        internal static string HelpCompiler {
+            get {
+                return ResourceManager.GetString("HelpCompiler", resourceCulture);
+            }
+        }
+        
+        internal static string IgnoringErrors {
+            get {
+                return ResourceManager.GetString("IgnoringErrors", resourceCulture);
+            }
+        }
+        
+        internal static string IgnoringWarnings {
+            get {
+                return ResourceManager.GetString("IgnoringWarnings", resourceCulture);
+            }
+        }
+        
+        internal static string InvokingProcess {
+            get {
+                return ResourceManager.GetString("InvokingProcess", resourceCulture);
+            }
+        }
+        
         /// <summary>
         ///   The strings that the tasks look up as Resource.Name.
         /// </summary>
