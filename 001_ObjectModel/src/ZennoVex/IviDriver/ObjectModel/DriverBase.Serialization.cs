@@ -2,6 +2,8 @@ namespace ZennoVex.IviDriver.ObjectModel
 {
     using System.Linq;
     using System.Xml.Linq;
+    using ZennoVex.IviDriver.ObjectModel.IviC;
+    using ZennoVex.IviDriver.ObjectModel.IviCom;
     using ZennoVex.IviDriver.ObjectModel.IviNet;
     using ZennoVex.IviDriver.ObjectModel.Serialization;
 
@@ -45,6 +47,8 @@ namespace ZennoVex.IviDriver.ObjectModel
                 new XAttribute("Name", c.Name),
                 XmlModel.Attribute("Version", c.Version),
                 null == c.IviNetRootInterface ? null : IviNetXmlWriter.WriteTypeReference(ns + "IviNetRootInterface", c.IviNetRootInterface))));
+
+            root.Add(this.IviCom?.WriteXml(ns), this.IviC?.WriteXml(ns));
         }
 
         /// <summary>
@@ -100,6 +104,9 @@ namespace ZennoVex.IviDriver.ObjectModel
                     XmlModel.ReadVersion(element, "Version"),
                     null == iviNetRootInterface ? null : (IviNetInterface)reader.ReadTypeReference(iviNetRootInterface)));
             }
+
+            root.Elements(ns + "IviCom").ToList().ForEach(e => (this.IviCom = new IviComInfo(this)).ReadXml(e, ns));
+            root.Elements(ns + "IviC").ToList().ForEach(e => (this.IviC = new IviCInfo(this)).ReadXml(e, ns));
         }
     }
 }
