@@ -83,7 +83,7 @@ namespace ZennoVex.Nimbus.BuildTool
                 byte[] resource = GetBinaryResource(assemblyFilePath, resourceId);
                 if (resource != null)
                 {
-                    using (ZipFile zipFile = ZipFile.Read(resource))
+                    using (Ionic.Zip.ZipFile zipFile = Ionic.Zip.ZipFile.Read(new MemoryStream(resource)))
                     {
                         // Only the first entry of the archive is read; any further entries are
                         // ignored.

@@ -82,7 +82,7 @@ namespace ZennoVex.Nimbus.BuildTool
             }
             else
             {
-                result.Append(MatlabInterfaceFileTemplate.GetCulture());
+                result.Append(MatlabInterfaceFileTemplate.GetResourceText00());
             }
 
             return result.ToString();

@@ -3,7 +3,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
     /// <summary>
     /// This type represents one member of an IVI-COM enum.
     /// </summary>
-    public class IviComEnumMember
+    public partial class IviComEnumMember
     {
         /// <summary>
         /// Gets or sets the name of the member.

@@ -3,9 +3,9 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
     /// <summary>
     /// This type represents an IVI-COM interface.
     /// </summary>
-    public class IviComInterface : IviComType
+    public partial class IviComInterface : IviComType
     {
-        private readonly NamedItemCollection<IviComProperty> properties = new NamedItemCollection<IviComProperty>(x => x.Name);
+        private readonly NamedItemCollection<IviComProperty> properties;
 
         /// <summary>
         /// Gets or sets the interface this interface derives from.

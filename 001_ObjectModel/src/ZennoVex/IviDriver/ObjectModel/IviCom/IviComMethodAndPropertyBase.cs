@@ -3,7 +3,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
     /// <summary>
     /// This type is the base of the methods and properties of an IVI-COM interface.
     /// </summary>
-    public abstract class IviComMethodAndPropertyBase
+    public abstract partial class IviComMethodAndPropertyBase
     {
         /// <summary>
         /// Gets or sets the name of the method or property.

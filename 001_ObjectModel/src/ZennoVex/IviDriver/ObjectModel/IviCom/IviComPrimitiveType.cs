@@ -18,11 +18,17 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
         /// <summary>The double type.</summary>
         public static readonly IviComPrimitiveType Double = new IviComPrimitiveType("DOUBLE", 0.0);
 
+        /// <summary>The 16-bit integer type.</summary>
+        public static readonly IviComPrimitiveType Int16 = new IviComPrimitiveType("SHORT", (short)0);
+
         /// <summary>The 32-bit integer type.</summary>
         public static readonly IviComPrimitiveType Int32 = new IviComPrimitiveType("LONG", 0);
 
         /// <summary>The string type.</summary>
         public static readonly IviComPrimitiveType String = new IviComPrimitiveType("BSTR", string.Empty);
+
+        /// <summary>The type a method returns when it returns no value.</summary>
+        public static readonly IviComPrimitiveType Void = new IviComPrimitiveType("VOID", null);
 
         /// <summary>
         /// Gets the value a new item of this type holds.
@@ -32,6 +38,6 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
         /// <summary>
         /// All primitive types, looked up by name when a project is read back.
         /// </summary>
-        internal static readonly IviComPrimitiveType[] All = { Boolean, Double, Int32, String };
+        internal static readonly IviComPrimitiveType[] All = { Boolean, Double, Int16, Int32, String, Void };
     }
 }

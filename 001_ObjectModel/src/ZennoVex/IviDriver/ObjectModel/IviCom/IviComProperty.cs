@@ -3,7 +3,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
     /// <summary>
     /// This type represents a property of an IVI-COM interface.
     /// </summary>
-    public class IviComProperty : IviComMethodAndPropertyBase
+    public partial class IviComProperty : IviComMethodAndPropertyBase
     {
         private readonly SimulationInfo simulation = new SimulationInfo();
 

@@ -5,7 +5,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
     /// <summary>
     /// This type is the base of every type declared in an IVI-COM type library.
     /// </summary>
-    public abstract class IviComType
+    public abstract partial class IviComType
     {
         /// <summary>
         /// Gets or sets the name of the type.

@@ -5,7 +5,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
     /// <summary>
     /// This type represents an IVI-COM type library.
     /// </summary>
-    public class IviComTypeLibrary
+    public partial class IviComTypeLibrary
     {
         private readonly NamedItemCollection<IviComClass> classes = new NamedItemCollection<IviComClass>(x => x.Name);
         private readonly NamedItemCollection<IviComInterface> interfaces = new NamedItemCollection<IviComInterface>(x => x.Name);

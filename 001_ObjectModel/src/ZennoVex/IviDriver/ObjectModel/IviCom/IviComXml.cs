@@ -12,7 +12,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
     /// each other by name; names are resolved over the driver's type library and every library
     /// it references once all of them are read.
     /// </summary>
-    internal static class IviComXml
+    internal static partial class IviComXml
     {
         internal static XElement WriteTypeLibrary(XNamespace ns, IviComTypeLibrary lib)
         {
@@ -31,7 +31,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
                 lib.ReferencedTypeLibraries.Select(r => WriteTypeLibrary(ns, r)),
                 lib.Interfaces.Select(i => WriteType(ns + "Interface", i,
                     XmlModel.Attribute("BaseInterface", i.BaseInterface == null ? null : i.BaseInterface.Name),
-                    i.Properties.Select(p => WriteProperty(ns, p)))),
+                    i.Properties.Select(p => WriteProperty(ns, p)),
+                    i.Methods.Select(m => WriteMethod(ns, m)))),
                 lib.Enums.Select(e => WriteEnum(ns + "Enum", ns, e)),
                 lib.Classes.Select(c => WriteType(ns + "Class", c,
                     XmlModel.Attribute("ProgId", c.ProgId),
@@ -43,7 +44,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
         private static XElement WriteEnum(XName name, XNamespace ns, IviComEnum enumType)
         {
             return WriteType(name, enumType, enumType.Members.Select(m => new XElement(ns + "Member",
-                XmlModel.Attribute("Name", m.Name), XmlModel.Attribute("Value", m.Value), XmlModel.Attribute("ErrorMessage", m.ErrorMessage))));
+                XmlModel.Attribute("Name", m.Name), XmlModel.Attribute("Value", m.Value), XmlModel.Attribute("ErrorMessage", m.ErrorMessage),
+                XmlModel.Attribute("HelpSummary", m.HelpSummary))));
         }
 
         private static IviComEnum ReadEnum(XElement element, XNamespace ns, IviComTypeLibrary lib)
@@ -55,7 +57,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
                 {
                     Name = (string)m.Attribute("Name"),
                     Value = (int)m.Attribute("Value"),
-                    ErrorMessage = (string)m.Attribute("ErrorMessage")
+                    ErrorMessage = (string)m.Attribute("ErrorMessage"),
+                    HelpSummary = (string)m.Attribute("HelpSummary")
                 });
             }
             return enumType;
@@ -114,6 +117,10 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
                 {
                     iface.Properties.Add(ReadProperty(p, ns, fixups));
                 }
+                foreach (XElement m in e.Elements(ns + "Method"))
+                {
+                    iface.Methods.Add(ReadMethod(m, ns, fixups));
+                }
                 lib.Interfaces.Add(iface);
             }
             foreach (XElement e in element.Elements(ns + "Class"))
@@ -169,6 +176,9 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
                 XmlModel.Attribute("Name", p.Name),
                 XmlModel.Attribute("Access", p.Access),
                 XmlModel.Attribute("Type", p.Type == null ? null : p.Type.Name),
+                XmlModel.Attribute("IsArray", p.IsArray),
+                XmlModel.Attribute("HelpSummary", p.HelpSummary),
+                WriteParameters(ns, p),
                 new XElement(ns + "Simulation", XmlModel.Attribute("Style", p.Simulation.Style),
                     p.Simulation.DataMap.Select(d => new XElement(ns + "Data",
                         XmlModel.Attribute("Model", d.Key),
@@ -181,8 +191,11 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
             var p = new IviComProperty
             {
                 Name = (string)element.Attribute("Name"),
-                Access = XmlModel.ReadEnum<PropertyAccess>(element, "Access")
+                Access = XmlModel.ReadEnum<PropertyAccess>(element, "Access"),
+                IsArray = (bool)element.Attribute("IsArray"),
+                HelpSummary = (string)element.Attribute("HelpSummary")
             };
+            ReadParameters(element, ns, p, fixups);
             string typeName = (string)element.Attribute("Type");
             if (typeName != null)
             {

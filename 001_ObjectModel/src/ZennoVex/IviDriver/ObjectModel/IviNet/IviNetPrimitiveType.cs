@@ -27,6 +27,14 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
         }
 
         /// <summary>
+        /// Gets the type a method returns when it returns no value.
+        /// </summary>
+        public static IviNetType Void
+        {
+            get { return ByType[typeof(void)]; }
+        }
+
+        /// <summary>
         /// Gets the runtime type a primitive type stands for.
         /// </summary>
         internal Type RuntimeType { get; private set; }
