@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Xunit;
 using ZennoVex.IviComDriver.ObjectModel;
@@ -14,6 +15,8 @@ namespace ZennoVex.Tests.IviComObjectModel
 
         bool Overflow { get; }
 
+        long Ticks { get; }
+
         IIviTestCounterTrigger Trigger { get; }
     }
 
@@ -24,10 +27,10 @@ namespace ZennoVex.Tests.IviComObjectModel
 
     public class IviComDriverTests
     {
-        private static Driver Create(string name, bool iviC, bool cloning = false)
+        private static Driver Create(string name, bool iviC, bool cloning = false, string iviCClass = "IviTestCounter")
         {
             return IviComDriverFactory.CreateDriver(name, name + "-1", "Vendor", "Maker", "Corp", iviC, name.ToUpperInvariant(),
-                true, LxiComplianceLevel.None, new[] { "IviTestCounter" }, string.Empty, "IviTestCounter", false, cloning);
+                true, LxiComplianceLevel.None, new[] { "IviTestCounter" }, iviCClass, "IviTestCounter", false, cloning);
         }
 
         [Fact]
@@ -46,11 +49,14 @@ namespace ZennoVex.Tests.IviComObjectModel
             Assert.All(lib.ErrorAndWarningCodesEnum.Members, m => Assert.Contains("_ACME34_", m.Name));
             Assert.Equal("ACME34", driver.IviC.Library.Prefix);
             Assert.Equal("ACME34", driver.SoftwareModuleName);
-            // Without Int64 attributes the factory removed the Int64 accessors again.
-            Assert.Empty(driver.IviC.Library.RootNode.Functions);
             Assert.Null(Create("Plain", false).IviC);
+        }
 
-            // The instrument class: the root class implements its interfaces; simulatable properties get defaults.
+        [Fact]
+        public void InstrumentClassGivesInterfacesSimulationAndIviCAttributes()
+        {
+            Driver driver = Create("Acme34", true);
+            IviComClass cls = driver.IviCom.TypeLib.Classes["Acme34"];
             Assert.Same(driver.IviInstrumentClasses.Single(), driver.IviCom.MatlabPrimaryInstrumentClass);
             IviComInterface counter = cls.BaseInterfaces["IIviTestCounter"];
             IviComInterface trigger = cls.BaseInterfaces["IIviTestCounterTrigger"];
@@ -61,6 +67,18 @@ namespace ZennoVex.Tests.IviComObjectModel
             Assert.Equal(SimulationStyle.Static, counter.Properties["Overflow"].Simulation.Style);
             Assert.Equal(false, counter.Properties["Overflow"].Simulation.DataMap[string.Empty].Value);
             Assert.Equal(0, trigger.Properties["Count"].Simulation.DataMap[string.Empty].Value);
+
+            // The IVI-C class gives the IVI-C library its attributes; with an Int64 one the Int64 accessors stay.
+            IviCBranchNode root = driver.IviC.Library.RootNode;
+            Assert.Equal(2, root.Functions.Count);
+            Assert.Equal(new[] { "Gate", "Overflow", "Ticks", "Count" }, root.Branches.SelectMany(b => b.Attributes).Select(a => a.Name));
+            Assert.Same(IviCPrimitiveType.Int64, root.Branches.First().Attributes.Last().Type);
+            IviCBranchNode noIviCClass = Create("Wrap", true, iviCClass: string.Empty).IviC.Library.RootNode;
+            Assert.Empty(noIviCClass.Branches);
+            Assert.Empty(noIviCClass.Functions);
+
+            Assert.Throws<ArgumentException>(() => IviComDriverFactory.CreateDriver("X", "X", "V", "M", "C", false, string.Empty,
+                false, LxiComplianceLevel.None, new[] { "IviNoSuchClass" }, string.Empty, string.Empty, false, false));
         }
 
         [Fact]

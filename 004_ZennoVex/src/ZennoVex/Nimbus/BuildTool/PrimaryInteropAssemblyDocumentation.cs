@@ -20,6 +20,7 @@ namespace ZennoVex.Nimbus.BuildTool
             { IviComPrimitiveType.Double, typeof(double).FullName },
             { IviComPrimitiveType.Int16, typeof(short).FullName },
             { IviComPrimitiveType.Int32, typeof(int).FullName },
+            { IviComPrimitiveType.Int64, typeof(long).FullName },
             { IviComPrimitiveType.String, typeof(string).FullName }
         };
 

@@ -24,6 +24,9 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
         /// <summary>The 32-bit integer type.</summary>
         public static readonly IviComPrimitiveType Int32 = new IviComPrimitiveType("LONG", 0);
 
+        /// <summary>The 64-bit integer type.</summary>
+        public static readonly IviComPrimitiveType Int64 = new IviComPrimitiveType("__int64", 0L);
+
         /// <summary>The string type.</summary>
         public static readonly IviComPrimitiveType String = new IviComPrimitiveType("BSTR", string.Empty);
 
@@ -38,6 +41,6 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
         /// <summary>
         /// All primitive types, looked up by name when a project is read back.
         /// </summary>
-        internal static readonly IviComPrimitiveType[] All = { Boolean, Double, Int16, Int32, String, Void };
+        internal static readonly IviComPrimitiveType[] All = { Boolean, Double, Int16, Int32, Int64, String, Void };
     }
 }
