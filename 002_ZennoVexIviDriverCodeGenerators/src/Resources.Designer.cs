@@ -99,5 +99,707 @@ namespace ZennoVex.IviDriver.CodeGenerators {
                 return ResourceManager.GetString("UnsupportedVisualStudioVersion", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up the localized name of the interface that class pages leave out.
+        /// </summary>
+        internal static string CoreSystemUnavailableInterfaceName {
+            get {
+                return ResourceManager.GetString("CoreSystemUnavailableInterfaceName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized summary of an overloaded constructor in a member list.
+        /// </summary>
+        internal static string CustomFilesInfoConstructor {
+            get {
+                return ResourceManager.GetString("CustomFilesInfoConstructor", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized text of the constructors list of a type.
+        /// </summary>
+        internal static string CustomFilesInfoConstructors {
+            get {
+                return ResourceManager.GetString("CustomFilesInfoConstructors", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized custom-field type name of the struct pages.
+        /// </summary>
+        internal static string CustomFilesInfoFile {
+            get {
+                return ResourceManager.GetString("CustomFilesInfoFile", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized summary of an overloaded method in a member list.
+        /// </summary>
+        internal static string CustomFilesInfoMethod {
+            get {
+                return ResourceManager.GetString("CustomFilesInfoMethod", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized text of the methods list of a type.
+        /// </summary>
+        internal static string CustomFilesInfoMethods {
+            get {
+                return ResourceManager.GetString("CustomFilesInfoMethods", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized note on the page of one overload.
+        /// </summary>
+        internal static string DescriptionMethodOverloadNote {
+            get {
+                return ResourceManager.GetString("DescriptionMethodOverloadNote", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized name of the base class of all enumerations.
+        /// </summary>
+        internal static string EnumClassName {
+            get {
+                return ResourceManager.GetString("EnumClassName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$GENERATED_METHOD_AND_PROPERTY_PARAMETER_DESCRIPTION_TAG$$$ of the method pages.
+        /// </summary>
+        internal static string GeneratedMethodAndPropertyParameterDescription_Tag {
+            get {
+                return ResourceManager.GetString("GeneratedMethodAndPropertyParameterDescription_Tag", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized summary of an overloaded constructor.
+        /// </summary>
+        internal static string HelpSeeOverloadedConstructorsText {
+            get {
+                return ResourceManager.GetString("HelpSeeOverloadedConstructorsText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized summary of an overloaded method.
+        /// </summary>
+        internal static string HelpSeeOverloadedText {
+            get {
+                return ResourceManager.GetString("HelpSeeOverloadedText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized text added to the methods page of an interface.
+        /// </summary>
+        internal static string InterfaceMethodsContentsAdded {
+            get {
+                return ResourceManager.GetString("InterfaceMethodsContentsAdded", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized title of the constructors node of a class.
+        /// </summary>
+        internal static string IviNetClassConstructorsNodeText {
+            get {
+                return ResourceManager.GetString("IviNetClassConstructorsNodeText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized title of the methods node of a class.
+        /// </summary>
+        internal static string IviNetClassMethodsNodeText {
+            get {
+                return ResourceManager.GetString("IviNetClassMethodsNodeText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized title of the constructor list section.
+        /// </summary>
+        internal static string IviNetConstructorListSectionTitle {
+            get {
+                return ResourceManager.GetString("IviNetConstructorListSectionTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$METHOD_AND_PROPERTY_PARAMETER_DESCRIPTION_REP_CAP_ANCHOR_TAG$$$ of the method pages.
+        /// </summary>
+        internal static string MethodAndPropertyParameterDescriptionRepCapAnchor_Tag {
+            get {
+                return ResourceManager.GetString("MethodAndPropertyParameterDescriptionRepCapAnchor_Tag", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$METHOD_AND_PROPERTY_PARAMETER_DESCRIPTION_REP_CAP_NAME_TAG$$$ of the method pages.
+        /// </summary>
+        internal static string MethodAndPropertyParameterDescriptionRepCapName_Tag {
+            get {
+                return ResourceManager.GetString("MethodAndPropertyParameterDescriptionRepCapName_Tag", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$METHOD_AND_PROPERTY_PARAMETER_DIRECTION_TAG$$$ of the method pages.
+        /// </summary>
+        internal static string MethodAndPropertyParameterDirection_Tag {
+            get {
+                return ResourceManager.GetString("MethodAndPropertyParameterDirection_Tag", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$METHOD_AND_PROPERTY_PARAMETER_NAME_TAG$$$ of the method pages.
+        /// </summary>
+        internal static string MethodAndPropertyParameterName_Tag {
+            get {
+                return ResourceManager.GetString("MethodAndPropertyParameterName_Tag", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$METHOD_AND_PROPERTY_PARAMETER_TYPE_TAG$$$ of the method pages.
+        /// </summary>
+        internal static string MethodAndPropertyParameterType_Tag {
+            get {
+                return ResourceManager.GetString("MethodAndPropertyParameterType_Tag", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$METHOD_AND_PROPERTY_TYPE_ARRAY_SUFFIX$$$ of the method pages.
+        /// </summary>
+        internal static string MethodAndPropertyType_ArraySuffix {
+            get {
+                return ResourceManager.GetString("MethodAndPropertyType_ArraySuffix", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$METHOD_AND_PROPERTY_TYPE_LINK_URL$$$ of the method pages.
+        /// </summary>
+        internal static string MethodAndPropertyType_LinkURL {
+            get {
+                return ResourceManager.GetString("MethodAndPropertyType_LinkURL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$METHOD_AND_PROPERTY_TYPE_NAME$$$ of the method pages.
+        /// </summary>
+        internal static string MethodAndPropertyType_Name {
+            get {
+                return ResourceManager.GetString("MethodAndPropertyType_Name", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized format of a method name qualified with its type.
+        /// </summary>
+        internal static string MethodFullNameFormat {
+            get {
+                return ResourceManager.GetString("MethodFullNameFormat", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized summary of an overloaded method in a member table.
+        /// </summary>
+        internal static string MethodOverload {
+            get {
+                return ResourceManager.GetString("MethodOverload", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized custom-field type name of the method pages.
+        /// </summary>
+        internal static string MethodUsageParagraphTag {
+            get {
+                return ResourceManager.GetString("MethodUsageParagraphTag", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized prefix of the design-mode id of a parameter description.
+        /// </summary>
+        internal static string ParameterBookmark_Prefix {
+            get {
+                return ResourceManager.GetString("ParameterBookmark_Prefix", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized parameter name of the driver.
+        /// </summary>
+        internal static string ParameterNameDriver {
+            get {
+                return ResourceManager.GetString("ParameterNameDriver", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized parameter name of the method.
+        /// </summary>
+        internal static string ParameterNameNull {
+            get {
+                return ResourceManager.GetString("ParameterNameNull", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized parameter name of the overloaded method.
+        /// </summary>
+        internal static string ParameterNameOverloadedMethod {
+            get {
+                return ResourceManager.GetString("ParameterNameOverloadedMethod", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized design-mode text of a parameter without description.
+        /// </summary>
+        internal static string ParameterSummaryLongText {
+            get {
+                return ResourceManager.GetString("ParameterSummaryLongText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$SUPPORTED_COMMAND_SUPPORTED_MODEL_TAG$$$ of the method pages.
+        /// </summary>
+        internal static string SupportedCommand_SupportedModel_Tag {
+            get {
+                return ResourceManager.GetString("SupportedCommand_SupportedModel_Tag", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized name of the System namespace.
+        /// </summary>
+        internal static string SystemNamespaceName {
+            get {
+                return ResourceManager.GetString("SystemNamespaceName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_CLASS_METHOD_ENTRIES$$$ of the method pages.
+        /// </summary>
+        internal static string TagClassMethodEntries {
+            get {
+                return ResourceManager.GetString("TagClassMethodEntries", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_DOC_CLASS_NAME$$$ of the method pages.
+        /// </summary>
+        internal static string TagDocClassName {
+            get {
+                return ResourceManager.GetString("TagDocClassName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_DOC_INTERFACE_NAME$$$ of the method pages.
+        /// </summary>
+        internal static string TagDocInterfaceName {
+            get {
+                return ResourceManager.GetString("TagDocInterfaceName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_DOC_STRUCT_NAME$$$ of the method pages.
+        /// </summary>
+        internal static string TagDocStructName {
+            get {
+                return ResourceManager.GetString("TagDocStructName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_INTERFACE_METHOD_ENTRIES$$$ of the method pages.
+        /// </summary>
+        internal static string TagInterfaceMethodEntries {
+            get {
+                return ResourceManager.GetString("TagInterfaceMethodEntries", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_METHOD_ASSEMBLY_FILE$$$ of the method pages.
+        /// </summary>
+        internal static string TagMethodAssemblyFile {
+            get {
+                return ResourceManager.GetString("TagMethodAssemblyFile", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_METHOD_ASSEMBLY_LINK$$$ of the method pages.
+        /// </summary>
+        internal static string TagMethodAssemblyLink {
+            get {
+                return ResourceManager.GetString("TagMethodAssemblyLink", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_METHOD_ASSEMBLY_NAME$$$ of the method pages.
+        /// </summary>
+        internal static string TagMethodAssemblyName {
+            get {
+                return ResourceManager.GetString("TagMethodAssemblyName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_METHOD_COMMAND_ENTRIES$$$ of the method pages.
+        /// </summary>
+        internal static string TagMethodCommandEntries {
+            get {
+                return ResourceManager.GetString("TagMethodCommandEntries", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_METHOD_COMMANDS$$$ of the method pages.
+        /// </summary>
+        internal static string TagMethodCommands {
+            get {
+                return ResourceManager.GetString("TagMethodCommands", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_METHOD_DESCRIPTION$$$ of the method pages.
+        /// </summary>
+        internal static string TagMethodDescription {
+            get {
+                return ResourceManager.GetString("TagMethodDescription", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_METHOD_EXCEPTIONS$$$ of the method pages.
+        /// </summary>
+        internal static string TagMethodExceptions {
+            get {
+                return ResourceManager.GetString("TagMethodExceptions", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_METHOD_FULL_NAME$$$ of the method pages.
+        /// </summary>
+        internal static string TagMethodFullName {
+            get {
+                return ResourceManager.GetString("TagMethodFullName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_METHOD_GENERIC_PARAMETERS$$$ of the method pages.
+        /// </summary>
+        internal static string TagMethodGenericParameters {
+            get {
+                return ResourceManager.GetString("TagMethodGenericParameters", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_METHOD_NAME$$$ of the method pages.
+        /// </summary>
+        internal static string TagMethodName {
+            get {
+                return ResourceManager.GetString("TagMethodName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_METHOD_NAMESPACE$$$ of the method pages.
+        /// </summary>
+        internal static string TagMethodNamespace {
+            get {
+                return ResourceManager.GetString("TagMethodNamespace", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_METHOD_OVERLOAD_NOTE$$$ of the method pages.
+        /// </summary>
+        internal static string TagMethodOverloadNote {
+            get {
+                return ResourceManager.GetString("TagMethodOverloadNote", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_METHOD_OVERLOAD_USAGE_LINK$$$ of the method pages.
+        /// </summary>
+        internal static string TagMethodOverloadUsageLink {
+            get {
+                return ResourceManager.GetString("TagMethodOverloadUsageLink", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_METHOD_OVERLOADS$$$ of the method pages.
+        /// </summary>
+        internal static string TagMethodOverloads {
+            get {
+                return ResourceManager.GetString("TagMethodOverloads", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_METHOD_PARAMETER_DESCRIPTIONS$$$ of the method pages.
+        /// </summary>
+        internal static string TagMethodParameterDescriptions {
+            get {
+                return ResourceManager.GetString("TagMethodParameterDescriptions", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_METHOD_PARAMETERS$$$ of the method pages.
+        /// </summary>
+        internal static string TagMethodParameters {
+            get {
+                return ResourceManager.GetString("TagMethodParameters", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_METHOD_PARENT_TYPE_KIND$$$ of the method pages.
+        /// </summary>
+        internal static string TagMethodParentTypeKind {
+            get {
+                return ResourceManager.GetString("TagMethodParentTypeKind", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_METHOD_REQUIREMENTS$$$ of the method pages.
+        /// </summary>
+        internal static string TagMethodRequirements {
+            get {
+                return ResourceManager.GetString("TagMethodRequirements", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_METHOD_RETURNS$$$ of the method pages.
+        /// </summary>
+        internal static string TagMethodReturns {
+            get {
+                return ResourceManager.GetString("TagMethodReturns", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_METHOD_RETURNS_SECTION$$$ of the method pages.
+        /// </summary>
+        internal static string TagMethodReturnsSection {
+            get {
+                return ResourceManager.GetString("TagMethodReturnsSection", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_METHOD_SYNTAX$$$ of the method pages.
+        /// </summary>
+        internal static string TagMethodSyntax {
+            get {
+                return ResourceManager.GetString("TagMethodSyntax", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_METHOD_TYPE$$$ of the method pages.
+        /// </summary>
+        internal static string TagMethodType {
+            get {
+                return ResourceManager.GetString("TagMethodType", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_METHOD_TYPE_LINK$$$ of the method pages.
+        /// </summary>
+        internal static string TagMethodTypeLink {
+            get {
+                return ResourceManager.GetString("TagMethodTypeLink", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_MODEL_COMMAND$$$ of the method pages.
+        /// </summary>
+        internal static string TagModelCommand {
+            get {
+                return ResourceManager.GetString("TagModelCommand", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_MODEL_NAME$$$ of the method pages.
+        /// </summary>
+        internal static string TagModelName {
+            get {
+                return ResourceManager.GetString("TagModelName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_MODEL_SUPPORT_ENTRIES$$$ of the method pages.
+        /// </summary>
+        internal static string TagModelSupportEntries {
+            get {
+                return ResourceManager.GetString("TagModelSupportEntries", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_OVERLOADED_METHOD_FULL_NAME$$$ of the method pages.
+        /// </summary>
+        internal static string TagOverloadedMethodFullName {
+            get {
+                return ResourceManager.GetString("TagOverloadedMethodFullName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_OVERLOADED_METHOD_IMPLEMENTED_INTERFACE_MEMBER_NAMES$$$ of the method pages.
+        /// </summary>
+        internal static string TagOverloadedMethodImplementedInterfaceMemberNames {
+            get {
+                return ResourceManager.GetString("TagOverloadedMethodImplementedInterfaceMemberNames", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_OVERLOADED_METHOD_NAME$$$ of the method pages.
+        /// </summary>
+        internal static string TagOverloadedMethodName {
+            get {
+                return ResourceManager.GetString("TagOverloadedMethodName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_STRUCT_METHOD_ENTRIES$$$ of the method pages.
+        /// </summary>
+        internal static string TagStructMethodEntries {
+            get {
+                return ResourceManager.GetString("TagStructMethodEntries", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_SYNTAX_CSHARP_PARAMETERS$$$ of the method pages.
+        /// </summary>
+        internal static string TagSyntaxCSharpParameters {
+            get {
+                return ResourceManager.GetString("TagSyntaxCSharpParameters", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_SYNTAX_CSHARP_RETURN_TYPE$$$ of the method pages.
+        /// </summary>
+        internal static string TagSyntaxCSharpReturnType {
+            get {
+                return ResourceManager.GetString("TagSyntaxCSharpReturnType", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_SYNTAX_CSHARP_STATIC_KEYWORD$$$ of the method pages.
+        /// </summary>
+        internal static string TagSyntaxCSharpStaticKeyword {
+            get {
+                return ResourceManager.GetString("TagSyntaxCSharpStaticKeyword", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_SYNTAX_VISUAL_BASIC_PARAMETERS$$$ of the method pages.
+        /// </summary>
+        internal static string TagSyntaxVisualBasicParameters {
+            get {
+                return ResourceManager.GetString("TagSyntaxVisualBasicParameters", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_SYNTAX_VISUAL_BASIC_RETURN_TYPE$$$ of the method pages.
+        /// </summary>
+        internal static string TagSyntaxVisualBasicReturnType {
+            get {
+                return ResourceManager.GetString("TagSyntaxVisualBasicReturnType", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_SYNTAX_VISUAL_BASIC_STATIC_KEYWORD$$$ of the method pages.
+        /// </summary>
+        internal static string TagSyntaxVisualBasicStaticKeyword {
+            get {
+                return ResourceManager.GetString("TagSyntaxVisualBasicStaticKeyword", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_TYPE_PARAMETER_DESCRIPTION$$$ of the method pages.
+        /// </summary>
+        internal static string TagTypeParameterDescription {
+            get {
+                return ResourceManager.GetString("TagTypeParameterDescription", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_TYPE_PARAMETER_NAME$$$ of the method pages.
+        /// </summary>
+        internal static string TagTypeParameterName {
+            get {
+                return ResourceManager.GetString("TagTypeParameterName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$TAG_TYPE_PARAMETERS$$$ of the method pages.
+        /// </summary>
+        internal static string TagTypeParameters {
+            get {
+                return ResourceManager.GetString("TagTypeParameters", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized namespace of the interface that class pages leave out.
+        /// </summary>
+        internal static string ZennoVexIviDriverUtilityNamespaceName {
+            get {
+                return ResourceManager.GetString("ZennoVexIviDriverUtilityNamespaceName", resourceCulture);
+            }
+        }
     }
 }

@@ -326,12 +326,12 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             }
 
             // always add summary table of contents topics
-            string url = IviNetEntityHelpFileNameGenerator.Global.IviNetHierarchyFilename;
+            string url = IviNetDriverHelpTopicFilePaths.GetIviNetHierarchyFileName();
             string content = gen.Boilerplate.GetIviNetHierarchy(driver);
             File.WriteAllText(Path.Combine(outputFolderPath, url), content);
             helpProject.Topics.Add(new HelpTopic(url, content));
 
-            url = IviNetEntityHelpFileNameGenerator.Global.IviNetFlatFilename;
+            url = IviNetDriverHelpTopicFilePaths.GetIviNetFlatFileName();
             content = gen.Boilerplate.GetIviNetFlat(driver);
             File.WriteAllText(Path.Combine(outputFolderPath, url), content);
             helpProject.Topics.Add(new HelpTopic(url, content));
@@ -533,7 +533,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             string content;
 
             // namespace
-            filename = IviNetEntityHelpFileNameGenerator.Global.GetNamespaceFilename(asm);
+            filename = IviNetDriverHelpTopicFilePaths.GetIviNetAssemblyFileName(asm);
             content = gen.IviNetNamespace.GetFileContent(asm, driver);
             File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
             topics.Add(new HelpTopic(filename, content));
@@ -541,7 +541,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             // classes
             CreateTopicsForClasses(driver, gen, asm, outputFolderPath, topics,
                 from IviNetClass c in asm.Classes where !IsNclType(c) orderby c.NameWithGenericArguments select c,
-                IviNetEntityHelpFileNameGenerator.Global.GetClassesNodeFilename(asm),
+                IviNetDriverHelpTopicFilePaths.GetIviNetAssemblyClassesNodeFileName(asm),
                 delegate()
                 {
                     return gen.IviNetNamespace.GetClassesNodeFileContent(asm, driver);
@@ -550,7 +550,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             // exceptions
             CreateTopicsForClasses(driver, gen, asm, outputFolderPath, topics,
                 from IviNetException c in asm.Exceptions where !IsNclType(c) orderby c.NameWithGenericArguments select c,
-                IviNetEntityHelpFileNameGenerator.Global.GetExceptionsNodeFilename(asm),
+                IviNetDriverHelpTopicFilePaths.GetIviNetAssemblyExceptionsNodeFileName(asm),
                 delegate()
                 {
                     return gen.IviNetNamespace.GetExceptionsNodeFileContent(asm, driver);
@@ -564,14 +564,14 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             // Any() and foreach each re-evaluate the query, so IsNclType and the sort run twice.
             if (interfaces.Any())
             {
-                filename = IviNetEntityHelpFileNameGenerator.Global.GetInterfacesNodeFilename(asm);
+                filename = IviNetDriverHelpTopicFilePaths.GetIviNetAssemblyInterfacesNodeFileName(asm);
                 content = gen.IviNetNamespace.GetInterfacesNodeFileContent(asm, driver);
                 File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
                 topics.Add(new HelpTopic(filename, content));
 
                 foreach (IviNetInterface intf in interfaces)
                 {
-                    filename = IviNetEntityHelpFileNameGenerator.Global.GetInterfaceFilename(intf);
+                    filename = IviNetDriverHelpTopicFilePaths.GetIviNetInterfaceFileName(intf);
                     content = gen.IviNetInterface.GetFileContent(intf, driver);
                     File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
                     topics.Add(new HelpTopic(filename, content, IviNetEntityNameGenerator.Create().GetName(intf), HelpTopicId));
@@ -581,7 +581,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                                   select m;
                     if (methods.Any())
                     {
-                        filename = IviNetEntityHelpFileNameGenerator.Global.GetInterfaceMethodsNodeFilename(intf);
+                        filename = IviNetDriverHelpTopicFilePaths.GetIviNetInterfaceMethodsNodeFileName(intf);
                         content = gen.IviNetInterface.GetMethodsNodeFileContent(intf, driver);
                         File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
                         topics.Add(new HelpTopic(filename, content));
@@ -595,7 +595,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                             if (method.IsOverloaded &&
                                 (methodsDone.Contains(method.NameWithGenericArguments) == false))
                             {
-                                filename = IviNetEntityHelpFileNameGenerator.Global.GetOverloadedMethodNodeFilename(method);
+                                filename = IviNetDriverHelpTopicFilePaths.GetIviNetOverloadedMethodFileName(method);
                                 content = gen.IviNetMethod.GetOverloadedMethodNodeFileContent(method, driver);
                                 File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
                                 topics.Add(new HelpTopic(filename, content, IviNetEntityNameGenerator.Create().GetName(method, false, false), HelpTopicId));
@@ -603,7 +603,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                                 methodsDone.Add(method.NameWithGenericArguments);
                             }
 
-                            filename = IviNetEntityHelpFileNameGenerator.Global.GetMethodFilename(method);
+                            filename = IviNetDriverHelpTopicFilePaths.GetIviNetMethodFileName(method);
                             content = gen.IviNetMethod.GetFileContent(method, driver);
                             File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
                             topics.Add(new HelpTopic(filename, content, IviNetEntityNameGenerator.Create().GetName(method, false, true), HelpTopicId));
@@ -615,14 +615,14 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                                      select p;
                     if (properties.Any())
                     {
-                        filename = IviNetEntityHelpFileNameGenerator.Global.GetInterfacePropertiesNodeFilename(intf);
+                        filename = IviNetDriverHelpTopicFilePaths.GetIviNetInterfacePropertiesNodeFileName(intf);
                         content = gen.IviNetInterface.GetPropertiesNodeFileContent(intf, driver);
                         File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
                         topics.Add(new HelpTopic(filename, content));
 
                         foreach (IviNetProperty prop in properties)
                         {
-                            filename = IviNetEntityHelpFileNameGenerator.Global.GetPropertyFilename(prop);
+                            filename = IviNetDriverHelpTopicFilePaths.GetIviNetPropertyFileName(prop);
                             content = gen.IviNetProperty.GetFileContent(prop, driver);
                             File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
                             topics.Add(new HelpTopic(filename, content, IviNetEntityNameGenerator.Create().GetName(prop), HelpTopicId));
@@ -634,14 +634,14 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                                  select e;
                     if (events.Any())
                     {
-                        filename = IviNetEntityHelpFileNameGenerator.Global.GetInterfaceEventsNodeFilename(intf);
+                        filename = IviNetDriverHelpTopicFilePaths.GetIviNetInterfaceEventsNodeFileName(intf);
                         content = gen.IviNetInterface.GetEventsNodeFileContent(intf, driver);
                         File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
                         topics.Add(new HelpTopic(filename, content));
 
                         foreach (IviNetEvent evnt in events)
                         {
-                            filename = IviNetEntityHelpFileNameGenerator.Global.GetEventFilename(evnt);
+                            filename = IviNetDriverHelpTopicFilePaths.GetIviNetEventFileName(evnt);
                             content = gen.IviNetEvent.GetFileContent(evnt, driver);
                             File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
                             topics.Add(new HelpTopic(filename, content, IviNetEntityNameGenerator.Create().GetName(evnt), HelpTopicId));
@@ -657,14 +657,14 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                         select e;
             if (enums.Any())
             {
-                filename = IviNetEntityHelpFileNameGenerator.Global.GetEnumsNodeFilename(asm);
+                filename = IviNetDriverHelpTopicFilePaths.GetIviNetAssemblyEnumsNodeFileName(asm);
                 content = gen.IviNetNamespace.GetEnumsNodeFileContent(asm, driver);
                 File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
                 topics.Add(new HelpTopic(filename, content));
 
                 foreach (IviNetEnum e in enums)
                 {
-                    filename = IviNetEntityHelpFileNameGenerator.Global.GetEnumFilename(e);
+                    filename = IviNetDriverHelpTopicFilePaths.GetIviNetEnumFileName(e);
                     content = gen.IviNetEnum.GetFileContent(e, driver);
                     File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
                     topics.Add(new HelpTopic(filename, content, IviNetEntityNameGenerator.Create().GetName(e), HelpTopicId));
@@ -678,14 +678,14 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                           select s;
             if (structs.Any())
             {
-                filename = IviNetEntityHelpFileNameGenerator.Global.GetStructsNodeFilename(asm);
+                filename = IviNetDriverHelpTopicFilePaths.GetIviNetAssemblyStructsNodeFileName(asm);
                 content = gen.IviNetNamespace.GetStructsNodeFileContent(asm, driver);
                 File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
                 topics.Add(new HelpTopic(filename, content));
 
                 foreach (IviNetStruct s in structs)
                 {
-                    filename = IviNetEntityHelpFileNameGenerator.Global.GetStructFilename(s);
+                    filename = IviNetDriverHelpTopicFilePaths.GetIviNetStructFileName(s);
                     content = gen.IviNetStruct.GetFileContent(s, driver);
                     File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
                     topics.Add(new HelpTopic(filename, content, IviNetEntityNameGenerator.Create().GetName(s), HelpTopicId));
@@ -696,7 +696,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                                        select m;
                     if (constructors.Any())
                     {
-                        filename = IviNetEntityHelpFileNameGenerator.Global.GetStructConstructorsNodeFilename(s);
+                        filename = IviNetDriverHelpTopicFilePaths.GetIviNetStructConstructorsNodeFileName(s);
                         content = gen.IviNetStruct.GetConstructorsNodeFileContent(s, driver);
                         File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
                         topics.Add(new HelpTopic(filename, content));
@@ -709,7 +709,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                             if (ctor.IsOverloaded &&
                                 (methodsDone.Contains(ctor.Name) == false))
                             {
-                                filename = IviNetEntityHelpFileNameGenerator.Global.GetOverloadedConstructorNodeFilename(ctor);
+                                filename = IviNetDriverHelpTopicFilePaths.GetIviNetOverloadedConstructorFileName(ctor);
                                 content = gen.IviNetConstructor.GetOverloadedConstructorNodeFileContent(ctor, driver);
                                 File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
                                 topics.Add(new HelpTopic(filename, content, IviNetEntityNameGenerator.Create().GetName(ctor, false, false), HelpTopicId));
@@ -717,7 +717,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                                 methodsDone.Add(ctor.Name);
                             }
 
-                            filename = IviNetEntityHelpFileNameGenerator.Global.GetConstructorFilename(ctor);
+                            filename = IviNetDriverHelpTopicFilePaths.GetIviNetConstructorFileName(ctor);
                             content = gen.IviNetConstructor.GetFileContent(ctor, driver);
                             File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
                             topics.Add(new HelpTopic(filename, content, IviNetEntityNameGenerator.Create().GetName(ctor, false, true), HelpTopicId));
@@ -730,7 +730,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                                   select m;
                     if (methods.Any())
                     {
-                        filename = IviNetEntityHelpFileNameGenerator.Global.GetStructMethodsNodeFilename(s);
+                        filename = IviNetDriverHelpTopicFilePaths.GetIviNetStructMethodsNodeFileName(s);
                         content = gen.IviNetStruct.GetMethodsNodeFileContent(s, driver);
                         File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
                         topics.Add(new HelpTopic(filename, content));
@@ -746,7 +746,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                                 string name = IviNetEntityNameGenerator.CreateForTableOfContents().GetName(method, false, false);
                                 if (methodsDone.Contains(name) == false)
                                 {
-                                    filename = IviNetEntityHelpFileNameGenerator.Global.GetOverloadedMethodNodeFilename(method);
+                                    filename = IviNetDriverHelpTopicFilePaths.GetIviNetOverloadedMethodFileName(method);
                                     content = gen.IviNetMethod.GetOverloadedMethodNodeFileContent(method, driver);
                                     File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
                                     topics.Add(new HelpTopic(filename, content, IviNetEntityNameGenerator.Create().GetName(method, false, false), HelpTopicId));
@@ -754,7 +754,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                                 }
                             }
 
-                            filename = IviNetEntityHelpFileNameGenerator.Global.GetMethodFilename(method);
+                            filename = IviNetDriverHelpTopicFilePaths.GetIviNetMethodFileName(method);
                             content = gen.IviNetMethod.GetFileContent(method, driver);
                             File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
                             topics.Add(new HelpTopic(filename, content, IviNetEntityNameGenerator.Create().GetName(method, false, true), HelpTopicId));
@@ -766,14 +766,14 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                                      select p;
                     if (properties.Any())
                     {
-                        filename = IviNetEntityHelpFileNameGenerator.Global.GetStructPropertiesNodeFilename(s);
+                        filename = IviNetDriverHelpTopicFilePaths.GetIviNetStructPropertiesNodeFileName(s);
                         content = gen.IviNetStruct.GetPropertiesNodeFileContent(s, driver);
                         File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
                         topics.Add(new HelpTopic(filename, content));
 
                         foreach (IviNetProperty prop in properties)
                         {
-                            filename = IviNetEntityHelpFileNameGenerator.Global.GetPropertyFilename(prop);
+                            filename = IviNetDriverHelpTopicFilePaths.GetIviNetPropertyFileName(prop);
                             content = gen.IviNetProperty.GetFileContent(prop, driver);
                             File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
                             topics.Add(new HelpTopic(filename, content, IviNetEntityNameGenerator.Create().GetName(prop), HelpTopicId));
@@ -785,14 +785,14 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                                  select e;
                     if (events.Any())
                     {
-                        filename = IviNetEntityHelpFileNameGenerator.Global.GetStructEventsNodeFilename(s);
+                        filename = IviNetDriverHelpTopicFilePaths.GetIviNetStructEventsNodeFileName(s);
                         content = gen.IviNetStruct.GetEventsNodeFileContent(s, driver);
                         File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
                         topics.Add(new HelpTopic(filename, content));
 
                         foreach (IviNetEvent evnt in events)
                         {
-                            filename = IviNetEntityHelpFileNameGenerator.Global.GetEventFilename(evnt);
+                            filename = IviNetDriverHelpTopicFilePaths.GetIviNetEventFileName(evnt);
                             content = gen.IviNetEvent.GetFileContent(evnt, driver);
                             File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
                             topics.Add(new HelpTopic(filename, content, IviNetEntityNameGenerator.Create().GetName(evnt), HelpTopicId));
@@ -808,14 +808,14 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                             select del;
             if (delegates.Any())
             {
-                filename = IviNetEntityHelpFileNameGenerator.Global.GetDelegatesNodeFilename(asm);
+                filename = IviNetDriverHelpTopicFilePaths.GetIviNetAssemblyDelegatesNodeFileName(asm);
                 content = gen.IviNetNamespace.GetDelegatesNodeFileContent(asm, driver);
                 File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
                 topics.Add(new HelpTopic(filename, content));
 
                 foreach (IviNetDelegate del in delegates)
                 {
-                    filename = IviNetEntityHelpFileNameGenerator.Global.GetDelegateFilename(del);
+                    filename = IviNetDriverHelpTopicFilePaths.GetIviNetDelegateFileName(del);
                     content = gen.IviNetDelegate.GetFileContent(del, driver);
                     File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
                     topics.Add(new HelpTopic(filename, content, IviNetEntityNameGenerator.Create().GetName(del), HelpTopicId));
@@ -846,7 +846,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
 
             foreach (IviNetClass c in classEnumerable)
             {
-                filename = IviNetEntityHelpFileNameGenerator.Global.GetClassFilename(c);
+                filename = IviNetDriverHelpTopicFilePaths.GetIviNetClassFileName(c);
                 content = gen.IviNetClass.GetFileContent(c, driver);
                 File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
                 topics.Add(new HelpTopic(filename, content, IviNetEntityNameGenerator.Create().GetName(c), HelpTopicId));
@@ -857,7 +857,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                                    select m;
                 if (constructors.Any())
                 {
-                    filename = IviNetEntityHelpFileNameGenerator.Global.GetClassConstructorsNodeFilename(c);
+                    filename = IviNetDriverHelpTopicFilePaths.GetIviNetClassConstructorsNodeFileName(c);
                     content = gen.IviNetClass.GetConstructorsNodeFileContent(c, driver);
                     File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
                     topics.Add(new HelpTopic(filename, content));
@@ -868,7 +868,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                         if (ctor.IsOverloaded &&
                             (methodsDone.Contains(ctor.Name) == false))
                         {
-                            filename = IviNetEntityHelpFileNameGenerator.Global.GetOverloadedConstructorNodeFilename(ctor);
+                            filename = IviNetDriverHelpTopicFilePaths.GetIviNetOverloadedConstructorFileName(ctor);
                             content = gen.IviNetConstructor.GetOverloadedConstructorNodeFileContent(ctor, driver);
                             File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
                             topics.Add(new HelpTopic(filename, content, IviNetEntityNameGenerator.Create().GetName(ctor, false, false), HelpTopicId));
@@ -876,7 +876,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                             methodsDone.Add(ctor.Name);
                         }
 
-                        filename = IviNetEntityHelpFileNameGenerator.Global.GetConstructorFilename(ctor);
+                        filename = IviNetDriverHelpTopicFilePaths.GetIviNetConstructorFileName(ctor);
                         content = gen.IviNetConstructor.GetFileContent(ctor, driver);
                         File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
                         topics.Add(new HelpTopic(filename, content, IviNetEntityNameGenerator.Create().GetName(ctor, false, true), HelpTopicId));
@@ -889,7 +889,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                               select m;
                 if (methods.Any())
                 {
-                    filename = IviNetEntityHelpFileNameGenerator.Global.GetClassMethodsNodeFilename(c);
+                    filename = IviNetDriverHelpTopicFilePaths.GetIviNetClassMethodsNodeFileName(c);
                     content = gen.IviNetClass.GetMethodsNodeFileContent(c, driver);
                     File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
                     topics.Add(new HelpTopic(filename, content));
@@ -902,7 +902,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                             string name = IviNetEntityNameGenerator.CreateForTableOfContents().GetName(method, false, false);
                             if (methodsDone.Contains(name) == false)
                             {
-                                filename = IviNetEntityHelpFileNameGenerator.Global.GetOverloadedMethodNodeFilename(method);
+                                filename = IviNetDriverHelpTopicFilePaths.GetIviNetOverloadedMethodFileName(method);
                                 content = gen.IviNetMethod.GetOverloadedMethodNodeFileContent(method, driver);
                                 File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
                                 topics.Add(new HelpTopic(filename, content, IviNetEntityNameGenerator.Create().GetName(method, false, false), HelpTopicId));
@@ -910,7 +910,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                             }
                         }
 
-                        filename = IviNetEntityHelpFileNameGenerator.Global.GetMethodFilename(method);
+                        filename = IviNetDriverHelpTopicFilePaths.GetIviNetMethodFileName(method);
                         content = gen.IviNetMethod.GetFileContent(method, driver);
                         File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
                         topics.Add(new HelpTopic(filename, content, IviNetEntityNameGenerator.Create().GetName(method, false, true), HelpTopicId));
@@ -922,14 +922,14 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                                  select p;
                 if (properties.Any())
                 {
-                    filename = IviNetEntityHelpFileNameGenerator.Global.GetClassPropertiesNodeFilename(c);
+                    filename = IviNetDriverHelpTopicFilePaths.GetIviNetClassPropertiesNodeFileName(c);
                     content = gen.IviNetClass.GetPropertiesNodeFileContent(c, driver);
                     File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
                     topics.Add(new HelpTopic(filename, content));
 
                     foreach (IviNetProperty prop in properties)
                     {
-                        filename = IviNetEntityHelpFileNameGenerator.Global.GetPropertyFilename(prop);
+                        filename = IviNetDriverHelpTopicFilePaths.GetIviNetPropertyFileName(prop);
                         content = gen.IviNetProperty.GetFileContent(prop, driver);
                         File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
                         topics.Add(new HelpTopic(filename, content, IviNetEntityNameGenerator.Create().GetName(prop), HelpTopicId));
@@ -941,14 +941,14 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                              select e;
                 if (events.Any())
                 {
-                    filename = IviNetEntityHelpFileNameGenerator.Global.GetClassEventsNodeFilename(c);
+                    filename = IviNetDriverHelpTopicFilePaths.GetIviNetClassEventsNodeFileName(c);
                     content = gen.IviNetClass.GetEventsNodeFileContent(c, driver);
                     File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
                     topics.Add(new HelpTopic(filename, content));
 
                     foreach (IviNetEvent evnt in events)
                     {
-                        filename = IviNetEntityHelpFileNameGenerator.Global.GetEventFilename(evnt);
+                        filename = IviNetDriverHelpTopicFilePaths.GetIviNetEventFileName(evnt);
                         content = gen.IviNetEvent.GetFileContent(evnt, driver);
                         File.WriteAllText(Path.Combine(outputFolderPath, filename), content);
                         topics.Add(new HelpTopic(filename, content, IviNetEntityNameGenerator.Create().GetName(evnt), HelpTopicId));
@@ -963,7 +963,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         /// </summary>
         void AddIviNetClassesToTableOfContents(DriverBase driver, HelpTableOfContentsNode parentNode)
         {
-            parentNode.Url = IviNetEntityHelpFileNameGenerator.Global.IviNetHierarchyFilename;
+            parentNode.Url = IviNetDriverHelpTopicFilePaths.GetIviNetHierarchyFileName();
             AddIviNetAssemblyToTableOfContents(driver, driver.IviNet.Assembly, parentNode);
 
             foreach (IviNetAssembly asm in driver.IviNet.Assembly.GetAllReferencedAssemblies())
@@ -984,7 +984,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                 return;
             HelpTableOfContentsNode rootNodeTocNode = new HelpTableOfContentsNode(
                 IviNetEntityNameGenerator.CreateForHierarchy().GetName(rootNode),
-                IviNetEntityHelpFileNameGenerator.Global.GetInterfaceFilename(rootNode),
+                IviNetDriverHelpTopicFilePaths.GetIviNetInterfaceFileName(rootNode),
                 parentNode);
             parentNode.ChildNodes.Add(rootNodeTocNode);
             // isDriver is true only for the driver's own assembly. For that assembly, the member
@@ -1057,11 +1057,11 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             {
                 IviNetMethod implementingMember = implementingClass.
                     GetMemberImplementingInterfaceMember<IviNetMethod>(method);
-                filename = IviNetEntityHelpFileNameGenerator.Global.GetMethodFilename(implementingMember);
+                filename = IviNetDriverHelpTopicFilePaths.GetIviNetMethodFileName(implementingMember);
             }
             else
             {
-                filename = IviNetEntityHelpFileNameGenerator.Global.GetMethodFilename(method);
+                filename = IviNetDriverHelpTopicFilePaths.GetIviNetMethodFileName(method);
             }
 
             HelpTableOfContentsNode node = new HelpTableOfContentsNode(
@@ -1081,7 +1081,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             {
                 IviNetProperty implementingProp =
                     implementingClass.GetMemberImplementingInterfaceMember<IviNetProperty>(property);
-                filename = IviNetEntityHelpFileNameGenerator.Global.GetPropertyFilename(implementingProp);
+                filename = IviNetDriverHelpTopicFilePaths.GetIviNetPropertyFileName(implementingProp);
             }
             else
             {
@@ -1089,7 +1089,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                 // nodes come from that type's interface.
                 if (property.IsRepeatedCapabilityIndexer)
                 {
-                    filename = IviNetEntityHelpFileNameGenerator.Global.GetPropertyFilename(property.Type);
+                    filename = IviNetDriverHelpTopicFilePaths.GetIviNetTypeFileName(property.Type);
                 }
                 else
                 {
@@ -1105,7 +1105,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                             v.IsStatic == false &&
                             v.GetCSharpSignature(formatOptions) == propSignature);
                     }
-                    filename = IviNetEntityHelpFileNameGenerator.Global.GetPropertyFilename(referencedProperty ?? property);
+                    filename = IviNetDriverHelpTopicFilePaths.GetIviNetPropertyFileName(referencedProperty ?? property);
                 }
             }
 
@@ -1135,11 +1135,11 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             {
                 IviNetEvent implementingMember =
                     implementingClass.GetMemberImplementingInterfaceMember<IviNetEvent>(evnt);
-                filename = IviNetEntityHelpFileNameGenerator.Global.GetEventFilename(implementingMember);
+                filename = IviNetDriverHelpTopicFilePaths.GetIviNetEventFileName(implementingMember);
             }
             else
             {
-                filename = IviNetEntityHelpFileNameGenerator.Global.GetEventFilename(evnt);
+                filename = IviNetDriverHelpTopicFilePaths.GetIviNetEventFileName(evnt);
             }
 
             HelpTableOfContentsNode node = new HelpTableOfContentsNode(
@@ -1155,7 +1155,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         /// </summary>
         void AddIviNetFlatToTableOfContents(DriverBase driver, HelpTableOfContentsNode parentNode)
         {
-            parentNode.Url = IviNetEntityHelpFileNameGenerator.Global.IviNetFlatFilename;
+            parentNode.Url = IviNetDriverHelpTopicFilePaths.GetIviNetFlatFileName();
             AddIviNetAssemblyFlatToTableOfContents(driver.IviNet.Assembly, parentNode);
 
             foreach (IviNetAssembly asm in driver.IviNet.Assembly.GetAllReferencedAssemblies())
@@ -1183,7 +1183,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         {
             HelpTableOfContentsNode assemblyNode = new HelpTableOfContentsNode(
                 asm.Name + " Namespace",
-                IviNetEntityHelpFileNameGenerator.Global.GetNamespaceFilename(asm),
+                IviNetDriverHelpTopicFilePaths.GetIviNetAssemblyFileName(asm),
                 parentNode);
             parentNode.ChildNodes.Add(assemblyNode);
 
@@ -1194,7 +1194,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             if (classes.Any())
             {
                 HelpTableOfContentsNode classesNode = new HelpTableOfContentsNode("Classes",
-                    IviNetEntityHelpFileNameGenerator.Global.GetClassesNodeFilename(asm),
+                    IviNetDriverHelpTopicFilePaths.GetIviNetAssemblyClassesNodeFileName(asm),
                     assemblyNode);
                 assemblyNode.ChildNodes.Add(classesNode);
 
@@ -1211,7 +1211,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             if (exceptions.Any())
             {
                 HelpTableOfContentsNode exceptionsNode = new HelpTableOfContentsNode("Exceptions",
-                    IviNetEntityHelpFileNameGenerator.Global.GetExceptionsNodeFilename(asm),
+                    IviNetDriverHelpTopicFilePaths.GetIviNetAssemblyExceptionsNodeFileName(asm),
                     assemblyNode);
                 assemblyNode.ChildNodes.Add(exceptionsNode);
 
@@ -1228,7 +1228,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             if (interfaces.Any())
             {
                 HelpTableOfContentsNode interfacesNode = new HelpTableOfContentsNode("Interfaces",
-                    IviNetEntityHelpFileNameGenerator.Global.GetInterfacesNodeFilename(asm),
+                    IviNetDriverHelpTopicFilePaths.GetIviNetAssemblyInterfacesNodeFileName(asm),
                     assemblyNode);
                 assemblyNode.ChildNodes.Add(interfacesNode);
 
@@ -1245,7 +1245,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             if (enums.Any())
             {
                 HelpTableOfContentsNode enumsNode = new HelpTableOfContentsNode("Enumerations",
-                    IviNetEntityHelpFileNameGenerator.Global.GetEnumsNodeFilename(asm),
+                    IviNetDriverHelpTopicFilePaths.GetIviNetAssemblyEnumsNodeFileName(asm),
                     assemblyNode);
                 assemblyNode.ChildNodes.Add(enumsNode);
 
@@ -1262,7 +1262,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             if (structs.Any())
             {
                 HelpTableOfContentsNode structsNode = new HelpTableOfContentsNode("Structures",
-                    IviNetEntityHelpFileNameGenerator.Global.GetStructsNodeFilename(asm),
+                    IviNetDriverHelpTopicFilePaths.GetIviNetAssemblyStructsNodeFileName(asm),
                     assemblyNode);
                 assemblyNode.ChildNodes.Add(structsNode);
 
@@ -1279,7 +1279,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             if (delegates.Any())
             {
                 HelpTableOfContentsNode delegatesNode = new HelpTableOfContentsNode("Delegates",
-                    IviNetEntityHelpFileNameGenerator.Global.GetDelegatesNodeFilename(asm),
+                    IviNetDriverHelpTopicFilePaths.GetIviNetAssemblyDelegatesNodeFileName(asm),
                     assemblyNode);
                 assemblyNode.ChildNodes.Add(delegatesNode);
 
@@ -1307,7 +1307,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         {
             HelpTableOfContentsNode classReferenceNode = new HelpTableOfContentsNode(
                 String.Format("{0} Class", IviNetEntityNameGenerator.CreateForTableOfContents().GetName(c)),
-                IviNetEntityHelpFileNameGenerator.Global.GetClassFilename(c),
+                IviNetDriverHelpTopicFilePaths.GetIviNetClassFileName(c),
                 parentNode);
             parentNode.ChildNodes.Add(classReferenceNode);
 
@@ -1330,7 +1330,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                         if (overloadedCtorTocNodes.TryGetValue(member.Name, out overloadedCtorTocNode) == false)
                         {
                             overloadedCtorTocNode = new HelpTableOfContentsNode("Overloaded Constructor",
-                                IviNetEntityHelpFileNameGenerator.Global.GetOverloadedConstructorNodeFilename(member),
+                                IviNetDriverHelpTopicFilePaths.GetIviNetOverloadedConstructorFileName(member),
                                 classReferenceNode);
                             overloadedCtorTocNodes.Add(member.Name, overloadedCtorTocNode);
                             classReferenceNode.ChildNodes.Add(overloadedCtorTocNode);
@@ -1352,7 +1352,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             if (methods.Any())
             {
                 HelpTableOfContentsNode classMethodsNodeRef = new HelpTableOfContentsNode("Methods",
-                    IviNetEntityHelpFileNameGenerator.Global.GetClassMethodsNodeFilename(c),
+                    IviNetDriverHelpTopicFilePaths.GetIviNetClassMethodsNodeFileName(c),
                     classReferenceNode);
                 classReferenceNode.ChildNodes.Add(classMethodsNodeRef);
 
@@ -1372,7 +1372,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                         if (overloadedMethodTocNodes.TryGetValue(key, out overloadedMethodTocNode) == false)
                         {
                             overloadedMethodTocNode = new HelpTableOfContentsNode(key,
-                                IviNetEntityHelpFileNameGenerator.Global.GetOverloadedMethodNodeFilename(member),
+                                IviNetDriverHelpTopicFilePaths.GetIviNetOverloadedMethodFileName(member),
                                 classMethodsNodeRef);
                             overloadedMethodTocNodes.Add(key, overloadedMethodTocNode);
                             classMethodsNodeRef.ChildNodes.Add(overloadedMethodTocNode);
@@ -1394,7 +1394,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             {
                 HelpTableOfContentsNode classPropertiesNodeRef =
                     new HelpTableOfContentsNode("Properties",
-                    IviNetEntityHelpFileNameGenerator.Global.GetClassPropertiesNodeFilename(c),
+                    IviNetDriverHelpTopicFilePaths.GetIviNetClassPropertiesNodeFileName(c),
                     classReferenceNode);
                 classReferenceNode.ChildNodes.Add(classPropertiesNodeRef);
 
@@ -1411,7 +1411,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             {
                 HelpTableOfContentsNode classEventsNodeRef =
                     new HelpTableOfContentsNode("Events",
-                    IviNetEntityHelpFileNameGenerator.Global.GetClassEventsNodeFilename(c),
+                    IviNetDriverHelpTopicFilePaths.GetIviNetClassEventsNodeFileName(c),
                     classReferenceNode);
                 classReferenceNode.ChildNodes.Add(classEventsNodeRef);
 
@@ -1426,7 +1426,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         {
             HelpTableOfContentsNode structReferenceNode = new HelpTableOfContentsNode(
                 String.Format("{0} Structure", IviNetEntityNameGenerator.CreateForTableOfContents().GetName(s)),
-                IviNetEntityHelpFileNameGenerator.Global.GetStructFilename(s),
+                IviNetDriverHelpTopicFilePaths.GetIviNetStructFileName(s),
                 parentNode);
             parentNode.ChildNodes.Add(structReferenceNode);
 
@@ -1447,7 +1447,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                         if (overloadedCtorTocNodes.TryGetValue(member.Name, out overloadedCtorTocNode) == false)
                         {
                             overloadedCtorTocNode = new HelpTableOfContentsNode("Overloaded Constructor",
-                                IviNetEntityHelpFileNameGenerator.Global.GetOverloadedConstructorNodeFilename(member),
+                                IviNetDriverHelpTopicFilePaths.GetIviNetOverloadedConstructorFileName(member),
                                 structReferenceNode);
                             overloadedCtorTocNodes.Add(member.Name, overloadedCtorTocNode);
                             structReferenceNode.ChildNodes.Add(overloadedCtorTocNode);
@@ -1470,7 +1470,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             if (methods.Any())
             {
                 structMethodsNodeRef = new HelpTableOfContentsNode("Methods",
-                    IviNetEntityHelpFileNameGenerator.Global.GetStructMethodsNodeFilename(s),
+                    IviNetDriverHelpTopicFilePaths.GetIviNetStructMethodsNodeFileName(s),
                     structReferenceNode);
                 structReferenceNode.ChildNodes.Add(structMethodsNodeRef);
 
@@ -1488,7 +1488,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                         if (overloadedMethodTocNodes.TryGetValue(key, out overloadedMethodTocNode) == false)
                         {
                             overloadedMethodTocNode = new HelpTableOfContentsNode(key,
-                                IviNetEntityHelpFileNameGenerator.Global.GetOverloadedMethodNodeFilename(member),
+                                IviNetDriverHelpTopicFilePaths.GetIviNetOverloadedMethodFileName(member),
                                 structMethodsNodeRef);
                             overloadedMethodTocNodes.Add(key, overloadedMethodTocNode);
                             structMethodsNodeRef.ChildNodes.Add(overloadedMethodTocNode);
@@ -1510,7 +1510,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             {
                 HelpTableOfContentsNode structPropertiesNodeRef =
                     new HelpTableOfContentsNode("Properties",
-                    IviNetEntityHelpFileNameGenerator.Global.GetStructPropertiesNodeFilename(s),
+                    IviNetDriverHelpTopicFilePaths.GetIviNetStructPropertiesNodeFileName(s),
                     structReferenceNode);
                 structReferenceNode.ChildNodes.Add(structPropertiesNodeRef);
 
@@ -1527,7 +1527,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             {
                 HelpTableOfContentsNode structEventsNodeRef =
                     new HelpTableOfContentsNode("Events",
-                    IviNetEntityHelpFileNameGenerator.Global.GetStructEventsNodeFilename(s),
+                    IviNetDriverHelpTopicFilePaths.GetIviNetStructEventsNodeFileName(s),
                     structReferenceNode);
                 structReferenceNode.ChildNodes.Add(structEventsNodeRef);
 
@@ -1543,7 +1543,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             HelpTableOfContentsNode intfReferenceNode = new HelpTableOfContentsNode(
                 String.Format("{0} Interface",
                 IviNetEntityNameGenerator.CreateForTableOfContents().GetName(intf)),
-                IviNetEntityHelpFileNameGenerator.Global.GetInterfaceFilename(intf), parentNode);
+                IviNetDriverHelpTopicFilePaths.GetIviNetInterfaceFileName(intf), parentNode);
             parentNode.ChildNodes.Add(intfReferenceNode);
 
             var methods = from m in intf.GetAllMethods(false)
@@ -1553,7 +1553,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             {
                 HelpTableOfContentsNode intfMethodsNodeRef =
                     new HelpTableOfContentsNode("Methods",
-                    IviNetEntityHelpFileNameGenerator.Global.GetInterfaceMethodsNodeFilename(intf),
+                    IviNetDriverHelpTopicFilePaths.GetIviNetInterfaceMethodsNodeFileName(intf),
                     intfReferenceNode);
                 intfReferenceNode.ChildNodes.Add(intfMethodsNodeRef);
 
@@ -1571,7 +1571,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                         {
                             overloadedMethodTocNode = new HelpTableOfContentsNode(
                                 String.Format("{0} Method", member.Name),
-                                IviNetEntityHelpFileNameGenerator.Global.GetOverloadedMethodNodeFilename(member),
+                                IviNetDriverHelpTopicFilePaths.GetIviNetOverloadedMethodFileName(member),
                                 intfMethodsNodeRef);
                             overloadedMethodTocNodes.Add(member.Name, overloadedMethodTocNode);
                             intfMethodsNodeRef.ChildNodes.Add(overloadedMethodTocNode);
@@ -1593,7 +1593,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             {
                 HelpTableOfContentsNode intfPropertiesNodeRef =
                     new HelpTableOfContentsNode("Properties",
-                    IviNetEntityHelpFileNameGenerator.Global.GetInterfacePropertiesNodeFilename(intf),
+                    IviNetDriverHelpTopicFilePaths.GetIviNetInterfacePropertiesNodeFileName(intf),
                     intfReferenceNode);
                 intfReferenceNode.ChildNodes.Add(intfPropertiesNodeRef);
 
@@ -1610,7 +1610,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             {
                 HelpTableOfContentsNode intfEventsNodeRef =
                     new HelpTableOfContentsNode("Events",
-                    IviNetEntityHelpFileNameGenerator.Global.GetInterfaceEventsNodeFilename(intf),
+                    IviNetDriverHelpTopicFilePaths.GetIviNetInterfaceEventsNodeFileName(intf),
                     intfReferenceNode);
                 intfReferenceNode.ChildNodes.Add(intfEventsNodeRef);
 
@@ -1626,7 +1626,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             HelpTableOfContentsNode referenceNode = new HelpTableOfContentsNode(
                 String.Format("{0} Enum",
                 IviNetEntityNameGenerator.CreateForTableOfContents().GetName(e)),
-                IviNetEntityHelpFileNameGenerator.Global.GetEnumFilename(e), parentNode);
+                IviNetDriverHelpTopicFilePaths.GetIviNetEnumFileName(e), parentNode);
             parentNode.ChildNodes.Add(referenceNode);
         }
 
@@ -1635,7 +1635,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             HelpTableOfContentsNode referenceNode = new HelpTableOfContentsNode(
                 String.Format("{0} Delegate",
                 IviNetEntityNameGenerator.CreateForTableOfContents().GetName(del)),
-                IviNetEntityHelpFileNameGenerator.Global.GetDelegateFilename(del), parentNode);
+                IviNetDriverHelpTopicFilePaths.GetIviNetDelegateFileName(del), parentNode);
             parentNode.ChildNodes.Add(referenceNode);
         }
 
@@ -1647,14 +1647,14 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                 node = new HelpTableOfContentsNode(
                     String.Format("{0} Constructor",
                     IviNetEntityNameGenerator.CreateForTableOfContents().GetName(m, false, true)),
-                    IviNetEntityHelpFileNameGenerator.Global.GetConstructorFilename(m), parentNode);
+                    IviNetDriverHelpTopicFilePaths.GetIviNetConstructorFileName(m), parentNode);
             }
             else
             {
                 node = new HelpTableOfContentsNode(
                     String.Format("{0} Method",
                     IviNetEntityNameGenerator.CreateForTableOfContents().GetName(m, false, true)),
-                    IviNetEntityHelpFileNameGenerator.Global.GetMethodFilename(m), parentNode);
+                    IviNetDriverHelpTopicFilePaths.GetIviNetMethodFileName(m), parentNode);
             }
 
             parentNode.ChildNodes.Add(node);
@@ -1665,7 +1665,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             HelpTableOfContentsNode node = new HelpTableOfContentsNode(
                 String.Format("{0} Event",
                 IviNetEntityNameGenerator.CreateForTableOfContents().GetName(m)),
-                IviNetEntityHelpFileNameGenerator.Global.GetEventFilename(m), parentNode);
+                IviNetDriverHelpTopicFilePaths.GetIviNetEventFileName(m), parentNode);
             parentNode.ChildNodes.Add(node);
         }
 
@@ -1674,7 +1674,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             HelpTableOfContentsNode node = new HelpTableOfContentsNode(
                 String.Format("{0} Property",
                 IviNetEntityNameGenerator.CreateForTableOfContents().GetName(p)),
-                IviNetEntityHelpFileNameGenerator.Global.GetPropertyFilename(p), parentNode);
+                IviNetDriverHelpTopicFilePaths.GetIviNetPropertyFileName(p), parentNode);
             parentNode.ChildNodes.Add(node);
         }
 

@@ -6,7 +6,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
     /// base class keeps. Adding a template means adding a resource entry and a property whose
     /// string literal matches that entry's name.
     /// </summary>
-    public class IviNetDriverHtmlTemplate : HtmlTemplate
+    public partial class IviNetDriverHtmlTemplate : HtmlTemplate
     {
         /// <summary>
         /// The path is passed unchanged to the base class, which does all reading of the resource

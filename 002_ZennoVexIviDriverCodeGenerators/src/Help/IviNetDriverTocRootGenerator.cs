@@ -75,14 +75,14 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             // The prefix placeholders are replaced only when IviC is present.
             if (driver.IviC != null)
             {
-                sb.Replace(IviNetDriverHtmlTemplate.InstallationIviCFiles, Template.InstallationIviCFiles);
+                sb.Replace(IviNetDriverHtmlTemplate.InstallationIviCFilesString, Template.InstallationIviCFiles);
                 sb.Replace(IviNetDriverHtmlTemplate.DefaultIviCPrefixString, driver.IviC.Library.Prefix);
                 sb.Replace(IviNetDriverHtmlTemplate.UpperCaseIviCPrefix, driver.IviC.Library.Prefix.ToUpper());
                 sb.Replace(IviNetDriverHtmlTemplate.LowerCaseIviCPrefix, driver.IviC.Library.Prefix.ToLower());
             }
             else
             {
-                sb.Replace(IviNetDriverHtmlTemplate.InstallationIviCFiles, string.Empty);
+                sb.Replace(IviNetDriverHtmlTemplate.InstallationIviCFilesString, string.Empty);
             }
 
             sb.Replace(IviNetDriverHtmlTemplate.Copyright, driver.Copyright);

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using ZennoVex.IviDriver.ObjectModel;
 using ZennoVex.IviDriver.ObjectModel.IviNet;
-using ZennoVex.IviDriver.Properties;
 using ZennoVex.Utility;
 
 namespace ZennoVex.IviDriver.CodeGenerators.Help

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Reflection;
-using ZennoVex.IviDriver.Common;
 using ZennoVex.IviDriver.ObjectModel.IviNet;
 using ZennoVex.IviDriver.ObjectModel;
 using ZennoVex.Utility;
@@ -13,7 +12,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
     /// <summary>
     /// Generates HTML help file content for methods of an IVI.NET driver.
     /// </summary>
-    public class IviNetMethodHtmlFileGenerator : IviNetMethodAndPropertyHtmlFileGenerator
+    public partial class IviNetMethodHtmlFileGenerator : IviNetMethodAndPropertyHtmlFileGenerator
     {
         /// <summary>
         /// Creates a new instance.

@@ -5,7 +5,7 @@ namespace ZennoVex.Utility
     /// <summary>
     /// Text formatting helpers.
     /// </summary>
-    public static class TextUtility
+    public static partial class TextUtility
     {
         /// <summary>
         /// Formats the bytes as hexadecimal digits, two per byte, with no separators.

@@ -6,7 +6,7 @@ namespace ZennoVex.IviDriver.ObjectModel
     /// <summary>
     /// An IVI instrument class a driver complies with.
     /// </summary>
-    public class IviInstrumentClassInfo
+    public partial class IviInstrumentClassInfo
     {
         /// <summary>
         /// Creates the information for an instrument class.

@@ -3,7 +3,7 @@ namespace ZennoVex.IviDriver.ObjectModel
     /// <summary>
     /// LXI settings of a driver.
     /// </summary>
-    public class LxiInfo
+    public partial class LxiInfo
     {
         /// <summary>
         /// Creates LXI settings with the specified compliance level.

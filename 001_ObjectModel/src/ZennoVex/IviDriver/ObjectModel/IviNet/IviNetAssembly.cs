@@ -7,7 +7,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
     /// <summary>
     /// An assembly of the IVI.NET object model: the driver's own assembly or one it references.
     /// </summary>
-    public class IviNetAssembly
+    public partial class IviNetAssembly
     {
         /// <summary>
         /// Creates an empty assembly; info is the IVI.NET part owning the driver's own assembly, else null.

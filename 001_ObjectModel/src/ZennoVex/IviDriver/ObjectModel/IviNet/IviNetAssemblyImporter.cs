@@ -109,7 +109,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
                 {
                     foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.Static))
                     {
-                        enumType.Members.Add(new IviNetEnumMember(field.Name, Convert.ToInt64(field.GetRawConstantValue())));
+                        enumType.Members.Add(new IviNetEnumMember(field.Name, Convert.ToInt64(field.GetRawConstantValue())) { ParentEnum = enumType });
                     }
 
                     return;

@@ -6,7 +6,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
     /// <summary>
     /// A class type.
     /// </summary>
-    public class IviNetClass : IviNetTypeMemberContainer
+    public partial class IviNetClass : IviNetTypeMemberContainer
     {
         /// <summary>
         /// Creates a class; each name given makes it a generic class with a generic parameter of that name.

@@ -3,7 +3,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
     /// <summary>
     /// A delegate type; its signature is that of its invoke method.
     /// </summary>
-    public class IviNetDelegate : IviNetTypeMemberContainer
+    public partial class IviNetDelegate : IviNetTypeMemberContainer
     {
         /// <summary>
         /// Creates an empty delegate.

@@ -3,7 +3,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
     /// <summary>
     /// An enumeration type.
     /// </summary>
-    public class IviNetEnum : IviNetType
+    public partial class IviNetEnum : IviNetType
     {
         /// <summary>
         /// Creates an empty enumeration.

@@ -3,7 +3,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
     /// <summary>
     /// A member of an enumeration.
     /// </summary>
-    public class IviNetEnumMember
+    public partial class IviNetEnumMember
     {
         /// <summary>
         /// Creates an enumeration member.

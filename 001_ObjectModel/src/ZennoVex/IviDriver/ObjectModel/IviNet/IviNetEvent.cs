@@ -3,7 +3,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
     /// <summary>
     /// An event.
     /// </summary>
-    public class IviNetEvent : IviNetTypeMember
+    public partial class IviNetEvent : IviNetTypeMember
     {
         /// <summary>
         /// Creates an event of the specified type.

@@ -3,7 +3,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
     /// <summary>
     /// An interface type.
     /// </summary>
-    public class IviNetInterface : IviNetTypeMemberContainer
+    public partial class IviNetInterface : IviNetTypeMemberContainer
     {
     }
 }

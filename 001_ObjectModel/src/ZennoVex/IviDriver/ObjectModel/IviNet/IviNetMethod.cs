@@ -3,7 +3,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
     /// <summary>
     /// A method or constructor.
     /// </summary>
-    public class IviNetMethod : IviNetMethodAndPropertyBase
+    public partial class IviNetMethod : IviNetMethodAndPropertyBase
     {
         /// <summary>
         /// Creates a method of the specified type.

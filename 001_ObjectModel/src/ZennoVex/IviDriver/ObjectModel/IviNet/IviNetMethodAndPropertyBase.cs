@@ -5,7 +5,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
     /// <summary>
     /// A method or property.
     /// </summary>
-    public abstract class IviNetMethodAndPropertyBase : IviNetTypeMember
+    public abstract partial class IviNetMethodAndPropertyBase : IviNetTypeMember
     {
         /// <summary>
         /// Creates a method or property of the specified type.

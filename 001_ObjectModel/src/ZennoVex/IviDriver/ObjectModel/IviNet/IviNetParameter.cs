@@ -3,7 +3,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
     /// <summary>
     /// A parameter of a method or indexed property.
     /// </summary>
-    public class IviNetParameter
+    public partial class IviNetParameter
     {
         /// <summary>
         /// Creates a parameter of the specified method or property.

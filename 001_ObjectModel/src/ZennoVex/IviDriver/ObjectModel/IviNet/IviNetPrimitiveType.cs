@@ -7,7 +7,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
     /// <summary>
     /// A built-in type of the runtime; these types belong to no assembly of the model.
     /// </summary>
-    public class IviNetPrimitiveType : IviNetType
+    public partial class IviNetPrimitiveType : IviNetType
     {
         private static readonly Dictionary<Type, IviNetType> ByType = CreateAll();
 

@@ -5,7 +5,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
     /// <summary>
     /// A property or indexer.
     /// </summary>
-    public class IviNetProperty : IviNetMethodAndPropertyBase
+    public partial class IviNetProperty : IviNetMethodAndPropertyBase
     {
         /// <summary>
         /// Creates a property of the specified type.

@@ -3,7 +3,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
     /// <summary>
     /// A value type with members.
     /// </summary>
-    public class IviNetStruct : IviNetTypeMemberContainer
+    public partial class IviNetStruct : IviNetTypeMemberContainer
     {
         /// <summary>
         /// Creates an empty struct.

@@ -7,7 +7,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
     /// A type of the IVI.NET object model: a type defined in an assembly, a primitive type, an array
     /// type, a constructed generic type or a generic parameter.
     /// </summary>
-    public class IviNetType
+    public partial class IviNetType
     {
         /// <summary>
         /// Creates a type without a name.

@@ -6,7 +6,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
     /// <summary>
     /// A member of a type: method, property or event.
     /// </summary>
-    public abstract class IviNetTypeMember
+    public abstract partial class IviNetTypeMember
     {
         /// <summary>
         /// Creates a member of the specified type.

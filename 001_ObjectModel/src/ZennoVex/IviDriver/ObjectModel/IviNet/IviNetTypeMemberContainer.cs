@@ -3,7 +3,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
     /// <summary>
     /// A type with methods, properties and events: class, interface, struct or delegate.
     /// </summary>
-    public class IviNetTypeMemberContainer : IviNetType
+    public partial class IviNetTypeMemberContainer : IviNetType
     {
         /// <summary>
         /// Creates an empty member container.

@@ -168,7 +168,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
             {
                 foreach (XElement member in element.Elements(this.ns + "Member"))
                 {
-                    enumType.Members.Add(new IviNetEnumMember((string)member.Attribute("Name"), (long)member.Attribute("Value")) { HelpSummary = (string)member.Attribute("HelpSummary") });
+                    enumType.Members.Add(new IviNetEnumMember((string)member.Attribute("Name"), (long)member.Attribute("Value")) { HelpSummary = (string)member.Attribute("HelpSummary"), ParentEnum = enumType });
                 }
 
                 return;

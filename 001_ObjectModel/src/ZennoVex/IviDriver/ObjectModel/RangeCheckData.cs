@@ -1,0 +1,56 @@
+namespace ZennoVex.IviDriver.ObjectModel
+{
+    using System.Collections.Generic;
+
+    /// <summary>
+    /// The values a property accepts for the models an entry stands for: a range (Min, Max) or a list (AllowedValues).
+    /// </summary>
+    public class RangeCheckData
+    {
+        /// <summary>
+        /// Creates a range.
+        /// </summary>
+        public RangeCheckData(double min, bool minInclusive, double max, bool maxInclusive)
+        {
+            this.Min = min;
+            this.MinInclusive = minInclusive;
+            this.Max = max;
+            this.MaxInclusive = maxInclusive;
+            this.AllowedValues = new List<string>();
+        }
+
+        /// <summary>
+        /// Creates a list of allowed values.
+        /// </summary>
+        public RangeCheckData(IEnumerable<string> allowedValues)
+            : this(0, true, 0, true)
+        {
+            this.AllowedValues = new List<string>(allowedValues);
+        }
+
+        /// <summary>
+        /// Gets the lower bound of the range.
+        /// </summary>
+        public double Min { get; private set; }
+
+        /// <summary>
+        /// Gets the upper bound of the range.
+        /// </summary>
+        public double Max { get; private set; }
+
+        /// <summary>
+        /// Gets whether the lower bound belongs to the range.
+        /// </summary>
+        public bool MinInclusive { get; private set; }
+
+        /// <summary>
+        /// Gets whether the upper bound belongs to the range.
+        /// </summary>
+        public bool MaxInclusive { get; private set; }
+
+        /// <summary>
+        /// Gets the allowed values of a list.
+        /// </summary>
+        public IEnumerable<string> AllowedValues { get; private set; }
+    }
+}

@@ -1,0 +1,21 @@
+namespace ZennoVex.IviDriver.ObjectModel
+{
+    /// <summary>
+    /// Whether a method or property is supported by the models a model-specific entry stands for.
+    /// </summary>
+    public class SupportedInfo
+    {
+        /// <summary>
+        /// Creates the entry.
+        /// </summary>
+        public SupportedInfo(bool isSupported)
+        {
+            this.IsSupported = isSupported;
+        }
+
+        /// <summary>
+        /// Gets whether the member is supported.
+        /// </summary>
+        public bool IsSupported { get; private set; }
+    }
+}
