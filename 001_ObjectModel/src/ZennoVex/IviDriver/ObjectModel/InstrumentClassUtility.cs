@@ -33,6 +33,7 @@ namespace ZennoVex.IviDriver.ObjectModel
                     driverInterface = new IviNetInterface { BaseName = InherentTypes.DriverInterfaceName, Namespace = InherentTypes.AssemblyName, ParentAssembly = inherentAssembly, IsImported = true };
                     driverInterface.BaseInterfaces.Add(FindReferencedInterface(assembly, typeof(IDisposable)));
                     inherentAssembly.Interfaces.Add(driverInterface);
+                    inherentAssembly.RootInterface = driverInterface;
                 }
 
                 if (deriveRootInterface && !assembly.RootInterface.BaseInterfaces.Contains(driverInterface))

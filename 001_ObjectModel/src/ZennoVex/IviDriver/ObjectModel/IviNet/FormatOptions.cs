@@ -14,7 +14,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
         None = 0,
 
         /// <summary>
-        /// Type names are qualified with their namespace.
+        /// Type names as they stand within their namespace, not qualified with it.
         /// </summary>
         Namespace = 1,
 
@@ -44,6 +44,11 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
         AddType = 32,
 
         /// <summary>
+        /// Type names are qualified with their namespace.
+        /// </summary>
+        QualifiedTypeNames = 64,
+
+        /// <summary>
         /// The parameter list shows names and types.
         /// </summary>
         AddParameters = Params | ParamTypes,
@@ -56,6 +61,6 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
         /// <summary>
         /// Everything is shown.
         /// </summary>
-        All = Namespace | Generic | Params | ParamTypes | IncludeReturnType | AddType
+        All = Namespace | Generic | Params | ParamTypes | IncludeReturnType | AddType | QualifiedTypeNames
     }
 }

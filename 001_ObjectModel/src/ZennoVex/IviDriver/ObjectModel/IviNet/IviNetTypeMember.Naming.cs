@@ -39,7 +39,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
         /// </summary>
         public string GetCSharpSignature(FormatOptions options)
         {
-            FormatOptions typeOptions = options & (FormatOptions.Namespace | FormatOptions.Generic);
+            FormatOptions typeOptions = options & (FormatOptions.QualifiedTypeNames | FormatOptions.Generic);
             string result = string.Empty;
             IviNetType memberType = this.GetMemberType();
             if (0 != (options & FormatOptions.IncludeReturnType) && null != memberType)

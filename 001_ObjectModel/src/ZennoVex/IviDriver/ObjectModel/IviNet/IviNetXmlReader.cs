@@ -57,8 +57,20 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
             this.CreateTypes(this.driverAssembly, element);
             this.types.ForEach(t => this.FillType(t.Key, t.Value));
             this.members.ForEach(m => this.ReadImplements(m.Key, m.Value));
-            this.driverAssembly.RootInterface = (IviNetInterface)FindType(this.driverAssembly, (string)element.Attribute("RootInterface"));
-            this.driverAssembly.RootClass = (IviNetClass)FindType(this.driverAssembly, (string)element.Attribute("RootClass"));
+            ReadRoots(this.driverAssembly, element);
+            foreach (XElement reference in element.Elements(this.ns + "ReferencedAssembly").Where(r => null == r.Attribute("FullName")))
+            {
+                ReadRoots(this.driverAssembly.ReferencedAssemblies[(string)reference.Attribute("Name")], reference);
+            }
+        }
+
+        /// <summary>
+        /// Sets the root interface and class of an assembly whose types have been read.
+        /// </summary>
+        private static void ReadRoots(IviNetAssembly assembly, XElement element)
+        {
+            assembly.RootInterface = (IviNetInterface)FindType(assembly, (string)element.Attribute("RootInterface"));
+            assembly.RootClass = (IviNetClass)FindType(assembly, (string)element.Attribute("RootClass"));
         }
 
         /// <summary>

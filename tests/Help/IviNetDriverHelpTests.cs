@@ -1,0 +1,77 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Xunit;
+using ZennoVex.IviDriver.CodeGenerators.Help;
+using ZennoVex.IviDriver.ObjectModel;
+using ZennoVex.IviDriver.ObjectModel.IviNet;
+using ZennoVex.IviNetDriver.ObjectModel;
+
+namespace ZennoVex.Tests.Help
+{
+    public class IviNetDriverHelpTests
+    {
+        private static readonly string TemplatePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
+            "..", "..", "..", "..", "002_ZennoVexIviDriverCodeGenerators", "templates", "IviNetDriverHtmlTemplate.resx");
+
+        /// <summary>A driver whose root interface has one method, property and event, implemented by the driver class.</summary>
+        private static Driver Create(string project, string member)
+        {
+            Driver driver = IviNetDriverFactory.CreateDriver(project, "M1", "Acme", "Acme Instruments", "Acme",
+                LxiComplianceLevel.None, new string[0], false, false);
+            IviNetInterface root = driver.IviNet.Assembly.RootInterface;
+            IviNetMethod method = new IviNetMethod(member + "Measure", root, IviNetPrimitiveType.FromType(typeof(double))) { HelpSummary = "Measures the " + member + " signal." };
+            method.Parameters.Add(new IviNetParameter("count", IviNetPrimitiveType.FromType(typeof(int)), ParameterDirection.In, method) { HelpSummary = "Number of readings." });
+            root.Methods.Add(method);
+            root.Properties.Add(new IviNetProperty(member + "Range", root, IviNetPrimitiveType.FromType(typeof(double)), PropertyAccess.ReadWrite) { HelpSummary = "The " + member + " range." });
+            root.Events.Add(new IviNetEvent(member + "Overload", root, IviNetPrimitiveType.Object) { HelpSummary = "Raised on a " + member + " overload." });
+            driver.IviNet.Assembly.RootClass.AddImplementedInterface(root, driver.IviNetTypeCache);
+            return driver;
+        }
+
+        private static string Build(Driver driver)
+        {
+            string output = Path.Combine(Path.GetTempPath(), "nethelp-" + Guid.NewGuid().ToString("N"));
+            new IviNetDriverHelpBuilder(IviNetDriverHelpFormats.All).BuildHelp(driver, new IviNetDriverHtmlTemplate(TemplatePath), output, "Help3", false);
+            return output;
+        }
+
+        private static string Topics(string folder)
+        {
+            return string.Join("\n", Directory.GetFiles(folder, "*.html").Select(File.ReadAllText));
+        }
+
+        [Fact]
+        public void BuildHelpWritesTopicsAndHelpFiles()
+        {
+            string first = Build(Create("DMM2030", "Volt"));
+            string second = Build(Create("Scope7", "Time"));
+            try
+            {
+                string topics = Topics(first);
+                foreach (string text in new[] { "IDMM2030", "DMM2030", "VoltMeasure", "Measures the Volt signal.", "Number of readings.", "VoltRange", "The Volt range.", "VoltOverload", "Raised on a Volt overload." })
+                {
+                    Assert.Contains(text, topics);
+                }
+
+                Assert.DoesNotContain("VoltMeasure", Topics(second));
+                Assert.Contains("TimeMeasure", Topics(second));
+
+                Assert.Contains("VoltMeasure", File.ReadAllText(Path.Combine(first, "DMM2030.hhc")));
+                Assert.True(File.Exists(Path.Combine(first, "DMM2030.hhp")));
+                Assert.True(File.Exists(Path.Combine(first, "DMM2030.hhk")));
+                Assert.Contains("VoltRange", File.ReadAllText(Path.Combine(first, "{!DMM2030}.hxt")));
+                string[] help3 = Directory.GetFiles(Path.Combine(first, "Help3", "help3"));
+                Assert.NotEmpty(help3);
+                help3.ToList().ForEach(f => XDocument.Load(f));
+                Assert.True(File.Exists(Path.Combine(first, "Help3", "HelpContentSetup.msha")));
+            }
+            finally
+            {
+                Directory.Delete(first, true);
+                Directory.Delete(second, true);
+            }
+        }
+    }
+}
