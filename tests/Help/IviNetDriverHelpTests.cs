@@ -7,6 +7,7 @@ using ZennoVex.IviDriver.CodeGenerators.Help;
 using ZennoVex.IviDriver.ObjectModel;
 using ZennoVex.IviDriver.ObjectModel.IviNet;
 using ZennoVex.IviNetDriver.ObjectModel;
+using ZennoVex.Nimbus.BuildTool;
 
 namespace ZennoVex.Tests.Help
 {
@@ -71,6 +72,30 @@ namespace ZennoVex.Tests.Help
             {
                 Directory.Delete(first, true);
                 Directory.Delete(second, true);
+            }
+        }
+
+        [Fact]
+        public void TaskStopsAtTheImporterSchemas()
+        {
+            // GenerateIviNetDriverHelp imports the saved project with XmlImporter, whose schema resource names are
+            // hidden, so the task stops before the help builder runs.
+            string output = Path.Combine(Path.GetTempPath(), "nethelp-" + Guid.NewGuid().ToString("N"));
+            string project = Path.GetTempFileName();
+            File.WriteAllText(project, Create("DMM2030", "Volt").SaveToXml());
+            var engine = new TestBuildEngine();
+            var task = new GenerateIviNetDriverHelp { BuildEngine = engine, ProjectFilePath = project, TemplateFilePath = TemplatePath, OutputFolderPath = output, Help3ContentPath = "Help3" };
+            try
+            {
+                var error = Assert.Throws<TypeInitializationException>(() => task.Execute());
+                Assert.Contains("XmlImporter", error.TypeName);
+                Assert.Empty(Directory.GetFiles(output));
+                Assert.Contains(engine.Messages, m => m.Contains("using template file '" + TemplatePath + "'") && m.Contains("output folder '" + output + "'"));
+            }
+            finally
+            {
+                File.Delete(project);
+                Directory.Delete(output, true);
             }
         }
     }

@@ -62,8 +62,8 @@ namespace ZennoVex.Nimbus.BuildTool
                 throw new InvalidOperationException(string.Format("The output folder path '{0}' is not valid.", outputFolderPath));
             }
 
-            Log.LogMessage(string.Format("Generating documentation for IVI-C# driver '{0}' using template file '{1}' " + 
-                "and Help3 signed content '{3}' and writing output to output folder '{2}'...", projFilePath, outputFolderPath, templateFilePath, help3ContentPath));
+            Log.LogMessage(string.Format("Generating documentation for IVI-C# driver '{0}' using template file '{2}' " + 
+                "and Help3 signed content '{3}' and writing output to output folder '{1}'...", projFilePath, outputFolderPath, templateFilePath, help3ContentPath));
 
             // Created before cleanup, since listing files in a missing folder would throw.
             FolderUtility.EnsureExists(outputFolderPath);
