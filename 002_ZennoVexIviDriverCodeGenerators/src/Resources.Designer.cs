@@ -173,7 +173,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$GENERATED_METHOD_AND_PROPERTY_PARAMETER_DESCRIPTION_TAG$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--GeneratedMethodAndPropertyParameterDescription_Tag--&gt; of the method pages.
         /// </summary>
         internal static string GeneratedMethodAndPropertyParameterDescription_Tag {
             get {
@@ -236,7 +236,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$METHOD_AND_PROPERTY_PARAMETER_DESCRIPTION_REP_CAP_ANCHOR_TAG$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--MethodAndPropertyParameterDescriptionRepCapAnchor_Tag--&gt; of the method pages.
         /// </summary>
         internal static string MethodAndPropertyParameterDescriptionRepCapAnchor_Tag {
             get {
@@ -245,7 +245,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$METHOD_AND_PROPERTY_PARAMETER_DESCRIPTION_REP_CAP_NAME_TAG$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--MethodAndPropertyParameterDescriptionRepCapName_Tag--&gt; of the method pages.
         /// </summary>
         internal static string MethodAndPropertyParameterDescriptionRepCapName_Tag {
             get {
@@ -254,7 +254,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$METHOD_AND_PROPERTY_PARAMETER_DIRECTION_TAG$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--MethodAndPropertyParameterDirection_Tag--&gt; of the method pages.
         /// </summary>
         internal static string MethodAndPropertyParameterDirection_Tag {
             get {
@@ -263,7 +263,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$METHOD_AND_PROPERTY_PARAMETER_NAME_TAG$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--MethodAndPropertyParameterName_Tag--&gt; of the method pages.
         /// </summary>
         internal static string MethodAndPropertyParameterName_Tag {
             get {
@@ -272,7 +272,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$METHOD_AND_PROPERTY_PARAMETER_TYPE_TAG$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--MethodAndPropertyParameterType_Tag--&gt; of the method pages.
         /// </summary>
         internal static string MethodAndPropertyParameterType_Tag {
             get {
@@ -281,7 +281,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$METHOD_AND_PROPERTY_TYPE_ARRAY_SUFFIX$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--MethodAndPropertyType_ArraySuffix--&gt; of the method pages.
         /// </summary>
         internal static string MethodAndPropertyType_ArraySuffix {
             get {
@@ -290,7 +290,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$METHOD_AND_PROPERTY_TYPE_LINK_URL$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--MethodAndPropertyType_LinkURL--&gt; of the method pages.
         /// </summary>
         internal static string MethodAndPropertyType_LinkURL {
             get {
@@ -299,7 +299,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$METHOD_AND_PROPERTY_TYPE_NAME$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--MethodAndPropertyType_Name--&gt; of the method pages.
         /// </summary>
         internal static string MethodAndPropertyType_Name {
             get {
@@ -380,7 +380,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$SUPPORTED_COMMAND_SUPPORTED_MODEL_TAG$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--SupportedCommand_SupportedModel_Tag--&gt; of the method pages.
         /// </summary>
         internal static string SupportedCommand_SupportedModel_Tag {
             get {
@@ -398,7 +398,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_CLASS_METHOD_ENTRIES$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagClassMethodEntries--&gt; of the method pages.
         /// </summary>
         internal static string TagClassMethodEntries {
             get {
@@ -407,7 +407,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_DOC_CLASS_NAME$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagDocClassName--&gt; of the method pages.
         /// </summary>
         internal static string TagDocClassName {
             get {
@@ -416,7 +416,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_DOC_INTERFACE_NAME$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagDocInterfaceName--&gt; of the method pages.
         /// </summary>
         internal static string TagDocInterfaceName {
             get {
@@ -425,7 +425,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_DOC_STRUCT_NAME$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagDocStructName--&gt; of the method pages.
         /// </summary>
         internal static string TagDocStructName {
             get {
@@ -434,7 +434,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_INTERFACE_METHOD_ENTRIES$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagInterfaceMethodEntries--&gt; of the method pages.
         /// </summary>
         internal static string TagInterfaceMethodEntries {
             get {
@@ -443,7 +443,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_METHOD_ASSEMBLY_FILE$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagMethodAssemblyFile--&gt; of the method pages.
         /// </summary>
         internal static string TagMethodAssemblyFile {
             get {
@@ -452,7 +452,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_METHOD_ASSEMBLY_LINK$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagMethodAssemblyLink--&gt; of the method pages.
         /// </summary>
         internal static string TagMethodAssemblyLink {
             get {
@@ -461,7 +461,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_METHOD_ASSEMBLY_NAME$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagMethodAssemblyName--&gt; of the method pages.
         /// </summary>
         internal static string TagMethodAssemblyName {
             get {
@@ -470,7 +470,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_METHOD_COMMAND_ENTRIES$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagMethodCommandEntries--&gt; of the method pages.
         /// </summary>
         internal static string TagMethodCommandEntries {
             get {
@@ -479,7 +479,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_METHOD_COMMANDS$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagMethodCommands--&gt; of the method pages.
         /// </summary>
         internal static string TagMethodCommands {
             get {
@@ -488,7 +488,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_METHOD_DESCRIPTION$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagMethodDescription--&gt; of the method pages.
         /// </summary>
         internal static string TagMethodDescription {
             get {
@@ -497,7 +497,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_METHOD_EXCEPTIONS$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagMethodExceptions--&gt; of the method pages.
         /// </summary>
         internal static string TagMethodExceptions {
             get {
@@ -506,7 +506,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_METHOD_FULL_NAME$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagMethodFullName--&gt; of the method pages.
         /// </summary>
         internal static string TagMethodFullName {
             get {
@@ -515,7 +515,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_METHOD_GENERIC_PARAMETERS$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagMethodGenericParameters--&gt; of the method pages.
         /// </summary>
         internal static string TagMethodGenericParameters {
             get {
@@ -524,7 +524,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_METHOD_NAME$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagMethodName--&gt; of the method pages.
         /// </summary>
         internal static string TagMethodName {
             get {
@@ -533,7 +533,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_METHOD_NAMESPACE$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagMethodNamespace--&gt; of the method pages.
         /// </summary>
         internal static string TagMethodNamespace {
             get {
@@ -542,7 +542,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_METHOD_OVERLOAD_NOTE$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagMethodOverloadNote--&gt; of the method pages.
         /// </summary>
         internal static string TagMethodOverloadNote {
             get {
@@ -551,7 +551,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_METHOD_OVERLOAD_USAGE_LINK$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagMethodOverloadUsageLink--&gt; of the method pages.
         /// </summary>
         internal static string TagMethodOverloadUsageLink {
             get {
@@ -560,7 +560,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_METHOD_OVERLOADS$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagMethodOverloads--&gt; of the method pages.
         /// </summary>
         internal static string TagMethodOverloads {
             get {
@@ -569,7 +569,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_METHOD_PARAMETER_DESCRIPTIONS$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagMethodParameterDescriptions--&gt; of the method pages.
         /// </summary>
         internal static string TagMethodParameterDescriptions {
             get {
@@ -578,7 +578,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_METHOD_PARAMETERS$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagMethodParameters--&gt; of the method pages.
         /// </summary>
         internal static string TagMethodParameters {
             get {
@@ -587,7 +587,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_METHOD_PARENT_TYPE_KIND$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagMethodParentTypeKind--&gt; of the method pages.
         /// </summary>
         internal static string TagMethodParentTypeKind {
             get {
@@ -596,7 +596,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_METHOD_REQUIREMENTS$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagMethodRequirements--&gt; of the method pages.
         /// </summary>
         internal static string TagMethodRequirements {
             get {
@@ -605,7 +605,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_METHOD_RETURNS$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagMethodReturns--&gt; of the method pages.
         /// </summary>
         internal static string TagMethodReturns {
             get {
@@ -614,7 +614,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_METHOD_RETURNS_SECTION$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagMethodReturnsSection--&gt; of the method pages.
         /// </summary>
         internal static string TagMethodReturnsSection {
             get {
@@ -623,7 +623,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_METHOD_SYNTAX$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagMethodSyntax--&gt; of the method pages.
         /// </summary>
         internal static string TagMethodSyntax {
             get {
@@ -632,7 +632,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_METHOD_TYPE$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagMethodType--&gt; of the method pages.
         /// </summary>
         internal static string TagMethodType {
             get {
@@ -641,7 +641,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_METHOD_TYPE_LINK$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagMethodTypeLink--&gt; of the method pages.
         /// </summary>
         internal static string TagMethodTypeLink {
             get {
@@ -650,7 +650,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_MODEL_COMMAND$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagModelCommand--&gt; of the method pages.
         /// </summary>
         internal static string TagModelCommand {
             get {
@@ -659,7 +659,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_MODEL_NAME$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagModelName--&gt; of the method pages.
         /// </summary>
         internal static string TagModelName {
             get {
@@ -668,7 +668,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_MODEL_SUPPORT_ENTRIES$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagModelSupportEntries--&gt; of the method pages.
         /// </summary>
         internal static string TagModelSupportEntries {
             get {
@@ -677,7 +677,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_OVERLOADED_METHOD_FULL_NAME$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagOverloadedMethodFullName--&gt; of the method pages.
         /// </summary>
         internal static string TagOverloadedMethodFullName {
             get {
@@ -686,7 +686,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_OVERLOADED_METHOD_IMPLEMENTED_INTERFACE_MEMBER_NAMES$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagOverloadedMethodImplementedInterfaceMemberNames--&gt; of the method pages.
         /// </summary>
         internal static string TagOverloadedMethodImplementedInterfaceMemberNames {
             get {
@@ -695,7 +695,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_OVERLOADED_METHOD_NAME$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagOverloadedMethodName--&gt; of the method pages.
         /// </summary>
         internal static string TagOverloadedMethodName {
             get {
@@ -704,7 +704,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_STRUCT_METHOD_ENTRIES$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagStructMethodEntries--&gt; of the method pages.
         /// </summary>
         internal static string TagStructMethodEntries {
             get {
@@ -713,7 +713,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_SYNTAX_CSHARP_PARAMETERS$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagSyntaxCSharpParameters--&gt; of the method pages.
         /// </summary>
         internal static string TagSyntaxCSharpParameters {
             get {
@@ -722,7 +722,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_SYNTAX_CSHARP_RETURN_TYPE$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagSyntaxCSharpReturnType--&gt; of the method pages.
         /// </summary>
         internal static string TagSyntaxCSharpReturnType {
             get {
@@ -731,7 +731,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_SYNTAX_CSHARP_STATIC_KEYWORD$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagSyntaxCSharpStaticKeyword--&gt; of the method pages.
         /// </summary>
         internal static string TagSyntaxCSharpStaticKeyword {
             get {
@@ -740,7 +740,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_SYNTAX_VISUAL_BASIC_PARAMETERS$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagSyntaxVisualBasicParameters--&gt; of the method pages.
         /// </summary>
         internal static string TagSyntaxVisualBasicParameters {
             get {
@@ -749,7 +749,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_SYNTAX_VISUAL_BASIC_RETURN_TYPE$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagSyntaxVisualBasicReturnType--&gt; of the method pages.
         /// </summary>
         internal static string TagSyntaxVisualBasicReturnType {
             get {
@@ -758,7 +758,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_SYNTAX_VISUAL_BASIC_STATIC_KEYWORD$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagSyntaxVisualBasicStaticKeyword--&gt; of the method pages.
         /// </summary>
         internal static string TagSyntaxVisualBasicStaticKeyword {
             get {
@@ -767,7 +767,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_TYPE_PARAMETER_DESCRIPTION$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagTypeParameterDescription--&gt; of the method pages.
         /// </summary>
         internal static string TagTypeParameterDescription {
             get {
@@ -776,7 +776,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_TYPE_PARAMETER_NAME$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagTypeParameterName--&gt; of the method pages.
         /// </summary>
         internal static string TagTypeParameterName {
             get {
@@ -785,7 +785,7 @@ namespace ZennoVex.IviDriver.CodeGenerators {
         }
         
         /// <summary>
-        ///   Looks up the localized placeholder $$$TAG_TYPE_PARAMETERS$$$ of the method pages.
+        ///   Looks up the localized placeholder &lt;!--TagTypeParameters--&gt; of the method pages.
         /// </summary>
         internal static string TagTypeParameters {
             get {

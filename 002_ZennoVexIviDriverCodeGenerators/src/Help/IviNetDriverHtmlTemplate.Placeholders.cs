@@ -6,104 +6,104 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
     public partial class IviNetDriverHtmlTemplate
     {
         /// <summary>
-        /// Placeholder $$$LEAF_ID$$$ of the table of contents root page.
+        /// Placeholder &lt;!--TocRootLeafId--&gt; of the table of contents root page.
         /// </summary>
-        public const string LeafId = "$$$LEAF_ID$$$";
+        public const string LeafId = "<!--TocRootLeafId-->";
 
         /// <summary>
-        /// Placeholder $$$INSTALLATION_IVI_CFILES_STRING$$$ of the table of contents root page.
+        /// Placeholder &lt;!--TocRootInstallationIviCFilesString--&gt; of the table of contents root page.
         /// </summary>
-        public const string InstallationIviCFilesString = "$$$INSTALLATION_IVI_CFILES_STRING$$$";
+        public const string InstallationIviCFilesString = "<!--TocRootInstallationIviCFilesString-->";
 
         /// <summary>
-        /// Placeholder $$$DEFAULT_IVI_CPREFIX_STRING$$$ of the table of contents root page.
+        /// Placeholder &lt;!--TocRootDefaultIviCPrefixString--&gt; of the table of contents root page.
         /// </summary>
-        public const string DefaultIviCPrefixString = "$$$DEFAULT_IVI_CPREFIX_STRING$$$";
+        public const string DefaultIviCPrefixString = "<!--TocRootDefaultIviCPrefixString-->";
 
         /// <summary>
-        /// Placeholder $$$UPPER_CASE_IVI_CPREFIX$$$ of the table of contents root page.
+        /// Placeholder &lt;!--TocRootUpperCaseIviCPrefix--&gt; of the table of contents root page.
         /// </summary>
-        public const string UpperCaseIviCPrefix = "$$$UPPER_CASE_IVI_CPREFIX$$$";
+        public const string UpperCaseIviCPrefix = "<!--TocRootUpperCaseIviCPrefix-->";
 
         /// <summary>
-        /// Placeholder $$$LOWER_CASE_IVI_CPREFIX$$$ of the table of contents root page.
+        /// Placeholder &lt;!--TocRootLowerCaseIviCPrefix--&gt; of the table of contents root page.
         /// </summary>
-        public const string LowerCaseIviCPrefix = "$$$LOWER_CASE_IVI_CPREFIX$$$";
+        public const string LowerCaseIviCPrefix = "<!--TocRootLowerCaseIviCPrefix-->";
 
         /// <summary>
-        /// Placeholder $$$COPYRIGHT$$$ of the table of contents root page.
+        /// Placeholder &lt;!--TocRootCopyright--&gt; of the table of contents root page.
         /// </summary>
-        public const string Copyright = "$$$COPYRIGHT$$$";
+        public const string Copyright = "<!--TocRootCopyright-->";
 
         /// <summary>
-        /// Placeholder $$$PROJECT_NAME$$$ of the table of contents root page.
+        /// Placeholder &lt;!--TocRootProjectName--&gt; of the table of contents root page.
         /// </summary>
-        public const string ProjectName = "$$$PROJECT_NAME$$$";
+        public const string ProjectName = "<!--TocRootProjectName-->";
 
         /// <summary>
-        /// Placeholder $$$OVERWRITE_MODE_STRING$$$ of the table of contents root page.
+        /// Placeholder &lt;!--TocRootOverwriteModeString--&gt; of the table of contents root page.
         /// </summary>
-        public const string OverwriteModeString = "$$$OVERWRITE_MODE_STRING$$$";
+        public const string OverwriteModeString = "<!--TocRootOverwriteModeString-->";
 
         /// <summary>
-        /// Placeholder $$$ASSEMBLY_NAME$$$ of the table of contents root page.
+        /// Placeholder &lt;!--TocRootAssemblyName--&gt; of the table of contents root page.
         /// </summary>
-        public const string AssemblyName = "$$$ASSEMBLY_NAME$$$";
+        public const string AssemblyName = "<!--TocRootAssemblyName-->";
 
         /// <summary>
-        /// Placeholder $$$ROOT_NAMESPACE$$$ of the table of contents root page.
+        /// Placeholder &lt;!--TocRootRootNamespace--&gt; of the table of contents root page.
         /// </summary>
-        public const string RootNamespace = "$$$ROOT_NAMESPACE$$$";
+        public const string RootNamespace = "<!--TocRootRootNamespace-->";
 
         /// <summary>
-        /// Placeholder $$$DRIVER_VENDOR_STRING$$$ of the table of contents root page.
+        /// Placeholder &lt;!--TocRootDriverVendorString--&gt; of the table of contents root page.
         /// </summary>
-        public const string DriverVendorString = "$$$DRIVER_VENDOR_STRING$$$";
+        public const string DriverVendorString = "<!--TocRootDriverVendorString-->";
 
         /// <summary>
-        /// Placeholder $$$DRIVER_DESCRIPTION$$$ of the table of contents root page.
+        /// Placeholder &lt;!--TocRootDriverDescription--&gt; of the table of contents root page.
         /// </summary>
-        public const string DriverDescription = "$$$DRIVER_DESCRIPTION$$$";
+        public const string DriverDescription = "<!--TocRootDriverDescription-->";
 
         /// <summary>
-        /// Placeholder $$$SOFTWARE_MODULE_NAME$$$ of the table of contents root page.
+        /// Placeholder &lt;!--TocRootSoftwareModuleName--&gt; of the table of contents root page.
         /// </summary>
-        public const string SoftwareModuleName = "$$$SOFTWARE_MODULE_NAME$$$";
+        public const string SoftwareModuleName = "<!--TocRootSoftwareModuleName-->";
 
         /// <summary>
-        /// Placeholder $$$DEFAULT_INSTRUMENT_MODEL$$$ of the table of contents root page.
+        /// Placeholder &lt;!--TocRootDefaultInstrumentModel--&gt; of the table of contents root page.
         /// </summary>
-        public const string DefaultInstrumentModel = "$$$DEFAULT_INSTRUMENT_MODEL$$$";
+        public const string DefaultInstrumentModel = "<!--TocRootDefaultInstrumentModel-->";
 
         /// <summary>
-        /// Placeholder $$$SOFTWARE_MODULE_MAJOR_MINOR$$$ of the table of contents root page.
+        /// Placeholder &lt;!--TocRootSoftwareModuleMajorMinor--&gt; of the table of contents root page.
         /// </summary>
-        public const string SoftwareModuleMajorMinor = "$$$SOFTWARE_MODULE_MAJOR_MINOR$$$";
+        public const string SoftwareModuleMajorMinor = "<!--TocRootSoftwareModuleMajorMinor-->";
 
         /// <summary>
-        /// Placeholder $$$SOFTWARE_MODULE_MAJOR_MINOR_BUILD$$$ of the table of contents root page.
+        /// Placeholder &lt;!--TocRootSoftwareModuleMajorMinorBuild--&gt; of the table of contents root page.
         /// </summary>
-        public const string SoftwareModuleMajorMinorBuild = "$$$SOFTWARE_MODULE_MAJOR_MINOR_BUILD$$$";
+        public const string SoftwareModuleMajorMinorBuild = "<!--TocRootSoftwareModuleMajorMinorBuild-->";
 
         /// <summary>
-        /// Placeholder $$$SOFTWARE_MODULE_MAJOR_MINOR_BUILD_REVISION$$$ of the table of contents root page.
+        /// Placeholder &lt;!--TocRootSoftwareModuleMajorMinorBuildRevision--&gt; of the table of contents root page.
         /// </summary>
-        public const string SoftwareModuleMajorMinorBuildRevision = "$$$SOFTWARE_MODULE_MAJOR_MINOR_BUILD_REVISION$$$";
+        public const string SoftwareModuleMajorMinorBuildRevision = "<!--TocRootSoftwareModuleMajorMinorBuildRevision-->";
 
         /// <summary>
-        /// Placeholder $$$SOFTWARE_MODULE_MAJOR$$$ of the table of contents root page.
+        /// Placeholder &lt;!--TocRootSoftwareModuleMajor--&gt; of the table of contents root page.
         /// </summary>
-        public const string SoftwareModuleMajor = "$$$SOFTWARE_MODULE_MAJOR$$$";
+        public const string SoftwareModuleMajor = "<!--TocRootSoftwareModuleMajor-->";
 
         /// <summary>
-        /// Placeholder $$$SOFTWARE_MODULE_MINOR$$$ of the table of contents root page.
+        /// Placeholder &lt;!--TocRootSoftwareModuleMinor--&gt; of the table of contents root page.
         /// </summary>
-        public const string SoftwareModuleMinor = "$$$SOFTWARE_MODULE_MINOR$$$";
+        public const string SoftwareModuleMinor = "<!--TocRootSoftwareModuleMinor-->";
 
         /// <summary>
-        /// Placeholder $$$SUPPORTED_CONFIGURATION$$$ of the table of contents root page.
+        /// Placeholder &lt;!--TocRootSupportedConfiguration--&gt; of the table of contents root page.
         /// </summary>
-        public const string SupportedConfiguration = "$$$SUPPORTED_CONFIGURATION$$$";
+        public const string SupportedConfiguration = "<!--TocRootSupportedConfiguration-->";
 
         /// <summary>
         /// Gets the compliance text of a driver that complies with no instrument class.

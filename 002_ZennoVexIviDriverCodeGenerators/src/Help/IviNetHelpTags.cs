@@ -1,7 +1,7 @@
 namespace ZennoVex.IviDriver.CodeGenerators.Help
 {
     // Placeholders of the IVI.NET HTML template pages and the fixed texts the topic generators use. A placeholder
-    // is written $$$NAME$$$ in the template, as the header and footer placeholders of the templatized generator are.
+    // is an HTML comment in the template, as the class page placeholders are, so one left unfilled does not show.
 
     /// <summary>
     /// Placeholders of the interface, struct and namespace pages.
@@ -9,174 +9,174 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
     internal static class Tags
     {
         /// <summary>
-        /// Placeholder $$$IVI_NET_ASSEMBLY_FILE_NAME$$$.
+        /// Placeholder &lt;!--IviNetAssemblyFileName--&gt;.
         /// </summary>
-        internal const string IviNetAssemblyFileName = "$$$IVI_NET_ASSEMBLY_FILE_NAME$$$";
+        internal const string IviNetAssemblyFileName = "<!--IviNetAssemblyFileName-->";
 
         /// <summary>
-        /// Placeholder $$$IVI_NET_ASSEMBLY_LINK$$$.
+        /// Placeholder &lt;!--IviNetAssemblyLink--&gt;.
         /// </summary>
-        internal const string IviNetAssemblyLink = "$$$IVI_NET_ASSEMBLY_LINK$$$";
+        internal const string IviNetAssemblyLink = "<!--IviNetAssemblyLink-->";
 
         /// <summary>
-        /// Placeholder $$$IVI_NET_ASSEMBLY_NAME$$$.
+        /// Placeholder &lt;!--IviNetAssemblyName--&gt;.
         /// </summary>
-        internal const string IviNetAssemblyName = "$$$IVI_NET_ASSEMBLY_NAME$$$";
+        internal const string IviNetAssemblyName = "<!--IviNetAssemblyName-->";
 
         /// <summary>
-        /// Placeholder $$$IVI_NET_BASE_INTERFACE_LINK$$$.
+        /// Placeholder &lt;!--IviNetBaseInterfaceLink--&gt;.
         /// </summary>
-        internal const string IviNetBaseInterfaceLink = "$$$IVI_NET_BASE_INTERFACE_LINK$$$";
+        internal const string IviNetBaseInterfaceLink = "<!--IviNetBaseInterfaceLink-->";
 
         /// <summary>
-        /// Placeholder $$$IVI_NET_BASE_INTERFACE_NAME$$$.
+        /// Placeholder &lt;!--IviNetBaseInterfaceName--&gt;.
         /// </summary>
-        internal const string IviNetBaseInterfaceName = "$$$IVI_NET_BASE_INTERFACE_NAME$$$";
+        internal const string IviNetBaseInterfaceName = "<!--IviNetBaseInterfaceName-->";
 
         /// <summary>
-        /// Placeholder $$$IVI_NET_CONSTRUCTOR_LINK$$$.
+        /// Placeholder &lt;!--IviNetConstructorLink--&gt;.
         /// </summary>
-        internal const string IviNetConstructorLink = "$$$IVI_NET_CONSTRUCTOR_LINK$$$";
+        internal const string IviNetConstructorLink = "<!--IviNetConstructorLink-->";
 
         /// <summary>
-        /// Placeholder $$$IVI_NET_CONSTRUCTOR_NAME$$$.
+        /// Placeholder &lt;!--IviNetConstructorName--&gt;.
         /// </summary>
-        internal const string IviNetConstructorName = "$$$IVI_NET_CONSTRUCTOR_NAME$$$";
+        internal const string IviNetConstructorName = "<!--IviNetConstructorName-->";
 
         /// <summary>
-        /// Placeholder $$$IVI_NET_CONSTRUCTOR_SUMMARY$$$.
+        /// Placeholder &lt;!--IviNetConstructorSummary--&gt;.
         /// </summary>
-        internal const string IviNetConstructorSummary = "$$$IVI_NET_CONSTRUCTOR_SUMMARY$$$";
+        internal const string IviNetConstructorSummary = "<!--IviNetConstructorSummary-->";
 
         /// <summary>
-        /// Placeholder $$$IVI_NET_CONSTRUCTORS$$$.
+        /// Placeholder &lt;!--IviNetConstructors--&gt;.
         /// </summary>
-        internal const string IviNetConstructors = "$$$IVI_NET_CONSTRUCTORS$$$";
+        internal const string IviNetConstructors = "<!--IviNetConstructors-->";
 
         /// <summary>
-        /// Placeholder $$$IVI_NET_CONSTRUCTORS_LIST$$$.
+        /// Placeholder &lt;!--IviNetConstructorsList--&gt;.
         /// </summary>
-        internal const string IviNetConstructorsList = "$$$IVI_NET_CONSTRUCTORS_LIST$$$";
+        internal const string IviNetConstructorsList = "<!--IviNetConstructorsList-->";
 
         /// <summary>
-        /// Placeholder $$$IVI_NET_EVENT_LINK$$$.
+        /// Placeholder &lt;!--IviNetEventLink--&gt;.
         /// </summary>
-        internal const string IviNetEventLink = "$$$IVI_NET_EVENT_LINK$$$";
+        internal const string IviNetEventLink = "<!--IviNetEventLink-->";
 
         /// <summary>
-        /// Placeholder $$$IVI_NET_EVENT_LIST$$$.
+        /// Placeholder &lt;!--IviNetEventList--&gt;.
         /// </summary>
-        internal const string IviNetEventList = "$$$IVI_NET_EVENT_LIST$$$";
+        internal const string IviNetEventList = "<!--IviNetEventList-->";
 
         /// <summary>
-        /// Placeholder $$$IVI_NET_EVENT_NAME$$$.
+        /// Placeholder &lt;!--IviNetEventName--&gt;.
         /// </summary>
-        internal const string IviNetEventName = "$$$IVI_NET_EVENT_NAME$$$";
+        internal const string IviNetEventName = "<!--IviNetEventName-->";
 
         /// <summary>
-        /// Placeholder $$$IVI_NET_EVENT_SUMMARY$$$.
+        /// Placeholder &lt;!--IviNetEventSummary--&gt;.
         /// </summary>
-        internal const string IviNetEventSummary = "$$$IVI_NET_EVENT_SUMMARY$$$";
+        internal const string IviNetEventSummary = "<!--IviNetEventSummary-->";
 
         /// <summary>
-        /// Placeholder $$$IVI_NET_EVENTS$$$.
+        /// Placeholder &lt;!--IviNetEvents--&gt;.
         /// </summary>
-        internal const string IviNetEvents = "$$$IVI_NET_EVENTS$$$";
+        internal const string IviNetEvents = "<!--IviNetEvents-->";
 
         /// <summary>
-        /// Placeholder $$$IVI_NET_IMPLEMENTED_INTERFACE_CAPTION$$$.
+        /// Placeholder &lt;!--IviNetImplementedInterfaceCaption--&gt;.
         /// </summary>
-        internal const string IviNetImplementedInterfaceCaption = "$$$IVI_NET_IMPLEMENTED_INTERFACE_CAPTION$$$";
+        internal const string IviNetImplementedInterfaceCaption = "<!--IviNetImplementedInterfaceCaption-->";
 
         /// <summary>
-        /// Placeholder $$$IVI_NET_INFO$$$.
+        /// Placeholder &lt;!--IviNetInfo--&gt;.
         /// </summary>
-        internal const string IviNetInfo = "$$$IVI_NET_INFO$$$";
+        internal const string IviNetInfo = "<!--IviNetInfo-->";
 
         /// <summary>
-        /// Placeholder $$$IVI_NET_METHOD_LINK$$$.
+        /// Placeholder &lt;!--IviNetMethodLink--&gt;.
         /// </summary>
-        internal const string IviNetMethodLink = "$$$IVI_NET_METHOD_LINK$$$";
+        internal const string IviNetMethodLink = "<!--IviNetMethodLink-->";
 
         /// <summary>
-        /// Placeholder $$$IVI_NET_METHOD_LIST$$$.
+        /// Placeholder &lt;!--IviNetMethodList--&gt;.
         /// </summary>
-        internal const string IviNetMethodList = "$$$IVI_NET_METHOD_LIST$$$";
+        internal const string IviNetMethodList = "<!--IviNetMethodList-->";
 
         /// <summary>
-        /// Placeholder $$$IVI_NET_METHOD_NAME$$$.
+        /// Placeholder &lt;!--IviNetMethodName--&gt;.
         /// </summary>
-        internal const string IviNetMethodName = "$$$IVI_NET_METHOD_NAME$$$";
+        internal const string IviNetMethodName = "<!--IviNetMethodName-->";
 
         /// <summary>
-        /// Placeholder $$$IVI_NET_METHOD_SUMMARY$$$.
+        /// Placeholder &lt;!--IviNetMethodSummary--&gt;.
         /// </summary>
-        internal const string IviNetMethodSummary = "$$$IVI_NET_METHOD_SUMMARY$$$";
+        internal const string IviNetMethodSummary = "<!--IviNetMethodSummary-->";
 
         /// <summary>
-        /// Placeholder $$$IVI_NET_METHODS$$$.
+        /// Placeholder &lt;!--IviNetMethods--&gt;.
         /// </summary>
-        internal const string IviNetMethods = "$$$IVI_NET_METHODS$$$";
+        internal const string IviNetMethods = "<!--IviNetMethods-->";
 
         /// <summary>
-        /// Placeholder $$$IVI_NET_NAME$$$.
+        /// Placeholder &lt;!--IviNetName--&gt;.
         /// </summary>
-        internal const string IviNetName = "$$$IVI_NET_NAME$$$";
+        internal const string IviNetName = "<!--IviNetName-->";
 
         /// <summary>
-        /// Placeholder $$$IVI_NET_NAMESPACE$$$.
+        /// Placeholder &lt;!--IviNetNamespace--&gt;.
         /// </summary>
-        internal const string IviNetNamespace = "$$$IVI_NET_NAMESPACE$$$";
+        internal const string IviNetNamespace = "<!--IviNetNamespace-->";
 
         /// <summary>
-        /// Placeholder $$$IVI_NET_NAMESPACE_QUALIFIED_NAME$$$.
+        /// Placeholder &lt;!--IviNetNamespaceQualifiedName--&gt;.
         /// </summary>
-        internal const string IviNetNamespaceQualifiedName = "$$$IVI_NET_NAMESPACE_QUALIFIED_NAME$$$";
+        internal const string IviNetNamespaceQualifiedName = "<!--IviNetNamespaceQualifiedName-->";
 
         /// <summary>
-        /// Placeholder $$$IVI_NET_PROPERTIES$$$.
+        /// Placeholder &lt;!--IviNetProperties--&gt;.
         /// </summary>
-        internal const string IviNetProperties = "$$$IVI_NET_PROPERTIES$$$";
+        internal const string IviNetProperties = "<!--IviNetProperties-->";
 
         /// <summary>
-        /// Placeholder $$$IVI_NET_PROPERTY_LINK$$$.
+        /// Placeholder &lt;!--IviNetPropertyLink--&gt;.
         /// </summary>
-        internal const string IviNetPropertyLink = "$$$IVI_NET_PROPERTY_LINK$$$";
+        internal const string IviNetPropertyLink = "<!--IviNetPropertyLink-->";
 
         /// <summary>
-        /// Placeholder $$$IVI_NET_PROPERTY_LIST$$$.
+        /// Placeholder &lt;!--IviNetPropertyList--&gt;.
         /// </summary>
-        internal const string IviNetPropertyList = "$$$IVI_NET_PROPERTY_LIST$$$";
+        internal const string IviNetPropertyList = "<!--IviNetPropertyList-->";
 
         /// <summary>
-        /// Placeholder $$$IVI_NET_PROPERTY_NAME$$$.
+        /// Placeholder &lt;!--IviNetPropertyName--&gt;.
         /// </summary>
-        internal const string IviNetPropertyName = "$$$IVI_NET_PROPERTY_NAME$$$";
+        internal const string IviNetPropertyName = "<!--IviNetPropertyName-->";
 
         /// <summary>
-        /// Placeholder $$$IVI_NET_PROPERTY_SUMMARY$$$.
+        /// Placeholder &lt;!--IviNetPropertySummary--&gt;.
         /// </summary>
-        internal const string IviNetPropertySummary = "$$$IVI_NET_PROPERTY_SUMMARY$$$";
+        internal const string IviNetPropertySummary = "<!--IviNetPropertySummary-->";
 
         /// <summary>
-        /// Placeholder $$$IVI_NET_SUMMARY$$$.
+        /// Placeholder &lt;!--IviNetSummary--&gt;.
         /// </summary>
-        internal const string IviNetSummary = "$$$IVI_NET_SUMMARY$$$";
+        internal const string IviNetSummary = "<!--IviNetSummary-->";
 
         /// <summary>
-        /// Placeholder $$$IVI_NET_SYNTAX$$$.
+        /// Placeholder &lt;!--IviNetSyntax--&gt;.
         /// </summary>
-        internal const string IviNetSyntax = "$$$IVI_NET_SYNTAX$$$";
+        internal const string IviNetSyntax = "<!--IviNetSyntax-->";
 
         /// <summary>
-        /// Placeholder $$$IVI_NET_SYNTAX_CSHARP_BASE_INTERFACES$$$.
+        /// Placeholder &lt;!--IviNetSyntaxCSharpBaseInterfaces--&gt;.
         /// </summary>
-        internal const string IviNetSyntaxCSharpBaseInterfaces = "$$$IVI_NET_SYNTAX_CSHARP_BASE_INTERFACES$$$";
+        internal const string IviNetSyntaxCSharpBaseInterfaces = "<!--IviNetSyntaxCSharpBaseInterfaces-->";
 
         /// <summary>
-        /// Placeholder $$$IVI_NET_SYNTAX_VISUAL_BASIC_BASE_INTERFACES$$$.
+        /// Placeholder &lt;!--IviNetSyntaxVisualBasicBaseInterfaces--&gt;.
         /// </summary>
-        internal const string IviNetSyntaxVisualBasicBaseInterfaces = "$$$IVI_NET_SYNTAX_VISUAL_BASIC_BASE_INTERFACES$$$";
+        internal const string IviNetSyntaxVisualBasicBaseInterfaces = "<!--IviNetSyntaxVisualBasicBaseInterfaces-->";
     }
 
     /// <summary>
@@ -185,224 +185,224 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
     internal static class DocTagIdentifiers
     {
         /// <summary>
-        /// Placeholder $$$DOC_ACCESSIBILITY$$$.
+        /// Placeholder &lt;!--DocAccessibility--&gt;.
         /// </summary>
-        internal const string Accessibility = "$$$DOC_ACCESSIBILITY$$$";
+        internal const string Accessibility = "<!--DocAccessibility-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_ASSEMBLY_DLL_FILE_NAME$$$.
+        /// Placeholder &lt;!--DocAssemblyDllFileName--&gt;.
         /// </summary>
-        internal const string AssemblyDllFileName = "$$$DOC_ASSEMBLY_DLL_FILE_NAME$$$";
+        internal const string AssemblyDllFileName = "<!--DocAssemblyDllFileName-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_ASSEMBLY_LINK_REFERENCE$$$.
+        /// Placeholder &lt;!--DocAssemblyLinkReference--&gt;.
         /// </summary>
-        internal const string AssemblyLinkReference = "$$$DOC_ASSEMBLY_LINK_REFERENCE$$$";
+        internal const string AssemblyLinkReference = "<!--DocAssemblyLinkReference-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_ASSEMBLY_NAME$$$.
+        /// Placeholder &lt;!--DocAssemblyName--&gt;.
         /// </summary>
-        internal const string AssemblyName = "$$$DOC_ASSEMBLY_NAME$$$";
+        internal const string AssemblyName = "<!--DocAssemblyName-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_BOUND$$$.
+        /// Placeholder &lt;!--DocBound--&gt;.
         /// </summary>
-        internal const string Bound = "$$$DOC_BOUND$$$";
+        internal const string Bound = "<!--DocBound-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_BOUND1$$$.
+        /// Placeholder &lt;!--DocBound1--&gt;.
         /// </summary>
-        internal const string Bound1 = "$$$DOC_BOUND1$$$";
+        internal const string Bound1 = "<!--DocBound1-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_BOUND2$$$.
+        /// Placeholder &lt;!--DocBound2--&gt;.
         /// </summary>
-        internal const string Bound2 = "$$$DOC_BOUND2$$$";
+        internal const string Bound2 = "<!--DocBound2-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_COMMAND_LIST$$$.
+        /// Placeholder &lt;!--DocCommandList--&gt;.
         /// </summary>
-        internal const string CommandList = "$$$DOC_COMMAND_LIST$$$";
+        internal const string CommandList = "<!--DocCommandList-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_DATA_TYPE$$$.
+        /// Placeholder &lt;!--DocDataType--&gt;.
         /// </summary>
-        internal const string DataType = "$$$DOC_DATA_TYPE$$$";
+        internal const string DataType = "<!--DocDataType-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_DISCRETE_VALUES$$$.
+        /// Placeholder &lt;!--DocDiscreteValues--&gt;.
         /// </summary>
-        internal const string DiscreteValues = "$$$DOC_DISCRETE_VALUES$$$";
+        internal const string DiscreteValues = "<!--DocDiscreteValues-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_EXTREME$$$.
+        /// Placeholder &lt;!--DocExtreme--&gt;.
         /// </summary>
-        internal const string Extreme = "$$$DOC_EXTREME$$$";
+        internal const string Extreme = "<!--DocExtreme-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_EXTREME1$$$.
+        /// Placeholder &lt;!--DocExtreme1--&gt;.
         /// </summary>
-        internal const string Extreme1 = "$$$DOC_EXTREME1$$$";
+        internal const string Extreme1 = "<!--DocExtreme1-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_EXTREME2$$$.
+        /// Placeholder &lt;!--DocExtreme2--&gt;.
         /// </summary>
-        internal const string Extreme2 = "$$$DOC_EXTREME2$$$";
+        internal const string Extreme2 = "<!--DocExtreme2-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_GETTER_COMMAND$$$.
+        /// Placeholder &lt;!--DocGetterCommand--&gt;.
         /// </summary>
-        internal const string GetterCommand = "$$$DOC_GETTER_COMMAND$$$";
+        internal const string GetterCommand = "<!--DocGetterCommand-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_GETTER_PARAMETER_LIST$$$.
+        /// Placeholder &lt;!--DocGetterParameterList--&gt;.
         /// </summary>
-        internal const string GetterParameterList = "$$$DOC_GETTER_PARAMETER_LIST$$$";
+        internal const string GetterParameterList = "<!--DocGetterParameterList-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_HAS_LIMITED_SUPPORT$$$.
+        /// Placeholder &lt;!--DocHasLimitedSupport--&gt;.
         /// </summary>
-        internal const string HasLimitedSupport = "$$$DOC_HAS_LIMITED_SUPPORT$$$";
+        internal const string HasLimitedSupport = "<!--DocHasLimitedSupport-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_HELP_SUMMARY$$$.
+        /// Placeholder &lt;!--DocHelpSummary--&gt;.
         /// </summary>
-        internal const string HelpSummary = "$$$DOC_HELP_SUMMARY$$$";
+        internal const string HelpSummary = "<!--DocHelpSummary-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_INSTRUMENT_CATEGORY$$$.
+        /// Placeholder &lt;!--DocInstrumentCategory--&gt;.
         /// </summary>
-        internal const string InstrumentCategory = "$$$DOC_INSTRUMENT_CATEGORY$$$";
+        internal const string InstrumentCategory = "<!--DocInstrumentCategory-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_INSTRUMENT_COMMANDS$$$.
+        /// Placeholder &lt;!--DocInstrumentCommands--&gt;.
         /// </summary>
-        internal const string InstrumentCommands = "$$$DOC_INSTRUMENT_COMMANDS$$$";
+        internal const string InstrumentCommands = "<!--DocInstrumentCommands-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_METHOD_NAME$$$.
+        /// Placeholder &lt;!--DocMethodName--&gt;.
         /// </summary>
-        internal const string MethodName = "$$$DOC_METHOD_NAME$$$";
+        internal const string MethodName = "<!--DocMethodName-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_NAME$$$.
+        /// Placeholder &lt;!--DocName--&gt;.
         /// </summary>
-        internal const string Name = "$$$DOC_NAME$$$";
+        internal const string Name = "<!--DocName-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_NAMESPACE_NAME$$$.
+        /// Placeholder &lt;!--DocNamespaceName--&gt;.
         /// </summary>
-        internal const string NamespaceName = "$$$DOC_NAMESPACE_NAME$$$";
+        internal const string NamespaceName = "<!--DocNamespaceName-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_PARAMETER_DESCRIPTION_ENTRIES$$$.
+        /// Placeholder &lt;!--DocParameterDescriptionEntries--&gt;.
         /// </summary>
-        internal const string ParameterDescriptionEntries = "$$$DOC_PARAMETER_DESCRIPTION_ENTRIES$$$";
+        internal const string ParameterDescriptionEntries = "<!--DocParameterDescriptionEntries-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_PARAMETER_DESCRIPTIONS$$$.
+        /// Placeholder &lt;!--DocParameterDescriptions--&gt;.
         /// </summary>
-        internal const string ParameterDescriptions = "$$$DOC_PARAMETER_DESCRIPTIONS$$$";
+        internal const string ParameterDescriptions = "<!--DocParameterDescriptions-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_PARAMETER_LIST$$$.
+        /// Placeholder &lt;!--DocParameterList--&gt;.
         /// </summary>
-        internal const string ParameterList = "$$$DOC_PARAMETER_LIST$$$";
+        internal const string ParameterList = "<!--DocParameterList-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_PARAMETER_NAME$$$.
+        /// Placeholder &lt;!--DocParameterName--&gt;.
         /// </summary>
-        internal const string ParameterName = "$$$DOC_PARAMETER_NAME$$$";
+        internal const string ParameterName = "<!--DocParameterName-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_PARAMETER_TYPE$$$.
+        /// Placeholder &lt;!--DocParameterType--&gt;.
         /// </summary>
-        internal const string ParameterType = "$$$DOC_PARAMETER_TYPE$$$";
+        internal const string ParameterType = "<!--DocParameterType-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_PARENT_TYPE_KIND$$$.
+        /// Placeholder &lt;!--DocParentTypeKind--&gt;.
         /// </summary>
-        internal const string ParentTypeKind = "$$$DOC_PARENT_TYPE_KIND$$$";
+        internal const string ParentTypeKind = "<!--DocParentTypeKind-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_PARENT_TYPE_LINK_REFERENCE$$$.
+        /// Placeholder &lt;!--DocParentTypeLinkReference--&gt;.
         /// </summary>
-        internal const string ParentTypeLinkReference = "$$$DOC_PARENT_TYPE_LINK_REFERENCE$$$";
+        internal const string ParentTypeLinkReference = "<!--DocParentTypeLinkReference-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_PARENT_TYPE_NAME$$$.
+        /// Placeholder &lt;!--DocParentTypeName--&gt;.
         /// </summary>
-        internal const string ParentTypeName = "$$$DOC_PARENT_TYPE_NAME$$$";
+        internal const string ParentTypeName = "<!--DocParentTypeName-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_PROPERTY_DISCRETE_VALUES$$$.
+        /// Placeholder &lt;!--DocPropertyDiscreteValues--&gt;.
         /// </summary>
-        internal const string PropertyDiscreteValues = "$$$DOC_PROPERTY_DISCRETE_VALUES$$$";
+        internal const string PropertyDiscreteValues = "<!--DocPropertyDiscreteValues-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_PROPERTY_RANGES$$$.
+        /// Placeholder &lt;!--DocPropertyRanges--&gt;.
         /// </summary>
-        internal const string PropertyRanges = "$$$DOC_PROPERTY_RANGES$$$";
+        internal const string PropertyRanges = "<!--DocPropertyRanges-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_RANGE$$$.
+        /// Placeholder &lt;!--DocRange--&gt;.
         /// </summary>
-        internal const string Range = "$$$DOC_RANGE$$$";
+        internal const string Range = "<!--DocRange-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_RANGE_LIST$$$.
+        /// Placeholder &lt;!--DocRangeList--&gt;.
         /// </summary>
-        internal const string RangeList = "$$$DOC_RANGE_LIST$$$";
+        internal const string RangeList = "<!--DocRangeList-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_REQUIREMENTS$$$.
+        /// Placeholder &lt;!--DocRequirements--&gt;.
         /// </summary>
-        internal const string Requirements = "$$$DOC_REQUIREMENTS$$$";
+        internal const string Requirements = "<!--DocRequirements-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_RETURN_TYPE$$$.
+        /// Placeholder &lt;!--DocReturnType--&gt;.
         /// </summary>
-        internal const string ReturnType = "$$$DOC_RETURN_TYPE$$$";
+        internal const string ReturnType = "<!--DocReturnType-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_SEPARATOR$$$.
+        /// Placeholder &lt;!--DocSeparator--&gt;.
         /// </summary>
-        internal const string Separator = "$$$DOC_SEPARATOR$$$";
+        internal const string Separator = "<!--DocSeparator-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_SETTER_COMMAND$$$.
+        /// Placeholder &lt;!--DocSetterCommand--&gt;.
         /// </summary>
-        internal const string SetterCommand = "$$$DOC_SETTER_COMMAND$$$";
+        internal const string SetterCommand = "<!--DocSetterCommand-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_SETTER_PARAMETER_LIST$$$.
+        /// Placeholder &lt;!--DocSetterParameterList--&gt;.
         /// </summary>
-        internal const string SetterParameterList = "$$$DOC_SETTER_PARAMETER_LIST$$$";
+        internal const string SetterParameterList = "<!--DocSetterParameterList-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_STATIC_KEYWORD$$$.
+        /// Placeholder &lt;!--DocStaticKeyword--&gt;.
         /// </summary>
-        internal const string StaticKeyword = "$$$DOC_STATIC_KEYWORD$$$";
+        internal const string StaticKeyword = "<!--DocStaticKeyword-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_SUPPORTED_MODELS$$$.
+        /// Placeholder &lt;!--DocSupportedModels--&gt;.
         /// </summary>
-        internal const string SupportedModels = "$$$DOC_SUPPORTED_MODELS$$$";
+        internal const string SupportedModels = "<!--DocSupportedModels-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_SYNTAX$$$.
+        /// Placeholder &lt;!--DocSyntax--&gt;.
         /// </summary>
-        internal const string Syntax = "$$$DOC_SYNTAX$$$";
+        internal const string Syntax = "<!--DocSyntax-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_TYPE_MEMBER_REFERENCE$$$.
+        /// Placeholder &lt;!--DocTypeMemberReference--&gt;.
         /// </summary>
-        internal const string TypeMemberReference = "$$$DOC_TYPE_MEMBER_REFERENCE$$$";
+        internal const string TypeMemberReference = "<!--DocTypeMemberReference-->";
 
         /// <summary>
-        /// Placeholder $$$DOC_VALUE_LIST$$$.
+        /// Placeholder &lt;!--DocValueList--&gt;.
         /// </summary>
-        internal const string ValueList = "$$$DOC_VALUE_LIST$$$";
+        internal const string ValueList = "<!--DocValueList-->";
 
         /// <summary>
         /// First part of the custom-field type name of a member page.
@@ -453,129 +453,129 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
     internal static class Strings
     {
         /// <summary>
-        /// Placeholder $$$PAGE_ASSEMBLY_FILE_NAME$$$.
+        /// Placeholder &lt;!--PageAssemblyFileName--&gt;.
         /// </summary>
-        internal const string TemplateTag_AssemblyFileName = "$$$PAGE_ASSEMBLY_FILE_NAME$$$";
+        internal const string TemplateTag_AssemblyFileName = "<!--PageAssemblyFileName-->";
 
         /// <summary>
-        /// Placeholder $$$PAGE_ASSEMBLY_NAME$$$.
+        /// Placeholder &lt;!--PageAssemblyName--&gt;.
         /// </summary>
-        internal const string TemplateTag_AssemblyName = "$$$PAGE_ASSEMBLY_NAME$$$";
+        internal const string TemplateTag_AssemblyName = "<!--PageAssemblyName-->";
 
         /// <summary>
-        /// Placeholder $$$PAGE_DRIVER_URL$$$.
+        /// Placeholder &lt;!--PageDriverUrl--&gt;.
         /// </summary>
-        internal const string TemplateTag_DriverUrl = "$$$PAGE_DRIVER_URL$$$";
+        internal const string TemplateTag_DriverUrl = "<!--PageDriverUrl-->";
 
         /// <summary>
-        /// Placeholder $$$PAGE_IVI_NET_ENUM_INDEX_VALUES$$$.
+        /// Placeholder &lt;!--PageIviNetEnumIndexValues--&gt;.
         /// </summary>
-        internal const string TemplateTag_IviNetEnumIndexValues = "$$$PAGE_IVI_NET_ENUM_INDEX_VALUES$$$";
+        internal const string TemplateTag_IviNetEnumIndexValues = "<!--PageIviNetEnumIndexValues-->";
 
         /// <summary>
-        /// Placeholder $$$PAGE_IVI_NET_ENUM_KEYWORD$$$.
+        /// Placeholder &lt;!--PageIviNetEnumKeyword--&gt;.
         /// </summary>
-        internal const string TemplateTag_IviNetEnumKeyword = "$$$PAGE_IVI_NET_ENUM_KEYWORD$$$";
+        internal const string TemplateTag_IviNetEnumKeyword = "<!--PageIviNetEnumKeyword-->";
 
         /// <summary>
-        /// Placeholder $$$PAGE_IVI_NET_ENUM_NAME$$$.
+        /// Placeholder &lt;!--PageIviNetEnumName--&gt;.
         /// </summary>
-        internal const string TemplateTag_IviNetEnumName = "$$$PAGE_IVI_NET_ENUM_NAME$$$";
+        internal const string TemplateTag_IviNetEnumName = "<!--PageIviNetEnumName-->";
 
         /// <summary>
-        /// Placeholder $$$PAGE_IVI_NET_ENUM_NAME_NAMESPACE_QUALIFED$$$.
+        /// Placeholder &lt;!--PageIviNetEnumName_NamespaceQualifed--&gt;.
         /// </summary>
-        internal const string TemplateTag_IviNetEnumName_NamespaceQualifed = "$$$PAGE_IVI_NET_ENUM_NAME_NAMESPACE_QUALIFED$$$";
+        internal const string TemplateTag_IviNetEnumName_NamespaceQualifed = "<!--PageIviNetEnumName_NamespaceQualifed-->";
 
         /// <summary>
-        /// Placeholder $$$PAGE_IVI_NET_ENUM_SUMMARY$$$.
+        /// Placeholder &lt;!--PageIviNetEnumSummary--&gt;.
         /// </summary>
-        internal const string TemplateTag_IviNetEnumSummary = "$$$PAGE_IVI_NET_ENUM_SUMMARY$$$";
+        internal const string TemplateTag_IviNetEnumSummary = "<!--PageIviNetEnumSummary-->";
 
         /// <summary>
-        /// Placeholder $$$PAGE_IVI_NET_ENUM_VALUE$$$.
+        /// Placeholder &lt;!--PageIviNetEnumValue--&gt;.
         /// </summary>
-        internal const string TemplateTag_IviNetEnumValue = "$$$PAGE_IVI_NET_ENUM_VALUE$$$";
+        internal const string TemplateTag_IviNetEnumValue = "<!--PageIviNetEnumValue-->";
 
         /// <summary>
-        /// Placeholder $$$PAGE_IVI_NET_ENUM_VALUE_LIST$$$.
+        /// Placeholder &lt;!--PageIviNetEnumValueList--&gt;.
         /// </summary>
-        internal const string TemplateTag_IviNetEnumValueList = "$$$PAGE_IVI_NET_ENUM_VALUE_LIST$$$";
+        internal const string TemplateTag_IviNetEnumValueList = "<!--PageIviNetEnumValueList-->";
 
         /// <summary>
-        /// Placeholder $$$PAGE_IVI_NET_ENUM_VALUE_NAME$$$.
+        /// Placeholder &lt;!--PageIviNetEnumValueName--&gt;.
         /// </summary>
-        internal const string TemplateTag_IviNetEnumValueName = "$$$PAGE_IVI_NET_ENUM_VALUE_NAME$$$";
+        internal const string TemplateTag_IviNetEnumValueName = "<!--PageIviNetEnumValueName-->";
 
         /// <summary>
-        /// Placeholder $$$PAGE_IVI_NET_ENUM_VALUE_NAME_NAMESPACE_QUALIFED$$$.
+        /// Placeholder &lt;!--PageIviNetEnumValueName_NamespaceQualifed--&gt;.
         /// </summary>
-        internal const string TemplateTag_IviNetEnumValueName_NamespaceQualifed = "$$$PAGE_IVI_NET_ENUM_VALUE_NAME_NAMESPACE_QUALIFED$$$";
+        internal const string TemplateTag_IviNetEnumValueName_NamespaceQualifed = "<!--PageIviNetEnumValueName_NamespaceQualifed-->";
 
         /// <summary>
-        /// Placeholder $$$PAGE_IVI_NET_ENUM_VALUE_SUMMARY$$$.
+        /// Placeholder &lt;!--PageIviNetEnumValueSummary--&gt;.
         /// </summary>
-        internal const string TemplateTag_IviNetEnumValueSummary = "$$$PAGE_IVI_NET_ENUM_VALUE_SUMMARY$$$";
+        internal const string TemplateTag_IviNetEnumValueSummary = "<!--PageIviNetEnumValueSummary-->";
 
         /// <summary>
-        /// Placeholder $$$PAGE_IVI_NET_ENUM_VALUES$$$.
+        /// Placeholder &lt;!--PageIviNetEnumValues--&gt;.
         /// </summary>
-        internal const string TemplateTag_IviNetEnumValues = "$$$PAGE_IVI_NET_ENUM_VALUES$$$";
+        internal const string TemplateTag_IviNetEnumValues = "<!--PageIviNetEnumValues-->";
 
         /// <summary>
-        /// Placeholder $$$PAGE_IVI_NET_EVENT_DELEGATE_TYPE$$$.
+        /// Placeholder &lt;!--PageIviNetEventDelegateType--&gt;.
         /// </summary>
-        internal const string TemplateTag_IviNetEventDelegateType = "$$$PAGE_IVI_NET_EVENT_DELEGATE_TYPE$$$";
+        internal const string TemplateTag_IviNetEventDelegateType = "<!--PageIviNetEventDelegateType-->";
 
         /// <summary>
-        /// Placeholder $$$PAGE_IVI_NET_EVENT_KEYWORD$$$.
+        /// Placeholder &lt;!--PageIviNetEventKeyword--&gt;.
         /// </summary>
-        internal const string TemplateTag_IviNetEventKeyword = "$$$PAGE_IVI_NET_EVENT_KEYWORD$$$";
+        internal const string TemplateTag_IviNetEventKeyword = "<!--PageIviNetEventKeyword-->";
 
         /// <summary>
-        /// Placeholder $$$PAGE_IVI_NET_EVENT_NAME$$$.
+        /// Placeholder &lt;!--PageIviNetEventName--&gt;.
         /// </summary>
-        internal const string TemplateTag_IviNetEventName = "$$$PAGE_IVI_NET_EVENT_NAME$$$";
+        internal const string TemplateTag_IviNetEventName = "<!--PageIviNetEventName-->";
 
         /// <summary>
-        /// Placeholder $$$PAGE_IVI_NET_EVENT_NAME_NAMESPACE_QUALIFIED$$$.
+        /// Placeholder &lt;!--PageIviNetEventName_NamespaceQualified--&gt;.
         /// </summary>
-        internal const string TemplateTag_IviNetEventName_NamespaceQualified = "$$$PAGE_IVI_NET_EVENT_NAME_NAMESPACE_QUALIFIED$$$";
+        internal const string TemplateTag_IviNetEventName_NamespaceQualified = "<!--PageIviNetEventName_NamespaceQualified-->";
 
         /// <summary>
-        /// Placeholder $$$PAGE_IVI_NET_EVENT_STATIC_KEYWORD$$$.
+        /// Placeholder &lt;!--PageIviNetEventStaticKeyword--&gt;.
         /// </summary>
-        internal const string TemplateTag_IviNetEventStaticKeyword = "$$$PAGE_IVI_NET_EVENT_STATIC_KEYWORD$$$";
+        internal const string TemplateTag_IviNetEventStaticKeyword = "<!--PageIviNetEventStaticKeyword-->";
 
         /// <summary>
-        /// Placeholder $$$PAGE_IVI_NET_EVENT_SUMMARY$$$.
+        /// Placeholder &lt;!--PageIviNetEventSummary--&gt;.
         /// </summary>
-        internal const string TemplateTag_IviNetEventSummary = "$$$PAGE_IVI_NET_EVENT_SUMMARY$$$";
+        internal const string TemplateTag_IviNetEventSummary = "<!--PageIviNetEventSummary-->";
 
         /// <summary>
-        /// Placeholder $$$PAGE_IVI_NET_EVENT_SYNTAX$$$.
+        /// Placeholder &lt;!--PageIviNetEventSyntax--&gt;.
         /// </summary>
-        internal const string TemplateTag_IviNetEventSyntax = "$$$PAGE_IVI_NET_EVENT_SYNTAX$$$";
+        internal const string TemplateTag_IviNetEventSyntax = "<!--PageIviNetEventSyntax-->";
 
         /// <summary>
-        /// Placeholder $$$PAGE_NET_NAMESPACE_NAME$$$.
+        /// Placeholder &lt;!--PageNetNamespaceName--&gt;.
         /// </summary>
-        internal const string TemplateTag_NetNamespaceName = "$$$PAGE_NET_NAMESPACE_NAME$$$";
+        internal const string TemplateTag_NetNamespaceName = "<!--PageNetNamespaceName-->";
 
         /// <summary>
-        /// Placeholder $$$PAGE_PARENT_TYPE_KIND$$$.
+        /// Placeholder &lt;!--PageParentTypeKind--&gt;.
         /// </summary>
-        internal const string TemplateTag_ParentTypeKind = "$$$PAGE_PARENT_TYPE_KIND$$$";
+        internal const string TemplateTag_ParentTypeKind = "<!--PageParentTypeKind-->";
 
         /// <summary>
-        /// Placeholder $$$PAGE_PARENT_TYPE_NAME$$$.
+        /// Placeholder &lt;!--PageParentTypeName--&gt;.
         /// </summary>
-        internal const string TemplateTag_ParentTypeName = "$$$PAGE_PARENT_TYPE_NAME$$$";
+        internal const string TemplateTag_ParentTypeName = "<!--PageParentTypeName-->";
 
         /// <summary>
-        /// Placeholder $$$PAGE_PARENT_TYPE_URL$$$.
+        /// Placeholder &lt;!--PageParentTypeUrl--&gt;.
         /// </summary>
-        internal const string TemplateTag_ParentTypeUrl = "$$$PAGE_PARENT_TYPE_URL$$$";
+        internal const string TemplateTag_ParentTypeUrl = "<!--PageParentTypeUrl-->";
 
         /// <summary>
         /// Format of an enumeration value.
