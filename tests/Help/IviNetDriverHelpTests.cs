@@ -17,10 +17,11 @@ namespace ZennoVex.Tests.Help
             "..", "..", "..", "..", "002_ZennoVexIviDriverCodeGenerators", "templates", "IviNetDriverHtmlTemplate.resx");
 
         /// <summary>A driver whose root interface has one method, property and event, implemented by the driver class.</summary>
-        private static Driver Create(string project, string member)
+        /// <remarks>IviTestMeter is the instrument class whose root interface tests/ObjectModel declares.</remarks>
+        private static Driver Create(string project, string member, params string[] instrumentClasses)
         {
             Driver driver = IviNetDriverFactory.CreateDriver(project, "M1", "Acme", "Acme Instruments", "Acme",
-                LxiComplianceLevel.None, new string[0], false, false);
+                LxiComplianceLevel.None, instrumentClasses, false, false);
             IviNetInterface root = driver.IviNet.Assembly.RootInterface;
             IviNetMethod method = new IviNetMethod(member + "Measure", root, IviNetPrimitiveType.FromType(typeof(double))) { HelpSummary = "Measures the " + member + " signal." };
             method.Parameters.Add(new IviNetParameter("count", IviNetPrimitiveType.FromType(typeof(int)), ParameterDirection.In, method) { HelpSummary = "Number of readings." });
@@ -47,7 +48,7 @@ namespace ZennoVex.Tests.Help
         public void BuildHelpWritesTopicsAndHelpFiles()
         {
             string first = Build(Create("DMM2030", "Volt"));
-            string second = Build(Create("Scope7", "Time"));
+            string second = Build(Create("Scope7", "Time", "IviTestMeter"));
             try
             {
                 string topics = Topics(first);
@@ -58,6 +59,7 @@ namespace ZennoVex.Tests.Help
 
                 Assert.DoesNotContain("VoltMeasure", Topics(second));
                 Assert.Contains("TimeMeasure", Topics(second));
+                Assert.Contains("IIviTestMeter", Topics(second));
 
                 Assert.Contains("VoltMeasure", File.ReadAllText(Path.Combine(first, "DMM2030.hhc")));
                 Assert.True(File.Exists(Path.Combine(first, "DMM2030.hhp")));

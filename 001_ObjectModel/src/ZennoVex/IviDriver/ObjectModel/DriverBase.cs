@@ -20,7 +20,7 @@ namespace ZennoVex.IviDriver.ObjectModel
         {
             this.InstrumentFamilies = new NamedItemCollection<InstrumentFamily>(f => f.Name);
             this.RepeatedCapabilities = new NamedItemCollection<RepeatedCapability>(r => r.Name);
-            this.IviInstrumentClasses = new NamedItemCollection<IviInstrumentClassInfo>(c => c.Name);
+            this.IviInstrumentClasses = new IviInstrumentClassCollection(this);
         }
 
         #region '[ Kind and persistence ]'

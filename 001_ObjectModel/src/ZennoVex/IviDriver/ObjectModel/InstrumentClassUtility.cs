@@ -85,6 +85,8 @@ namespace ZennoVex.IviDriver.ObjectModel
                 }
 
                 Version version = classInterface.ParentAssembly.Version;
+                // The class's root interface is the root interface of the assembly defining it.
+                classInterface.ParentAssembly.RootInterface = classInterface.ParentAssembly.RootInterface ?? classInterface;
                 if (isCloningEnabled)
                 {
                     classInterface = CloneInterface(classInterface, assembly);

@@ -26,8 +26,13 @@ namespace ZennoVex.IviDriver.ObjectModel
         }
 
         /// <summary>
+        /// Gets the driver whose instrument classes hold this class, null while it is in none.
+        /// </summary>
+        internal DriverBase Driver { get; set; }
+
+        /// <summary>
         /// Gets the capability groups: one for each interface of the class's IVI.NET root interface, supported when a
-        /// class of the driver implements it.
+        /// class or struct of the driver's assembly implements it.
         /// </summary>
         public IEnumerable<CapabilityGroup> CapabilityGroups
         {
@@ -41,8 +46,32 @@ namespace ZennoVex.IviDriver.ObjectModel
                 return IviNetClass.GetInterfaceClosure(this.IviNetRootInterface).Select(i => new CapabilityGroup(
                     i.Name,
                     i.HelpSummary,
-                    i.IsImplementationType)).ToList();
+                    null != this.Driver && null != this.Driver.IviNet && null != this.Driver.IviNet.Assembly.FindTypeImplementingInterface(i))).ToList();
             }
+        }
+    }
+
+    /// <summary>
+    /// The instrument classes of a driver; each class added learns the driver it belongs to.
+    /// </summary>
+    public class IviInstrumentClassCollection : NamedItemCollection<IviInstrumentClassInfo>
+    {
+        private readonly DriverBase driver;
+
+        /// <summary>
+        /// Creates the empty collection of the driver.
+        /// </summary>
+        internal IviInstrumentClassCollection(DriverBase driver)
+            : base(c => c.Name)
+        {
+            this.driver = driver;
+        }
+
+        /// <inheritdoc/>
+        protected override void InsertItem(int index, IviInstrumentClassInfo item)
+        {
+            item.Driver = this.driver;
+            base.InsertItem(index, item);
         }
     }
 
