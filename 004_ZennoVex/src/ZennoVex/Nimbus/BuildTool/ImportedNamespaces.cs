@@ -1,4 +1,4 @@
-// Namespaces that the weaver files name only in a using directive; no type of them is used, so they
+// Namespaces that the weaver and Program files name only in a using directive; no type of them is used, so they
 // only have to exist for those directives to bind.
 namespace Ivi.ConfigServer.Interop { }
 namespace Ivi.Driver { }
@@ -7,3 +7,5 @@ namespace ZennoVex.IviNetDriver.CodeGenerators { }
 namespace ZennoVex.IviDriver.CodeGenerators.Extensions { }
 namespace ZennoVex.IviDriver.ObjectModel { }
 namespace ZennoVex.Utility { }
+namespace ZennoVex.IviDriver.Serialization { }
+namespace ReflectionUtil { }
