@@ -34,6 +34,10 @@ namespace ZennoVex.Tests.BuildTool
                     Assert.Equal("23.5", driver.Get("Temperature"));                           // Simulation
                     Assert.Equal("0", driver.Get("TemperatureReads"));
                     Assert.Equal("5", driver.Call("Measure"));                                 // DriverMethod
+                    Assert.Equal("", driver.Call("add_Warning"));
+                    Assert.Equal("", driver.Call("Dispose"));
+                    Assert.Equal("ObjectDisposedException", driver.Get("Label"));              // DriverProperty
+                    Assert.Equal("ObjectDisposedException", driver.Call("add_Warning"));        // DriverEvent
                 }
 
                 string again = Path.Combine(run.Folder, "again");

@@ -8,7 +8,7 @@ namespace ZennoVex.Tests.BuildTool
     /// <summary>
     /// A woven SampleDmm opened in an AppDomain of its own (the test domain may hold another copy of
     /// the assembly). Each call answers with the invariant text of the result, or the name of the
-    /// exception the member threw.
+    /// exception the member threw. Methods are called with null arguments.
     /// </summary>
     internal sealed class WovenDriver : IDisposable
     {
@@ -47,7 +47,8 @@ namespace ZennoVex.Tests.BuildTool
                 try
                 {
                     PropertyInfo property = type.GetProperty(member);
-                    object result = property == null ? type.GetMethod(member, Type.EmptyTypes).Invoke(this.driver, null)
+                    MethodInfo method = property == null ? Array.Find(type.GetMethods(), m => m.Name == member) : null;
+                    object result = method != null ? method.Invoke(this.driver, new object[method.GetParameters().Length])
                         : set ? property.GetSetMethod().Invoke(this.driver, new[] { value })
                         : property.GetValue(this.driver, null);
                     return Convert.ToString(result, CultureInfo.InvariantCulture);
