@@ -59,6 +59,7 @@ namespace Microsoft.Cci
         private readonly List<ScopeDebugInformation> pendingScopeStarts = new List<ScopeDebugInformation>();
         private readonly List<Tuple<ScopeDebugInformation, LocalDefinition>> scopeVariables = new List<Tuple<ScopeDebugInformation, LocalDefinition>>();
         private ILocation pendingLocation;
+        private uint offset;
 
         public ILGenerator(IMetadataHost host, IMethodDefinition methodDefinition)
         {
@@ -210,9 +211,29 @@ namespace Microsoft.Cci
             {
                 this.SequencePoints.Add(Tuple.Create(instruction, location));
             }
-            this.pendingLocation = null;
             this.Instructions.Add(instruction);
-            this.Emitted.Add(new Operation { OperationCode = operationCode, Value = value, Offset = (uint)this.Emitted.Count });
+            this.Emitted.Add(new Operation { OperationCode = operationCode, Value = value, Offset = this.offset, Location = this.pendingLocation ?? SourceDummy.PrimarySourceLocation });
+            this.pendingLocation = null;
+            this.offset += SizeOf(instruction.OpCode, operand);
+        }
+
+        /// <summary>The encoded size of an instruction: its opcode and operand (a switch holds its count and targets).</summary>
+        private static uint SizeOf(OpCode opCode, object operand)
+        {
+            switch (opCode.OperandType)
+            {
+                case OperandType.InlineNone: return (uint)opCode.Size;
+                case OperandType.ShortInlineBrTarget:
+                case OperandType.ShortInlineI:
+                case OperandType.ShortInlineVar:
+                case OperandType.ShortInlineArg: return (uint)opCode.Size + 1;
+                case OperandType.InlineVar:
+                case OperandType.InlineArg: return (uint)opCode.Size + 2;
+                case OperandType.InlineI8:
+                case OperandType.InlineR: return (uint)opCode.Size + 8;
+                case OperandType.InlineSwitch: return (uint)opCode.Size + 4 + 4 * (uint)((Array)operand).Length;
+                default: return (uint)opCode.Size + 4;
+            }
         }
 
         private object Number(OperationCode operationCode, long value)
