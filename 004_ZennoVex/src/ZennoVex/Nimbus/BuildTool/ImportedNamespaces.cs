@@ -1,6 +1,5 @@
 // Namespaces that the weaver and Program files name only in a using directive; no type of them is used, so they
 // only have to exist for those directives to bind.
-namespace Ivi.ConfigServer.Interop { }
 namespace Ivi.Driver { }
 namespace ZennoVex.IviComDriver.CodeGenerators { }
 namespace ZennoVex.IviNetDriver.CodeGenerators { }
