@@ -38,7 +38,8 @@ namespace ZennoVex.Tests.Intellisense
             string measurement = ns + ".IAcme34Measurement";
             Assert.Equal("Measurement settings.", Summary("T:" + measurement));
             Assert.Equal("Measurement settings.", Summary("P:" + ns + ".IAcme34.Measurement"));
-            Assert.Equal("Takes readings.", Summary("M:" + measurement + ".Read(System.Int32)"));
+            // An array passed out is typed as an array by reference.
+            Assert.Equal("Takes readings.", Summary("M:" + measurement + ".Read(System.Int32,System.Double[]@)"));
             Assert.Equal("Measurement range.", Summary("P:" + measurement + ".Range"));
             // The indexed property is documented as a property and as its two accessor methods.
             Assert.Equal("Gain of a channel.", Summary("P:" + measurement + ".Gain(System.String)"));

@@ -18,6 +18,7 @@ namespace ZennoVex.Tests.Intellisense
             var measurement = new IviComInterface { Name = "IAcme34Measurement", HelpSummary = "Measurement settings.", ParentTypeLibrary = lib };
             var read = new IviComMethod { Name = "Read", HelpSummary = "Takes readings.", ReturnValueType = IviComPrimitiveType.Double, ReturnValueHelpSummary = "The mean reading." };
             read.Parameters.Add(new IviComParameter { Name = "Count", Type = IviComPrimitiveType.Int32, HelpSummary = "Number of readings." });
+            read.Parameters.Add(new IviComParameter { Name = "Readings", Type = IviComPrimitiveType.Double, IsArray = true, Direction = ParameterDirection.Out, HelpSummary = "The readings." });
             measurement.Methods.Add(read);
             measurement.Properties.Add(new IviComProperty { Name = "Range", HelpSummary = "Measurement range.", Type = IviComPrimitiveType.Double, Access = PropertyAccess.ReadWrite });
             var gain = new IviComProperty { Name = "Gain", HelpSummary = "Gain of a channel.", Type = IviComPrimitiveType.Double, Access = PropertyAccess.ReadWrite };
