@@ -18,6 +18,9 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
         /// <summary>The double type.</summary>
         public static readonly IviComPrimitiveType Double = new IviComPrimitiveType("DOUBLE", 0.0);
 
+        /// <summary>The 16-bit integer type.</summary>
+        public static readonly IviComPrimitiveType Int16 = new IviComPrimitiveType("SHORT", (short)0);
+
         /// <summary>The 32-bit integer type.</summary>
         public static readonly IviComPrimitiveType Int32 = new IviComPrimitiveType("LONG", 0);
 
@@ -27,6 +30,9 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
         /// <summary>The string type.</summary>
         public static readonly IviComPrimitiveType String = new IviComPrimitiveType("BSTR", string.Empty);
 
+        /// <summary>The type a method returns when it returns no value.</summary>
+        public static readonly IviComPrimitiveType Void = new IviComPrimitiveType("VOID", null);
+
         /// <summary>
         /// Gets the value a new item of this type holds.
         /// </summary>
@@ -35,6 +41,6 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
         /// <summary>
         /// All primitive types, looked up by name when a project is read back.
         /// </summary>
-        internal static readonly IviComPrimitiveType[] All = { Boolean, Double, Int32, Int64, String };
+        internal static readonly IviComPrimitiveType[] All = { Boolean, Double, Int16, Int32, Int64, String, Void };
     }
 }
