@@ -8,7 +8,10 @@ namespace ZennoVex.Tests.Tasks
     /// <summary>Paths of the repository and its stand-ins, and a way to run a tool.</summary>
     internal static class Tools
     {
-        internal static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
+        /// <summary>The test assembly's build output folder, which holds the build tool exe and its dependencies.</summary>
+        internal static readonly string Output = Path.GetDirectoryName(new Uri(typeof(Tools).Assembly.CodeBase).LocalPath);
+
+        internal static readonly string Root = Path.GetFullPath(Path.Combine(Output, "../../../.."));
 
         internal static string Stub(string name) => Path.Combine(Root, "stubs", name, "bin/Debug/net48");
 

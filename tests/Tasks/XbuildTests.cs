@@ -46,5 +46,20 @@ namespace ZennoVex.Tests.Tasks
             Assert.Contains("Input folder was not found", log);
             Assert.Contains("Driver assembly not found", log);
         }
+
+        [Fact]
+        public void DriverTasksRunTheBuildToolUnderXbuild()
+        {
+            var environment = new Dictionary<string, string> { { "MONO_IOMAP", "all" } };
+            int exitCode = Tools.Run("xbuild", $"/nologo /v:n \"{Path.Combine(Tools.Root, "examples/Driver.proj")}\"", out string log, environment);
+
+            Assert.True(exitCode == 0, log);
+            Assert.Contains("WeaveDriver: woven ", log);
+            Assert.Contains("Finalizing ", log);
+            Assert.Contains("warning : Nimbus code weaver has already processed ", log);
+            Assert.Contains("ConfigureDriver: wrote ", log);
+            Assert.Contains("ConfigureDriver skipped: exit code 0, store written: False", log);
+            Assert.Contains("warning : Failed to generate IVI.NET version identification file.  Could not locate file ", log);
+        }
     }
 }

@@ -142,7 +142,9 @@ namespace ZennoVex.Nimbus.BuildTool
     {
       if(entry.IsDetailed)
       {
-        Log.LogMessage(importance: MessageImportance.Normal, subcategory: string.Empty, code: string.Empty, helpKeyword: string.Empty, file: entry.SourceFilePath, lineNumber: entry.StartLineNumber, columnNumber: entry.StartColumn, endLineNumber: entry.EndLineNumber, endColumnNumber: entry.EndColumn, message: entry.Message);
+        // xbuild's TaskLoggingHelper has no LogMessage overload that takes a location, so the
+        // location is written into the text, in the form the build log gives warnings and errors.
+        Log.LogMessage(MessageImportance.Normal, "{0}({1},{2}): {3}", entry.SourceFilePath, entry.StartLineNumber, entry.StartColumn, entry.Message);
       }
       else
       {
