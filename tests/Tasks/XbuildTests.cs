@@ -32,7 +32,11 @@ namespace ZennoVex.Tests.Tasks
             Assert.Contains("EvaluateProperties: DriverName=SampleDriver DriverVersion=3.0.1", log);
             Assert.Contains("MakeCab: ", log);
             Assert.Contains("SignDriver: strong name verified", log);
-            Assert.Contains("Help3/Content/topic.htm", log);
+            Assert.True(File.Exists(Path.Combine(Tools.Root, "examples/obj/tasks/zip/AssemblyInfo.zip")));
+            using (var zip = Ionic.Zip.ZipFile.Read(Path.Combine(Tools.Root, "examples/obj/tasks/zip/Help.zip")))
+            {
+                Assert.Contains("Help3/Content/topic.htm", zip.EntryFileNames);
+            }
             Assert.Contains("AssemblyHasAttribute: True SampleDriver", log);
             Assert.Contains("GenerateVersionPolicyFiles: policy.1.0.Driver.config policy.1.0.Driver.dll", log);
             Assert.True(File.Exists(Path.Combine(Tools.Root, "examples/obj/tasks/policy/VersionPolicy.wxs")));
