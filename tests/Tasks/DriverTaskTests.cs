@@ -31,6 +31,14 @@ namespace ZennoVex.Tests.Tasks
                 Assert.False(missing.Execute());
                 Assert.Equal(2, missing.ExitCode);
                 Assert.StartsWith("Invalid Nimbus Build Tool command line.", Assert.Single(engine.Errors));
+
+                // An exception in the tool comes back as an exceptions entry, logged as "[type] message".
+                string notAnAssembly = Path.Combine(run.Folder, "NotAnAssembly.dll");
+                File.WriteAllText(notAnAssembly, "text");
+                var broken = new WeaveDriver { BuildEngine = engine, ToolDirectory = Tools.Output, TargetAssemblyPath = notAnAssembly, IntermediateOutputDirectory = run.Intermediate };
+                Assert.False(broken.Execute());
+                Assert.Equal(4, broken.ExitCode);
+                Assert.StartsWith("[System.BadImageFormatException] ", engine.Errors[1]);
             }
         }
 
