@@ -83,9 +83,8 @@ namespace ZennoVex.Nimbus.BuildTool
 
                         string previousUICommands;
 
-                        // The title argument is an empty quoted string followed by a further
-                        // quote, exactly as the format string writes it.
-                        previousUICommands = String.Format("/catalogname:\"{0}\" /title:\"\"\"",
+                        // The title argument is an empty quoted string.
+                        previousUICommands = String.Format("/catalogname:\"{0}\" /title:\"\"",
                             HelpSourceMediaPath);
 
                         LaunchHelpLibraryManager(HelpViewerUtility.Help20LibManagerPath, previousUICommands);
@@ -105,7 +104,7 @@ namespace ZennoVex.Nimbus.BuildTool
 
                         string previousUICommands;
 
-                        previousUICommands = String.Format("/catalogname:\"{0}\" /title:\"\"\"",
+                        previousUICommands = String.Format("/catalogname:\"{0}\" /title:\"\"",
                             HelpSourceMediaPath);
 
                         LaunchHelpLibraryManager(HelpViewerUtility.Help21LibManagerPath, previousUICommands);
@@ -146,6 +145,7 @@ namespace ZennoVex.Nimbus.BuildTool
             using (Process process = Process.Start(startInfo))
             {
                 string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
 
                 // Exit code 200 from an unregister command is not treated as a failure.
                 bool ignoredUnregisterFailure = commandLineArguments.ToLower().Contains(@"/unregister") && process.ExitCode == 200;

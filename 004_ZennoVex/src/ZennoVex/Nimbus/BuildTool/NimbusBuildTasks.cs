@@ -152,7 +152,7 @@ namespace ZennoVex.Nimbus.BuildTool
         /// </summary>
         private string HelpCompilerPath
         {
-            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), @"HTML Help Workshop\hhc.exe"); }
+            get { return Environment.ExpandEnvironmentVariables(@"%ProgramFiles%\HTML Help Workshop\hhc.exe"); }
         }
 
         public override bool Execute()
@@ -277,10 +277,13 @@ namespace ZennoVex.Nimbus.BuildTool
                 }
             }
 
-            // Errors are not checked against ErrorsToIgnore here, so every error match is logged
-            // and counted.
             foreach (System.Text.RegularExpressions.Match errMatch in errExpr.Matches(consoleOutput))
             {
+                if (ErrorsToIgnore.Any(e => String.Equals(e, errMatch.Groups[Resources.HelpCompileGroupCode].Value, StringComparison.OrdinalIgnoreCase)))
+                {
+                    continue;
+                }
+
                 Log.LogError(Resources.HelpCompileLogMessage, errMatch.Groups[Resources.HelpCompileGroupCode].Value, errMatch.Groups[Resources.HelpCompileGroupMessage].Value);
                 ErrorsLogged++;
             }

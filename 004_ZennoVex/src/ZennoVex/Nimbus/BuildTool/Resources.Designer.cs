@@ -310,5 +310,65 @@ namespace ZennoVex.Nimbus.BuildTool {
                 }
             }
         }
+        
+        internal static string HelpLibManager_Silent {
+            get {
+                return ResourceManager.GetString("HelpLibManager_Silent", resourceCulture);
+            }
+        }
+        
+        internal static string MergeHelp3Content_BadRegistration {
+            get {
+                return ResourceManager.GetString("MergeHelp3Content_BadRegistration", resourceCulture);
+            }
+        }
+        
+        internal static string MergeHelp3Content_BadRegistration2 {
+            get {
+                return ResourceManager.GetString("MergeHelp3Content_BadRegistration2", resourceCulture);
+            }
+        }
+        
+        internal static string MergeHelp3Content_Help1xDetected {
+            get {
+                return ResourceManager.GetString("MergeHelp3Content_Help1xDetected", resourceCulture);
+            }
+        }
+        
+        internal static string MergeHelp3Content_Help20Detected {
+            get {
+                return ResourceManager.GetString("MergeHelp3Content_Help20Detected", resourceCulture);
+            }
+        }
+        
+        internal static string MergeHelp3Content_Help21Detected {
+            get {
+                return ResourceManager.GetString("MergeHelp3Content_Help21Detected", resourceCulture);
+            }
+        }
+        
+        internal static string MergeHelp3Content_LaunchHelpLibraryManagerFailed {
+            get {
+                return ResourceManager.GetString("MergeHelp3Content_LaunchHelpLibraryManagerFailed", resourceCulture);
+            }
+        }
+        
+        internal static string MergeHelp3Content_MergeFailed {
+            get {
+                return ResourceManager.GetString("MergeHelp3Content_MergeFailed", resourceCulture);
+            }
+        }
+        
+        internal static string MergeHelp3Content_NoH3ViewerInstalled {
+            get {
+                return ResourceManager.GetString("MergeHelp3Content_NoH3ViewerInstalled", resourceCulture);
+            }
+        }
+        
+        internal static string MergeHelp3Content_Succeeded {
+            get {
+                return ResourceManager.GetString("MergeHelp3Content_Succeeded", resourceCulture);
+            }
+        }
     }
 }
