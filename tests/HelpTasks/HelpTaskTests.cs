@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Microsoft.Win32;
 using Xunit;
@@ -118,12 +119,28 @@ namespace ZennoVex.Tests.HelpTasks
             });
         }
 
+        [Fact]
+        public void HelpTasksRunUnderXbuildWithTheStandInsInstalledByTheExample()
+        {
+            string dir = Tools.TempDir();
+            int exitCode = Tools.Run("xbuild", $"/nologo /v:n \"{Path.Combine(Tools.Root, "examples/Help.proj")}\"", out string log,
+                new Dictionary<string, string> { { "ProgramFiles", Path.Combine(dir, "ProgramFiles") }, { "MONO_REGISTRY_PATH", Path.Combine(dir, "registry") } });
+
+            Assert.True(exitCode == 0, log);
+            // The results of the tasks, then each task's mistake case, turned into a warning by ContinueOnError.
+            foreach (string expected in new[] { "warning : HHC3004: topic.htm", "CompileHelp1x: ", "CheckHelp2Runtime: True", "CompileHelp2x: ", "Help Viewer 2.0 detected.", "MergeHelp3Content: ",
+                "warning : HHC5003: Compilation failed: the file \"absent.htm\"", "Broken.HxC(2,19): warning error HXC4001", "Missing.msha' cannot be registered" })
+            {
+                Assert.Contains(expected, log);
+            }
+        }
+
         /// <summary>Copies a stand-in into a folder made of the parts and returns the folder.</summary>
         private static string Install(string stub, string fileName, params string[] folder)
         {
             string path = Path.Combine(folder);
             Directory.CreateDirectory(path);
-            File.Copy(Path.Combine(Tools.Stub(stub), stub == "HelpLibManager" ? "HelpLibManager.exe" : "hhc.exe"), Path.Combine(path, fileName));
+            File.Copy(Path.Combine(Tools.Stub(stub), stub + ".exe"), Path.Combine(path, fileName));
             return path;
         }
 
