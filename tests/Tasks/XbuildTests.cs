@@ -32,7 +32,11 @@ namespace ZennoVex.Tests.Tasks
             Assert.Contains("EvaluateProperties: DriverName=SampleDriver DriverVersion=3.0.1", log);
             Assert.Contains("MakeCab: ", log);
             Assert.Contains("SignDriver: strong name verified", log);
-            Assert.Contains("Help3/Content/topic.htm", log);
+            Assert.True(File.Exists(Path.Combine(Tools.Root, "examples/obj/tasks/zip/AssemblyInfo.zip")));
+            using (var zip = Ionic.Zip.ZipFile.Read(Path.Combine(Tools.Root, "examples/obj/tasks/zip/Help.zip")))
+            {
+                Assert.Contains("Help3/Content/topic.htm", zip.EntryFileNames);
+            }
             Assert.Contains("AssemblyHasAttribute: True SampleDriver", log);
             Assert.Contains("GenerateVersionPolicyFiles: policy.1.0.Driver.config policy.1.0.Driver.dll", log);
             Assert.True(File.Exists(Path.Combine(Tools.Root, "examples/obj/tasks/policy/VersionPolicy.wxs")));
@@ -45,6 +49,21 @@ namespace ZennoVex.Tests.Tasks
             Assert.Contains("sn.exe' could not be found", log);
             Assert.Contains("Input folder was not found", log);
             Assert.Contains("Driver assembly not found", log);
+        }
+
+        [Fact]
+        public void DriverTasksRunTheBuildToolUnderXbuild()
+        {
+            var environment = new Dictionary<string, string> { { "MONO_IOMAP", "all" } };
+            int exitCode = Tools.Run("xbuild", $"/nologo /v:n \"{Path.Combine(Tools.Root, "examples/Driver.proj")}\"", out string log, environment);
+
+            Assert.True(exitCode == 0, log);
+            Assert.Contains("WeaveDriver: woven ", log);
+            Assert.Contains("Finalizing ", log);
+            Assert.Contains("warning : Nimbus code weaver has already processed ", log);
+            Assert.Contains("ConfigureDriver: wrote ", log);
+            Assert.Contains("ConfigureDriver skipped: exit code 0, store written: False", log);
+            Assert.Contains("warning : Failed to generate IVI.NET version identification file.  Could not locate file ", log);
         }
     }
 }
