@@ -15,7 +15,7 @@ namespace ZennoVex.Nimbus.BuildTool
                 throw new ArgumentNullException ("driver");
 
             Driver = driver;
-            Formatter = new IviNetAssemblyDocumentationFormatter (driver);
+            Formatter = new MemberIdBuilder (driver);
         }
 
         /// <summary>
@@ -174,7 +174,7 @@ namespace ZennoVex.Nimbus.BuildTool
         /// </summary>
         private void WriteMethod (XmlWriter writer, IviNetMethod meth)
         {
-            StartMemberElement (writer, 'M', Formatter.GetMemberName (meth) + Formatter.GetMethodParametersSignature (meth), meth.HelpSummary);
+            StartMemberElement (writer, 'M', Formatter.GetMemberId (meth) + Formatter.FormatParameterSignature (meth), meth.HelpSummary);
             foreach (IviNetParameter param in meth.Parameters)
             {
                 WriteParameter (writer, param);
@@ -192,7 +192,7 @@ namespace ZennoVex.Nimbus.BuildTool
         private void WriteProperty (XmlWriter writer, IviNetProperty prop)
         {
             // Index parameters are appended to the name, so indexers have distinct ids.
-            StartMemberElement (writer, 'P', Formatter.GetMemberName (prop) + Formatter.GetPropertyIndexParametersSignature (prop), prop.HelpSummary);
+            StartMemberElement (writer, 'P', Formatter.GetMemberId (prop) + Formatter.FormatParameterSignature (prop), prop.HelpSummary);
             foreach (IviNetParameter param in prop.Parameters)
             {
                 WriteParameter (writer, param);
@@ -202,7 +202,7 @@ namespace ZennoVex.Nimbus.BuildTool
 
         private void WriteEvent (XmlWriter writer, IviNetEvent evt)
         {
-            WriteMemberElement (writer, 'E', Formatter.GetMemberName (evt), evt.HelpSummary);
+            WriteMemberElement (writer, 'E', Formatter.GetMemberId (evt), evt.HelpSummary);
         }
 
         private void WriteParameter (XmlWriter writer, IviNetParameter param)
@@ -239,6 +239,6 @@ namespace ZennoVex.Nimbus.BuildTool
 
         private ZennoVex.IviNetDriver.ObjectModel.Driver Driver { get; set; }
 
-        private IviNetAssemblyDocumentationFormatter Formatter { get; set; }
+        private MemberIdBuilder Formatter { get; set; }
     }
 }
