@@ -1,0 +1,127 @@
+using System;
+using System.Linq;
+using Xunit;
+using ZennoVex.IviComDriver.ObjectModel;
+using ZennoVex.IviDriver.ObjectModel;
+using ZennoVex.IviDriver.ObjectModel.IviC;
+using ZennoVex.IviDriver.ObjectModel.IviCom;
+
+namespace ZennoVex.Tests.IviComObjectModel
+{
+    /// <summary>Interop interfaces of the instrument class "IviTestCounter" that the tests add.</summary>
+    public interface IIviTestCounter
+    {
+        double Gate { get; set; }
+
+        bool Overflow { get; }
+
+        long Ticks { get; }
+
+        IIviTestCounterTrigger Trigger { get; }
+    }
+
+    public interface IIviTestCounterTrigger
+    {
+        int Count { get; set; }
+    }
+
+    public class IviComDriverTests
+    {
+        private static Driver Create(string name, bool iviC, bool cloning = false, string iviCClass = "IviTestCounter")
+        {
+            return IviComDriverFactory.CreateDriver(name, name + "-1", "Vendor", "Maker", "Corp", iviC, name.ToUpperInvariant(),
+                true, LxiComplianceLevel.None, new[] { "IviTestCounter" }, iviCClass, "IviTestCounter", false, cloning);
+        }
+
+        [Fact]
+        public void CreateDriverBuildsTypeLibraryInterfacesAndIviCWrapper()
+        {
+            Driver driver = Create("Acme34", true);
+            IviComTypeLibrary lib = driver.IviCom.TypeLib;
+            IviComInterface iface = lib.Interfaces["IAcme34"];
+            IviComClass cls = lib.Classes["Acme34"];
+            Assert.StartsWith("Acme34", lib.Name);
+            Assert.Same(iface, cls.DefaultInterface);
+            Assert.True(cls.IsRootClass);
+            Assert.Contains(iface, cls.BaseInterfaces);
+            Assert.Contains(iface.BaseInterface, lib.ReferencedTypeLibraries.First().Interfaces);
+            Assert.Equal(new[] { 1, 2, 3, 4 }, new[] { lib.HelpContextId, iface.HelpContextId, lib.ErrorAndWarningCodesEnum.HelpContextId, cls.HelpContextId });
+            Assert.All(lib.ErrorAndWarningCodesEnum.Members, m => Assert.Contains("_ACME34_", m.Name));
+            Assert.Equal("ACME34", driver.IviC.Library.Prefix);
+            Assert.Equal("ACME34", driver.SoftwareModuleName);
+            Assert.Null(Create("Plain", false).IviC);
+        }
+
+        [Fact]
+        public void InstrumentClassGivesInterfacesSimulationAndIviCAttributes()
+        {
+            Driver driver = Create("Acme34", true);
+            IviComClass cls = driver.IviCom.TypeLib.Classes["Acme34"];
+            Assert.Same(driver.IviInstrumentClasses.Single(), driver.IviCom.MatlabPrimaryInstrumentClass);
+            IviComInterface counter = cls.BaseInterfaces["IIviTestCounter"];
+            IviComInterface trigger = cls.BaseInterfaces["IIviTestCounterTrigger"];
+            Assert.Same(trigger, counter.Properties["Trigger"].Type);
+            Assert.Empty(counter.Properties["Trigger"].Simulation.DataMap);
+            Assert.Equal(SimulationStyle.Dynamic, counter.Properties["Gate"].Simulation.Style);
+            Assert.Equal(0.0, counter.Properties["Gate"].Simulation.DataMap[string.Empty].Value);
+            Assert.Equal(SimulationStyle.Static, counter.Properties["Overflow"].Simulation.Style);
+            Assert.Equal(false, counter.Properties["Overflow"].Simulation.DataMap[string.Empty].Value);
+            Assert.Equal(0, trigger.Properties["Count"].Simulation.DataMap[string.Empty].Value);
+
+            // The IVI-C class gives the IVI-C library its attributes; with an Int64 one the Int64 accessors stay.
+            IviCBranchNode root = driver.IviC.Library.RootNode;
+            Assert.Equal(2, root.Functions.Count);
+            Assert.Equal(new[] { "Gate", "Overflow", "Ticks", "Count" }, root.Branches.SelectMany(b => b.Attributes).Select(a => a.Name));
+            Assert.Same(IviCPrimitiveType.Int64, root.Branches.First().Attributes.Last().Type);
+            IviCBranchNode noIviCClass = Create("Wrap", true, iviCClass: string.Empty).IviC.Library.RootNode;
+            Assert.Empty(noIviCClass.Branches);
+            Assert.Empty(noIviCClass.Functions);
+
+            Assert.Throws<ArgumentException>(() => IviComDriverFactory.CreateDriver("X", "X", "V", "M", "C", false, string.Empty,
+                false, LxiComplianceLevel.None, new[] { "IviNoSuchClass" }, string.Empty, string.Empty, false, false));
+        }
+
+        [Fact]
+        public void SaveToXmlAndLoadFromXmlGiveBackTheProject()
+        {
+            foreach (Driver driver in new[] { Create("Acme34", true), Create("Other", false, true) })
+            {
+                string xml = driver.SaveToXml();
+                Driver loaded = (Driver)new Driver().LoadFromXml(xml);
+                Assert.Equal(xml, loaded.SaveToXml());
+                IviComTypeLibrary lib = loaded.IviCom.TypeLib;
+                Assert.Equal(driver.ProjectName, loaded.ProjectName);
+                Assert.Equal(driver.IviCom.TypeLib.Namespace, lib.Namespace);
+                Assert.Contains(lib.Interfaces["I" + driver.ProjectName].BaseInterface, lib.ReferencedTypeLibraries.First().Interfaces);
+                Assert.Equal("IviTestCounter", loaded.IviCom.MatlabPrimaryInstrumentClass.Name);
+                Assert.Equal(driver.IviC == null, loaded.IviC == null);
+            }
+            Assert.NotEqual(Create("Acme34", true).SaveToXml(), Create("Other", false).SaveToXml());
+        }
+
+        [Fact]
+        public void RemoveIviCInt64AttributeAccessorsRemovesOnlyThem()
+        {
+            var driver = new Driver();
+            driver.IviCom = new IviComInfo(driver);
+            driver.IviC = new IviCInfo(driver);
+            InstrumentClassUtility.AddInherentCapabilities(driver, DriverTypes.IviComDriver | DriverTypes.IviCWrapperDll, true);
+            IviCBranchNode root = driver.IviC.Library.RootNode;
+            IviCFunction[] accessors = root.Functions.ToArray();
+            Assert.Equal(2, accessors.Length);
+            // One accessor sits in a nested branch; it is removed from there.
+            var branch = new IviCBranchNode { Name = "Nested" };
+            root.Branches.Add(branch);
+            root.Functions.Remove(accessors[1]);
+            branch.Functions.Add(accessors[1]);
+            var other = new IviCFunction { Name = "Other" };
+            root.Functions.Add(other);
+
+            driver.RemoveIviCInt64AttributeAccessors();
+            Assert.Equal(new[] { other }, root.Functions);
+            Assert.Empty(branch.Functions);
+            driver.RemoveIviCInt64AttributeAccessors();
+            Assert.Equal(new[] { other }, root.Functions);
+        }
+    }
+}
