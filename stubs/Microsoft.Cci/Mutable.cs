@@ -395,6 +395,7 @@ namespace Microsoft.Cci.MutableCodeModel
     {
         protected IMetadataHost host;
         private Mono.Cecil.ModuleDefinition module;
+        private readonly HashSet<Assembly> entered = new HashSet<Assembly>();
 
         public MetadataRewriter(IMetadataHost host, bool copyAndRewriteImmutableReferences = false)
         {
@@ -403,15 +404,24 @@ namespace Microsoft.Cci.MutableCodeModel
 
         private MetadataReaderHost Host { get { return (MetadataReaderHost)this.host; } }
 
+        /// <summary>
+        /// Rewrites the assembly once: its types, then the assembly itself as the unit its own module refers to,
+        /// through the virtual Rewrite(IAssembly). An assembly already entered is returned as it is, so an override
+        /// reached that way sees the rewritten assembly and its base call ends there.
+        /// </summary>
         public virtual IAssembly Rewrite(IAssembly assembly)
         {
             Assembly mutable = (Assembly)assembly;
+            if (!this.entered.Add(mutable))
+            {
+                return mutable;
+            }
             this.module = mutable.Definition.MainModule;
             foreach (Mono.Cecil.TypeDefinition type in this.module.Types.ToList())
             {
                 this.Rewrite((INamespaceTypeDefinition)this.Host.WrapDefinition(type));
             }
-            return assembly;
+            return this.Rewrite((IAssembly)mutable);
         }
 
         public virtual INamespaceTypeDefinition Rewrite(INamespaceTypeDefinition namespaceTypeDefinition)

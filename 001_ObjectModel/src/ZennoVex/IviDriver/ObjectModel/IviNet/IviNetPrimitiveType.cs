@@ -7,7 +7,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
     /// <summary>
     /// A built-in type of the runtime; these types belong to no assembly of the model.
     /// </summary>
-    public class IviNetPrimitiveType : IviNetType
+    public partial class IviNetPrimitiveType : IviNetType
     {
         private static readonly Dictionary<Type, IviNetType> ByType = CreateAll();
 
@@ -24,14 +24,6 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
         public static IviNetClass Object
         {
             get { return (IviNetClass)ByType[typeof(object)]; }
-        }
-
-        /// <summary>
-        /// Gets the type a method returns when it returns no value.
-        /// </summary>
-        public static IviNetType Void
-        {
-            get { return ByType[typeof(void)]; }
         }
 
         /// <summary>
