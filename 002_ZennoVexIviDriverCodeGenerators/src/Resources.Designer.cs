@@ -801,5 +801,509 @@ namespace ZennoVex.IviDriver.CodeGenerators {
                 return ResourceManager.GetString("ZennoVexIviDriverUtilityNamespaceName", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$ACCESSING_REP_CAPS_TABLE_NAMES$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string AccessingRepCapsTableNamesPlaceholder {
+            get {
+                return ResourceManager.GetString("AccessingRepCapsTableNamesPlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$ASSEMBLY_NAME$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string AssemblyNamePlaceholder {
+            get {
+                return ResourceManager.GetString("AssemblyNamePlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$CAPABILITY_NAME$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string CapabilityNamePlaceholder {
+            get {
+                return ResourceManager.GetString("CapabilityNamePlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$COMPLIANCE_NAME$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string ComplianceNamePlaceholder {
+            get {
+                return ResourceManager.GetString("ComplianceNamePlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$COPYRIGHT$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string CopyrightPlaceholder {
+            get {
+                return ResourceManager.GetString("CopyrightPlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$DEFAULT_INSTRUMENT_MODEL$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string DefaultInstrumentModelPlaceholder {
+            get {
+                return ResourceManager.GetString("DefaultInstrumentModelPlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$DESCRIPTION$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string DescriptionPlaceholder {
+            get {
+                return ResourceManager.GetString("DescriptionPlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized the name of the driver argument.
+        /// </summary>
+        internal static string DriverArgumentName {
+            get {
+                return ResourceManager.GetString("DriverArgumentName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$DRIVER_DESCRIPTION$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string DriverDescriptionPlaceholder {
+            get {
+                return ResourceManager.GetString("DriverDescriptionPlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$DRIVER_NAME$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string DriverNamePlaceholder {
+            get {
+                return ResourceManager.GetString("DriverNamePlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized the name of the file name argument.
+        /// </summary>
+        internal static string FileNameArgumentName {
+            get {
+                return ResourceManager.GetString("FileNameArgumentName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$INSTALLATION_IVI_C_FILES$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string InstallationIviCFilesPlaceholder {
+            get {
+                return ResourceManager.GetString("InstallationIviCFilesPlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized the instrument class name shown for a driver without an instrument class.
+        /// </summary>
+        internal static string InstrumentClassName {
+            get {
+                return ResourceManager.GetString("InstrumentClassName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$INSTRUMENT_CLASS_NAME_LOWER_CASE$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string InstrumentClassNameLowerCasePlaceholder {
+            get {
+                return ResourceManager.GetString("InstrumentClassNameLowerCasePlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$INSTRUMENT_CLASS_NAME$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string InstrumentClassNamePlaceholder {
+            get {
+                return ResourceManager.GetString("InstrumentClassNamePlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$INSTRUMENT_CLASS_NAME_UPPER_CASE$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string InstrumentClassNameUpperCasePlaceholder {
+            get {
+                return ResourceManager.GetString("InstrumentClassNameUpperCasePlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$INSTRUMENT_CLASS_VERSION$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string InstrumentClassVersionPlaceholder {
+            get {
+                return ResourceManager.GetString("InstrumentClassVersionPlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$INTERFACE_LINK$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string InterfaceLinkPlaceholder {
+            get {
+                return ResourceManager.GetString("InterfaceLinkPlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$INTERFACE_NAME$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string InterfaceNamePlaceholder {
+            get {
+                return ResourceManager.GetString("InterfaceNamePlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$IVI_C_ACCESSING_REP_CAPS_REP_CAP_DETAILS_TABLE$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string IviCAccessingRepCapsRepCapDetailsTablePlaceholder {
+            get {
+                return ResourceManager.GetString("IviCAccessingRepCapsRepCapDetailsTablePlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$IVI_C_PREFIX_LOWERCASE$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string IviCPrefixLowercasePlaceholder {
+            get {
+                return ResourceManager.GetString("IviCPrefixLowercasePlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$IVI_C_PREFIX$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string IviCPrefixPlaceholder {
+            get {
+                return ResourceManager.GetString("IviCPrefixPlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$IVI_C_PREFIX_UPPERCASE$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string IviCPrefixUppercasePlaceholder {
+            get {
+                return ResourceManager.GetString("IviCPrefixUppercasePlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$IVI_C_REP_CAP_STYLE$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string IviCRepCapStylePlaceholder {
+            get {
+                return ResourceManager.GetString("IviCRepCapStylePlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$IVI_COM_ACCESSING_REP_CAPS_REP_CAP_DETAILS_TABLE$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string IviComAccessingRepCapsRepCapDetailsTablePlaceholder {
+            get {
+                return ResourceManager.GetString("IviComAccessingRepCapsRepCapDetailsTablePlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$IVI_COM_COMMAND_REFERENCE_VALUE_ITEMS$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string IviComCommandReferenceValueItemsPlaceholder {
+            get {
+                return ResourceManager.GetString("IviComCommandReferenceValueItemsPlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$IVI_COM_COMMAND_REFERENCE_VALUE$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string IviComCommandReferenceValuePlaceholder {
+            get {
+                return ResourceManager.GetString("IviComCommandReferenceValuePlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$IVI_COM_COMMAND_REFERENCE_VALUES$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string IviComCommandReferenceValuesPlaceholder {
+            get {
+                return ResourceManager.GetString("IviComCommandReferenceValuesPlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$IVI_COM_COMMAND_VALUES$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string IviComCommandValuesPlaceholder {
+            get {
+                return ResourceManager.GetString("IviComCommandValuesPlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$IVI_COM_FLAT_NAMESPACES$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string IviComFlatNamespacesPlaceholder {
+            get {
+                return ResourceManager.GetString("IviComFlatNamespacesPlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$IVI_COM_HIERARCHY_ROOT_INTERFACES$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string IviComHierarchyRootInterfacesPlaceholder {
+            get {
+                return ResourceManager.GetString("IviComHierarchyRootInterfacesPlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$IVI_COM_NAMESPACE$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string IviComNamespacePlaceholder {
+            get {
+                return ResourceManager.GetString("IviComNamespacePlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$IVI_COM_REP_CAP_STYLE$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string IviComRepCapStylePlaceholder {
+            get {
+                return ResourceManager.GetString("IviComRepCapStylePlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$LINK$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string LinkPlaceholder {
+            get {
+                return ResourceManager.GetString("LinkPlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$MODELS$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string ModelsPlaceholder {
+            get {
+                return ResourceManager.GetString("ModelsPlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$NAME$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string NamePlaceholder {
+            get {
+                return ResourceManager.GetString("NamePlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$NAMESPACE_LINK$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string NamespaceLinkPlaceholder {
+            get {
+                return ResourceManager.GetString("NamespaceLinkPlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$NAMESPACE_NAME$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string NamespaceNamePlaceholder {
+            get {
+                return ResourceManager.GetString("NamespaceNamePlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized separator between an interface name and a member name.
+        /// </summary>
+        internal static string Period {
+            get {
+                return ResourceManager.GetString("Period", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$REP_CAP_ANCHOR$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string RepCapAnchorPlaceholder {
+            get {
+                return ResourceManager.GetString("RepCapAnchorPlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$REP_CAP_DYNAMIC$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string RepCapDynamicPlaceholder {
+            get {
+                return ResourceManager.GetString("RepCapDynamicPlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$REP_CAP_NAME$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string RepCapNamePlaceholder {
+            get {
+                return ResourceManager.GetString("RepCapNamePlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$REP_CAP_PROGRAMMATIC_NAME$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string RepCapProgrammaticNamePlaceholder {
+            get {
+                return ResourceManager.GetString("RepCapProgrammaticNamePlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$REP_CAP_PROGRAMMATIC_NAMES$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string RepCapProgrammaticNamesPlaceholder {
+            get {
+                return ResourceManager.GetString("RepCapProgrammaticNamesPlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$SIMULATES$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string SimulatesPlaceholder {
+            get {
+                return ResourceManager.GetString("SimulatesPlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$SUPPORTED_GROUP_CAPABILITES_LIST$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string SupportedGroupCapabilitesListPlaceholder {
+            get {
+                return ResourceManager.GetString("SupportedGroupCapabilitesListPlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized separator of the supported models shown on the pages.
+        /// </summary>
+        internal static string SupportedModelsDisplaySeparator {
+            get {
+                return ResourceManager.GetString("SupportedModelsDisplaySeparator", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized separator of the stored supported models list.
+        /// </summary>
+        internal static string SupportedModelsSeparator {
+            get {
+                return ResourceManager.GetString("SupportedModelsSeparator", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$SUPPORTED$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string SupportedPlaceholder {
+            get {
+                return ResourceManager.GetString("SupportedPlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$VENDOR$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string VendorPlaceholder {
+            get {
+                return ResourceManager.GetString("VendorPlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$VERSION_MAJOR_MINOR_BUILD$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string VersionMajorMinorBuildPlaceholder {
+            get {
+                return ResourceManager.GetString("VersionMajorMinorBuildPlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$VERSION_MAJOR_MINOR_BUILD_REVISION$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string VersionMajorMinorBuildRevisionPlaceholder {
+            get {
+                return ResourceManager.GetString("VersionMajorMinorBuildRevisionPlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$VERSION_MAJOR_MINOR$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string VersionMajorMinorPlaceholder {
+            get {
+                return ResourceManager.GetString("VersionMajorMinorPlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$VERSION_MAJOR$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string VersionMajorPlaceholder {
+            get {
+                return ResourceManager.GetString("VersionMajorPlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$VERSION_MINOR$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string VersionMinorPlaceholder {
+            get {
+                return ResourceManager.GetString("VersionMinorPlaceholder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the localized placeholder $$$VS_DOT_NET_PROJECT_NAME$$$ of the IVI-COM boilerplate pages.
+        /// </summary>
+        internal static string VsDotNetProjectNamePlaceholder {
+            get {
+                return ResourceManager.GetString("VsDotNetProjectNamePlaceholder", resourceCulture);
+            }
+        }
     }
 }

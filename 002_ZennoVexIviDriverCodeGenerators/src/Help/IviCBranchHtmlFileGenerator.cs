@@ -3,8 +3,8 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
     using System;
     using System.Text;
     using System.Linq;
-    using ObjectModel;
-    using ObjectModel.IviC;
+    using ZennoVex.IviDriver.ObjectModel;
+    using ZennoVex.IviDriver.ObjectModel.IviC;
     using ZennoVex.Utility;
 
     /// <summary>

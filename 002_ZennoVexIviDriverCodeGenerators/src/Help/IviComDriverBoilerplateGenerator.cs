@@ -11,7 +11,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
     /// <summary>
     /// Generates the Driver Boilerplate for an <see cref="DriverBase">IVI-COM Driver</see>
     /// </summary>
-    public class IviComDriverBoilerplateGenerator : IviComDriverHtmlTemplatizedGenerator
+    public partial class IviComDriverBoilerplateGenerator : IviComDriverHtmlTemplatizedGenerator
     {
         /// <summary>
         /// Constructs the Driver Boilerplate generator.

@@ -381,13 +381,13 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help {
             }
 
             // process ivi-com hierarchy file
-            string ivicomHierachyFilePath = HelpFileName.IviComHierarchy();
+            string ivicomHierachyFilePath = IviComDriverHelpTopicFilePaths.GetIviComHierarchyFilePath();
             string ivicomHierachyFileContent = g.Boilerplate.GetIviComHierarchy(driver);
             File.WriteAllText(Path.Combine(outputFolderPath, ivicomHierachyFilePath), ivicomHierachyFileContent);
             project.Topics.Add(new HelpTopic(ivicomHierachyFilePath, ivicomHierachyFileContent));
 
             // process ivi-com flat file
-            string ivicomFlatFilePath = HelpFileName.IviComFlat();
+            string ivicomFlatFilePath = IviComDriverHelpTopicFilePaths.GetIviComFlatFilePath();
             string ivicomFlatFileContent = g.Boilerplate.GetIviComFlat(driver);
             File.WriteAllText(Path.Combine(outputFolderPath, ivicomFlatFilePath), ivicomFlatFileContent);
             project.Topics.Add(new HelpTopic(ivicomFlatFilePath, ivicomFlatFileContent));
@@ -579,7 +579,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help {
             string f, c;
 
             // process the interface hierarchy file
-            f = HelpFileName.IviComTypeLibInterfaceHierarchy(lib);
+            f = IviComDriverHelpTopicFilePaths.GetIviComNamespaceFilePath(lib);
             // The three library-level pages are written for every type library, even one with no
             // classes.
             c = g.IviComNamespace.GetFileContent(lib, driver);
@@ -587,20 +587,20 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help {
             topics.Add(new HelpTopic(f, c));
 
             // process the errors & warnings file
-            f = HelpFileName.IviComErrorsWarnings(driver);
+            f = IviComDriverHelpTopicFilePaths.GetIviComErrorsWarningsFilePath(driver);
             c = g.IviComErrorsWarnings.GetFileContent(driver);
             File.WriteAllText(Path.Combine(outputFolderPath, f), c);
             topics.Add(new HelpTopic(f, c));
 
             // process the classes node file
-            f = HelpFileName.IviComTypeLibClassesNode(lib);
+            f = IviComDriverHelpTopicFilePaths.GetIviComNamespaceClassesNodeFilePath(lib);
             c = g.IviComNamespace.GetClassesNodeFileContent(lib, driver);
             File.WriteAllText(Path.Combine(outputFolderPath, f), c);
             topics.Add(new HelpTopic(f, c));
 
             // process the individual class files
             foreach (IviComClass cls in lib.Classes) {
-                f = HelpFileName.IviComTypeLibClass(cls);
+                f = IviComDriverHelpTopicFilePaths.GetIviComClassFilePath(cls);
                 c = g.IviComClass.GetFileContent(cls, driver);
                 File.WriteAllText(Path.Combine(outputFolderPath, f), c);
                 // Index keys are upper-cased names. For example, class Meter gets "METER", and
@@ -611,14 +611,14 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help {
             // process the interfaces node file - only if there are interfaces in this type library
             if (lib.Interfaces.Any()) {
 
-                f = HelpFileName.IviComTypeLibInterfacesNode(lib);
+                f = IviComDriverHelpTopicFilePaths.GetIviComNamespaceInterfacesNodeFilePath(lib);
                 c = g.IviComNamespace.GetInterfacesNodeFileContent(lib, driver);
                 File.WriteAllText(Path.Combine(outputFolderPath, f), c);
                 topics.Add(new HelpTopic(f, c));
 
                 // process the individual interface files
                 foreach (IviComInterface intfce in lib.Interfaces) {
-                    f = HelpFileName.IviComTypeLibInterface(intfce);
+                    f = IviComDriverHelpTopicFilePaths.GetIviComInterfaceFilePath(intfce);
                     c = g.IviComInterface.GetFileContent(intfce, driver);
                     File.WriteAllText(Path.Combine(outputFolderPath, f), c);
                     topics.Add(new HelpTopic(f, c, intfce.Name.ToUpper(), intfce.HelpContextId));
@@ -627,13 +627,13 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help {
                     IviComMethod[] methods = intfce.GetAllMethods(false);
                     if (methods.Length > 0) {
                         // process the methods node file
-                        f = HelpFileName.IviComTypeLibInterfaceMethodsNode(intfce);
+                        f = IviComDriverHelpTopicFilePaths.GetIviComInterfaceMethodsNodeFilePath(intfce);
                         c = g.IviComInterface.GetMethodsNodeFileContent(intfce, driver);
                         File.WriteAllText(Path.Combine(outputFolderPath, f), c);
                         topics.Add(new HelpTopic(f, c));
                         // process the individual method files
                         foreach (IviComMethod m in methods) {
-                            f = HelpFileName.IviComTypeLibInterfaceMethod(m);
+                            f = IviComDriverHelpTopicFilePaths.GetIviComMethodFilePath(m);
                             c = g.IviComMethod.GetFileContent(m, driver);
                             File.WriteAllText(Path.Combine(outputFolderPath, f), c);
                             topics.Add(new HelpTopic(f, c, m.ParentType.Name.ToUpper() + "_" + m.Name.ToUpper(), m.HelpContextId));
@@ -642,13 +642,13 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help {
                     IviComProperty[] properties = intfce.GetAllProperties(false);
                     if (properties.Length > 0) {
                         // process the properties node file
-                        f = HelpFileName.IviComTypeLibInterfacePropertiesNode(intfce);
+                        f = IviComDriverHelpTopicFilePaths.GetIviComInterfacePropertiesNodeFilePath(intfce);
                         c = g.IviComInterface.GetPropertiesNodeFileContent(intfce, driver);
                         File.WriteAllText(Path.Combine(outputFolderPath, f), c);
                         topics.Add(new HelpTopic(f, c));
                         // process the individual property files
                         foreach (IviComProperty p in properties) {
-                            f = HelpFileName.IviComTypeLibInterfaceProperty(p);
+                            f = IviComDriverHelpTopicFilePaths.GetIviComPropertyFilePath(p);
                             c = g.IviComProperty.GetFileContent(p, driver);
                             File.WriteAllText(Path.Combine(outputFolderPath, f), c);
                             topics.Add(new HelpTopic(f, c, p.ParentType.Name.ToUpper() + "_" + p.Name.ToUpper(), p.HelpContextId));
@@ -662,14 +662,14 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help {
             var enums = lib.GetAllEnums(true);
             // process the enums node file - only if there are enums in this type library
             if (enums.Any()) {
-                f = HelpFileName.IviComTypeLibEnumsNode(lib);
+                f = IviComDriverHelpTopicFilePaths.GetIviComNamespaceEnumsNodeFilePath(lib);
                 c = g.IviComNamespace.GetEnumsNodeFileContent(lib, driver);
                 File.WriteAllText(Path.Combine(outputFolderPath, f), c);
                 topics.Add(new HelpTopic(f, c));
 
                 // process the enum files
                 foreach (IviComEnum e in enums) {
-                    f = HelpFileName.IviComTypeLibEnum(e);
+                    f = IviComDriverHelpTopicFilePaths.GetIviComEnumFilePath(e);
                     c = g.IviComEnum.GetFileContent(e, driver);
                     File.WriteAllText(Path.Combine(outputFolderPath, f), c);
                     topics.Add(new HelpTopic(f, c, e.Name.ToUpper(), e.HelpContextId));
@@ -685,25 +685,25 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help {
             string f, c;
 
             // process the library source file - full source list
-            f = HelpFileName.IviCLibrary(lib, IviCLibraryHtmlFileGenerator.PageKind.FunctionsAndAttributes);
+            f = IviComDriverHelpTopicFilePaths.GetIviCLibraryFilePath(lib, IviCLibraryHtmlFileGenerator.PageKind.FunctionsAndAttributes);
             c = g.IviCLibrary.GetFileContent(lib, IviCLibraryHtmlFileGenerator.PageKind.FunctionsAndAttributes, driver);
             File.WriteAllText(Path.Combine(outputFolderPath, f), c);
             topics.Add(new HelpTopic(f, c));
 
             // process the library source file - functions only source list
-            f = HelpFileName.IviCLibrary(lib, IviCLibraryHtmlFileGenerator.PageKind.FunctionsOnly);
+            f = IviComDriverHelpTopicFilePaths.GetIviCLibraryFilePath(lib, IviCLibraryHtmlFileGenerator.PageKind.FunctionsOnly);
             c = g.IviCLibrary.GetFileContent(lib, IviCLibraryHtmlFileGenerator.PageKind.FunctionsOnly, driver);
             File.WriteAllText(Path.Combine(outputFolderPath, f), c);
             topics.Add(new HelpTopic(f, c));
 
             // process the library source file - attributes only source list
-            f = HelpFileName.IviCLibrary(lib, IviCLibraryHtmlFileGenerator.PageKind.AttributesOnly);
+            f = IviComDriverHelpTopicFilePaths.GetIviCLibraryFilePath(lib, IviCLibraryHtmlFileGenerator.PageKind.AttributesOnly);
             c = g.IviCLibrary.GetFileContent(lib, IviCLibraryHtmlFileGenerator.PageKind.AttributesOnly, driver);
             File.WriteAllText(Path.Combine(outputFolderPath, f), c);
             topics.Add(new HelpTopic(f, c));
 
             // process the errors & warnings file
-            f = HelpFileName.IviCErrorsWarnings(lib);
+            f = IviComDriverHelpTopicFilePaths.GetIviCErrorsWarningsFilePath(lib);
             c = g.IviCErrorsWarnings.GetFileContent(lib, driver);
             File.WriteAllText(Path.Combine(outputFolderPath, f), c);
             topics.Add(new HelpTopic(f, c));
@@ -713,7 +713,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help {
                 // Excluded functions and attributes get no page. The TOC builders skip them as
                 // well, so no link points to a missing file.
                 if (!function.Excluded) {
-                    f = HelpFileName.IviCFunction(function);
+                    f = IviComDriverHelpTopicFilePaths.GetIviCFunctionFilePath(function);
                     c = g.IviCFunction.GetFileContent(function, driver);
                     File.WriteAllText(Path.Combine(outputFolderPath, f), c);
                     topics.Add(new HelpTopic(f, c));
@@ -721,7 +721,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help {
             }
             foreach (IviCAttribute attribute in lib.GetAllAttributes()) {
                 if (!attribute.Excluded) {
-                    f = HelpFileName.IviCAttribute(attribute);
+                    f = IviComDriverHelpTopicFilePaths.GetIviCAttributeFilePath(attribute);
                     c = g.IviCAttribute.GetFileContent(attribute, driver);
                     File.WriteAllText(Path.Combine(outputFolderPath, f), c);
                     topics.Add(new HelpTopic(f, c));
@@ -731,7 +731,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help {
                 // A branch gets a page only when its subtree holds an attribute or a function.
                 // RecurIviCLibrarySourceList uses the same test, so empty branches appear nowhere.
                 if (branchNode.SubtreeContainsAnyAttributes(true) || branchNode.SubtreeContainsAnyFunctions(true)) {
-                    f = HelpFileName.IviCBranch(branchNode);
+                    f = IviComDriverHelpTopicFilePaths.GetIviCBranchFilePath(branchNode);
                     c = g.IviCBranch.GetFileContent(branchNode, driver);
                     File.WriteAllText(Path.Combine(outputFolderPath, f), c);
                     topics.Add(new HelpTopic(f, c));
@@ -744,7 +744,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help {
         private void SetDriverOverviewUrl(DriverBase driver, HelpTableOfContentsNode n) {
             // The overview node links to the flat page and lists each non-imported type library
             // beneath it.
-            n.Url = HelpFileName.IviComFlat();
+            n.Url = IviComDriverHelpTopicFilePaths.GetIviComFlatFilePath();
             this.SetIviComLibrarySourceListFilteredToIviCom(driver.IviCom.TypeLib, n);
 
             foreach (IviComTypeLibrary lib in driver.IviCom.TypeLib.GetAllReferencedTypeLibraries()) {
@@ -759,7 +759,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help {
             IviComInterface rootInterface = lib.RootInterface;
             // A library without a root interface adds no node.
             if (rootInterface != null) {
-                HelpTableOfContentsNode node = new HelpTableOfContentsNode(string.Format("{0}", rootInterface.Name), HelpFileName.IviComTypeLibInterface(rootInterface), parent);
+                HelpTableOfContentsNode node = new HelpTableOfContentsNode(string.Format("{0}", rootInterface.Name), IviComDriverHelpTopicFilePaths.GetIviComInterfaceFilePath(rootInterface), parent);
                 parent.ChildNodes.Add(node);
                 this.RecurIviComLibrarySourceList(driver, rootInterface, node);
             }
@@ -781,14 +781,14 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help {
 
         private void SetIviComMethodSourceList(DriverBase driver, IviComMethod m, HelpTableOfContentsNode parent) {
 
-            HelpTableOfContentsNode node = new HelpTableOfContentsNode(string.Format("{0}", m.Name), HelpFileName.IviComTypeLibInterfaceMethod(m), parent);
+            HelpTableOfContentsNode node = new HelpTableOfContentsNode(string.Format("{0}", m.Name), IviComDriverHelpTopicFilePaths.GetIviComMethodFilePath(m), parent);
             parent.ChildNodes.Add(node);
 
         }
 
         private void SetIviComPropertySourceList(DriverBase driver, IviComProperty p, HelpTableOfContentsNode parent) {
 
-            HelpTableOfContentsNode node = new HelpTableOfContentsNode(string.Format("{0}", p.Name), HelpFileName.IviComTypeLibInterfaceProperty(p), parent);
+            HelpTableOfContentsNode node = new HelpTableOfContentsNode(string.Format("{0}", p.Name), IviComDriverHelpTopicFilePaths.GetIviComPropertyFilePath(p), parent);
             parent.ChildNodes.Add(node);
 
             // Interface-reference and repeated-capability properties nest the members of their
@@ -800,7 +800,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help {
         }
 
         private void SetDriverClassGeneralUrl(DriverBase driver, HelpTableOfContentsNode n) {
-            n.Url = HelpFileName.IviComHierarchy();
+            n.Url = IviComDriverHelpTopicFilePaths.GetIviComHierarchyFilePath();
             this.SetIviComLibrarySourceList(driver, driver.IviCom.TypeLib, n);
             foreach (IviComTypeLibrary lib in driver.IviCom.TypeLib.GetAllReferencedTypeLibraries()) {
                 if (!lib.IsImported) {
@@ -812,11 +812,11 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help {
         private void SetIviComLibrarySourceListFilteredToIviCom(IviComTypeLibrary lib, HelpTableOfContentsNode parent) {
             // Children are added in a fixed order: Classes, Interfaces, Enums, each group sorted
             // by name and present only when non-empty.
-            HelpTableOfContentsNode libraryNode = new HelpTableOfContentsNode(lib.Namespace, HelpFileName.IviComTypeLibInterfaceHierarchy(lib), parent);
+            HelpTableOfContentsNode libraryNode = new HelpTableOfContentsNode(lib.Namespace, IviComDriverHelpTopicFilePaths.GetIviComNamespaceFilePath(lib), parent);
             parent.ChildNodes.Add(libraryNode);
 
             if (lib.Classes.Any()) {
-                HelpTableOfContentsNode classesNode = new HelpTableOfContentsNode("Classes", HelpFileName.IviComTypeLibClassesNode(lib), libraryNode);
+                HelpTableOfContentsNode classesNode = new HelpTableOfContentsNode("Classes", IviComDriverHelpTopicFilePaths.GetIviComNamespaceClassesNodeFilePath(lib), libraryNode);
                 libraryNode.ChildNodes.Add(classesNode);
                 IOrderedEnumerable<IviComClass> orderedClasses = from IviComClass ic in lib.Classes orderby ic.Name select ic;
                 foreach (IviComClass ic in orderedClasses) {
@@ -825,7 +825,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help {
             }
 
             if (lib.Interfaces.Any()) {
-                HelpTableOfContentsNode interfacesNode = new HelpTableOfContentsNode("Interfaces", HelpFileName.IviComTypeLibInterfacesNode(lib), libraryNode);
+                HelpTableOfContentsNode interfacesNode = new HelpTableOfContentsNode("Interfaces", IviComDriverHelpTopicFilePaths.GetIviComNamespaceInterfacesNodeFilePath(lib), libraryNode);
                 libraryNode.ChildNodes.Add(interfacesNode);
                 IOrderedEnumerable<IviComInterface> orderedInterfaces = from IviComInterface ii in lib.Interfaces orderby ii.Name select ii;
                 foreach (IviComInterface ii in orderedInterfaces) {
@@ -835,7 +835,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help {
 
             IviComEnum[] enums = lib.GetAllEnums(true);
             if (enums.Any()) {
-                HelpTableOfContentsNode enumsNode = new HelpTableOfContentsNode("Enums", HelpFileName.IviComTypeLibEnumsNode(lib), libraryNode);
+                HelpTableOfContentsNode enumsNode = new HelpTableOfContentsNode("Enums", IviComDriverHelpTopicFilePaths.GetIviComNamespaceEnumsNodeFilePath(lib), libraryNode);
                 libraryNode.ChildNodes.Add(enumsNode);
                 IOrderedEnumerable<IviComEnum> orderedEnums = from IviComEnum ie in enums orderby ie.Name select ie;
                 foreach (IviComEnum ie in orderedEnums) {
@@ -845,17 +845,17 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help {
         }
 
         private void SetIviComClassNodeUrl(IviComClass cls, HelpTableOfContentsNode parent) {
-            HelpTableOfContentsNode node = new HelpTableOfContentsNode(string.Format("{0} Class", cls.Name), HelpFileName.IviComTypeLibClass(cls), parent);
+            HelpTableOfContentsNode node = new HelpTableOfContentsNode(string.Format("{0} Class", cls.Name), IviComDriverHelpTopicFilePaths.GetIviComClassFilePath(cls), parent);
             parent.ChildNodes.Add(node);
         }
 
         private void SetIviComInterfaceNodeUrl(IviComInterface intfce, HelpTableOfContentsNode parent) {
-            HelpTableOfContentsNode node = new HelpTableOfContentsNode(string.Format("{0} Interface", intfce.Name), HelpFileName.IviComTypeLibInterface(intfce), parent);
+            HelpTableOfContentsNode node = new HelpTableOfContentsNode(string.Format("{0} Interface", intfce.Name), IviComDriverHelpTopicFilePaths.GetIviComInterfaceFilePath(intfce), parent);
             parent.ChildNodes.Add(node);
 
             IviComMethod[] methods = intfce.GetAllMethods(false);
             if (methods.Length > 0) {
-                HelpTableOfContentsNode methodsNode = new HelpTableOfContentsNode("Methods", HelpFileName.IviComTypeLibInterfaceMethodsNode(intfce), node);
+                HelpTableOfContentsNode methodsNode = new HelpTableOfContentsNode("Methods", IviComDriverHelpTopicFilePaths.GetIviComInterfaceMethodsNodeFilePath(intfce), node);
                 node.ChildNodes.Add(methodsNode);
                 IOrderedEnumerable<IviComMethod> orderedMethods = from IviComMethod im in methods orderby im.Name select im;
                 foreach (IviComMethod im in orderedMethods) {
@@ -865,7 +865,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help {
 
             IviComProperty[] properties = intfce.GetAllProperties(false);
             if (properties.Length > 0) {
-                HelpTableOfContentsNode propertiesNode = new HelpTableOfContentsNode("Properties", HelpFileName.IviComTypeLibInterfacePropertiesNode(intfce), node);
+                HelpTableOfContentsNode propertiesNode = new HelpTableOfContentsNode("Properties", IviComDriverHelpTopicFilePaths.GetIviComInterfacePropertiesNodeFilePath(intfce), node);
                 node.ChildNodes.Add(propertiesNode);
                 IOrderedEnumerable<IviComProperty> orderedProperties = from IviComProperty im in properties orderby im.Name select im;
                 foreach (IviComProperty im in orderedProperties) {
@@ -875,28 +875,28 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help {
         }
 
         private void SetIviComEnumNodeUrl(IviComEnum enm, HelpTableOfContentsNode parent) {
-            HelpTableOfContentsNode node = new HelpTableOfContentsNode(string.Format("{0} Enum", enm.Name), HelpFileName.IviComTypeLibEnum(enm), parent);
+            HelpTableOfContentsNode node = new HelpTableOfContentsNode(string.Format("{0} Enum", enm.Name), IviComDriverHelpTopicFilePaths.GetIviComEnumFilePath(enm), parent);
             parent.ChildNodes.Add(node);
         }
 
         private void SetIviComMethodNodeUrl(IviComMethod method, HelpTableOfContentsNode parent) {
-            HelpTableOfContentsNode node = new HelpTableOfContentsNode(string.Format("{0} Method", method.Name), HelpFileName.IviComTypeLibInterfaceMethod(method), parent);
+            HelpTableOfContentsNode node = new HelpTableOfContentsNode(string.Format("{0} Method", method.Name), IviComDriverHelpTopicFilePaths.GetIviComMethodFilePath(method), parent);
             parent.ChildNodes.Add(node);
         }
 
         private void SetIviComPropertyNodeUrl(IviComProperty p, HelpTableOfContentsNode parent) {
-            HelpTableOfContentsNode node = new HelpTableOfContentsNode(string.Format("{0} Property", p.Name), HelpFileName.IviComTypeLibInterfaceProperty(p), parent);
+            HelpTableOfContentsNode node = new HelpTableOfContentsNode(string.Format("{0} Property", p.Name), IviComDriverHelpTopicFilePaths.GetIviComPropertyFilePath(p), parent);
             parent.ChildNodes.Add(node);
         }
 
         private void SetDriverInterfaceGeneralUrl(DriverBase driver, HelpTableOfContentsNode n) {
-            n.Url = HelpFileName.IviComErrorsWarnings(driver);
+            n.Url = IviComDriverHelpTopicFilePaths.GetIviComErrorsWarningsFilePath(driver);
         }
 
         private void SetIviCLibrarySourceList(IviCLibrary lib, HelpTableOfContentsNode parent) {
             // The library root branch page becomes this node's Url. Its children are listed
             // recursively below it.
-            parent.Url = HelpFileName.IviCBranch(lib.RootNode);
+            parent.Url = IviComDriverHelpTopicFilePaths.GetIviCBranchFilePath(lib.RootNode);
             this.RecurIviCLibrarySourceList(lib.RootNode, parent);
         }
 
@@ -907,20 +907,20 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help {
                 if (node is IviCBranchNode) {
                     IviCBranchNode b = (IviCBranchNode)node;
                     if (b.SubtreeContainsAnyAttributes(true) || b.SubtreeContainsAnyFunctions(true)) {
-                        HelpTableOfContentsNode n = new HelpTableOfContentsNode(string.Format("{0}", node.DisplayName), HelpFileName.IviCBranch((IviCBranchNode)node), parent);
+                        HelpTableOfContentsNode n = new HelpTableOfContentsNode(string.Format("{0}", node.DisplayName), IviComDriverHelpTopicFilePaths.GetIviCBranchFilePath((IviCBranchNode)node), parent);
                         parent.ChildNodes.Add(n);
                         this.RecurIviCLibrarySourceList(b, n);
                     }
                 } else if (node is IviCFunction) {
                     IviCFunction f = (IviCFunction)node;
                     if (!f.Excluded) {
-                        HelpTableOfContentsNode n = new HelpTableOfContentsNode(string.Format("{0}", node.DisplayName), HelpFileName.IviCFunction((IviCFunction)node), parent);
+                        HelpTableOfContentsNode n = new HelpTableOfContentsNode(string.Format("{0}", node.DisplayName), IviComDriverHelpTopicFilePaths.GetIviCFunctionFilePath((IviCFunction)node), parent);
                         parent.ChildNodes.Add(n);
                     }
                 } else if (node is IviCAttribute) {
                     IviCAttribute a = (IviCAttribute)node;
                     if (!a.Excluded) {
-                        HelpTableOfContentsNode n = new HelpTableOfContentsNode(string.Format("{0}", node.DisplayName), HelpFileName.IviCAttribute((IviCAttribute)node), parent);
+                        HelpTableOfContentsNode n = new HelpTableOfContentsNode(string.Format("{0}", node.DisplayName), IviComDriverHelpTopicFilePaths.GetIviCAttributeFilePath((IviCAttribute)node), parent);
                         parent.ChildNodes.Add(n);
                     }
                 }
@@ -928,21 +928,21 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help {
         }
 
         private void SetIviCLibrarySourceListFunctionAndAttribute(IviCLibrary lib, HelpTableOfContentsNode parent) {
-            parent.Url = HelpFileName.IviCLibrary(lib, IviCLibraryHtmlFileGenerator.PageKind.FunctionsAndAttributes);
+            parent.Url = IviComDriverHelpTopicFilePaths.GetIviCLibraryFilePath(lib, IviCLibraryHtmlFileGenerator.PageKind.FunctionsAndAttributes);
         }
 
         private void SetIviCErrorsWarningsUrl(IviCLibrary lib, HelpTableOfContentsNode parent) {
-            parent.Url = HelpFileName.IviCErrorsWarnings(lib);
+            parent.Url = IviComDriverHelpTopicFilePaths.GetIviCErrorsWarningsFilePath(lib);
         }
 
         private void SetIviCLibrarySourceListFunction(IviCLibrary lib, HelpTableOfContentsNode parent) {
-            parent.Url = HelpFileName.IviCLibrary(lib, IviCLibraryHtmlFileGenerator.PageKind.FunctionsOnly);
+            parent.Url = IviComDriverHelpTopicFilePaths.GetIviCLibraryFilePath(lib, IviCLibraryHtmlFileGenerator.PageKind.FunctionsOnly);
             // Nodes are sorted by Name but shown with PrefixedName, so the visible order follows
             // the unprefixed names.
             IOrderedEnumerable<IviCFunction> orderedFunctions = from IviCFunction ic in lib.GetAllFunctions() orderby ic.Name select ic;
             foreach (IviCFunction ic in orderedFunctions) {
                 if (!ic.Excluded) {
-                    HelpTableOfContentsNode node = new HelpTableOfContentsNode(string.Format("{0}", ic.PrefixedName), HelpFileName.IviCFunction(ic), parent);
+                    HelpTableOfContentsNode node = new HelpTableOfContentsNode(string.Format("{0}", ic.PrefixedName), IviComDriverHelpTopicFilePaths.GetIviCFunctionFilePath(ic), parent);
                     parent.ChildNodes.Add(node);
                 }
             }
@@ -950,11 +950,11 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help {
         }
 
         private void SetIviCLibrarySourceListAttribute(IviCLibrary lib, HelpTableOfContentsNode parent) {
-            parent.Url = HelpFileName.IviCLibrary(lib, IviCLibraryHtmlFileGenerator.PageKind.AttributesOnly);
+            parent.Url = IviComDriverHelpTopicFilePaths.GetIviCLibraryFilePath(lib, IviCLibraryHtmlFileGenerator.PageKind.AttributesOnly);
             IOrderedEnumerable<IviCAttribute> orderedAttributes = from IviCAttribute ia in lib.GetAllAttributes() orderby ia.Name select ia;
             foreach (IviCAttribute ia in orderedAttributes) {
                 if (!ia.Excluded) {
-                    HelpTableOfContentsNode node = new HelpTableOfContentsNode(string.Format("{0}", ia.PrefixedName), HelpFileName.IviCAttribute(ia), parent);
+                    HelpTableOfContentsNode node = new HelpTableOfContentsNode(string.Format("{0}", ia.PrefixedName), IviComDriverHelpTopicFilePaths.GetIviCAttributeFilePath(ia), parent);
                     parent.ChildNodes.Add(node);
                 }
             }

@@ -11,7 +11,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
 	/// passes a key equal to its own property name, so renaming a property without renaming the
 	/// resource entry (or the other way round) breaks that lookup.
 	/// </summary>
-	public class IviComDriverHtmlTemplate : HtmlTemplate
+	public partial class IviComDriverHtmlTemplate : HtmlTemplate
 	{
 		/// <summary>
 		/// The resource file path is handed to the base class unchanged, and this class keeps no

@@ -272,7 +272,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             // The title and creator text have their spaces turned into non-breaking spaces so they
             // do not wrap on the page.
             source.Replace(
-                IviComDriverHtmlTemplate.HeaderTitle,
+                IviComDriverHtmlTemplate.HeaderTitlePlaceholder,
                 GetHeaderTitle(driver).TextToHtmlNonBreakingSpace());
             source.Replace(
                 IviComDriverHtmlTemplate.CreatedWithZennoVexIviDriverWizard,
@@ -281,32 +281,32 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             {
                 // Clear real replacements from source
                 source.Replace(
-                    IviComDriverHtmlTemplate.CommonStyleSheetCss,
+                    IviComDriverHtmlTemplate.CommonStyleSheetCssPlaceholder,
                     Template.CommonStyleSheetCss);
                 source.Replace(
-                    IviComDriverHtmlTemplate.CommonObjectCookie,
+                    IviComDriverHtmlTemplate.CommonObjectCookiePlaceholder,
                     String.Empty);
                 source.Replace(
-                    IviComDriverHtmlTemplate.CommonDevLangsDropdown,
+                    IviComDriverHtmlTemplate.CommonDevLangsDropdownPlaceholder,
                     String.Empty);
                 source.Replace(
-                    IviComDriverHtmlTemplate.CommonDevLangsMenu,
+                    IviComDriverHtmlTemplate.CommonDevLangsMenuPlaceholder,
                     String.Empty);
             }
             else
             {
                 // Keep actual replacements in source
                 source.Replace(
-                    IviComDriverHtmlTemplate.CommonStyleSheetCss,
+                    IviComDriverHtmlTemplate.CommonStyleSheetCssPlaceholder,
                     Template.CommonStyleSheetScript);
                 source.Replace(
-                    IviComDriverHtmlTemplate.CommonObjectCookie,
+                    IviComDriverHtmlTemplate.CommonObjectCookiePlaceholder,
                     Template.CommonObjectCookie);
                 source.Replace(
-                    IviComDriverHtmlTemplate.CommonDevLangsDropdown,
+                    IviComDriverHtmlTemplate.CommonDevLangsDropdownPlaceholder,
                     Template.CommonDevLangsDropdown);
                 source.Replace(
-                    IviComDriverHtmlTemplate.CommonDevLangsMenu,
+                    IviComDriverHtmlTemplate.CommonDevLangsMenuPlaceholder,
                     Template.CommonDevLangsMenu);
             }
         }
@@ -318,7 +318,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             if (driver == null) throw new ArgumentNullException("driver");
             if (source == null) throw new ArgumentNullException("source");
             source.Replace(
-                IviComDriverHtmlTemplate.Footer,
+                IviComDriverHtmlTemplate.FooterPlaceholder,
                 GetFooterText(driver));
         }
 

@@ -22,7 +22,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         /// Throws ArgumentNullException for a null or empty template name as well as for a null
         /// driver.
         /// </summary>
-        public string GetTocRootFileContent(string name, ObjectModel.DriverBase driver)
+        public string GetTocRootFileContent(string name, ZennoVex.IviDriver.ObjectModel.DriverBase driver)
         {
             if (String.IsNullOrEmpty(name))
                 throw new ArgumentNullException("name");
@@ -61,7 +61,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         }
 
 
-        private void ReplaceInstallationTags(ObjectModel.DriverBase driver, StringBuilder sb)
+        private void ReplaceInstallationTags(ZennoVex.IviDriver.ObjectModel.DriverBase driver, StringBuilder sb)
         {
             // The IVI-C placeholders are filled only when the driver has an IVI-C part; otherwise
             // only the files list is blanked and the prefix placeholders stay in the page.

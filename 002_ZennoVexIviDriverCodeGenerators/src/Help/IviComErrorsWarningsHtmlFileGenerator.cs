@@ -20,12 +20,12 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         /// <summary>
         /// Same as the two-argument overload with design mode off.
         /// </summary>
-        public string GetFileContent(ObjectModel.DriverBase driver)
+        public string GetFileContent(ZennoVex.IviDriver.ObjectModel.DriverBase driver)
         {
             return GetFileContent(driver, false);
         }
 
-        public string GetFileContent(ObjectModel.DriverBase driver, bool design)
+        public string GetFileContent(ZennoVex.IviDriver.ObjectModel.DriverBase driver, bool design)
         {
             if (driver == null)
                 throw new ArgumentNullException("driver"); 
@@ -44,7 +44,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         /// Order of sections: referenced IVI driver libraries first, then other referenced
         /// libraries, then the driver's own library last.
         /// </summary>
-        private string GetErrorBody(ObjectModel.DriverBase driver)
+        private string GetErrorBody(ZennoVex.IviDriver.ObjectModel.DriverBase driver)
         {
             StringBuilder sb = new StringBuilder();
             foreach (IviComTypeLibrary typeLib in driver.IviCom.TypeLib.GetAllReferencedTypeLibraries())
@@ -99,7 +99,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         /// <summary>
         /// Same library ordering as GetErrorBody, so the warning list lines up with the error list.
         /// </summary>
-        private string GetWarningBody(ObjectModel.DriverBase driver)
+        private string GetWarningBody(ZennoVex.IviDriver.ObjectModel.DriverBase driver)
         {
             StringBuilder sb = new StringBuilder();
             foreach (IviComTypeLibrary typeLib in driver.IviCom.TypeLib.GetAllReferencedTypeLibraries())

@@ -11,7 +11,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
     /// <summary>
     /// Defines functionality for generating an IVI-COM method or property HTML help file using an IVI-C method or property template.
     /// </summary>
-    public class IviComMethodAndPropertyHtmlFileGenerator : IviComDriverHtmlTemplatizedGenerator
+    public partial class IviComMethodAndPropertyHtmlFileGenerator : IviComDriverHtmlTemplatizedGenerator
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="IviComMethodAndPropertyHtmlFileGenerator"/> class.

@@ -18,7 +18,7 @@ namespace ZennoVex.Utility
         /// <summary>
         /// Returns the text with every space made a non-breaking space.
         /// </summary>
-        public static string TextToHtmlNonBreakingSpace(string text)
+        public static string TextToHtmlNonBreakingSpace(this string text)
         {
             return text.Replace(" ", "&nbsp;");
         }

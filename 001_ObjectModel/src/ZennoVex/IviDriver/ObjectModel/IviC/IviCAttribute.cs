@@ -3,7 +3,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
     /// <summary>
     /// This type represents an attribute of an IVI-C library.
     /// </summary>
-    public class IviCAttribute : IviCNode
+    public partial class IviCAttribute : IviCNode
     {
         /// <summary>
         /// Gets or sets the type of the attribute.

@@ -8,7 +8,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
     /// This type represents a branch of an IVI-C library tree: it holds sub-branches, functions
     /// and attributes.
     /// </summary>
-    public class IviCBranchNode : IviCNode
+    public partial class IviCBranchNode : IviCNode
     {
         private readonly ChildCollection<IviCBranchNode> branches;
         private readonly ChildCollection<IviCFunction> functions;

@@ -3,7 +3,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
     /// <summary>
     /// This type represents a function of an IVI-C library.
     /// </summary>
-    public class IviCFunction : IviCNode
+    public partial class IviCFunction : IviCNode
     {
     }
 }

@@ -51,7 +51,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
                     IviCPrimitiveType type = IviCPrimitiveType.FromIviCom(property.Type);
                     if (type != null)
                     {
-                        branch.Attributes.Add(new IviCAttribute { Name = property.Name, DisplayName = property.Name, Type = type });
+                        branch.Attributes.Add(new IviCAttribute { Name = property.Name, DisplayName = property.Name, Type = type, IviComProperty = property });
                     }
                 }
                 this.library.RootNode.Branches.Add(branch);

@@ -7,7 +7,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
     /// This type represents the IVI-C library of a driver: its prefix, code bases and the tree of
     /// its functions and attributes.
     /// </summary>
-    public class IviCLibrary
+    public partial class IviCLibrary
     {
         private readonly IviCBranchNode rootNode = new IviCBranchNode();
 

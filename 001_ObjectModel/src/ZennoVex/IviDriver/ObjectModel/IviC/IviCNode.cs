@@ -4,7 +4,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
     /// This type is the base of the nodes of an IVI-C library tree: branches, functions and
     /// attributes.
     /// </summary>
-    public abstract class IviCNode
+    public abstract partial class IviCNode
     {
         /// <summary>
         /// Gets or sets the name of the node.

@@ -7,7 +7,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
     /// This type represents one of the built-in IVI-C types. Each one exists once, so the
     /// instances are compared by reference.
     /// </summary>
-    public sealed class IviCPrimitiveType : IviCType
+    public sealed partial class IviCPrimitiveType : IviCType
     {
         private IviCPrimitiveType(string name)
         {

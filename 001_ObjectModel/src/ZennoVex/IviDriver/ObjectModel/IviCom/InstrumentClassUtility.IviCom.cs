@@ -58,7 +58,7 @@ namespace ZennoVex.IviDriver.ObjectModel
             }
 
             IviComTypeLibrary classTypeLib = classInterface.ParentTypeLibrary;
-            driver.IviInstrumentClasses.Add(new IviInstrumentClassInfo(instrumentClassName, new Version(classTypeLib.VersionMajor, classTypeLib.VersionMinor), null));
+            driver.IviInstrumentClasses.Add(new IviInstrumentClassInfo(instrumentClassName, new Version(classTypeLib.VersionMajor, classTypeLib.VersionMinor), null) { IviComRootInterface = classInterface });
             var implemented = new List<IviComInterface>();
             CollectReturnedInterfaces(classInterface, implemented);
             implemented.Remove(classInterface);

@@ -3,7 +3,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
     /// <summary>
     /// This type represents an IVI-COM class (coclass).
     /// </summary>
-    public class IviComClass : IviComType
+    public class IviComClass : IviComUserDefinedType
     {
         private readonly NamedItemCollection<IviComInterface> baseInterfaces = new NamedItemCollection<IviComInterface>(x => x.Name);
 

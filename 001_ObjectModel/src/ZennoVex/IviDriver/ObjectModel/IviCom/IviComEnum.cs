@@ -3,9 +3,9 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
     /// <summary>
     /// This type represents an IVI-COM enum.
     /// </summary>
-    public class IviComEnum : IviComType
+    public partial class IviComEnum : IviComUserDefinedType
     {
-        private readonly NamedItemCollection<IviComEnumMember> members = new NamedItemCollection<IviComEnumMember>(x => x.Name);
+        private readonly NamedItemCollection<IviComEnumMember> members;
 
         /// <summary>
         /// Gets the members of the enum.

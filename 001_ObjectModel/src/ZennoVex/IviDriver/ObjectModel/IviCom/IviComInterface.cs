@@ -3,7 +3,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
     /// <summary>
     /// This type represents an IVI-COM interface.
     /// </summary>
-    public partial class IviComInterface : IviComType
+    public partial class IviComInterface : IviComUserDefinedType
     {
         private readonly NamedItemCollection<IviComProperty> properties;
 

@@ -3,7 +3,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
     /// <summary>
     /// This type represents a method of an IVI-COM interface.
     /// </summary>
-    public class IviComMethod : IviComMethodAndPropertyBase
+    public partial class IviComMethod : IviComMethodAndPropertyBase
     {
         /// <summary>
         /// Creates a method that returns no value.

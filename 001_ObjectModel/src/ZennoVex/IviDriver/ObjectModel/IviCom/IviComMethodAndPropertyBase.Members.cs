@@ -5,7 +5,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
     /// </summary>
     public abstract partial class IviComMethodAndPropertyBase
     {
-        private readonly NamedItemCollection<IviComParameter> parameters = new NamedItemCollection<IviComParameter>(x => x.Name);
+        private readonly NamedItemCollection<IviComParameter> parameters;
 
         /// <summary>
         /// Gets or sets the help summary of the method or property.

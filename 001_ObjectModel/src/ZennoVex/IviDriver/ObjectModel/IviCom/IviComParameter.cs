@@ -3,7 +3,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
     /// <summary>
     /// This type represents a parameter of an IVI-COM method, or an index parameter of a property.
     /// </summary>
-    public class IviComParameter
+    public partial class IviComParameter
     {
         /// <summary>
         /// Gets or sets the name of the parameter.

@@ -10,7 +10,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
         private readonly NamedItemCollection<IviComClass> classes = new NamedItemCollection<IviComClass>(x => x.Name);
         private readonly NamedItemCollection<IviComInterface> interfaces = new NamedItemCollection<IviComInterface>(x => x.Name);
         private readonly NamedItemCollection<IviComEnum> enums = new NamedItemCollection<IviComEnum>(x => x.Name);
-        private readonly NamedItemCollection<IviComTypeLibrary> referencedTypeLibraries = new NamedItemCollection<IviComTypeLibrary>(x => x.Name);
+        private readonly NamedItemCollection<IviComTypeLibrary> referencedTypeLibraries = new ReferenceCollection();
 
         /// <summary>
         /// Gets or sets the name of the type library.

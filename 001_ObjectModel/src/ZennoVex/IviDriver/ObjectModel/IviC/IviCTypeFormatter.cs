@@ -1,0 +1,44 @@
+namespace ZennoVex.IviDriver.ObjectModel.IviC
+{
+    /// <summary>
+    /// Writes IVI-C types as C declarations spell them.
+    /// </summary>
+    public static class IviCTypeFormatter
+    {
+        /// <summary>
+        /// The C type of a value passed in the given direction: the type name, with ViChar for a
+        /// string passed out (it is written into a character buffer); ViStatus without a type.
+        /// </summary>
+        public static string GetCppName(IviCType type, ParameterDirection direction)
+        {
+            if (type == null)
+            {
+                return "ViStatus";
+            }
+
+            return (type == IviCPrimitiveType.String && direction != ParameterDirection.In) ? "ViChar" : type.Name;
+        }
+
+        /// <summary>
+        /// The pointer mark of a parameter: "*" for a value passed out that is neither an array
+        /// nor a character buffer, else nothing.
+        /// </summary>
+        public static string GetCppPointer(IviCFunctionParameter parameter)
+        {
+            return (parameter.Direction == ParameterDirection.In || parameter.IsArray || IsBuffer(parameter)) ? string.Empty : "*";
+        }
+
+        /// <summary>
+        /// The array mark of a parameter: "[]" for an array or a character buffer, else nothing.
+        /// </summary>
+        public static string GetCppArray(IviCFunctionParameter parameter)
+        {
+            return (parameter.IsArray || IsBuffer(parameter)) ? "[]" : string.Empty;
+        }
+
+        private static bool IsBuffer(IviCFunctionParameter parameter)
+        {
+            return parameter.Type == IviCPrimitiveType.String && parameter.Direction != ParameterDirection.In;
+        }
+    }
+}
