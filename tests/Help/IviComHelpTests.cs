@@ -1,0 +1,72 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Xunit;
+using ZennoVex.IviComDriver.ObjectModel;
+using ZennoVex.IviDriver.ObjectModel;
+using ZennoVex.IviDriver.ObjectModel.IviCom;
+using ZennoVex.Nimbus.BuildTool;
+using ZennoVex.Tests.Intellisense;
+using ZennoVex.Tests.Tasks;
+
+namespace ZennoVex.Tests.Help
+{
+    /// <summary>The GenerateIviComDriverHelp task, run under xbuild on IVI-COM projects the object model saved.</summary>
+    public class IviComHelpTests
+    {
+        private static string Template => Path.Combine(Tools.Root, "002_ZennoVexIviDriverCodeGenerators/templates/IviComDriverHtmlTemplate.resx");
+
+        private static string RunHelp(string project, string output)
+        {
+            int exitCode = Tools.Run("xbuild", $"/nologo /p:ProjectFilePath=\"{project}\" /p:OutputFolderPath=\"{output}\" \"{Path.Combine(Tools.Root, "examples/IviComHelp.proj")}\"", out string log);
+            Assert.True(exitCode == 0, log);
+            return Path.Combine(output, "Html");
+        }
+
+        [Fact]
+        public void TaskWritesTopicsAndHelpProjectsOfEachProject()
+        {
+            string dir = Tools.TempDir();
+            string html = RunHelp(IviComProject.Save(dir, out string ns), Path.Combine(dir, "help"));
+            string measurement = ns + ".IAcme34Measurement";
+            Assert.Contains("Measurement settings.", File.ReadAllText(Path.Combine(html, measurement + ".html")));
+            string read = File.ReadAllText(Path.Combine(html, measurement + ".Read.html"));
+            Assert.Contains("Takes readings.", read);
+            Assert.Contains("Number of readings.", read);
+            Assert.Contains("Measurement range.", File.ReadAllText(Path.Combine(html, measurement + ".Range.html")));
+            Assert.Contains("Gain of a channel.", File.ReadAllText(Path.Combine(html, measurement + ".Gain.html")));
+
+            string[] written = Directory.GetFiles(Path.Combine(dir, "help")).Select(Path.GetFileName).ToArray();
+            Assert.Contains("Acme34.hhp", written);
+            Assert.Contains("Acme34.hhc", written);
+            Assert.Contains("Acme34.hhk", written);
+            Assert.Contains(written, f => f.EndsWith(".HxC", StringComparison.OrdinalIgnoreCase));
+            Assert.Contains("Html\\" + measurement + ".Read.html", File.ReadAllText(Path.Combine(dir, "help", "Acme34.hhc")));
+            Assert.NotEmpty(Directory.GetFiles(Path.Combine(dir, "help", "Content", "help3")));
+
+            // Another project gives its own topics and no trace of the first one.
+            Driver other = IviComDriverFactory.CreateDriver("Volt7", "V7", "Volt", "Volt Inc", "Volt", false, string.Empty, true,
+                LxiComplianceLevel.None, new string[0], string.Empty, string.Empty, false, false);
+            var source = new IviComInterface { Name = "IVolt7Source", HelpSummary = "Source settings.", ParentTypeLibrary = other.IviCom.TypeLib };
+            source.Properties.Add(new IviComProperty { Name = "Level", HelpSummary = "Output level.", Type = IviComPrimitiveType.Double, Access = PropertyAccess.ReadWrite });
+            other.IviCom.TypeLib.Interfaces.Add(source);
+            string otherProject = Path.Combine(dir, "Volt7.nimbus");
+            File.WriteAllText(otherProject, other.SaveToXml());
+            string otherHtml = RunHelp(otherProject, Path.Combine(dir, "help"));
+            string otherNs = other.IviCom.TypeLib.Namespace;
+            Assert.Contains("Output level.", File.ReadAllText(Path.Combine(otherHtml, otherNs + ".IVolt7Source.Level.html")));
+            Assert.DoesNotContain(Directory.GetFiles(otherHtml), f => f.Contains("IAcme34Measurement"));
+        }
+
+        [Fact]
+        public void MissingProjectFileFailsTheTask()
+        {
+            string missing = Path.Combine(Tools.TempDir(), "None.nimbus");
+            var task = new GenerateIviComDriverHelp { BuildEngine = new TestBuildEngine(), ProjectFilePath = missing, TemplateFilePath = Template, OutputFolderPath = Tools.TempDir(), Help3ContentPath = "Content" };
+
+            var e = Assert.Throws<InvalidOperationException>(() => task.Execute());
+            Assert.Contains(missing, e.Message);
+        }
+    }
+}
