@@ -33,6 +33,7 @@ namespace ZennoVex.IviDriver.ObjectModel
                     driverInterface = new IviNetInterface { BaseName = InherentTypes.DriverInterfaceName, Namespace = InherentTypes.AssemblyName, ParentAssembly = inherentAssembly, IsImported = true };
                     driverInterface.BaseInterfaces.Add(FindReferencedInterface(assembly, typeof(IDisposable)));
                     inherentAssembly.Interfaces.Add(driverInterface);
+                    inherentAssembly.RootInterface = driverInterface;
                 }
 
                 if (deriveRootInterface && !assembly.RootInterface.BaseInterfaces.Contains(driverInterface))
@@ -84,6 +85,8 @@ namespace ZennoVex.IviDriver.ObjectModel
                 }
 
                 Version version = classInterface.ParentAssembly.Version;
+                // The class's root interface is the root interface of the assembly defining it.
+                classInterface.ParentAssembly.RootInterface = classInterface.ParentAssembly.RootInterface ?? classInterface;
                 if (isCloningEnabled)
                 {
                     classInterface = CloneInterface(classInterface, assembly);
