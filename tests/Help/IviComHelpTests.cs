@@ -45,8 +45,8 @@ namespace ZennoVex.Tests.Help
             Assert.Contains("Html\\" + measurement + ".Read.html", File.ReadAllText(Path.Combine(dir, "help", "Acme34.hhc")));
             Assert.NotEmpty(Directory.GetFiles(Path.Combine(dir, "help", "Content", "help3")));
 
-            // Another project gives its own topics and no trace of the first one.
-            Driver other = IviComDriverFactory.CreateDriver("Volt7", "V7", "Volt", "Volt Inc", "Volt", false, string.Empty, true,
+            // Another project, with an IVI-C library, gives its own topics and no trace of the first one.
+            Driver other = IviComDriverFactory.CreateDriver("Volt7", "V7", "Volt", "Volt Inc", "Volt", true, "VOLT7", true,
                 LxiComplianceLevel.None, new string[0], string.Empty, string.Empty, false, false);
             var source = new IviComInterface { Name = "IVolt7Source", HelpSummary = "Source settings.", ParentTypeLibrary = other.IviCom.TypeLib };
             source.Properties.Add(new IviComProperty { Name = "Level", HelpSummary = "Output level.", Type = IviComPrimitiveType.Double, Access = PropertyAccess.ReadWrite });
@@ -56,6 +56,7 @@ namespace ZennoVex.Tests.Help
             string otherHtml = RunHelp(otherProject, Path.Combine(dir, "help"));
             string otherNs = other.IviCom.TypeLib.Namespace;
             Assert.Contains("Output level.", File.ReadAllText(Path.Combine(otherHtml, otherNs + ".IVolt7Source.Level.html")));
+            Assert.True(File.Exists(Path.Combine(otherHtml, "VOLT7-IviCErrorsWarnings.html")));
             Assert.DoesNotContain(Directory.GetFiles(otherHtml), f => f.Contains("IAcme34Measurement"));
         }
 

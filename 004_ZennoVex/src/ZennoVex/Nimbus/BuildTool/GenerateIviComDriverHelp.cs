@@ -36,7 +36,7 @@ namespace ZennoVex.Nimbus.BuildTool
             }
 
             Log.LogMessage(string.Format("Generating documentation for IVI-COM driver '{0}' using template file '{1}' " + 
-                "and Help3 signed content '{3}' and writing output to output folder '{2}'...", projFilePath, outputFolderPath, templateFilePath, help3ContentPath));
+                "and Help3 signed content '{3}' and writing output to output folder '{2}'...", projFilePath, templateFilePath, outputFolderPath, help3ContentPath));
 
             // The folder must exist before the cleanup below lists files in it.
             FolderUtility.EnsureExists(outputFolderPath);
