@@ -36,6 +36,7 @@ namespace ZennoVex.Tests.Help
             Assert.Contains("Number of readings.", read);
             Assert.Contains("Measurement range.", File.ReadAllText(Path.Combine(html, measurement + ".Range.html")));
             Assert.Contains("Gain of a channel.", File.ReadAllText(Path.Combine(html, measurement + ".Gain.html")));
+            Assert.Contains("(IVI-COM custom specific driver)", File.ReadAllText(Path.Combine(html, "Overview.html")));
 
             string[] written = Directory.GetFiles(Path.Combine(dir, "help")).Select(Path.GetFileName).ToArray();
             Assert.Contains("Acme34.hhp", written);
@@ -57,6 +58,7 @@ namespace ZennoVex.Tests.Help
             string otherNs = other.IviCom.TypeLib.Namespace;
             Assert.Contains("Output level.", File.ReadAllText(Path.Combine(otherHtml, otherNs + ".IVolt7Source.Level.html")));
             Assert.True(File.Exists(Path.Combine(otherHtml, "VOLT7-IviCErrorsWarnings.html")));
+            Assert.Contains("(IVI-COM and IVI-C custom specific driver)", File.ReadAllText(Path.Combine(otherHtml, "Overview.html")));
             Assert.DoesNotContain(Directory.GetFiles(otherHtml), f => f.Contains("IAcme34Measurement"));
         }
 

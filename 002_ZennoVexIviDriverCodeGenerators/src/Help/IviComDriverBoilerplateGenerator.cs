@@ -335,7 +335,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                 }
                 else
                 {
-                    html.Replace(Resources.ComplianceNamePlaceholder, Template.ComplianceNameIviComAndIviCSpecificDriver);
+                    html.Replace(Resources.ComplianceNamePlaceholder, Template.ComplianceNameIviComSpecificDriver);
                 }
                 html.Replace(Resources.InstrumentClassNamePlaceholder, instrumentClass.Name);
                 html.Replace(Resources.InstrumentClassNameUpperCasePlaceholder, instrumentClass.Name.ToUpper());
@@ -359,7 +359,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                 }
                 else
                 {
-                    html.Replace(Resources.ComplianceNamePlaceholder, Template.ComplianceNameIviComAndIviCCustomSpecificDriver);
+                    html.Replace(Resources.ComplianceNamePlaceholder, Template.ComplianceNameIviComCustomSpecificDriver);
                 }
             }
         }
