@@ -28,11 +28,6 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
         }
 
         /// <summary>
-        /// Gets or sets the help context id of the member.
-        /// </summary>
-        public int HelpContextId { get; set; }
-
-        /// <summary>
         /// Gets the user-defined documentation fields of the member, by field name.
         /// </summary>
         public Dictionary<string, string> CustomFields

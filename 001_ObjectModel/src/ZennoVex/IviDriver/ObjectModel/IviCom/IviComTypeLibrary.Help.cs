@@ -61,33 +61,11 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
         }
 
         /// <summary>
-        /// Gets the referenced type libraries, and theirs in turn, each once.
-        /// </summary>
-        public IEnumerable<IviComTypeLibrary> GetAllReferencedTypeLibraries()
-        {
-            List<IviComTypeLibrary> result = new List<IviComTypeLibrary>();
-            this.CollectReferencedTypeLibraries(result);
-            return result;
-        }
-
-        /// <summary>
         /// Gets the anchor of the type library on a help page: its namespace, or its name when it has none.
         /// </summary>
         public string GetHtmlAnchor()
         {
             return string.IsNullOrEmpty(this.Namespace) ? this.Name : this.Namespace;
-        }
-
-        private void CollectReferencedTypeLibraries(List<IviComTypeLibrary> result)
-        {
-            foreach (IviComTypeLibrary lib in this.referencedTypeLibraries)
-            {
-                if (lib != this && !result.Contains(lib))
-                {
-                    result.Add(lib);
-                    lib.CollectReferencedTypeLibraries(result);
-                }
-            }
         }
 
         private sealed class ReferenceCollection : NamedItemCollection<IviComTypeLibrary>
