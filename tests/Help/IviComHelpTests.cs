@@ -21,6 +21,7 @@ namespace ZennoVex.Tests.Help
         {
             int exitCode = Tools.Run("xbuild", $"/nologo /p:ProjectFilePath=\"{project}\" /p:OutputFolderPath=\"{output}\" \"{Path.Combine(Tools.Root, "examples/IviComHelp.proj")}\"", out string log);
             Assert.True(exitCode == 0, log);
+            Assert.Contains("Help 3.0 NamespaceTopics XML files", log);
             return Path.Combine(output, "Html");
         }
 
