@@ -11,7 +11,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
     /// <summary>
     /// Generates the Driver Boilerplate for an <see cref="DriverBase">IVI-COM Driver</see>
     /// </summary>
-    public class IviComDriverBoilerplateGenerator : IviComDriverHtmlTemplatizedGenerator
+    public partial class IviComDriverBoilerplateGenerator : IviComDriverHtmlTemplatizedGenerator
     {
         /// <summary>
         /// Constructs the Driver Boilerplate generator.
@@ -335,7 +335,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                 }
                 else
                 {
-                    html.Replace(Resources.ComplianceNamePlaceholder, Template.ComplianceNameIviComAndIviCSpecificDriver);
+                    html.Replace(Resources.ComplianceNamePlaceholder, Template.ComplianceNameIviComSpecificDriver);
                 }
                 html.Replace(Resources.InstrumentClassNamePlaceholder, instrumentClass.Name);
                 html.Replace(Resources.InstrumentClassNameUpperCasePlaceholder, instrumentClass.Name.ToUpper());
@@ -359,7 +359,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                 }
                 else
                 {
-                    html.Replace(Resources.ComplianceNamePlaceholder, Template.ComplianceNameIviComAndIviCCustomSpecificDriver);
+                    html.Replace(Resources.ComplianceNamePlaceholder, Template.ComplianceNameIviComCustomSpecificDriver);
                 }
             }
         }
