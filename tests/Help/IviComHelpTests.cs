@@ -5,6 +5,7 @@ using System.Xml.Linq;
 using Xunit;
 using ZennoVex.IviComDriver.ObjectModel;
 using ZennoVex.IviDriver.ObjectModel;
+using ZennoVex.IviDriver.ObjectModel.IviC;
 using ZennoVex.IviDriver.ObjectModel.IviCom;
 using ZennoVex.Nimbus.BuildTool;
 using ZennoVex.Tests.Intellisense;
@@ -53,12 +54,20 @@ namespace ZennoVex.Tests.Help
             var source = new IviComInterface { Name = "IVolt7Source", HelpSummary = "Source settings.", ParentTypeLibrary = other.IviCom.TypeLib };
             source.Properties.Add(new IviComProperty { Name = "Level", HelpSummary = "Output level.", Type = IviComPrimitiveType.Double, Access = PropertyAccess.ReadWrite });
             other.IviCom.TypeLib.Interfaces.Add(source);
+            // Its IVI-C library has an attribute: the attribute page shows the library's accessors with their parameters.
+            var sourceBranch = new IviCBranchNode { Name = "Source", DisplayName = "Source" };
+            sourceBranch.Attributes.Add(new IviCAttribute { Name = "Level", DisplayName = "Level", Type = IviCPrimitiveType.Real64, HelpSummary = "Output level." });
+            other.IviC.Library.RootNode.Branches.Add(sourceBranch);
             string otherProject = Path.Combine(dir, "Volt7.nimbus");
             File.WriteAllText(otherProject, other.SaveToXml());
             string otherHtml = RunHelp(otherProject, Path.Combine(dir, "help"));
             string otherNs = other.IviCom.TypeLib.Namespace;
             Assert.Contains("Output level.", File.ReadAllText(Path.Combine(otherHtml, otherNs + ".IVolt7Source.Level.html")));
             Assert.True(File.Exists(Path.Combine(otherHtml, "VOLT7-IviCErrorsWarnings.html")));
+            string attribute = File.ReadAllText(Path.Combine(otherHtml, "VOLT7_ATTR_LEVEL.html"));
+            Assert.Contains("VOLT7_GetAttributeViReal64", attribute);
+            Assert.Contains("VOLT7_SetAttributeViReal64", attribute);
+            Assert.Contains("AttributeValue Out Parameter", attribute);
             Assert.Contains("(IVI-COM and IVI-C custom specific driver)", File.ReadAllText(Path.Combine(otherHtml, "Overview.html")));
             Assert.DoesNotContain(Directory.GetFiles(otherHtml), f => f.Contains("IAcme34Measurement"));
         }

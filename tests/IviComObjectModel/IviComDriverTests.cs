@@ -70,12 +70,14 @@ namespace ZennoVex.Tests.IviComObjectModel
 
             // The IVI-C class gives the IVI-C library its attributes; with an Int64 one the Int64 accessors stay.
             IviCBranchNode root = driver.IviC.Library.RootNode;
-            Assert.Equal(2, root.Functions.Count);
+            Assert.Equal(12, root.Functions.Count);
+            Assert.NotNull(driver.IviC.Library.FindAttributeGetter(IviCPrimitiveType.Int64));
             Assert.Equal(new[] { "Gate", "Overflow", "Ticks", "Count" }, root.Branches.SelectMany(b => b.Attributes).Select(a => a.Name));
             Assert.Same(IviCPrimitiveType.Int64, root.Branches.First().Attributes.Last().Type);
-            IviCBranchNode noIviCClass = Create("Wrap", true, iviCClass: string.Empty).IviC.Library.RootNode;
-            Assert.Empty(noIviCClass.Branches);
-            Assert.Empty(noIviCClass.Functions);
+            IviCLibrary noIviCClass = Create("Wrap", true, iviCClass: string.Empty).IviC.Library;
+            Assert.Empty(noIviCClass.RootNode.Branches);
+            Assert.Equal(10, noIviCClass.RootNode.Functions.Count);
+            Assert.Null(noIviCClass.FindAttributeGetter(IviCPrimitiveType.Int64));
 
             Assert.Throws<ArgumentException>(() => IviComDriverFactory.CreateDriver("X", "X", "V", "M", "C", false, string.Empty,
                 false, LxiComplianceLevel.None, new[] { "IviNoSuchClass" }, string.Empty, string.Empty, false, false));
@@ -107,7 +109,8 @@ namespace ZennoVex.Tests.IviComObjectModel
             driver.IviC = new IviCInfo(driver);
             InstrumentClassUtility.AddInherentCapabilities(driver, DriverTypes.IviComDriver | DriverTypes.IviCWrapperDll, true);
             IviCBranchNode root = driver.IviC.Library.RootNode;
-            IviCFunction[] accessors = root.Functions.ToArray();
+            IviCFunction[] others = root.Functions.Where(f => f.Parameters.Last().Type != IviCPrimitiveType.Int64).ToArray();
+            IviCFunction[] accessors = root.Functions.Except(others).ToArray();
             Assert.Equal(2, accessors.Length);
             // One accessor sits in a nested branch; it is removed from there.
             var branch = new IviCBranchNode { Name = "Nested" };
@@ -118,10 +121,10 @@ namespace ZennoVex.Tests.IviComObjectModel
             root.Functions.Add(other);
 
             driver.RemoveIviCInt64AttributeAccessors();
-            Assert.Equal(new[] { other }, root.Functions);
+            Assert.Equal(others.Concat(new[] { other }), root.Functions);
             Assert.Empty(branch.Functions);
             driver.RemoveIviCInt64AttributeAccessors();
-            Assert.Equal(new[] { other }, root.Functions);
+            Assert.Equal(others.Concat(new[] { other }), root.Functions);
         }
     }
 }

@@ -63,6 +63,22 @@ namespace ZennoVex.IviDriver.ObjectModel
         }
 
         /// <summary>
+        /// Gets the file name, without extension, of the driver's 32-bit module: the software module name.
+        /// </summary>
+        public string ModuleName32
+        {
+            get { return this.SoftwareModuleName; }
+        }
+
+        /// <summary>
+        /// Gets the file name, without extension, of the driver's 64-bit module: the software module name with "_64".
+        /// </summary>
+        public string ModuleName64
+        {
+            get { return this.SoftwareModuleName + "_64"; }
+        }
+
+        /// <summary>
         /// Gets or sets the copyright notice.
         /// </summary>
         public string Copyright { get; set; }

@@ -6,27 +6,16 @@ namespace ZennoVex.IviDriver.ObjectModel
     /// <summary>
     /// An IVI instrument class a driver complies with.
     /// </summary>
-    public partial class IviInstrumentClassInfo
+    public partial class IviInstrumentClassInfo : IviSpecificationInfo
     {
         /// <summary>
         /// Creates the information for an instrument class.
         /// </summary>
         internal IviInstrumentClassInfo(string name, Version version, IviNetInterface iviNetRootInterface)
+            : base(name, version)
         {
-            this.Name = name;
-            this.Version = version;
             this.IviNetRootInterface = iviNetRootInterface;
         }
-
-        /// <summary>
-        /// Gets the name of the instrument class.
-        /// </summary>
-        public string Name { get; private set; }
-
-        /// <summary>
-        /// Gets the version of the instrument class.
-        /// </summary>
-        public Version Version { get; private set; }
 
         /// <summary>
         /// Gets the IVI.NET root interface of the instrument class.

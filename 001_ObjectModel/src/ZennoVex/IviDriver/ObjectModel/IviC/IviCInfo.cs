@@ -29,12 +29,43 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
         }
 
         /// <summary>
-        /// Adds the inherent IVI-C functions: the accessors of 64-bit integer attributes.
+        /// Gets or sets the description of the IVI-C part.
+        /// </summary>
+        public string Description { get; set; }
+
+        /// <summary>
+        /// Adds the inherent IVI-C functions: the accessors that get and set attributes of each
+        /// type, with their standard parameters.
         /// </summary>
         internal void AddInherentCapabilities()
         {
-            this.library.RootNode.Functions.Add(new IviCFunction { Name = StringDecoder.Decode("ᒰᓎᓝᒪᓝᓝᓛᓒᓋᓞᓝᓎᒿᓒᒲᓗᓝᒟᒝ") });
-            this.library.RootNode.Functions.Add(new IviCFunction { Name = StringDecoder.Decode("ᒼᓎᓝᒪᓝᓝᓛᓒᓋᓞᓝᓎᒿᓒᒲᓗᓝᒟᒝ") });
+            foreach (IviCPrimitiveType type in new[] { IviCPrimitiveType.Int32, IviCPrimitiveType.Real64, IviCPrimitiveType.String, IviCPrimitiveType.Boolean, IviCPrimitiveType.Session })
+            {
+                this.library.RootNode.Functions.Add(CreateAttributeAccessor("GetAttribute" + type.CName, type, true));
+                this.library.RootNode.Functions.Add(CreateAttributeAccessor("SetAttribute" + type.CName, type, false));
+            }
+
+            this.library.RootNode.Functions.Add(CreateAttributeAccessor(StringDecoder.Decode("ᒰᓎᓝᒪᓝᓝᓛᓒᓋᓞᓝᓎᒿᓒᒲᓗᓝᒟᒝ"), IviCPrimitiveType.Int64, true));
+            this.library.RootNode.Functions.Add(CreateAttributeAccessor(StringDecoder.Decode("ᒼᓎᓝᒪᓝᓝᓛᓒᓋᓞᓝᓎᒿᓒᒲᓗᓝᒟᒝ"), IviCPrimitiveType.Int64, false));
+        }
+
+        /// <summary>
+        /// Creates an attribute accessor: session, repeated capability identifier and attribute ID,
+        /// then the value; a string getter passes the size of the buffer before the value.
+        /// </summary>
+        private static IviCFunction CreateAttributeAccessor(string name, IviCPrimitiveType type, bool getter)
+        {
+            var function = new IviCFunction { Name = name, DisplayName = name, HelpSummary = (getter ? "Reads the value of an attribute of type " : "Writes the value of an attribute of type ") + type.CName + "." };
+            function.Parameters.Add(new IviCFunctionParameter { Name = "Vi", Type = IviCPrimitiveType.Session, HelpSummary = "The instrument session." });
+            function.Parameters.Add(new IviCFunctionParameter { Name = "RepCapIdentifier", Type = IviCPrimitiveType.String, HelpSummary = "The repeated capability the attribute applies to; empty for none." });
+            function.Parameters.Add(new IviCFunctionParameter { Name = "AttributeID", Type = IviCPrimitiveType.Int32, HelpSummary = "The ID of the attribute." });
+            if (getter && type == IviCPrimitiveType.String)
+            {
+                function.Parameters.Add(new IviCFunctionParameter { Name = "AttributeValueBufferSize", Type = IviCPrimitiveType.Int32, HelpSummary = "The number of characters the value buffer holds." });
+            }
+
+            function.Parameters.Add(new IviCFunctionParameter { Name = "AttributeValue", Type = type, Direction = getter ? ParameterDirection.Out : ParameterDirection.In, HelpSummary = getter ? "Returns the value of the attribute." : "The value to set the attribute to." });
+            return function;
         }
 
         /// <summary>
@@ -65,6 +96,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
         {
             return new XElement(ns + "IviC",
                 XmlModel.Attribute("Prefix", this.library.Prefix),
+                XmlModel.Attribute("Description", this.Description),
                 XmlModel.Attribute("AttributeIdBase", this.library.AttributeIdBase),
                 XmlModel.Attribute("ErrorCodeBase", this.library.ErrorCodeBase),
                 XmlModel.Attribute("WarningCodeBase", this.library.WarningCodeBase),
@@ -77,6 +109,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
         internal void ReadXml(XElement element, XNamespace ns)
         {
             this.library.Prefix = (string)element.Attribute("Prefix");
+            this.Description = (string)element.Attribute("Description");
             this.library.AttributeIdBase = (int)element.Attribute("AttributeIdBase");
             this.library.ErrorCodeBase = (uint)element.Attribute("ErrorCodeBase");
             this.library.WarningCodeBase = (int)element.Attribute("WarningCodeBase");
@@ -86,7 +119,9 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
         private static XElement WriteBranch(XNamespace ns, IviCBranchNode branch)
         {
             return WriteNode(ns + "Branch", branch,
-                branch.Functions.Select(f => WriteNode(ns + "Function", f)),
+                branch.Functions.Select(f => WriteNode(ns + "Function", f, XmlModel.Attribute("HelpSummary", f.HelpSummary), f.Parameters.Select(p => new XElement(ns + "Parameter",
+                    XmlModel.Attribute("Name", p.Name), XmlModel.Attribute("Type", p.Type.Name), XmlModel.Attribute("Direction", p.Direction),
+                    XmlModel.Attribute("IsArray", p.IsArray), XmlModel.Attribute("HelpSummary", p.HelpSummary))))),
                 branch.Attributes.Select(a => WriteNode(ns + "Attribute", a,
                     XmlModel.Attribute("Type", a.Type.Name), XmlModel.Attribute("IsClassDriverAttribute", a.IsClassDriverAttribute))),
                 branch.Branches.Select(b => WriteBranch(ns, b)));
@@ -102,7 +137,22 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
             ReadNode(element, branch);
             foreach (XElement e in element.Elements(ns + "Function"))
             {
-                branch.Functions.Add(ReadNode(e, new IviCFunction()));
+                IviCFunction function = ReadNode(e, new IviCFunction());
+                function.HelpSummary = (string)e.Attribute("HelpSummary");
+                foreach (XElement p in e.Elements(ns + "Parameter"))
+                {
+                    string parameterType = (string)p.Attribute("Type");
+                    function.Parameters.Add(new IviCFunctionParameter
+                    {
+                        Name = (string)p.Attribute("Name"),
+                        Type = IviCPrimitiveType.All.First(t => t.Name == parameterType),
+                        Direction = XmlModel.ReadEnum<ParameterDirection>(p, "Direction"),
+                        IsArray = (bool)p.Attribute("IsArray"),
+                        HelpSummary = (string)p.Attribute("HelpSummary")
+                    });
+                }
+
+                branch.Functions.Add(function);
             }
             foreach (XElement e in element.Elements(ns + "Attribute"))
             {

@@ -6,8 +6,9 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
     public static class IviCTypeFormatter
     {
         /// <summary>
-        /// The C type of a value passed in the given direction: the type name, with ViChar for a
-        /// string passed out (it is written into a character buffer); ViStatus without a type.
+        /// The C type of a value passed in the given direction: the C name of the type (ViInt32 for
+        /// an enumeration), with ViChar for a string passed out (it is written into a character
+        /// buffer); ViStatus without a type.
         /// </summary>
         public static string GetCppName(IviCType type, ParameterDirection direction)
         {
@@ -16,7 +17,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
                 return "ViStatus";
             }
 
-            return (type == IviCPrimitiveType.String && direction != ParameterDirection.In) ? "ViChar" : type.Name;
+            return (type == IviCPrimitiveType.String && direction != ParameterDirection.In) ? "ViChar" : IviCPrimitiveType.ValueTypeOf(type).CName;
         }
 
         /// <summary>

@@ -85,7 +85,7 @@ namespace ZennoVex.IviDriver.ObjectModel
         /// <summary>
         /// Adds the interfaces the interface's properties return, and theirs in turn, to the list.
         /// </summary>
-        private static void CollectReturnedInterfaces(IviComInterface iface, List<IviComInterface> found)
+        internal static void CollectReturnedInterfaces(IviComInterface iface, List<IviComInterface> found)
         {
             foreach (IviComInterface returned in iface.Properties.Select(p => p.Type).OfType<IviComInterface>().Where(i => !found.Contains(i)))
             {

@@ -17,6 +17,18 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
         }
 
         /// <summary>
+        /// Gets the name of the class qualified with its namespace and the name (and version, when set) of its assembly.
+        /// </summary>
+        public string AssemblyQualifiedName
+        {
+            get
+            {
+                string name = this.NamespaceQualifiedName + ", " + this.ParentAssembly.Name;
+                return null == this.ParentAssembly.Version ? name : name + ", Version=" + this.ParentAssembly.Version;
+            }
+        }
+
+        /// <summary>
         /// Gets or sets the class this class derives from.
         /// </summary>
         public IviNetClass BaseClass { get; set; }
