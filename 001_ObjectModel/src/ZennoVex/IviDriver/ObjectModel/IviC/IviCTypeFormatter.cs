@@ -7,8 +7,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
     {
         /// <summary>
         /// The C type of a value passed in the given direction: the C name of the type (ViInt32 for
-        /// an enumeration), with ViChar for a string passed out (it is written into a character
-        /// buffer); ViStatus without a type.
+        /// an enumeration); a string passed in is ViConstString, one passed out ViChar (it is
+        /// written into a character buffer); ViStatus without a type.
         /// </summary>
         public static string GetCppName(IviCType type, ParameterDirection direction)
         {
@@ -17,7 +17,12 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
                 return "ViStatus";
             }
 
-            return (type == IviCPrimitiveType.String && direction != ParameterDirection.In) ? "ViChar" : IviCPrimitiveType.ValueTypeOf(type).CName;
+            if (type == IviCPrimitiveType.String)
+            {
+                return direction == ParameterDirection.In ? "ViConstString" : "ViChar";
+            }
+
+            return IviCPrimitiveType.ValueTypeOf(type).CName;
         }
 
         /// <summary>
