@@ -19,30 +19,27 @@ namespace ZennoVex.IviDriver.ObjectModel
         private string helpSupportEmail = string.Empty;
 
         /// <summary>
-        /// Gets or sets the comma-separated instrument command texts that stand for true.
+        /// Gets the comma-separated instrument command texts that stand for true.
         /// </summary>
         public string CommandDefaultBooleanTrue
         {
             get { return this.commandDefaultBooleanTrue; }
-            set { this.commandDefaultBooleanTrue = value ?? string.Empty; }
         }
 
         /// <summary>
-        /// Gets or sets the comma-separated instrument command texts that stand for false.
+        /// Gets the comma-separated instrument command texts that stand for false.
         /// </summary>
         public string CommandDefaultBooleanFalse
         {
             get { return this.commandDefaultBooleanFalse; }
-            set { this.commandDefaultBooleanFalse = value ?? string.Empty; }
         }
 
         /// <summary>
-        /// Gets or sets the e-mail address for help support, empty when there is none.
+        /// Gets the e-mail address for help support, empty when there is none.
         /// </summary>
         public string HelpSupportEmail
         {
             get { return this.helpSupportEmail; }
-            set { this.helpSupportEmail = value ?? string.Empty; }
         }
 
         /// <summary>

@@ -6,15 +6,6 @@ namespace ZennoVex.IviDriver.ObjectModel
     public class EnumMemberInstrumentCommandInfo
     {
         /// <summary>
-        /// Creates the entry for the named enumeration member.
-        /// </summary>
-        public EnumMemberInstrumentCommandInfo(string name, string command)
-        {
-            this.Name = name;
-            this.Command = command ?? string.Empty;
-        }
-
-        /// <summary>
         /// Gets the name of the enumeration member.
         /// </summary>
         public string Name { get; private set; }

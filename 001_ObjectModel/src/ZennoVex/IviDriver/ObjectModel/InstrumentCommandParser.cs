@@ -11,12 +11,12 @@ namespace ZennoVex.IviDriver.ObjectModel
         private static readonly Regex Placeholder = new Regex(@"\{(?<kind>[@#]?)(?<name>\w*)\}");
 
         /// <summary>
-        /// Parses the command; a null or empty command gives no placeholders.
+        /// Parses the command; an empty command gives no placeholders.
         /// </summary>
         public static InstrumentCommandSpecifier ParseCommand(string command)
         {
             InstrumentCommandSpecifier specifier = new InstrumentCommandSpecifier();
-            foreach (Match match in Placeholder.Matches(command ?? string.Empty))
+            foreach (Match match in Placeholder.Matches(command))
             {
                 string name = match.Groups["name"].Value;
                 switch (match.Groups["kind"].Value)

@@ -10,7 +10,7 @@ namespace ZennoVex.IviDriver.ObjectModel
         /// </summary>
         public MethodInstrumentCommandInfo(string command)
         {
-            this.Command = command ?? string.Empty;
+            this.Command = command;
             this.EnumMemberCommands = new NamedItemCollection<EnumMemberInstrumentCommandInfo>(c => c.Name);
         }
 

@@ -10,8 +10,8 @@ namespace ZennoVex.IviDriver.ObjectModel
         /// </summary>
         public PropertyInstrumentCommandInfo(string getterCommand, string setterCommand)
         {
-            this.GetterCommand = getterCommand ?? string.Empty;
-            this.SetterCommand = setterCommand ?? string.Empty;
+            this.GetterCommand = getterCommand;
+            this.SetterCommand = setterCommand;
             this.EnumMemberCommands = new NamedItemCollection<EnumMemberInstrumentCommandInfo>(c => c.Name);
         }
 

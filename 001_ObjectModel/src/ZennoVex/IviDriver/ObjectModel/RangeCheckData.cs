@@ -8,27 +8,6 @@ namespace ZennoVex.IviDriver.ObjectModel
     public class RangeCheckData
     {
         /// <summary>
-        /// Creates a range.
-        /// </summary>
-        public RangeCheckData(double min, bool minInclusive, double max, bool maxInclusive)
-        {
-            this.Min = min;
-            this.MinInclusive = minInclusive;
-            this.Max = max;
-            this.MaxInclusive = maxInclusive;
-            this.AllowedValues = new List<string>();
-        }
-
-        /// <summary>
-        /// Creates a list of allowed values.
-        /// </summary>
-        public RangeCheckData(IEnumerable<string> allowedValues)
-            : this(0, true, 0, true)
-        {
-            this.AllowedValues = new List<string>(allowedValues);
-        }
-
-        /// <summary>
         /// Gets the lower bound of the range.
         /// </summary>
         public double Min { get; private set; }

@@ -6,14 +6,6 @@ namespace ZennoVex.IviDriver.ObjectModel
     public class SupportedInfo
     {
         /// <summary>
-        /// Creates the entry.
-        /// </summary>
-        public SupportedInfo(bool isSupported)
-        {
-            this.IsSupported = isSupported;
-        }
-
-        /// <summary>
         /// Gets whether the member is supported.
         /// </summary>
         public bool IsSupported { get; private set; }
