@@ -51,6 +51,7 @@ namespace ZennoVex.Tests.Generators
             Assert.Equal(new[] { "Acme DMM", "Acme DMM/Measurement", "Acme DMM/Measurement/Configure" }, loaded.GetAllNodes().Select(n => n.FullName));
             FPPanel panel = loaded.FindNode("ACDMM_Configure").FunctionPanel;
             Assert.Equal("Configures a measurement.", panel.HelpText);
+            Assert.Equal(new[] { 1, 17 }, new[] { panel.X, panel.Y });
             Assert.Equal(new[] { "Function", "Range", "Readings" }, panel.GetOrderedParameterControls().Select(c => c.Label));
             Assert.Equal(FPCtrlType.Ring, panel.Controls["Function"].CtrlType);
             Assert.Equal("FP_DATATYPE_REAL64_ARRAY", panel.Controls["Readings"].DataTypeString);
@@ -62,7 +63,7 @@ namespace ZennoVex.Tests.Generators
         {
             string sub = new SubGenerator().GetFileContent(CreateCounter().IviC.Library);
 
-            Assert.Contains("\"COUNT9_GetAttributeViBoolean\"", sub);
+            Assert.Matches("\"COUNT9_GetAttributeViBoolean\" \\d+ \\d+ 1 R IviFPType_Boolean", sub);
             Assert.Contains("\"COUNT9_SetAttributeViStringWithRepCap\"", sub);
             Assert.Contains("1 1 \"IIviTestCounter\"", sub);
             Assert.Contains("\"Gate\" COUNT9_ATTR_GATE ViReal64 R&W", sub);

@@ -60,7 +60,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         /// <summary>
         /// Gets the file name of the setup manifest.
         /// </summary>
-        public static string GetManifestFileName()
+        private static string GetManifestFileName()
         {
             return "HelpContentSetup.msha";
         }
@@ -69,11 +69,8 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         /// Gets the file name of the package the content is packed into: a cabinet when it will be signed, else an
         /// .mshc archive.
         /// </summary>
-        public static string GetPackageFileName(HelpProject project, bool help3ContentWillBeSigned)
+        private static string GetPackageFileName(HelpProject project, bool help3ContentWillBeSigned)
         {
-            if (project == null)
-                throw new ArgumentNullException("project");
-
             return project.Name + (help3ContentWillBeSigned ? ".cab" : ".mshc");
         }
 
