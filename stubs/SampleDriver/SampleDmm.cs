@@ -1,5 +1,5 @@
 // Sample driver (not part of the product): a driver class whose members carry the attributes the
-// weaver handles. The instrument is emulated in fields; the Reads/Writes counters show whether an
+// weaver handles. The instrument is emulated in fields; the Reads counters show whether an
 // accessor's own code ran (a cached or simulated access does not run it).
 using System;
 using System.Collections.Generic;
@@ -28,7 +28,7 @@ namespace SampleDmm
             this.Channels = new List<SampleDmmChannel>();
             for (int i = 1; i <= 4; i++)
             {
-                this.Channels.Add(new SampleDmmChannel(this, "CH" + i));
+                this.Channels.Add(new SampleDmmChannel(this));
             }
         }
 
@@ -36,11 +36,7 @@ namespace SampleDmm
 
         public int RangeReads { get; private set; }
 
-        public int RangeWrites { get; private set; }
-
         public int TemperatureReads { get; private set; }
-
-        public int TriggerDelayWrites { get; private set; }
 
         [DriverProperty]
         [Cache]
@@ -48,7 +44,7 @@ namespace SampleDmm
         public double Range
         {
             get { this.RangeReads++; return this.range; }
-            set { this.RangeWrites++; this.range = value; }
+            set { this.range = value; }
         }
 
         [DriverProperty]
@@ -104,7 +100,7 @@ namespace SampleDmm
         public double TriggerDelay
         {
             get { return this.triggerDelay; }
-            set { this.TriggerDelayWrites++; this.triggerDelay = value; }
+            set { this.triggerDelay = value; }
         }
 
         [DriverEvent]
@@ -185,18 +181,16 @@ namespace SampleDmm
     {
         private bool enabled = true;
 
-        internal SampleDmmChannel(SampleDmm parent, string physicalName)
-            : base(parent, physicalName)
+        internal SampleDmmChannel(SampleDmm parent)
+            : base(parent)
         {
         }
-
-        public int EnabledReads { get; private set; }
 
         [DriverProperty]
         [Cache]
         public bool Enabled
         {
-            get { this.EnabledReads++; return this.enabled; }
+            get { return this.enabled; }
             set { this.enabled = value; }
         }
 

@@ -14,7 +14,7 @@ namespace ZennoVex.Nimbus
     /// </summary>
     public abstract class Driver : DriverNode, IDisposable
     {
-        /// <param name="resourceName">The instrument's resource name.</param>
+        /// <param name="resourceName">Unused: there is no instrument to open.</param>
         /// <param name="idQuery">Unused: there is no instrument to query.</param>
         /// <param name="reset">Unused: there is no instrument to reset.</param>
         /// <param name="options">"Cache=, RangeCheck=, Simulate=, QueryInstrumentStatus=" and a
@@ -25,7 +25,7 @@ namespace ZennoVex.Nimbus
             this.ValueCache = new Cache();
             this.SessionLock = new ReentrantLock();
             InitOptions initOptions = new InitOptions(options);
-            this.SessionInfo = new SessionInfo(resourceName, initOptions, GetInstrumentModel(initOptions));
+            this.SessionInfo = new SessionInfo(initOptions, GetInstrumentModel(initOptions));
         }
 
         internal SessionInfo SessionInfo { get; private set; }

@@ -3,16 +3,13 @@
 namespace ZennoVex.Nimbus
 {
     /// <summary>
-    /// Base of a repeated capability instance node, e.g. one channel, named by its physical name.
+    /// Base of a repeated capability instance node, e.g. one channel.
     /// </summary>
     public abstract class RepCap : DriverNode
     {
-        protected RepCap(DriverNode parent, string physicalName)
+        protected RepCap(DriverNode parent)
             : base(parent)
         {
-            this.PhysicalName = physicalName;
         }
-
-        public string PhysicalName { get; private set; }
     }
 }

@@ -1,5 +1,4 @@
-// Stand-in for the ZennoVex.Nimbus driver runtime: only the members the weaver looks up, plus
-// the resource name the session was opened on.
+// Stand-in for the ZennoVex.Nimbus driver runtime: only the members the weaver looks up.
 namespace ZennoVex.Nimbus
 {
     /// <summary>
@@ -7,14 +6,11 @@ namespace ZennoVex.Nimbus
     /// </summary>
     public sealed class SessionInfo
     {
-        internal SessionInfo(string resourceName, InitOptions initOptions, string instrumentModel)
+        internal SessionInfo(InitOptions initOptions, string instrumentModel)
         {
-            this.ResourceName = resourceName;
             this.InitOptions = initOptions;
             this.InstrumentModel = instrumentModel;
         }
-
-        public string ResourceName { get; private set; }
 
         public InitOptions InitOptions { get; private set; }
 

@@ -209,10 +209,7 @@ namespace ZennoVex.Nimbus
 
         public NimbusCompilerModifiedAttribute(string buildToolVersion)
         {
-            this.BuildToolVersion = buildToolVersion;
         }
-
-        public string BuildToolVersion { get; private set; }
     }
 
     /// <summary>
@@ -223,9 +220,6 @@ namespace ZennoVex.Nimbus
     {
         public NimbusSerialNumberAttribute(string serialNumber)
         {
-            this.SerialNumber = serialNumber;
         }
-
-        public string SerialNumber { get; private set; }
     }
 }

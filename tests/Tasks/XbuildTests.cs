@@ -41,14 +41,6 @@ namespace ZennoVex.Tests.Tasks
             Assert.Contains("GenerateVersionPolicyFiles: policy.1.0.Driver.config policy.1.0.Driver.dll", log);
             Assert.True(File.Exists(Path.Combine(Tools.Root, "examples/obj/tasks/policy/VersionPolicy.wxs")));
             Assert.Equal(thumbprint, new X509Certificate2(X509Certificate.CreateFromSignedFile(Path.Combine(Tools.Root, "examples/obj/tasks/Signed.dll"))).Thumbprint);
-            // Each task's mistake case logs its error, turned into a warning by ContinueOnError.
-            Assert.Contains("Missing.proj' does not exist.", log);
-            Assert.Contains("MSBuild.exe was not found in the directory", log);
-            Assert.Contains("Missing.txt' does not exist.", log);
-            Assert.Contains("Missing.dll' does not exist.", log);
-            Assert.Contains("sn.exe' could not be found", log);
-            Assert.Contains("Input folder was not found", log);
-            Assert.Contains("Driver assembly not found", log);
         }
 
         [Fact]

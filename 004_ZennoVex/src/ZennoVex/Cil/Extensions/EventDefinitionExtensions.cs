@@ -13,13 +13,7 @@ namespace ZennoVex.Cil.Extensions
 
         internal static Attribute GetCLRAttribute(this IEventDefinition eventDef, Type containingCLRType, Type clrAttributeType)
         {
-            return GetCLRAttribute(eventDef, containingCLRType, clrAttributeType, false);
-        }
-
-        internal static Attribute GetCLRAttribute(this IEventDefinition eventDef, Type containingCLRType,
-            Type clrAttributeType, bool inherit)
-        {
-            return eventDef.GetCLRAttributes(containingCLRType, clrAttributeType, inherit).FirstOrDefault();
+            return eventDef.GetCLRAttributes(containingCLRType, clrAttributeType, false).FirstOrDefault();
         }
 
         internal static IEnumerable<Attribute> GetCLRAttributes(this IEventDefinition eventDef, Type containingCLRType,
