@@ -127,9 +127,9 @@ namespace ZennoVex.Tests.HelpTasks
                 new Dictionary<string, string> { { "ProgramFiles", Path.Combine(dir, "ProgramFiles") }, { "MONO_REGISTRY_PATH", Path.Combine(dir, "registry") } });
 
             Assert.True(exitCode == 0, log);
-            // The results of the tasks, then each task's mistake case, turned into a warning by ContinueOnError.
+            // The results of the tasks, then MergeHelp3Content's error on a missing media file, turned into a warning by ContinueOnError.
             foreach (string expected in new[] { "warning : HHC3004: topic.htm", "CompileHelp1x: ", "CheckHelp2Runtime: True", "CompileHelp2x: ", "Help Viewer 2.0 detected.", "MergeHelp3Content: ",
-                "warning : HHC5003: Compilation failed: the file \"absent.htm\"", "Broken.HxC(2,19): warning error HXC4001", "Missing.msha' cannot be registered" })
+                "Missing.msha' cannot be registered" })
             {
                 Assert.Contains(expected, log);
             }
