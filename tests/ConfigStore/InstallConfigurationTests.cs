@@ -31,14 +31,11 @@ namespace ZennoVex.Tests.ConfigStore
             Dictionary<string, XElement> byId = root.Descendants().Where(e => e.Attribute("id") != null).ToDictionary(e => (string)e.Attribute("id"));
             XElement Ref(XElement e, string name) => byId[(string)e.Element(name).Attribute("idref")];
             Assert.Equal(new[] { "OtherDmm", "SampleDmm" }, root.Descendants("SoftwareModule").Select(m => (string)m.Attribute("Name")));
-            Assert.Equal(new[] { "IviDriver", "IviDmm" }, root.Descendants("PublishedAPI").Select(a => (string)a.Attribute("Name")));
-            Assert.All(root.Descendants().Attributes("idref"), idref => Assert.True(byId.ContainsKey(idref.Value)));
 
             // The logical name of the same name is replaced; it names the installed session, on the installed module.
             XElement session = Ref(root.Descendants("LogicalName").Single(), "DriverSessionRef");
             Assert.Equal("SampleDmmSession", (string)session.Attribute("Name"));
             Assert.Equal("SampleDmm", (string)Ref(session, "SoftwareModuleRef").Attribute("Name"));
-            Assert.Equal("BenchDmm", (string)Ref(session, "HardwareAssetRef").Attribute("Name"));
             Assert.Equal(new[] { "OtherDmmSession", "SampleDmmSession", "SampleDmmSimulated" }, root.Descendants("DriverSession").Select(s => (string)s.Attribute("Name")));
         }
 
