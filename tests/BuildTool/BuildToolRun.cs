@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using ZennoVex.Tests.Tasks;
 
 namespace ZennoVex.Tests.BuildTool
 {
@@ -11,10 +12,10 @@ namespace ZennoVex.Tests.BuildTool
     {
         internal BuildToolRun()
         {
-            this.Folder = Path.Combine(Path.GetTempPath(), "zv-buildtool-" + Guid.NewGuid().ToString("N"));
+            this.Folder = Tools.TempDir();
             this.InputFolder = Path.Combine(this.Folder, "bin");
             Directory.CreateDirectory(this.InputFolder);
-            foreach (string file in Directory.GetFiles(SampleOutputFolder()))
+            foreach (string file in Directory.GetFiles(Tools.Stub("SampleDriver")))
             {
                 File.Copy(file, Path.Combine(this.InputFolder, Path.GetFileName(file)));
             }
@@ -31,7 +32,7 @@ namespace ZennoVex.Tests.BuildTool
         /// <summary>Starts the exe with the arguments and returns its exit code; its stdout lands in Output.</summary>
         internal int Exe(params string[] arguments)
         {
-            string exe = Path.Combine(OwnFolder(), "ZennoVex.Nimbus.BuildTool.exe");
+            string exe = Path.Combine(Tools.Output, "ZennoVex.Nimbus.BuildTool.exe");
             ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + exe + "\" " + string.Join(" ", Array.ConvertAll(arguments, a => "\"" + a + "\"")))
             {
                 UseShellExecute = false,
@@ -45,24 +46,6 @@ namespace ZennoVex.Tests.BuildTool
                 process.WaitForExit();
                 return process.ExitCode;
             }
-        }
-
-        /// <summary>stubs/SampleDriver/bin/&lt;configuration&gt;/net48, found from this test assembly's own output folder.</summary>
-        private static string SampleOutputFolder()
-        {
-            DirectoryInfo framework = new DirectoryInfo(OwnFolder());
-            DirectoryInfo root = framework;
-            while (root != null && !File.Exists(Path.Combine(root.FullName, "ZennoVex.sln")))
-            {
-                root = root.Parent;
-            }
-            return Path.Combine(root.FullName, "stubs", "SampleDriver", "bin", framework.Parent.Name, framework.Name);
-        }
-
-        /// <summary>The test assembly's build output folder (not a shadow copy).</summary>
-        private static string OwnFolder()
-        {
-            return Path.GetDirectoryName(new Uri(typeof(BuildToolRun).Assembly.CodeBase).LocalPath);
         }
 
         public void Dispose()
