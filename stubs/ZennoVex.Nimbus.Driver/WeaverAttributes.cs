@@ -156,11 +156,6 @@ namespace ZennoVex.Nimbus
     [AttributeUsage(AttributeTargets.Property, AllowMultiple = true, Inherited = false)]
     public sealed class SimulationAttribute : ModelSpecificAttribute
     {
-        public SimulationAttribute(SimulationMode mode)
-        {
-            this.Mode = mode;
-        }
-
         public SimulationAttribute(SimulationMode mode, string defaultValue)
         {
             this.Mode = mode;
