@@ -326,7 +326,6 @@ namespace Microsoft.Cci.MutableCodeModel
         public List<ICustomAttribute> AssemblyAttributes
         {
             get { return this.assemblyAttributes ?? (this.assemblyAttributes = this.Definition.CustomAttributes.Select(a => (ICustomAttribute)this.host.Wrap(a)).ToList()); }
-            set { this.assemblyAttributes = value; }
         }
 
         IEnumerable<ICustomAttribute> IAssembly.AssemblyAttributes { get { return this.AssemblyAttributes; } }
