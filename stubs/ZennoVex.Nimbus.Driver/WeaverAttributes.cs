@@ -156,11 +156,6 @@ namespace ZennoVex.Nimbus
     [AttributeUsage(AttributeTargets.Property, AllowMultiple = true, Inherited = false)]
     public sealed class SimulationAttribute : ModelSpecificAttribute
     {
-        public SimulationAttribute(SimulationMode mode)
-        {
-            this.Mode = mode;
-        }
-
         public SimulationAttribute(SimulationMode mode, string defaultValue)
         {
             this.Mode = mode;
@@ -209,10 +204,7 @@ namespace ZennoVex.Nimbus
 
         public NimbusCompilerModifiedAttribute(string buildToolVersion)
         {
-            this.BuildToolVersion = buildToolVersion;
         }
-
-        public string BuildToolVersion { get; private set; }
     }
 
     /// <summary>
@@ -223,9 +215,6 @@ namespace ZennoVex.Nimbus
     {
         public NimbusSerialNumberAttribute(string serialNumber)
         {
-            this.SerialNumber = serialNumber;
         }
-
-        public string SerialNumber { get; private set; }
     }
 }
