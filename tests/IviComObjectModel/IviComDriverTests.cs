@@ -86,11 +86,33 @@ namespace ZennoVex.Tests.IviComObjectModel
         [Fact]
         public void SaveToXmlAndLoadFromXmlGiveBackTheProject()
         {
-            foreach (Driver driver in new[] { Create("Acme34", true), Create("Other", false, true) })
+            // One of each value the generators read besides what the factory sets.
+            Driver acme = Create("Acme34", true);
+            IviComTypeLibrary typeLib = acme.IviCom.TypeLib;
+            typeLib.LibraryUuid = Guid.NewGuid();
+            typeLib.TypeNamePrefix = "Acme";
+            typeLib.CustomFields["Remarks"] = "Library";
+            typeLib.Interfaces["IAcme34"].CustomFields["Remarks"] = "Root";
+            var reset = new IviComMethod { Name = "Reset", HelpContextId = 7, IdlIndex = 2 };
+            reset.InstrumentCommandMap.Add("Acme34-1", new MethodInstrumentCommandInfo("*RST"));
+            reset.SupportedMap.Add("Acme34-1", new SupportedInfo());
+            reset.CustomFields["Remarks"] = "Resets";
+            typeLib.Interfaces["IAcme34"].Methods.Add(reset);
+            IviCAttribute gate = acme.IviC.Library.FindAttributeByName("Gate", false);
+            gate.IviComProperty.GetterIdlIndex = 1;
+            gate.IviComProperty.SetterIdlIndex = 2;
+            gate.IviComProperty.InstrumentCommandMap.Add(string.Empty, new PropertyInstrumentCommandInfo("GATE?", "GATE {0}"));
+            gate.IviComProperty.RangeCheck.Style = RangeCheckStyle.Range;
+            gate.IviComProperty.RangeCheck.DataMap.Add(string.Empty, new RangeCheckData());
+            gate.HelpSummary = "The gate time.";
+            gate.Excluded = true;
+            gate.CustomFields["Remarks"] = "Gate";
+            foreach (Driver driver in new[] { acme, Create("Other", false, true) })
             {
                 string xml = driver.SaveToXml();
                 Driver loaded = (Driver)new Driver().LoadFromXml(xml);
                 Assert.Equal(xml, loaded.SaveToXml());
+                Assert.Equal(driver.IviInstrumentClasses.Single().IviCom.TypeLibName, loaded.IviInstrumentClasses.Single().IviCom.TypeLibName);
                 IviComTypeLibrary lib = loaded.IviCom.TypeLib;
                 Assert.Equal(driver.ProjectName, loaded.ProjectName);
                 Assert.Equal(driver.IviCom.TypeLib.Namespace, lib.Namespace);
@@ -98,6 +120,8 @@ namespace ZennoVex.Tests.IviComObjectModel
                 Assert.Equal("IviTestCounter", loaded.IviCom.MatlabPrimaryInstrumentClass.Name);
                 Assert.Equal(driver.IviC == null, loaded.IviC == null);
             }
+            IviCAttribute loadedGate = ((Driver)new Driver().LoadFromXml(acme.SaveToXml())).IviC.Library.FindAttributeByName("Gate", false);
+            Assert.Equal(new object[] { "IIviTestCounter", RangeCheckStyle.Range }, new object[] { loadedGate.IviComProperty.ParentType.Name, loadedGate.IviComProperty.RangeCheck.Style });
             Assert.NotEqual(Create("Acme34", true).SaveToXml(), Create("Other", false).SaveToXml());
         }
 

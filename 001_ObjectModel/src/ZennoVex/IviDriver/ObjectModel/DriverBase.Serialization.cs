@@ -46,6 +46,7 @@ namespace ZennoVex.IviDriver.ObjectModel
                 ns + "InstrumentClass",
                 new XAttribute("Name", c.Name),
                 XmlModel.Attribute("Version", c.Version),
+                IviComXml.WriteInterfaceReference(c.IviComRootInterface),
                 null == c.IviNetRootInterface ? null : IviNetXmlWriter.WriteTypeReference(ns + "IviNetRootInterface", c.IviNetRootInterface))));
 
             root.Add(this.IviCom?.WriteXml(ns), this.IviC?.WriteXml(ns));
@@ -106,6 +107,11 @@ namespace ZennoVex.IviDriver.ObjectModel
             }
 
             root.Elements(ns + "IviCom").ToList().ForEach(e => (this.IviCom = new IviComInfo(this)).ReadXml(e, ns));
+            foreach (XElement element in root.Elements(ns + "InstrumentClass").Where(e => null != e.Attribute("IviComInterface")))
+            {
+                this.IviInstrumentClasses[(string)element.Attribute("Name")].IviComRootInterface = IviComXml.ReadInterfaceReference(element, this.IviCom.TypeLib);
+            }
+
             root.Elements(ns + "IviC").ToList().ForEach(e => (this.IviC = new IviCInfo(this)).ReadXml(e, ns));
         }
     }

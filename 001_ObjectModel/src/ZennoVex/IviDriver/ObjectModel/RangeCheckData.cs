@@ -10,26 +10,26 @@ namespace ZennoVex.IviDriver.ObjectModel
         /// <summary>
         /// Gets the lower bound of the range.
         /// </summary>
-        public double Min { get; private set; }
+        public double Min { get; internal set; }
 
         /// <summary>
         /// Gets the upper bound of the range.
         /// </summary>
-        public double Max { get; private set; }
+        public double Max { get; internal set; }
 
         /// <summary>
         /// Gets whether the lower bound belongs to the range.
         /// </summary>
-        public bool MinInclusive { get; private set; }
+        public bool MinInclusive { get; internal set; }
 
         /// <summary>
         /// Gets whether the upper bound belongs to the range.
         /// </summary>
-        public bool MaxInclusive { get; private set; }
+        public bool MaxInclusive { get; internal set; }
 
         /// <summary>
         /// Gets the allowed values of a list.
         /// </summary>
-        public IEnumerable<string> AllowedValues { get; private set; }
+        public IEnumerable<string> AllowedValues { get; internal set; }
     }
 }

@@ -8,6 +8,6 @@ namespace ZennoVex.IviDriver.ObjectModel
         /// <summary>
         /// Gets whether the member is supported.
         /// </summary>
-        public bool IsSupported { get; private set; }
+        public bool IsSupported { get; internal set; }
     }
 }

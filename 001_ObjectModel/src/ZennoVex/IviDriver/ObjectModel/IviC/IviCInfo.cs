@@ -18,7 +18,13 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
         /// </summary>
         public IviCInfo(DriverBase driver)
         {
+            this.Driver = driver;
         }
+
+        /// <summary>
+        /// Gets the driver this part belongs to.
+        /// </summary>
+        internal DriverBase Driver { get; private set; }
 
         /// <summary>
         /// Gets the IVI-C library of the driver.
@@ -113,32 +119,33 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
             this.library.AttributeIdBase = (int)element.Attribute("AttributeIdBase");
             this.library.ErrorCodeBase = (uint)element.Attribute("ErrorCodeBase");
             this.library.WarningCodeBase = (int)element.Attribute("WarningCodeBase");
-            ReadBranch(element.Element(ns + "Branch"), ns, this.library.RootNode);
+            ReadBranch(element.Element(ns + "Branch"), ns, this.library.RootNode, this.Driver.IviCom);
         }
 
         private static XElement WriteBranch(XNamespace ns, IviCBranchNode branch)
         {
             return WriteNode(ns + "Branch", branch,
-                branch.Functions.Select(f => WriteNode(ns + "Function", f, XmlModel.Attribute("HelpSummary", f.HelpSummary), f.Parameters.Select(p => new XElement(ns + "Parameter",
+                branch.Functions.Select(f => WriteNode(ns + "Function", f, f.Parameters.Select(p => new XElement(ns + "Parameter",
                     XmlModel.Attribute("Name", p.Name), XmlModel.Attribute("Type", p.Type.Name), XmlModel.Attribute("Direction", p.Direction),
                     XmlModel.Attribute("IsArray", p.IsArray), XmlModel.Attribute("HelpSummary", p.HelpSummary))))),
                 branch.Attributes.Select(a => WriteNode(ns + "Attribute", a,
-                    XmlModel.Attribute("Type", a.Type.Name), XmlModel.Attribute("IsClassDriverAttribute", a.IsClassDriverAttribute))),
+                    XmlModel.Attribute("Type", a.Type.Name), XmlModel.Attribute("IsClassDriverAttribute", a.IsClassDriverAttribute),
+                    IviComXml.WriteInterfaceReference(a.IviComProperty?.ParentType), XmlModel.Attribute("IviComProperty", a.IviComProperty?.Name))),
                 branch.Branches.Select(b => WriteBranch(ns, b)));
         }
 
         private static XElement WriteNode(XName name, IviCNode node, params object[] content)
         {
-            return new XElement(name, XmlModel.Attribute("Name", node.Name), XmlModel.Attribute("DisplayName", node.DisplayName), content);
+            return new XElement(name, XmlModel.Attribute("Name", node.Name), XmlModel.Attribute("DisplayName", node.DisplayName),
+                XmlModel.Attribute("HelpSummary", node.HelpSummary), XmlModel.Attribute("Excluded", node.Excluded), XmlModel.WriteCustomFields(name.Namespace, node.CustomFields), content);
         }
 
-        private static void ReadBranch(XElement element, XNamespace ns, IviCBranchNode branch)
+        private static void ReadBranch(XElement element, XNamespace ns, IviCBranchNode branch, IviComInfo iviCom)
         {
             ReadNode(element, branch);
             foreach (XElement e in element.Elements(ns + "Function"))
             {
                 IviCFunction function = ReadNode(e, new IviCFunction());
-                function.HelpSummary = (string)e.Attribute("HelpSummary");
                 foreach (XElement p in e.Elements(ns + "Parameter"))
                 {
                     string parameterType = (string)p.Attribute("Type");
@@ -160,12 +167,13 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
                 IviCAttribute attribute = ReadNode(e, new IviCAttribute());
                 attribute.Type = IviCPrimitiveType.All.First(t => t.Name == typeName);
                 attribute.IsClassDriverAttribute = (bool)e.Attribute("IsClassDriverAttribute");
+                attribute.IviComProperty = null == e.Attribute("IviComInterface") ? null : IviComXml.ReadInterfaceReference(e, iviCom.TypeLib).Properties[(string)e.Attribute("IviComProperty")];
                 branch.Attributes.Add(attribute);
             }
             foreach (XElement e in element.Elements(ns + "Branch"))
             {
                 var sub = new IviCBranchNode();
-                ReadBranch(e, ns, sub);
+                ReadBranch(e, ns, sub, iviCom);
                 branch.Branches.Add(sub);
             }
         }
@@ -174,6 +182,9 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
         {
             node.Name = (string)element.Attribute("Name");
             node.DisplayName = (string)element.Attribute("DisplayName");
+            node.HelpSummary = (string)element.Attribute("HelpSummary");
+            node.Excluded = (bool)element.Attribute("Excluded");
+            XmlModel.ReadCustomFields(element, node.CustomFields);
             return node;
         }
     }

@@ -13,31 +13,64 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
     {
         private static XElement WriteMethod(XNamespace ns, IviComMethod m)
         {
-            return new XElement(ns + "Method",
-                XmlModel.Attribute("Name", m.Name),
-                XmlModel.Attribute("HelpSummary", m.HelpSummary),
+            return WriteMember(ns + "Method", m,
                 XmlModel.Attribute("ReturnValueType", m.ReturnValueType == null ? null : m.ReturnValueType.Name),
                 XmlModel.Attribute("ReturnValueIsArray", m.ReturnValueIsArray),
                 XmlModel.Attribute("ReturnValueHelpSummary", m.ReturnValueHelpSummary),
-                WriteParameters(ns, m));
+                m.InstrumentCommandMap.Select(c => new XElement(ns + "InstrumentCommand", XmlModel.Attribute("Model", c.Key), XmlModel.Attribute("Command", c.Value.Command))));
         }
 
         private static IviComMethod ReadMethod(XElement element, XNamespace ns, List<Action<Func<string, IviComType>>> fixups)
         {
-            var m = new IviComMethod
+            var m = ReadMember(element, ns, new IviComMethod
             {
-                Name = (string)element.Attribute("Name"),
-                HelpSummary = (string)element.Attribute("HelpSummary"),
                 ReturnValueIsArray = (bool)element.Attribute("ReturnValueIsArray"),
                 ReturnValueHelpSummary = (string)element.Attribute("ReturnValueHelpSummary")
-            };
+            }, fixups);
+            foreach (XElement c in element.Elements(ns + "InstrumentCommand"))
+            {
+                m.InstrumentCommandMap.Add((string)c.Attribute("Model"), new MethodInstrumentCommandInfo((string)c.Attribute("Command")));
+            }
             string typeName = (string)element.Attribute("ReturnValueType");
             if (typeName != null)
             {
                 fixups.Add(resolve => m.ReturnValueType = resolve(typeName));
             }
-            ReadParameters(element, ns, m, fixups);
             return m;
+        }
+
+        /// <summary>
+        /// Writes what methods and properties share, then the content.
+        /// </summary>
+        private static XElement WriteMember(XName name, IviComMethodAndPropertyBase member, params object[] content)
+        {
+            return new XElement(name,
+                XmlModel.Attribute("Name", member.Name),
+                XmlModel.Attribute("HelpSummary", member.HelpSummary),
+                XmlModel.Attribute("HelpContextId", member.HelpContextId),
+                XmlModel.Attribute("IdlIndex", member.IdlIndex),
+                content,
+                WriteParameters(name.Namespace, member),
+                XmlModel.WriteCustomFields(name.Namespace, member.CustomFields),
+                member.SupportedMap.Select(s => new XElement(name.Namespace + "Supported", XmlModel.Attribute("Model", s.Key), XmlModel.Attribute("IsSupported", s.Value.IsSupported))));
+        }
+
+        /// <summary>
+        /// Reads what <see cref="WriteMember"/> wrote for every method and property into the member.
+        /// </summary>
+        private static T ReadMember<T>(XElement element, XNamespace ns, T member, List<Action<Func<string, IviComType>>> fixups) where T : IviComMethodAndPropertyBase
+        {
+            member.Name = (string)element.Attribute("Name");
+            member.HelpSummary = (string)element.Attribute("HelpSummary");
+            member.HelpContextId = (int)element.Attribute("HelpContextId");
+            member.IdlIndex = (int)element.Attribute("IdlIndex");
+            ReadParameters(element, ns, member, fixups);
+            XmlModel.ReadCustomFields(element, member.CustomFields);
+            foreach (XElement s in element.Elements(ns + "Supported"))
+            {
+                member.SupportedMap.Add((string)s.Attribute("Model"), new SupportedInfo { IsSupported = (bool)s.Attribute("IsSupported") });
+            }
+            return member;
         }
 
         private static IEnumerable<XElement> WriteParameters(XNamespace ns, IviComMethodAndPropertyBase member)

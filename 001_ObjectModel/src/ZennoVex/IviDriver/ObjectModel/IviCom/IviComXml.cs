@@ -28,6 +28,9 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
                 XmlModel.Attribute("VersionMinor", lib.VersionMinor),
                 XmlModel.Attribute("ErrorCodeBase", lib.ErrorCodeBase),
                 XmlModel.Attribute("WarningCodeBase", lib.WarningCodeBase),
+                XmlModel.Attribute("LibraryUuid", lib.LibraryUuid),
+                XmlModel.Attribute("TypeNamePrefix", lib.TypeNamePrefix),
+                XmlModel.WriteCustomFields(ns, lib.CustomFields),
                 lib.ReferencedTypeLibraries.Select(r => WriteTypeLibrary(ns, r)),
                 lib.Interfaces.Select(i => WriteType(ns + "Interface", i,
                     XmlModel.Attribute("BaseInterface", i.BaseInterface == null ? null : i.BaseInterface.Name),
@@ -80,6 +83,24 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
             fixups.ForEach(f => f(resolve));
         }
 
+        /// <summary>
+        /// Returns the attributes naming an interface and its type library; null for no interface.
+        /// </summary>
+        internal static XAttribute[] WriteInterfaceReference(IviComInterface iface)
+        {
+            return iface == null ? null : new[] { new XAttribute("IviComTypeLibrary", iface.ParentTypeLibrary.Name), new XAttribute("IviComInterface", iface.Name) };
+        }
+
+        /// <summary>
+        /// Finds the interface <see cref="WriteInterfaceReference"/> named on the element among the
+        /// type library and those it references.
+        /// </summary>
+        internal static IviComInterface ReadInterfaceReference(XElement element, IviComTypeLibrary lib)
+        {
+            string libName = (string)element.Attribute("IviComTypeLibrary");
+            return GetLibraryAndReferences(lib).First(l => l.Name == libName).Interfaces[(string)element.Attribute("IviComInterface")];
+        }
+
         private static IEnumerable<IviComTypeLibrary> GetLibraryAndReferences(IviComTypeLibrary lib)
         {
             return new[] { lib }.Concat(lib.ReferencedTypeLibraries.SelectMany(GetLibraryAndReferences));
@@ -99,6 +120,9 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
             lib.VersionMinor = (int)element.Attribute("VersionMinor");
             lib.ErrorCodeBase = (uint)element.Attribute("ErrorCodeBase");
             lib.WarningCodeBase = (int)element.Attribute("WarningCodeBase");
+            lib.LibraryUuid = (Guid)element.Attribute("LibraryUuid");
+            lib.TypeNamePrefix = (string)element.Attribute("TypeNamePrefix");
+            XmlModel.ReadCustomFields(element, lib.CustomFields);
             foreach (XElement e in element.Elements(ns + "TypeLibrary"))
             {
                 var referenced = new IviComTypeLibrary();
@@ -157,6 +181,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
                 XmlModel.Attribute("HelpSummary", type.HelpSummary),
                 XmlModel.Attribute("HelpContextId", type.HelpContextId),
                 XmlModel.Attribute("Guid", type.Guid),
+                XmlModel.WriteCustomFields(name.Namespace, type.CustomFields),
                 content);
         }
 
@@ -167,18 +192,28 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
             type.HelpContextId = (int)element.Attribute("HelpContextId");
             type.Guid = (Guid)element.Attribute("Guid");
             type.ParentTypeLibrary = lib;
+            XmlModel.ReadCustomFields(element, type.CustomFields);
             return type;
         }
 
         private static XElement WriteProperty(XNamespace ns, IviComProperty p)
         {
-            return new XElement(ns + "Property",
-                XmlModel.Attribute("Name", p.Name),
+            return WriteMember(ns + "Property", p,
                 XmlModel.Attribute("Access", p.Access),
                 XmlModel.Attribute("Type", p.Type == null ? null : p.Type.Name),
                 XmlModel.Attribute("IsArray", p.IsArray),
-                XmlModel.Attribute("HelpSummary", p.HelpSummary),
-                WriteParameters(ns, p),
+                XmlModel.Attribute("GetterIdlIndex", p.GetterIdlIndex),
+                XmlModel.Attribute("SetterIdlIndex", p.SetterIdlIndex),
+                p.InstrumentCommandMap.Select(c => new XElement(ns + "InstrumentCommand", XmlModel.Attribute("Model", c.Key),
+                    XmlModel.Attribute("GetterCommand", c.Value.GetterCommand), XmlModel.Attribute("SetterCommand", c.Value.SetterCommand))),
+                new XElement(ns + "RangeCheck", XmlModel.Attribute("Style", p.RangeCheck.Style),
+                    p.RangeCheck.DataMap.Select(d => new XElement(ns + "Data",
+                        XmlModel.Attribute("Model", d.Key),
+                        XmlModel.Attribute("Min", d.Value.Min),
+                        XmlModel.Attribute("Max", d.Value.Max),
+                        XmlModel.Attribute("MinInclusive", d.Value.MinInclusive),
+                        XmlModel.Attribute("MaxInclusive", d.Value.MaxInclusive),
+                        d.Value.AllowedValues == null ? null : d.Value.AllowedValues.Select(v => new XElement(ns + "AllowedValue", v))))),
                 new XElement(ns + "Simulation", XmlModel.Attribute("Style", p.Simulation.Style),
                     p.Simulation.DataMap.Select(d => new XElement(ns + "Data",
                         XmlModel.Attribute("Model", d.Key),
@@ -188,14 +223,30 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
 
         private static IviComProperty ReadProperty(XElement element, XNamespace ns, List<Action<Func<string, IviComType>>> fixups)
         {
-            var p = new IviComProperty
+            var p = ReadMember(element, ns, new IviComProperty
             {
-                Name = (string)element.Attribute("Name"),
                 Access = XmlModel.ReadEnum<PropertyAccess>(element, "Access"),
                 IsArray = (bool)element.Attribute("IsArray"),
-                HelpSummary = (string)element.Attribute("HelpSummary")
-            };
-            ReadParameters(element, ns, p, fixups);
+                GetterIdlIndex = (int)element.Attribute("GetterIdlIndex"),
+                SetterIdlIndex = (int)element.Attribute("SetterIdlIndex")
+            }, fixups);
+            foreach (XElement c in element.Elements(ns + "InstrumentCommand"))
+            {
+                p.InstrumentCommandMap.Add((string)c.Attribute("Model"), new PropertyInstrumentCommandInfo((string)c.Attribute("GetterCommand"), (string)c.Attribute("SetterCommand")));
+            }
+            XElement rangeCheck = element.Element(ns + "RangeCheck");
+            p.RangeCheck.Style = XmlModel.ReadEnum<RangeCheckStyle>(rangeCheck, "Style");
+            foreach (XElement d in rangeCheck.Elements(ns + "Data"))
+            {
+                p.RangeCheck.DataMap.Add((string)d.Attribute("Model"), new RangeCheckData
+                {
+                    Min = (double)d.Attribute("Min"),
+                    Max = (double)d.Attribute("Max"),
+                    MinInclusive = (bool)d.Attribute("MinInclusive"),
+                    MaxInclusive = (bool)d.Attribute("MaxInclusive"),
+                    AllowedValues = d.Elements(ns + "AllowedValue").Select(v => v.Value).ToList()
+                });
+            }
             string typeName = (string)element.Attribute("Type");
             if (typeName != null)
             {

@@ -1,6 +1,8 @@
 namespace ZennoVex.IviDriver.ObjectModel.Serialization
 {
     using System;
+    using System.Collections.Generic;
+    using System.Linq;
     using System.Xml.Linq;
 
     /// <summary>
@@ -34,6 +36,25 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
         {
             string text = (string)element.Attribute(name);
             return null == text ? default(T) : (T)Enum.Parse(typeof(T), text);
+        }
+
+        /// <summary>
+        /// Returns an element per custom field, named by its attribute and holding its text.
+        /// </summary>
+        internal static IEnumerable<XElement> WriteCustomFields(XNamespace ns, Dictionary<string, string> fields)
+        {
+            return fields.Select(f => new XElement(ns + "CustomField", new XAttribute("Name", f.Key), f.Value));
+        }
+
+        /// <summary>
+        /// Adds the custom fields <see cref="WriteCustomFields"/> wrote below the element.
+        /// </summary>
+        internal static void ReadCustomFields(XElement element, Dictionary<string, string> fields)
+        {
+            foreach (XElement f in element.Elements(element.Name.Namespace + "CustomField"))
+            {
+                fields.Add((string)f.Attribute("Name"), f.Value);
+            }
         }
     }
 }
