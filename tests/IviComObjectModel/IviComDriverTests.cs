@@ -107,6 +107,15 @@ namespace ZennoVex.Tests.IviComObjectModel
             gate.HelpSummary = "The gate time.";
             gate.Excluded = true;
             gate.CustomFields["Remarks"] = "Gate";
+            var channel = new RepeatedCapability("Channel");
+            acme.RepeatedCapabilities.Add(channel);
+            reset.AssociatedRepeatedCapability = gate.AssociatedRepeatedCapability = channel;
+            reset.Parameters.Add(new IviComParameter { Name = "Channel", Type = IviComPrimitiveType.String, Kind = ParameterKind.RepCap });
+            var resetFunction = new IviCFunction { Name = "Reset", IviComMethodOrProperty = reset, AssociatedRepeatedCapability = channel };
+            resetFunction.Parameters.Add(new IviCFunctionParameter { Name = "Channel", Type = IviCPrimitiveType.String, Kind = ParameterKind.RepCap });
+            gate.IviComProperty.IviCSetterFunction = new IviCFunction { Name = "ConfigureGate", IviComMethodOrProperty = gate.IviComProperty };
+            gate.ParentNode.Functions.Add(resetFunction);
+            gate.ParentNode.Functions.Add(gate.IviComProperty.IviCSetterFunction);
             foreach (Driver driver in new[] { acme, Create("Other", false, true) })
             {
                 string xml = driver.SaveToXml();
@@ -122,6 +131,7 @@ namespace ZennoVex.Tests.IviComObjectModel
             }
             IviCAttribute loadedGate = ((Driver)new Driver().LoadFromXml(acme.SaveToXml())).IviC.Library.FindAttributeByName("Gate", false);
             Assert.Equal(new object[] { "IIviTestCounter", RangeCheckStyle.Range }, new object[] { loadedGate.IviComProperty.ParentType.Name, loadedGate.IviComProperty.RangeCheck.Style });
+            Assert.Same(loadedGate.IviComProperty, loadedGate.IviComProperty.IviCSetterFunction.IviComMethodOrProperty);
             Assert.NotEqual(Create("Acme34", true).SaveToXml(), Create("Other", false).SaveToXml());
         }
 

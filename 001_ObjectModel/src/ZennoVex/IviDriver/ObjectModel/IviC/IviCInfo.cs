@@ -119,18 +119,22 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
             this.library.AttributeIdBase = (int)element.Attribute("AttributeIdBase");
             this.library.ErrorCodeBase = (uint)element.Attribute("ErrorCodeBase");
             this.library.WarningCodeBase = (int)element.Attribute("WarningCodeBase");
-            ReadBranch(element.Element(ns + "Branch"), ns, this.library.RootNode, this.Driver.IviCom);
+            ReadBranch(element.Element(ns + "Branch"), ns, this.library.RootNode, this.Driver);
         }
 
         private static XElement WriteBranch(XNamespace ns, IviCBranchNode branch)
         {
             return WriteNode(ns + "Branch", branch,
-                branch.Functions.Select(f => WriteNode(ns + "Function", f, f.Parameters.Select(p => new XElement(ns + "Parameter",
+                branch.Functions.Select(f => WriteNode(ns + "Function", f,
+                    XmlModel.Attribute("AssociatedRepeatedCapability", f.AssociatedRepeatedCapability?.Name), IviComXml.WriteMemberReference(f.IviComMethodOrProperty),
+                    XmlModel.Attribute("IsIviCGetterFunction", (f.IviComMethodOrProperty as IviComProperty)?.IviCGetterFunction == f ? (bool?)true : null),
+                    XmlModel.Attribute("IsIviCSetterFunction", (f.IviComMethodOrProperty as IviComProperty)?.IviCSetterFunction == f ? (bool?)true : null),
+                    f.Parameters.Select(p => new XElement(ns + "Parameter",
                     XmlModel.Attribute("Name", p.Name), XmlModel.Attribute("Type", p.Type.Name), XmlModel.Attribute("Direction", p.Direction),
-                    XmlModel.Attribute("IsArray", p.IsArray), XmlModel.Attribute("HelpSummary", p.HelpSummary))))),
+                    XmlModel.Attribute("IsArray", p.IsArray), XmlModel.Attribute("Kind", p.Kind), XmlModel.Attribute("HelpSummary", p.HelpSummary))))),
                 branch.Attributes.Select(a => WriteNode(ns + "Attribute", a,
                     XmlModel.Attribute("Type", a.Type.Name), XmlModel.Attribute("IsClassDriverAttribute", a.IsClassDriverAttribute),
-                    IviComXml.WriteInterfaceReference(a.IviComProperty?.ParentType), XmlModel.Attribute("IviComProperty", a.IviComProperty?.Name))),
+                    XmlModel.Attribute("AssociatedRepeatedCapability", a.AssociatedRepeatedCapability?.Name), IviComXml.WriteMemberReference(a.IviComProperty))),
                 branch.Branches.Select(b => WriteBranch(ns, b)));
         }
 
@@ -140,12 +144,22 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
                 XmlModel.Attribute("HelpSummary", node.HelpSummary), XmlModel.Attribute("Excluded", node.Excluded), XmlModel.WriteCustomFields(name.Namespace, node.CustomFields), content);
         }
 
-        private static void ReadBranch(XElement element, XNamespace ns, IviCBranchNode branch, IviComInfo iviCom)
+        private static void ReadBranch(XElement element, XNamespace ns, IviCBranchNode branch, DriverBase driver)
         {
             ReadNode(element, branch);
             foreach (XElement e in element.Elements(ns + "Function"))
             {
                 IviCFunction function = ReadNode(e, new IviCFunction());
+                function.AssociatedRepeatedCapability = driver.RepeatedCapabilities[(string)e.Attribute("AssociatedRepeatedCapability")];
+                function.IviComMethodOrProperty = IviComXml.ReadMemberReference(e, driver.IviCom?.TypeLib);
+                if (null != e.Attribute("IsIviCGetterFunction"))
+                {
+                    ((IviComProperty)function.IviComMethodOrProperty).IviCGetterFunction = function;
+                }
+                if (null != e.Attribute("IsIviCSetterFunction"))
+                {
+                    ((IviComProperty)function.IviComMethodOrProperty).IviCSetterFunction = function;
+                }
                 foreach (XElement p in e.Elements(ns + "Parameter"))
                 {
                     string parameterType = (string)p.Attribute("Type");
@@ -155,6 +169,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
                         Type = IviCPrimitiveType.All.First(t => t.Name == parameterType),
                         Direction = XmlModel.ReadEnum<ParameterDirection>(p, "Direction"),
                         IsArray = (bool)p.Attribute("IsArray"),
+                        Kind = XmlModel.ReadEnum<ParameterKind>(p, "Kind"),
                         HelpSummary = (string)p.Attribute("HelpSummary")
                     });
                 }
@@ -167,13 +182,14 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
                 IviCAttribute attribute = ReadNode(e, new IviCAttribute());
                 attribute.Type = IviCPrimitiveType.All.First(t => t.Name == typeName);
                 attribute.IsClassDriverAttribute = (bool)e.Attribute("IsClassDriverAttribute");
-                attribute.IviComProperty = null == e.Attribute("IviComInterface") ? null : IviComXml.ReadInterfaceReference(e, iviCom.TypeLib).Properties[(string)e.Attribute("IviComProperty")];
+                attribute.AssociatedRepeatedCapability = driver.RepeatedCapabilities[(string)e.Attribute("AssociatedRepeatedCapability")];
+                attribute.IviComProperty = (IviComProperty)IviComXml.ReadMemberReference(e, driver.IviCom?.TypeLib);
                 branch.Attributes.Add(attribute);
             }
             foreach (XElement e in element.Elements(ns + "Branch"))
             {
                 var sub = new IviCBranchNode();
-                ReadBranch(e, ns, sub, iviCom);
+                ReadBranch(e, ns, sub, driver);
                 branch.Branches.Add(sub);
             }
         }

@@ -104,7 +104,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
             this.Description = (string)element.Attribute("Description");
             this.MatlabWrapperEnabled = (bool)element.Attribute("MatlabWrapperEnabled");
             this.MatlabPrimaryInstrumentClass = this.Driver.IviInstrumentClasses[(string)element.Attribute("MatlabPrimaryInstrumentClass")];
-            IviComXml.ReadTypeLibrary(element.Element(ns + "TypeLibrary"), ns, this.typeLib);
+            IviComXml.ReadTypeLibrary(element.Element(ns + "TypeLibrary"), ns, this.typeLib, this.Driver);
         }
     }
 }

@@ -20,13 +20,13 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
                 m.InstrumentCommandMap.Select(c => new XElement(ns + "InstrumentCommand", XmlModel.Attribute("Model", c.Key), XmlModel.Attribute("Command", c.Value.Command))));
         }
 
-        private static IviComMethod ReadMethod(XElement element, XNamespace ns, List<Action<Func<string, IviComType>>> fixups)
+        private static IviComMethod ReadMethod(XElement element, XNamespace ns, DriverBase driver, List<Action<Func<string, IviComType>>> fixups)
         {
             var m = ReadMember(element, ns, new IviComMethod
             {
                 ReturnValueIsArray = (bool)element.Attribute("ReturnValueIsArray"),
                 ReturnValueHelpSummary = (string)element.Attribute("ReturnValueHelpSummary")
-            }, fixups);
+            }, driver, fixups);
             foreach (XElement c in element.Elements(ns + "InstrumentCommand"))
             {
                 m.InstrumentCommandMap.Add((string)c.Attribute("Model"), new MethodInstrumentCommandInfo((string)c.Attribute("Command")));
@@ -49,6 +49,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
                 XmlModel.Attribute("HelpSummary", member.HelpSummary),
                 XmlModel.Attribute("HelpContextId", member.HelpContextId),
                 XmlModel.Attribute("IdlIndex", member.IdlIndex),
+                XmlModel.Attribute("AssociatedRepeatedCapability", member.AssociatedRepeatedCapability?.Name),
                 content,
                 WriteParameters(name.Namespace, member),
                 XmlModel.WriteCustomFields(name.Namespace, member.CustomFields),
@@ -58,12 +59,13 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
         /// <summary>
         /// Reads what <see cref="WriteMember"/> wrote for every method and property into the member.
         /// </summary>
-        private static T ReadMember<T>(XElement element, XNamespace ns, T member, List<Action<Func<string, IviComType>>> fixups) where T : IviComMethodAndPropertyBase
+        private static T ReadMember<T>(XElement element, XNamespace ns, T member, DriverBase driver, List<Action<Func<string, IviComType>>> fixups) where T : IviComMethodAndPropertyBase
         {
             member.Name = (string)element.Attribute("Name");
             member.HelpSummary = (string)element.Attribute("HelpSummary");
             member.HelpContextId = (int)element.Attribute("HelpContextId");
             member.IdlIndex = (int)element.Attribute("IdlIndex");
+            member.AssociatedRepeatedCapability = driver.RepeatedCapabilities[(string)element.Attribute("AssociatedRepeatedCapability")];
             ReadParameters(element, ns, member, fixups);
             XmlModel.ReadCustomFields(element, member.CustomFields);
             foreach (XElement s in element.Elements(ns + "Supported"))
@@ -80,6 +82,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
                 XmlModel.Attribute("Type", p.Type == null ? null : p.Type.Name),
                 XmlModel.Attribute("IsArray", p.IsArray),
                 XmlModel.Attribute("Direction", p.Direction),
+                XmlModel.Attribute("Kind", p.Kind),
                 XmlModel.Attribute("HelpSummary", p.HelpSummary)));
         }
 
@@ -92,6 +95,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
                     Name = (string)e.Attribute("Name"),
                     IsArray = (bool)e.Attribute("IsArray"),
                     Direction = XmlModel.ReadEnum<ParameterDirection>(e, "Direction"),
+                    Kind = XmlModel.ReadEnum<ParameterKind>(e, "Kind"),
                     HelpSummary = (string)e.Attribute("HelpSummary")
                 };
                 string typeName = (string)e.Attribute("Type");

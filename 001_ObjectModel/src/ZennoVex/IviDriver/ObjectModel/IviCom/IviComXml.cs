@@ -70,10 +70,10 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
         /// <summary>
         /// Fills the type library from its element, then resolves the names its types refer to.
         /// </summary>
-        internal static void ReadTypeLibrary(XElement element, XNamespace ns, IviComTypeLibrary lib)
+        internal static void ReadTypeLibrary(XElement element, XNamespace ns, IviComTypeLibrary lib, DriverBase driver)
         {
             var fixups = new List<Action<Func<string, IviComType>>>();
-            ReadTypeLibrary(element, ns, lib, fixups);
+            ReadTypeLibrary(element, ns, lib, driver, fixups);
             var all = GetLibraryAndReferences(lib).ToList();
             Func<string, IviComType> resolve = name => IviComPrimitiveType.All.Cast<IviComType>()
                 .Concat(all.SelectMany(l => l.Interfaces))
@@ -101,12 +101,37 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
             return GetLibraryAndReferences(lib).First(l => l.Name == libName).Interfaces[(string)element.Attribute("IviComInterface")];
         }
 
+        /// <summary>
+        /// Returns the attributes naming a method or property, its interface and its type library;
+        /// null for no member.
+        /// </summary>
+        internal static object[] WriteMemberReference(IviComMethodAndPropertyBase member)
+        {
+            return member == null ? null : new object[] { WriteInterfaceReference(member.ParentType), new XAttribute(member is IviComMethod ? "IviComMethod" : "IviComProperty", member.Name) };
+        }
+
+        /// <summary>
+        /// Finds the method or property <see cref="WriteMemberReference"/> named on the element;
+        /// null when the element names none.
+        /// </summary>
+        internal static IviComMethodAndPropertyBase ReadMemberReference(XElement element, IviComTypeLibrary lib)
+        {
+            if (null == element.Attribute("IviComInterface"))
+            {
+                return null;
+            }
+
+            IviComInterface iface = ReadInterfaceReference(element, lib);
+            string method = (string)element.Attribute("IviComMethod");
+            return null == method ? (IviComMethodAndPropertyBase)iface.Properties[(string)element.Attribute("IviComProperty")] : iface.Methods[method];
+        }
+
         private static IEnumerable<IviComTypeLibrary> GetLibraryAndReferences(IviComTypeLibrary lib)
         {
             return new[] { lib }.Concat(lib.ReferencedTypeLibraries.SelectMany(GetLibraryAndReferences));
         }
 
-        private static void ReadTypeLibrary(XElement element, XNamespace ns, IviComTypeLibrary lib,
+        private static void ReadTypeLibrary(XElement element, XNamespace ns, IviComTypeLibrary lib, DriverBase driver,
             List<Action<Func<string, IviComType>>> fixups)
         {
             lib.Name = (string)element.Attribute("Name");
@@ -126,7 +151,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
             foreach (XElement e in element.Elements(ns + "TypeLibrary"))
             {
                 var referenced = new IviComTypeLibrary();
-                ReadTypeLibrary(e, ns, referenced, fixups);
+                ReadTypeLibrary(e, ns, referenced, driver, fixups);
                 lib.ReferencedTypeLibraries.Add(referenced);
             }
             foreach (XElement e in element.Elements(ns + "Interface"))
@@ -139,11 +164,11 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
                 }
                 foreach (XElement p in e.Elements(ns + "Property"))
                 {
-                    iface.Properties.Add(ReadProperty(p, ns, fixups));
+                    iface.Properties.Add(ReadProperty(p, ns, driver, fixups));
                 }
                 foreach (XElement m in e.Elements(ns + "Method"))
                 {
-                    iface.Methods.Add(ReadMethod(m, ns, fixups));
+                    iface.Methods.Add(ReadMethod(m, ns, driver, fixups));
                 }
                 lib.Interfaces.Add(iface);
             }
@@ -221,7 +246,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
                         XmlModel.Attribute("Value", d.Value.Value)))));
         }
 
-        private static IviComProperty ReadProperty(XElement element, XNamespace ns, List<Action<Func<string, IviComType>>> fixups)
+        private static IviComProperty ReadProperty(XElement element, XNamespace ns, DriverBase driver, List<Action<Func<string, IviComType>>> fixups)
         {
             var p = ReadMember(element, ns, new IviComProperty
             {
@@ -229,7 +254,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
                 IsArray = (bool)element.Attribute("IsArray"),
                 GetterIdlIndex = (int)element.Attribute("GetterIdlIndex"),
                 SetterIdlIndex = (int)element.Attribute("SetterIdlIndex")
-            }, fixups);
+            }, driver, fixups);
             foreach (XElement c in element.Elements(ns + "InstrumentCommand"))
             {
                 p.InstrumentCommandMap.Add((string)c.Attribute("Model"), new PropertyInstrumentCommandInfo((string)c.Attribute("GetterCommand"), (string)c.Attribute("SetterCommand")));
