@@ -116,6 +116,15 @@ namespace ZennoVex.Tests.IviComObjectModel
             gate.IviComProperty.IviCSetterFunction = new IviCFunction { Name = "ConfigureGate", IviComMethodOrProperty = gate.IviComProperty };
             gate.ParentNode.Functions.Add(resetFunction);
             gate.ParentNode.Functions.Add(gate.IviComProperty.IviCSetterFunction);
+            // A getter not linked back to its property, an enum-typed parameter, a return type, errors and warnings.
+            gate.IviComProperty.IviCGetterFunction = new IviCFunction { Name = "QueryGate", ReturnValueType = IviCPrimitiveType.Int32 };
+            gate.ParentNode.Functions.Add(gate.IviComProperty.IviCGetterFunction);
+            var mode = new IviCEnum("GateMode");
+            mode.Members.Add(new IviCEnumMember { PrefixedName = "ACME34_VAL_GATE_AUTO", DisplayName = "Auto", Value = 1, HelpSummary = "Automatic." });
+            resetFunction.Parameters.Add(new IviCFunctionParameter { Name = "Mode", Type = mode });
+            typeLib.ErrorAndWarningCodesEnum.Members.First().IviCEnumMember = mode.Members.First();
+            acme.IviC.Library.Errors.Add(new IviCError { PrefixedName = "ACME34_ERROR_GATE", ErrorCode = -5, HelpSummary = "Bad gate." });
+            acme.IviC.Library.Warnings.Add(new IviCWarning { PrefixedName = "ACME34_WARN_GATE", WarningCode = 5, Excluded = true });
             foreach (Driver driver in new[] { acme, Create("Other", false, true) })
             {
                 string xml = driver.SaveToXml();
@@ -132,6 +141,8 @@ namespace ZennoVex.Tests.IviComObjectModel
             IviCAttribute loadedGate = ((Driver)new Driver().LoadFromXml(acme.SaveToXml())).IviC.Library.FindAttributeByName("Gate", false);
             Assert.Equal(new object[] { "IIviTestCounter", RangeCheckStyle.Range }, new object[] { loadedGate.IviComProperty.ParentType.Name, loadedGate.IviComProperty.RangeCheck.Style });
             Assert.Same(loadedGate.IviComProperty, loadedGate.IviComProperty.IviCSetterFunction.IviComMethodOrProperty);
+            Assert.Equal("QueryGate", loadedGate.IviComProperty.IviCGetterFunction.Name);
+            Assert.Equal("ACME34_VAL_GATE_AUTO", ((IviCEnum)loadedGate.ParentNode.Functions.First(f => f.Name == "Reset").Parameters.Last().Type).Members.Single().PrefixedName);
             Assert.NotEqual(Create("Acme34", true).SaveToXml(), Create("Other", false).SaveToXml());
         }
 

@@ -95,6 +95,9 @@ namespace ZennoVex.Tests.ObjectModel
         {
             // Ivi.Visa is embedded (read back from the XML), the other imported assemblies are imported again.
             Driver driver = Create("DMM2030", "Acme", "M200");
+            driver.IviNet.Assembly.CustomFields["Remarks"] = "Assembly";
+            driver.IviNet.Assembly.RootClass.CustomFields["Remarks"] = "Class";
+            driver.IviNet.Assembly.RootClass.Properties["Range"].CustomFields["Remarks"] = "Range";
             string xml = new XmlExporterBase("Project", "urn:test").Export(driver, driver.IviNet.Assembly.ReferencedAssemblies["Ivi.Visa"]);
             XmlSchema schema = XmlSchema.Read(new StringReader(
                 "<xs:schema xmlns:xs='http://www.w3.org/2001/XMLSchema' targetNamespace='urn:test'><xs:element name='Project'/></xs:schema>"), null);
@@ -103,6 +106,7 @@ namespace ZennoVex.Tests.ObjectModel
             new XmlImporterBase(schema, "Project", "urn:test").Import(xml, copy);
 
             Assert.Equal(xml, new XmlExporterBase("Project", "urn:test").Export(copy));
+            Assert.Equal("Range", copy.IviNet.Assembly.RootClass.Properties["Range"].CustomFields["Remarks"]);
             Assert.Throws<XmlException>(() => new XmlImporterBase(schema, "Other", "urn:test").Import(xml, new Driver()));
         }
     }

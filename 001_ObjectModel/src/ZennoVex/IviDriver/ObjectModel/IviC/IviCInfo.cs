@@ -106,7 +106,12 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
                 XmlModel.Attribute("AttributeIdBase", this.library.AttributeIdBase),
                 XmlModel.Attribute("ErrorCodeBase", this.library.ErrorCodeBase),
                 XmlModel.Attribute("WarningCodeBase", this.library.WarningCodeBase),
-                WriteBranch(ns, this.library.RootNode));
+                WriteBranch(ns, this.library.RootNode, this.Driver.IviCom == null ? new IviComProperty[0]
+                    : IviComXml.GetLibraryAndReferences(this.Driver.IviCom.TypeLib).SelectMany(l => l.Interfaces).SelectMany(i => i.Properties).ToArray()),
+                this.library.Errors.Select(e => new XElement(ns + "Error", XmlModel.Attribute("PrefixedName", e.PrefixedName), XmlModel.Attribute("ErrorCode", e.ErrorCode),
+                    XmlModel.Attribute("HelpSummary", e.HelpSummary), XmlModel.Attribute("Excluded", e.Excluded))),
+                this.library.Warnings.Select(w => new XElement(ns + "Warning", XmlModel.Attribute("PrefixedName", w.PrefixedName), XmlModel.Attribute("WarningCode", w.WarningCode),
+                    XmlModel.Attribute("HelpSummary", w.HelpSummary), XmlModel.Attribute("Excluded", w.Excluded))));
         }
 
         /// <summary>
@@ -120,22 +125,81 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
             this.library.ErrorCodeBase = (uint)element.Attribute("ErrorCodeBase");
             this.library.WarningCodeBase = (int)element.Attribute("WarningCodeBase");
             ReadBranch(element.Element(ns + "Branch"), ns, this.library.RootNode, this.Driver);
+            foreach (XElement e in element.Elements(ns + "Error"))
+            {
+                this.library.Errors.Add(new IviCError { PrefixedName = (string)e.Attribute("PrefixedName"), ErrorCode = (int)e.Attribute("ErrorCode"), HelpSummary = (string)e.Attribute("HelpSummary"), Excluded = (bool)e.Attribute("Excluded") });
+            }
+            foreach (XElement w in element.Elements(ns + "Warning"))
+            {
+                this.library.Warnings.Add(new IviCWarning { PrefixedName = (string)w.Attribute("PrefixedName"), WarningCode = (int)w.Attribute("WarningCode"), HelpSummary = (string)w.Attribute("HelpSummary"), Excluded = (bool)w.Attribute("Excluded") });
+            }
         }
 
-        private static XElement WriteBranch(XNamespace ns, IviCBranchNode branch)
+        /// <summary>
+        /// Returns the attribute naming an IVI-C type and, for an enum, an element of the same name holding its members.
+        /// </summary>
+        private static object[] WriteType(XNamespace ns, string name, IviCType type)
+        {
+            var enumType = type as IviCEnum;
+            return new object[] { XmlModel.Attribute(name, type?.Name), enumType == null ? null : new XElement(ns + name, enumType.Members.Select(m => WriteEnumMember(ns + "Member", m))) };
+        }
+
+        /// <summary>
+        /// Reads the IVI-C type <see cref="WriteType"/> wrote; null when the element names none.
+        /// </summary>
+        private static IviCType ReadType(XElement element, XNamespace ns, string name)
+        {
+            string typeName = (string)element.Attribute(name);
+            XElement enumElement = element.Element(ns + name);
+            if (enumElement == null)
+            {
+                return IviCPrimitiveType.All.FirstOrDefault(t => t.Name == typeName);
+            }
+
+            var enumType = new IviCEnum(typeName);
+            enumElement.Elements(ns + "Member").Select(ReadEnumMember).ToList().ForEach(enumType.Members.Add);
+            return enumType;
+        }
+
+        /// <summary>
+        /// Writes an IVI-C enum member as an element of the name.
+        /// </summary>
+        internal static XElement WriteEnumMember(XName name, IviCEnumMember member)
+        {
+            return new XElement(name, XmlModel.Attribute("PrefixedName", member.PrefixedName), XmlModel.Attribute("DisplayName", member.DisplayName),
+                XmlModel.Attribute("Value", member.Value), XmlModel.Attribute("HelpSummary", member.HelpSummary), XmlModel.Attribute("Excluded", member.Excluded));
+        }
+
+        /// <summary>
+        /// Reads the IVI-C enum member <see cref="WriteEnumMember"/> wrote.
+        /// </summary>
+        internal static IviCEnumMember ReadEnumMember(XElement element)
+        {
+            return new IviCEnumMember
+            {
+                PrefixedName = (string)element.Attribute("PrefixedName"),
+                DisplayName = (string)element.Attribute("DisplayName"),
+                Value = (int)element.Attribute("Value"),
+                HelpSummary = (string)element.Attribute("HelpSummary"),
+                Excluded = (bool)element.Attribute("Excluded")
+            };
+        }
+
+        private static XElement WriteBranch(XNamespace ns, IviCBranchNode branch, IviComProperty[] properties)
         {
             return WriteNode(ns + "Branch", branch,
                 branch.Functions.Select(f => WriteNode(ns + "Function", f,
                     XmlModel.Attribute("AssociatedRepeatedCapability", f.AssociatedRepeatedCapability?.Name), IviComXml.WriteMemberReference(f.IviComMethodOrProperty),
-                    XmlModel.Attribute("IsIviCGetterFunction", (f.IviComMethodOrProperty as IviComProperty)?.IviCGetterFunction == f ? (bool?)true : null),
-                    XmlModel.Attribute("IsIviCSetterFunction", (f.IviComMethodOrProperty as IviComProperty)?.IviCSetterFunction == f ? (bool?)true : null),
+                    WriteType(ns, "ReturnValueType", f.ReturnValueType),
+                    properties.Where(p => p.IviCGetterFunction == f).Select(p => new XElement(ns + "IviCGetterFunctionOf", IviComXml.WriteMemberReference(p))),
+                    properties.Where(p => p.IviCSetterFunction == f).Select(p => new XElement(ns + "IviCSetterFunctionOf", IviComXml.WriteMemberReference(p))),
                     f.Parameters.Select(p => new XElement(ns + "Parameter",
-                    XmlModel.Attribute("Name", p.Name), XmlModel.Attribute("Type", p.Type.Name), XmlModel.Attribute("Direction", p.Direction),
+                    XmlModel.Attribute("Name", p.Name), WriteType(ns, "Type", p.Type), XmlModel.Attribute("Direction", p.Direction),
                     XmlModel.Attribute("IsArray", p.IsArray), XmlModel.Attribute("Kind", p.Kind), XmlModel.Attribute("HelpSummary", p.HelpSummary))))),
                 branch.Attributes.Select(a => WriteNode(ns + "Attribute", a,
-                    XmlModel.Attribute("Type", a.Type.Name), XmlModel.Attribute("IsClassDriverAttribute", a.IsClassDriverAttribute),
+                    WriteType(ns, "Type", a.Type), XmlModel.Attribute("IsClassDriverAttribute", a.IsClassDriverAttribute),
                     XmlModel.Attribute("AssociatedRepeatedCapability", a.AssociatedRepeatedCapability?.Name), IviComXml.WriteMemberReference(a.IviComProperty))),
-                branch.Branches.Select(b => WriteBranch(ns, b)));
+                branch.Branches.Select(b => WriteBranch(ns, b, properties)));
         }
 
         private static XElement WriteNode(XName name, IviCNode node, params object[] content)
@@ -152,21 +216,15 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
                 IviCFunction function = ReadNode(e, new IviCFunction());
                 function.AssociatedRepeatedCapability = driver.RepeatedCapabilities[(string)e.Attribute("AssociatedRepeatedCapability")];
                 function.IviComMethodOrProperty = IviComXml.ReadMemberReference(e, driver.IviCom?.TypeLib);
-                if (null != e.Attribute("IsIviCGetterFunction"))
-                {
-                    ((IviComProperty)function.IviComMethodOrProperty).IviCGetterFunction = function;
-                }
-                if (null != e.Attribute("IsIviCSetterFunction"))
-                {
-                    ((IviComProperty)function.IviComMethodOrProperty).IviCSetterFunction = function;
-                }
+                function.ReturnValueType = ReadType(e, ns, "ReturnValueType");
+                e.Elements(ns + "IviCGetterFunctionOf").ToList().ForEach(g => ((IviComProperty)IviComXml.ReadMemberReference(g, driver.IviCom.TypeLib)).IviCGetterFunction = function);
+                e.Elements(ns + "IviCSetterFunctionOf").ToList().ForEach(s => ((IviComProperty)IviComXml.ReadMemberReference(s, driver.IviCom.TypeLib)).IviCSetterFunction = function);
                 foreach (XElement p in e.Elements(ns + "Parameter"))
                 {
-                    string parameterType = (string)p.Attribute("Type");
                     function.Parameters.Add(new IviCFunctionParameter
                     {
                         Name = (string)p.Attribute("Name"),
-                        Type = IviCPrimitiveType.All.First(t => t.Name == parameterType),
+                        Type = ReadType(p, ns, "Type"),
                         Direction = XmlModel.ReadEnum<ParameterDirection>(p, "Direction"),
                         IsArray = (bool)p.Attribute("IsArray"),
                         Kind = XmlModel.ReadEnum<ParameterKind>(p, "Kind"),
@@ -178,9 +236,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
             }
             foreach (XElement e in element.Elements(ns + "Attribute"))
             {
-                string typeName = (string)e.Attribute("Type");
                 IviCAttribute attribute = ReadNode(e, new IviCAttribute());
-                attribute.Type = IviCPrimitiveType.All.First(t => t.Name == typeName);
+                attribute.Type = ReadType(e, ns, "Type");
                 attribute.IsClassDriverAttribute = (bool)e.Attribute("IsClassDriverAttribute");
                 attribute.AssociatedRepeatedCapability = driver.RepeatedCapabilities[(string)e.Attribute("AssociatedRepeatedCapability")];
                 attribute.IviComProperty = (IviComProperty)IviComXml.ReadMemberReference(e, driver.IviCom?.TypeLib);

@@ -5,6 +5,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
     using System.Globalization;
     using System.Linq;
     using System.Xml.Linq;
+    using ZennoVex.IviDriver.ObjectModel.IviC;
     using ZennoVex.IviDriver.ObjectModel.Serialization;
 
     /// <summary>
@@ -48,7 +49,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
         {
             return WriteType(name, enumType, enumType.Members.Select(m => new XElement(ns + "Member",
                 XmlModel.Attribute("Name", m.Name), XmlModel.Attribute("Value", m.Value), XmlModel.Attribute("ErrorMessage", m.ErrorMessage),
-                XmlModel.Attribute("HelpSummary", m.HelpSummary))));
+                XmlModel.Attribute("HelpSummary", m.HelpSummary), m.IviCEnumMember == null ? null : IviCInfo.WriteEnumMember(ns + "IviCEnumMember", m.IviCEnumMember))));
         }
 
         private static IviComEnum ReadEnum(XElement element, XNamespace ns, IviComTypeLibrary lib)
@@ -61,7 +62,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
                     Name = (string)m.Attribute("Name"),
                     Value = (int)m.Attribute("Value"),
                     ErrorMessage = (string)m.Attribute("ErrorMessage"),
-                    HelpSummary = (string)m.Attribute("HelpSummary")
+                    HelpSummary = (string)m.Attribute("HelpSummary"),
+                    IviCEnumMember = m.Element(ns + "IviCEnumMember") == null ? null : IviCInfo.ReadEnumMember(m.Element(ns + "IviCEnumMember"))
                 });
             }
             return enumType;
@@ -126,7 +128,10 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
             return null == method ? (IviComMethodAndPropertyBase)iface.Properties[(string)element.Attribute("IviComProperty")] : iface.Methods[method];
         }
 
-        private static IEnumerable<IviComTypeLibrary> GetLibraryAndReferences(IviComTypeLibrary lib)
+        /// <summary>
+        /// Returns the type library and, depth first, every library it references.
+        /// </summary>
+        internal static IEnumerable<IviComTypeLibrary> GetLibraryAndReferences(IviComTypeLibrary lib)
         {
             return new[] { lib }.Concat(lib.ReferencedTypeLibraries.SelectMany(GetLibraryAndReferences));
         }

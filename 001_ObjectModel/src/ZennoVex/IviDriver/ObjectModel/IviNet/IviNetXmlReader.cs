@@ -157,13 +157,15 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
         private IviNetAssembly CreateTypes(IviNetAssembly assembly, XElement element)
         {
             ReadAssemblyAttributes(assembly, element);
-            foreach (XElement typeElement in element.Elements().Where(e => e.Name.LocalName != "ReferencedAssembly"))
+            XmlModel.ReadCustomFields(element, assembly.CustomFields);
+            foreach (XElement typeElement in element.Elements().Where(e => e.Name.LocalName != "ReferencedAssembly" && e.Name.LocalName != "CustomField"))
             {
                 IviNetType type = CreateOfKind(typeElement.Name.LocalName);
                 type.BaseName = (string)typeElement.Attribute("BaseName");
                 type.Namespace = (string)typeElement.Attribute("Namespace");
                 type.HelpSummary = (string)typeElement.Attribute("HelpSummary");
                 type.IsImported = (bool?)typeElement.Attribute("IsImported") ?? false;
+                XmlModel.ReadCustomFields(typeElement, type.CustomFields);
                 type.ParentAssembly = assembly;
                 typeElement.Elements(this.ns + "GenericParameter").ToList().ForEach(p => type.GenericParameters.Add(new IviNetGenericParameter((string)p.Attribute("Name"))));
                 assembly.AddType(type);
@@ -229,6 +231,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
 
             member.IsStatic = (bool?)element.Attribute("IsStatic") ?? false;
             member.HelpSummary = (string)element.Attribute("HelpSummary");
+            XmlModel.ReadCustomFields(element, member.CustomFields);
             IviNetMethodAndPropertyBase methodOrProperty = member as IviNetMethodAndPropertyBase;
             if (null != methodOrProperty)
             {

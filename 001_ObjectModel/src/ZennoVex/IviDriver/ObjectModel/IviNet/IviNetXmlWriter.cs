@@ -90,6 +90,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
             element.Add(
                 XmlModel.Attribute("RootInterface", null == assembly.RootInterface ? null : assembly.RootInterface.NamespaceQualifiedName),
                 XmlModel.Attribute("RootClass", null == assembly.RootClass ? null : assembly.RootClass.NamespaceQualifiedName),
+                XmlModel.WriteCustomFields(this.ns, assembly.CustomFields),
                 assembly.GetAllTypes().Select(this.WriteType),
                 assembly.ReferencedAssemblies.Select(r => this.WriteAssembly(this.ns + "ReferencedAssembly", r)));
             return element;
@@ -103,6 +104,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
                 XmlModel.Attribute("Namespace", type.Namespace),
                 XmlModel.Attribute("HelpSummary", type.HelpSummary),
                 type.IsImported ? new XAttribute("IsImported", true) : null,
+                XmlModel.WriteCustomFields(this.ns, type.CustomFields),
                 type.GenericParameters.Select(p => new XElement(this.ns + "GenericParameter", new XAttribute("Name", p.Name))));
             IviNetEnum enumType = type as IviNetEnum;
             if (null != enumType)
@@ -132,7 +134,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
                 this.ns + (member is IviNetMethod ? "Method" : member is IviNetProperty ? "Property" : "Event"),
                 new XAttribute("Name", member.Name),
                 member.IsStatic ? new XAttribute("IsStatic", true) : null,
-                XmlModel.Attribute("HelpSummary", member.HelpSummary));
+                XmlModel.Attribute("HelpSummary", member.HelpSummary),
+                XmlModel.WriteCustomFields(this.ns, member.CustomFields));
             IviNetMethod method = member as IviNetMethod;
             IviNetProperty property = member as IviNetProperty;
             if (null != method)
