@@ -64,6 +64,7 @@ namespace ZennoVex.Tests.Help
             string otherNs = other.IviCom.TypeLib.Namespace;
             Assert.Contains("Output level.", File.ReadAllText(Path.Combine(otherHtml, otherNs + ".IVolt7Source.Level.html")));
             Assert.True(File.Exists(Path.Combine(otherHtml, "VOLT7-IviCErrorsWarnings.html")));
+            Assert.Contains("VOLT7_ATTR_LEVEL", File.ReadAllText(Path.Combine(otherHtml, "Volt7.Source.html")));
             string attribute = File.ReadAllText(Path.Combine(otherHtml, "VOLT7_ATTR_LEVEL.html"));
             Assert.Contains("VOLT7_GetAttributeViReal64", attribute);
             Assert.Contains("VOLT7_SetAttributeViReal64", attribute);
