@@ -401,7 +401,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         private string GetClassItem(IviNetClass asm, string text)
         {
             var stringBuilder = new StringBuilder(text);
-            stringBuilder.Replace("@#Name#@", TypeNameProvider.GetInstance().GetName(asm));
+            stringBuilder.Replace("@#Name#@", IviNetDriverNameFormatters.PageContent.GetName(asm));
             stringBuilder.Replace("@#Summary#@", TextUtility.TextToHtmlAttribute(asm.HelpSummary));
             stringBuilder.Replace("@#Link#@", this.GetLink(asm));
             return stringBuilder.ToString();
@@ -414,7 +414,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         private string GetInterfaceItem(IviNetInterface asm)
         {
             var stringBuilder = new StringBuilder(Template.IviNetAssemblyInterface);
-            stringBuilder.Replace("@#InterfaceName#@", TypeNameProvider.GetInstance().GetName(asm));
+            stringBuilder.Replace("@#InterfaceName#@", IviNetDriverNameFormatters.PageContent.GetName(asm));
             stringBuilder.Replace("@#InterfaceSummary#@", TextUtility.TextToHtmlAttribute(asm.HelpSummary));
             stringBuilder.Replace("@#InterfaceLink#@", this.GetLink(asm));
             return stringBuilder.ToString();
@@ -423,7 +423,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         private string GetEnumItem(IviNetEnum asm)
         {
             var stringBuilder = new StringBuilder(Template.IviNetAssemblyEnum);
-            stringBuilder.Replace("@#EnumName#@", TypeNameProvider.GetInstance().GetName(asm));
+            stringBuilder.Replace("@#EnumName#@", IviNetDriverNameFormatters.PageContent.GetName(asm));
             stringBuilder.Replace("@#EnumSummary#@", TextUtility.TextToHtmlAttribute(asm.HelpSummary));
             stringBuilder.Replace("@#EnumLink#@", this.GetLink(asm));
             return stringBuilder.ToString();
@@ -432,7 +432,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         private string GetStructItem(IviNetStruct asm)
         {
             var stringBuilder = new StringBuilder(Template.IviNetAssemblyStruct);
-            stringBuilder.Replace("@#StructName#@", TypeNameProvider.GetInstance().GetName(asm));
+            stringBuilder.Replace("@#StructName#@", IviNetDriverNameFormatters.PageContent.GetName(asm));
             stringBuilder.Replace("@#StructSummary#@", TextUtility.TextToHtmlAttribute(asm.HelpSummary));
             stringBuilder.Replace("@#StructLink#@", this.GetLink(asm));
             return stringBuilder.ToString();
@@ -441,7 +441,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         private string GetDelegateItem(IviNetDelegate asm)
         {
             var stringBuilder = new StringBuilder(Template.IviNetAssemblyDelegate);
-            stringBuilder.Replace("@#DelegateName#@", TypeNameProvider.GetInstance().GetName(asm));
+            stringBuilder.Replace("@#DelegateName#@", IviNetDriverNameFormatters.PageContent.GetName(asm));
             stringBuilder.Replace("@#DelegateSummary#@", TextUtility.TextToHtmlAttribute(asm.HelpSummary));
             stringBuilder.Replace("@#DelegateLink#@", this.GetLink(asm));
             return stringBuilder.ToString();

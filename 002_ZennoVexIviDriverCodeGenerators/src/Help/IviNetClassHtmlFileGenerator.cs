@@ -48,8 +48,8 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
       ReplaceTypeParameters(driver, htmlText, cls);
       htmlText.Replace("<!--ClassNamespaceName-->", cls.Namespace);
       htmlText.Replace("<!--ClassParentAssemblyLink-->", GetLink(cls.ParentAssembly));
-      htmlText.Replace("<!--ClassName-->", CSharpNameProvider.Instance.GetName(cls));
-      htmlText.Replace("<!--ClassNamespaceQualifiedName-->", CSharpNameProvider.Instance.GetNamespaceQualifiedName(cls));
+      htmlText.Replace("<!--ClassName-->", IviNetDriverNameFormatters.CSharpPageContent.GetName(cls));
+      htmlText.Replace("<!--ClassNamespaceQualifiedName-->", IviNetDriverNameFormatters.CSharpPageContent.GetNamespaceQualifiedName(cls));
       htmlText.Replace("<!--ClassEnumValuesTable-->", GetEnumValuesTable(cls, design));
       htmlText.Replace("<!--ClassParentAssemblyName-->", cls.ParentAssembly.Name);
       htmlText.Replace("<!--ClassParentAssemblyFileName-->", cls.ParentAssembly.FileName);
@@ -84,8 +84,8 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
       ReplaceCustomFields(cls.CustomFields, htmlText, "ClassCustomFields");
       htmlText.Replace("<!--ClassNamespaceName-->", cls.Namespace);
       htmlText.Replace("<!--ClassParentAssemblyLink-->", GetLink(cls.ParentAssembly));
-      htmlText.Replace("<!--ClassName-->", CSharpNameProvider.Instance.GetName(cls));
-      htmlText.Replace("<!--ClassNamespaceQualifiedName-->", CSharpNameProvider.Instance.GetNamespaceQualifiedName(cls));
+      htmlText.Replace("<!--ClassName-->", IviNetDriverNameFormatters.CSharpPageContent.GetName(cls));
+      htmlText.Replace("<!--ClassNamespaceQualifiedName-->", IviNetDriverNameFormatters.CSharpPageContent.GetNamespaceQualifiedName(cls));
       htmlText.Replace("<!--ClassEnumValuesTable-->", GetEnumValuesTable(cls, design));
       htmlText.Replace("<!--ClassParentAssemblyName-->", cls.ParentAssembly.Name);
       htmlText.Replace("<!--ClassParentAssemblyFileName-->", cls.ParentAssembly.FileName);
@@ -113,8 +113,8 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
       ReplaceCustomFields(cls.CustomFields, htmlText, "ClassCustomFields");
       htmlText.Replace("<!--ClassNamespaceName-->", cls.Namespace);
       htmlText.Replace("<!--ClassParentAssemblyLink-->", GetLink(cls.ParentAssembly));
-      htmlText.Replace("<!--ClassName-->", CSharpNameProvider.Instance.GetName(cls));
-      htmlText.Replace("<!--ClassNamespaceQualifiedName-->", CSharpNameProvider.Instance.GetNamespaceQualifiedName(cls));
+      htmlText.Replace("<!--ClassName-->", IviNetDriverNameFormatters.CSharpPageContent.GetName(cls));
+      htmlText.Replace("<!--ClassNamespaceQualifiedName-->", IviNetDriverNameFormatters.CSharpPageContent.GetNamespaceQualifiedName(cls));
       htmlText.Replace("<!--ClassEnumValuesTable-->", GetEnumValuesTable(cls, design));
       htmlText.Replace("<!--ClassParentAssemblyName-->", cls.ParentAssembly.Name);
       htmlText.Replace("<!--ClassParentAssemblyFileName-->", cls.ParentAssembly.FileName);
@@ -142,8 +142,8 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
       ReplaceCustomFields(cls.CustomFields, htmlText, "ClassCustomFields");
       htmlText.Replace("<!--ClassNamespaceName-->", cls.Namespace);
       htmlText.Replace("<!--ClassParentAssemblyLink-->", GetLink(cls.ParentAssembly));
-      htmlText.Replace("<!--ClassName-->", CSharpNameProvider.Instance.GetName(cls));
-      htmlText.Replace("<!--ClassNamespaceQualifiedName-->", CSharpNameProvider.Instance.GetNamespaceQualifiedName(cls));
+      htmlText.Replace("<!--ClassName-->", IviNetDriverNameFormatters.CSharpPageContent.GetName(cls));
+      htmlText.Replace("<!--ClassNamespaceQualifiedName-->", IviNetDriverNameFormatters.CSharpPageContent.GetNamespaceQualifiedName(cls));
       htmlText.Replace("<!--ClassEnumValuesTable-->", GetEnumValuesTable(cls, design));
       htmlText.Replace("<!--ClassParentAssemblyName-->", cls.ParentAssembly.Name);
       htmlText.Replace("<!--ClassParentAssemblyFileName-->", cls.ParentAssembly.FileName);
@@ -171,8 +171,8 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
       ReplaceCustomFields(cls.CustomFields, htmlText, "ClassCustomFields");
       htmlText.Replace("<!--ClassNamespaceName-->", cls.Namespace);
       htmlText.Replace("<!--ClassParentAssemblyLink-->", GetLink(cls.ParentAssembly));
-      htmlText.Replace("<!--ClassName-->", CSharpNameProvider.Instance.GetName(cls));
-      htmlText.Replace("<!--ClassNamespaceQualifiedName-->", CSharpNameProvider.Instance.GetNamespaceQualifiedName(cls));
+      htmlText.Replace("<!--ClassName-->", IviNetDriverNameFormatters.CSharpPageContent.GetName(cls));
+      htmlText.Replace("<!--ClassNamespaceQualifiedName-->", IviNetDriverNameFormatters.CSharpPageContent.GetNamespaceQualifiedName(cls));
       htmlText.Replace("<!--ClassEnumValuesTable-->", GetEnumValuesTable(cls, design));
       htmlText.Replace("<!--ClassParentAssemblyName-->", cls.ParentAssembly.Name);
       htmlText.Replace("<!--ClassParentAssemblyFileName-->", cls.ParentAssembly.FileName);
@@ -200,7 +200,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
       {
         StringBuilder htmlText = new StringBuilder(Template.IviNetClassSeeAlsoBaseClass);
         htmlText.Replace("<!--BaseClassLink-->", GetLink(cls.BaseClass));
-        htmlText.Replace("<!--BaseClassName-->", CSharpNameProvider.Instance.GetNamespaceQualifiedName(cls.BaseClass));
+        htmlText.Replace("<!--BaseClassName-->", IviNetDriverNameFormatters.CSharpPageContent.GetNamespaceQualifiedName(cls.BaseClass));
         return(htmlText.ToString());
       }
       return(string.Empty);
@@ -221,7 +221,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
     private string GetSyntaxVisualBasic(IviNetClass cls)
     {
       StringBuilder htmlText = new StringBuilder(Template.IviNetClassSyntaxVisualBasic);
-      htmlText.Replace("<!--ClassName-->", VisualBasicNameProvider.Instance.GetName(cls));
+      htmlText.Replace("<!--ClassName-->", IviNetDriverNameFormatters.VbNetPageContent.GetName(cls));
       htmlText.Replace("<!--ClassBaseClass-->", GetSyntaxVisualBasicBaseClass(cls));
       htmlText.Replace("<!--ClassBaseInterfaces-->", GetSyntaxVisualBasicBaseInterfaces(cls));
       return(htmlText.ToString());
@@ -238,7 +238,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                 
         StringBuilder htmlText = new StringBuilder(linked ? Template.IviNetClassSyntaxVisualBasicBaseClassLinked : Template.IviNetClassSyntaxVisualBasicBaseClass);
         htmlText.Replace("<!--BaseClassLink-->", linked ? GetLink(cls.BaseClass) : string.Empty);
-        htmlText.Replace("<!--BaseClassName-->", VisualBasicNameProvider.Instance.GetName(cls.BaseClass));
+        htmlText.Replace("<!--BaseClassName-->", IviNetDriverNameFormatters.VbNetPageContent.GetName(cls.BaseClass));
 
         return(htmlText.ToString());
       }
@@ -277,7 +277,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         syntax.Append(template);
         if (linked)
           syntax.Replace("<!--BaseInterfaceLink-->", GetLink(baseInterface));
-        syntax.Replace("<!--BaseInterfaceName-->", VisualBasicNameProvider.Instance.GetName(baseInterface));
+        syntax.Replace("<!--BaseInterfaceName-->", IviNetDriverNameFormatters.VbNetPageContent.GetName(baseInterface));
       }
       return(syntax.ToString());
     }
@@ -285,7 +285,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
     private string GetSyntaxCSharp(IviNetClass cls)
     {
       StringBuilder htmlText = new StringBuilder(Template.IviNetClassSyntaxCSharp);
-      htmlText.Replace("<!--ClassName-->", CSharpNameProvider.Instance.GetName(cls));
+      htmlText.Replace("<!--ClassName-->", IviNetDriverNameFormatters.CSharpPageContent.GetName(cls));
       htmlText.Replace("<!--ClassBaseClass-->", GetSyntaxCSharpBaseClass(cls));
       htmlText.Replace("<!--ClassBaseInterfaces-->", GetSyntaxCSharpBaseInterfaces(cls));
       return(htmlText.ToString());
@@ -301,7 +301,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         bool linked = ShouldLinkType(cls.BaseClass);
         StringBuilder htmlText = new StringBuilder(linked ? Template.IviNetClassSyntaxCSharpBaseClassLinked : Template.IviNetClassSyntaxCSharpBaseClass);
         htmlText.Replace("<!--BaseClassLink-->", linked ? GetLink(cls.BaseClass) : string.Empty);
-        htmlText.Replace("<!--BaseClassName-->", CSharpNameProvider.Instance.GetName(cls.BaseClass));
+        htmlText.Replace("<!--BaseClassName-->", IviNetDriverNameFormatters.CSharpPageContent.GetName(cls.BaseClass));
         return(htmlText.ToString());
       }
       return(string.Empty);
@@ -339,7 +339,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         syntax.Append(template);
         if (linked)
           syntax.Replace("<!--BaseInterfaceLink-->", GetLink(baseInterface));
-        syntax.Replace("<!--BaseInterfaceName-->", CSharpNameProvider.Instance.GetName(baseInterface));
+        syntax.Replace("<!--BaseInterfaceName-->", IviNetDriverNameFormatters.CSharpPageContent.GetName(baseInterface));
       }
       return(syntax.ToString());
     }
@@ -453,7 +453,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         // constructor share that name, so only one row is written per set.
         if (isOverloaded)
         {
-          string methodName = CSharpNameProvider.Instance.GetName(method, false, false);
+          string methodName = IviNetDriverNameFormatters.CSharpPageContent.GetName(method, false, false);
           if (overloaderConstructorNames.Contains(methodName))
             continue;
           overloaderConstructorNames.Add(methodName);
@@ -515,12 +515,12 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         // Overloaded names are written without parameters, since the row stands for every
         // overload. Single methods include their parameters, and their own summary replaces the
         // "see overloads" text.
-        methodName = CSharpNameProvider.Instance.GetName(method, false, false);
+        methodName = IviNetDriverNameFormatters.CSharpPageContent.GetName(method, false, false);
         summary = Resources.HelpSeeOverloadedText;
       }
       else
       {
-        methodName = CSharpNameProvider.Instance.GetName(method, false, true);
+        methodName = IviNetDriverNameFormatters.CSharpPageContent.GetName(method, false, true);
         summary = method.HelpSummary;
       }
       htmlText.Replace("<!--ClassMethodName-->", methodName);
@@ -537,12 +537,12 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
       string methodName, summary;
       if (isOverloaded)
       {
-        methodName = CSharpNameProvider.Instance.GetName(method, false, false);
+        methodName = IviNetDriverNameFormatters.CSharpPageContent.GetName(method, false, false);
         summary = Resources.HelpSeeOverloadedConstructorsText;
       }
       else
       {
-        methodName = CSharpNameProvider.Instance.GetName(method, false, true);
+        methodName = IviNetDriverNameFormatters.CSharpPageContent.GetName(method, false, true);
         summary = method.HelpSummary;
       }
       htmlText.Replace("<!--ClassConstructorName-->", methodName);
@@ -563,7 +563,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
       {
         IviNetInterface parentType = member.ImplementedInterfaceMembers.First().ParentType as IviNetInterface;
         if (parentType != null && !IsExcludedInterface(parentType))
-          name = CSharpNameProvider.Instance.GetName(parentType) + ".";
+          name = IviNetDriverNameFormatters.CSharpPageContent.GetName(parentType) + ".";
       }
       htmlText.Replace("<!--ClassMemberNameWithInterface-->", name);
     }
@@ -576,7 +576,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
     private string GetPropertyTableRow(IviNetProperty property)
     {
       StringBuilder htmlText = new StringBuilder(property.IsStatic ? Template.IviNetClassStaticProperty : Template.IviNetClassProperty);
-      htmlText.Replace("<!--ClassPropertyName-->", CSharpNameProvider.Instance.GetName(property));
+      htmlText.Replace("<!--ClassPropertyName-->", IviNetDriverNameFormatters.CSharpPageContent.GetName(property));
       htmlText.Replace("<!--ClassPropertySummary-->", TextUtility.TextToHtmlAttribute(property.HelpSummary));
       htmlText.Replace("<!--ClassPropertyHtmlFileNameWithoutExtension-->", GetLink(property));
       SetupMemberNameWithInterface(htmlText, property, false);
@@ -586,7 +586,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
     private string GetEventTableRow(IviNetEvent ev)
     {
       StringBuilder htmlText = new StringBuilder(ev.IsStatic ? Template.IviNetClassStaticEvent : Template.IviNetClassEvent);
-      htmlText.Replace("<!--ClassEventName-->", CSharpNameProvider.Instance.GetName(ev));
+      htmlText.Replace("<!--ClassEventName-->", IviNetDriverNameFormatters.CSharpPageContent.GetName(ev));
       htmlText.Replace("<!--ClassEventSummary-->", TextUtility.TextToHtmlAttribute(ev.HelpSummary));
       htmlText.Replace("<!--ClassEventHtmlFileNameWithoutExtension-->", GetLink(ev));
       SetupMemberNameWithInterface(htmlText, ev, false);
@@ -604,15 +604,15 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         string methodName, summary;
         if (isOverloaded)
         {
-          methodName = CSharpNameProvider.Instance.GetName(method, false, false);
+          methodName = IviNetDriverNameFormatters.CSharpPageContent.GetName(method, false, false);
           summary = Resources.HelpSeeOverloadedText;
         }
         else
         {
-          methodName = CSharpNameProvider.Instance.GetName(method, false, true);
+          methodName = IviNetDriverNameFormatters.CSharpPageContent.GetName(method, false, true);
           summary = method.HelpSummary;
         }
-        htmlText.Replace("<!--ClassName-->", CSharpNameProvider.Instance.GetName(parentCls));
+        htmlText.Replace("<!--ClassName-->", IviNetDriverNameFormatters.CSharpPageContent.GetName(parentCls));
         htmlText.Replace("<!--ClassMethodName-->", methodName);
         htmlText.Replace("<!--ClassMethodSummary-->", TextUtility.TextToHtmlAttribute(summary));
         htmlText.Replace("<!--ClassMethodHtmlFileNameWithoutExtension-->", GetLink(method, isOverloaded));
@@ -628,8 +628,8 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
       if (parentCls != null)
       {
         StringBuilder htmlText = new StringBuilder(Template.IviNetClassInheritedProperty);
-        htmlText.Replace("<!--ClassName-->", CSharpNameProvider.Instance.GetName(parentCls));
-        htmlText.Replace("<!--ClassPropertyName-->", CSharpNameProvider.Instance.GetName(property));
+        htmlText.Replace("<!--ClassName-->", IviNetDriverNameFormatters.CSharpPageContent.GetName(parentCls));
+        htmlText.Replace("<!--ClassPropertyName-->", IviNetDriverNameFormatters.CSharpPageContent.GetName(property));
         htmlText.Replace("<!--ClassPropertySummary-->", TextUtility.TextToHtmlAttribute(property.HelpSummary));
         htmlText.Replace("<!--ClassPropertyHtmlFileNameWithoutExtension-->", GetLink(property));
         SetupMemberNameWithInterface(htmlText, property, false);
@@ -644,8 +644,8 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
       if (parentCls != null)
       {
         StringBuilder htmlText = new StringBuilder(Template.IviNetClassInheritedEvent);
-        htmlText.Replace("<!--ClassName-->", CSharpNameProvider.Instance.GetName(parentCls));
-        htmlText.Replace("<!--ClassEventName-->", CSharpNameProvider.Instance.GetName(ev));
+        htmlText.Replace("<!--ClassName-->", IviNetDriverNameFormatters.CSharpPageContent.GetName(parentCls));
+        htmlText.Replace("<!--ClassEventName-->", IviNetDriverNameFormatters.CSharpPageContent.GetName(ev));
         htmlText.Replace("<!--ClassEventSummary-->", TextUtility.TextToHtmlAttribute(ev.HelpSummary));
         htmlText.Replace("<!--ClassEventHtmlFileNameWithoutExtension-->", GetLink(ev));
         SetupMemberNameWithInterface(htmlText, ev, false);

@@ -73,14 +73,14 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                 // when method is overloaded, also include parameters in full name
                 fileContent.Replace(
                     "%%ConstructorName%%",
-                    DriverUtilities.Instance.IviNet.GetName(ctor, false, true));
+                    IviNetDriverNameFormatters.PageContent.GetName(ctor, false, true));
             }
             else
             {
                 // when method is not overloaded, don't include parameters in full name (looks nicer)
                 fileContent.Replace(
                     "%%ConstructorName%%",
-                    DriverUtilities.Instance.IviNet.GetName(ctor, false, false));
+                    IviNetDriverNameFormatters.PageContent.GetName(ctor, false, false));
             }
 
 			//// full class name
@@ -89,8 +89,8 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
 			fileContent.Replace(
 				"%%ConstructorClassNameFull%%",
 				string.Format("{0}.{1}",
-					DriverUtilities.Instance.IviNet.GetNamespaceQualifiedName(ctor.ParentType),
-					DriverUtilities.Instance.IviNet.GetName(ctor, false, false)));
+					IviNetDriverNameFormatters.PageContent.GetNamespaceQualifiedName(ctor.ParentType),
+					IviNetDriverNameFormatters.PageContent.GetName(ctor, false, false)));
 
 			//// class namespace name
 			fileContent.Replace(
@@ -113,7 +113,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
 			//// class information
 			fileContent.Replace(
 				"%%ConstructorClassName%%",
-				DriverUtilities.Instance.IviNet.GetName((IviNetType)ctor.ParentType));
+				IviNetDriverNameFormatters.PageContent.GetName((IviNetType)ctor.ParentType));
 			// ParentType is cast to IviNetType here, so a constructor whose parent is not an
 			// IviNetType throws InvalidCastException.
 			fileContent.Replace(
@@ -228,7 +228,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
 			//// name
 			syntaxStringBuilder.Replace(
 				"%%ConstructorName%%",
-				DriverUtilities.Instance.IviVb.GetName(ctor, false, false));
+				IviNetDriverNameFormatters.VbNetPageContent.GetName(ctor, false, false));
 
 			//// parameters
 			syntaxStringBuilder.Replace(
@@ -254,7 +254,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
 			//// name
 			syntaxStringBuilder.Replace(
 				"%%ConstructorName%%",
-				DriverUtilities.Instance.IviNetCSharp.GetName(ctor, false, false));
+				IviNetDriverNameFormatters.CSharpPageContent.GetName(ctor, false, false));
 
 			//// parameters
 			syntaxStringBuilder.Replace(
@@ -318,7 +318,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
 			//// class name
 			fileContent.Replace(
 				"%%ConstructorName%%",
-				DriverUtilities.Instance.IviNet.GetName(ctor, false, false));
+				IviNetDriverNameFormatters.PageContent.GetName(ctor, false, false));
 
 			//// class fully qualified type name
 			//// - qualified with full namespace name
@@ -326,8 +326,8 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
 			fileContent.Replace(
 				"%%ConstructorClassNameFull%%",
 				string.Format("{0}.{1}",
-					DriverUtilities.Instance.IviNet.GetNamespaceQualifiedName(ctor.ParentType),
-					DriverUtilities.Instance.IviNet.GetName(ctor, false, false)));
+					IviNetDriverNameFormatters.PageContent.GetNamespaceQualifiedName(ctor.ParentType),
+					IviNetDriverNameFormatters.PageContent.GetName(ctor, false, false)));
 
 			//// assembly
 			fileContent.Replace(
@@ -342,7 +342,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
 			//// class
 			fileContent.Replace(
 				"%%ConstructorClassName%%",
-				DriverUtilities.Instance.IviNet.GetName((IviNetType)ctor.ParentType));
+				IviNetDriverNameFormatters.PageContent.GetName((IviNetType)ctor.ParentType));
 			// As on the constructor page, a ParentType that is not an IviNetType makes this cast
 			// throw.
 			fileContent.Replace(
@@ -470,7 +470,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
 
 				stringBuilder.Replace(
 					"%%ConstructorClassName%%",
-					DriverUtilities.Instance.IviNet.GetName((IviNetClass)ctor.ParentType));
+					IviNetDriverNameFormatters.PageContent.GetName((IviNetClass)ctor.ParentType));
 			}
 			else if (ctor.ParentType is IviNetStruct)
 			{
@@ -478,13 +478,13 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
 
 				stringBuilder.Replace(
 					"%%ConstructorStructName%%",
-					DriverUtilities.Instance.IviNet.GetName((IviNetStruct)ctor.ParentType));
+					IviNetDriverNameFormatters.PageContent.GetName((IviNetStruct)ctor.ParentType));
 			}
 
 			//// name
 			stringBuilder.Replace(
 				"%%ConstructorName%%",
-				DriverUtilities.Instance.IviNet.GetName(ctor, false, true));
+				IviNetDriverNameFormatters.PageContent.GetName(ctor, false, true));
 
 			//// summary
 			stringBuilder.Replace(

@@ -79,10 +79,10 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
 			//// delegate syntax
 			fileContent.Replace(
 				"%%DelegateName%%",
-				DriverUtilities.Instance.IviNet.GetName(del));
+				IviNetDriverNameFormatters.PageContent.GetName(del));
 			fileContent.Replace(
 				"%%DelegateNameFull%%",
-				DriverUtilities.Instance.IviNet.GetNamespaceQualifiedName(del));
+				IviNetDriverNameFormatters.PageContent.GetNamespaceQualifiedName(del));
 
 			// Syntax, parameters and returns each produce an empty string when they do not apply,
 			// so their sections disappear from the page.
@@ -179,7 +179,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
 			//// name
 			syntaxStringBuilder.Replace(
 				"%%DelegateName%%",
-				DriverUtilities.Instance.IviVb.GetName(del));
+				IviNetDriverNameFormatters.VbNetPageContent.GetName(del));
 
 			//// parameters
 			syntaxStringBuilder.Replace(
@@ -216,7 +216,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
 			//// name
 			syntaxStringBuilder.Replace(
 				"%%DelegateName%%",
-				DriverUtilities.Instance.IviNetCSharp.GetName(del));
+				IviNetDriverNameFormatters.CSharpPageContent.GetName(del));
 
 			//// parameters
 			syntaxStringBuilder.Replace(

@@ -69,8 +69,8 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             s.Replace(Strings.TemplateTag_IviNetEnumValues, this.GetValues(enm, design));
             s.Replace(Strings.TemplateTag_NetNamespaceName, enm.Namespace);
 
-            s.Replace(Strings.TemplateTag_IviNetEnumName, LanguageInfoDefaultWrapper.GetName(enm));
-            s.Replace(Strings.TemplateTag_IviNetEnumName_NamespaceQualifed, LanguageInfoDefaultWrapper.GetNamespaceQualifiedName(enm));
+            s.Replace(Strings.TemplateTag_IviNetEnumName, IviNetDriverNameFormatters.PageContent.GetName(enm));
+            s.Replace(Strings.TemplateTag_IviNetEnumName_NamespaceQualifed, IviNetDriverNameFormatters.PageContent.GetNamespaceQualifiedName(enm));
 
             return (s.ToString());
         }
@@ -103,7 +103,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         {
             StringBuilder s = new StringBuilder(Template.IviNetEnumIndexValue);
 
-            s.Replace(Strings.TemplateTag_IviNetEnumName, LanguageInfoDefaultWrapper.GetName(member.ParentEnum));
+            s.Replace(Strings.TemplateTag_IviNetEnumName, IviNetDriverNameFormatters.PageContent.GetName(member.ParentEnum));
 
             s.Replace(Strings.TemplateTag_IviNetEnumValueName, member.Name);
             s.Replace(Strings.TemplateTag_IviNetEnumValueName_NamespaceQualifed, member.NamespaceQualifiedName);
@@ -122,7 +122,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             {
                 s.Append(Template.IviNetEnumValues);
 
-                s.Replace(Strings.TemplateTag_IviNetEnumName, LanguageInfoDefaultWrapper.GetName(enm));
+                s.Replace(Strings.TemplateTag_IviNetEnumName, IviNetDriverNameFormatters.PageContent.GetName(enm));
                 s.Replace(Strings.TemplateTag_IviNetEnumValueList, this.GetValuesNested(enm, design));
             }
 
@@ -185,7 +185,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         {
             StringBuilder s = new StringBuilder(Template.IviNetEnumSyntaxVisualBasic);
 
-            s.Replace(Strings.TemplateTag_IviNetEnumName, LanguageInfoVisualBasicWrapper.GetName(enm));
+            s.Replace(Strings.TemplateTag_IviNetEnumName, IviNetDriverNameFormatters.VbNetPageContent.GetName(enm));
 
             return (s.ToString());
         }
@@ -194,7 +194,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         {
             StringBuilder s = new StringBuilder(Template.IviNetEnumSyntaxCSharp);
 
-            s.Replace(Strings.TemplateTag_IviNetEnumName, LanguageInfoCSharpWrapper.GetName(enm));
+            s.Replace(Strings.TemplateTag_IviNetEnumName, IviNetDriverNameFormatters.CSharpPageContent.GetName(enm));
 
             return (s.ToString());
         }

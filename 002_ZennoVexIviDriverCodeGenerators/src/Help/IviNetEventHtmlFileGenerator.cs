@@ -55,16 +55,16 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             this.ReplaceFooter(driver, s);
             base.ReplaceCustomFields(evt.CustomFields, s, Strings.CommonText_IviNetEvent);
 
-            s.Replace(Strings.TemplateTag_IviNetEventName, LanguageInfoDefaultWrapper.GetName(evt));
+            s.Replace(Strings.TemplateTag_IviNetEventName, IviNetDriverNameFormatters.PageContent.GetName(evt));
             // The qualified name is built from the parent type's qualified name and the event
             // name, joined by the shared name format.
-            s.Replace(Strings.TemplateTag_IviNetEventName_NamespaceQualified, String.Format(Strings.NameFormat_NamespaceQualified, LanguageInfoDefaultWrapper.GetNamespaceQualifiedName(evt.ParentType), LanguageInfoDefaultWrapper.GetName(evt)));
+            s.Replace(Strings.TemplateTag_IviNetEventName_NamespaceQualified, String.Format(Strings.NameFormat_NamespaceQualified, IviNetDriverNameFormatters.PageContent.GetNamespaceQualifiedName(evt.ParentType), IviNetDriverNameFormatters.PageContent.GetName(evt)));
             s.Replace(Strings.TemplateTag_NetNamespaceName, evt.ParentType.Namespace);
             s.Replace(Strings.TemplateTag_DriverUrl, base.GetLink(evt.ParentType.ParentAssembly));
             s.Replace(Strings.TemplateTag_AssemblyName, evt.ParentType.ParentAssembly.Name);
             s.Replace(Strings.TemplateTag_AssemblyFileName, evt.ParentType.ParentAssembly.FileName);
             s.Replace(Strings.TemplateTag_IviNetEventKeyword, this.GetKeyword(evt));
-            s.Replace(Strings.TemplateTag_ParentTypeName, LanguageInfoDefaultWrapper.GetName(evt.ParentType));
+            s.Replace(Strings.TemplateTag_ParentTypeName, IviNetDriverNameFormatters.PageContent.GetName(evt.ParentType));
             s.Replace(Strings.TemplateTag_ParentTypeUrl, base.GetLink(evt.ParentType));
             s.Replace(Strings.TemplateTag_IviNetEventSummary, this.ReplaceDesignTags(TextUtility.TextToHtmlAttribute(evt.HelpSummary), "help-tag", design));
             // In design mode only the C# syntax block is emitted.
@@ -102,7 +102,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             StringBuilder s = new StringBuilder(Template.IviNetEventSyntaxVisualBasic);
 
             s.Replace(Strings.TemplateTag_IviNetEventDelegateType, GetSyntaxVisualBasicType(evt.Delegate, false));
-            s.Replace(Strings.TemplateTag_IviNetEventName, LanguageInfoVisualBasicWrapper.GetName(evt));
+            s.Replace(Strings.TemplateTag_IviNetEventName, IviNetDriverNameFormatters.VbNetPageContent.GetName(evt));
 
             // This chooses whether the static keyword appears in the Visual Basic declaration.
             if (evt.IsStatic)
@@ -126,7 +126,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             StringBuilder s = new StringBuilder(Template.IviNetEventSyntaxCSharp);
 
             s.Replace(Strings.TemplateTag_IviNetEventDelegateType, GetSyntaxCSharpType(evt.Delegate, false));
-            s.Replace(Strings.TemplateTag_IviNetEventName, LanguageInfoCSharpWrapper.GetName(evt));
+            s.Replace(Strings.TemplateTag_IviNetEventName, IviNetDriverNameFormatters.CSharpPageContent.GetName(evt));
 
             // This chooses whether the static keyword appears in the C# declaration.
             if (evt.IsStatic)

@@ -70,8 +70,8 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             ReplaceTypeParameters(driver, fileContent, intf);
             fileContent.Replace("<INTERFACE_NAMESPACE/>", intf.Namespace);
             fileContent.Replace("<INTERFACE_NAMESPACE_LINK/>", GetLink(intf.ParentAssembly));
-            fileContent.Replace("<INTERFACE_NAME/>", Emitters.Emitter.GetName(intf));
-            fileContent.Replace("<INTERFACE_NAMESPACE_QUALIFIED_NAME/>", Emitters.Emitter.GetNamespaceQualifiedName(intf));
+            fileContent.Replace("<INTERFACE_NAME/>", IviNetDriverNameFormatters.PageContent.GetName(intf));
+            fileContent.Replace("<INTERFACE_NAMESPACE_QUALIFIED_NAME/>", IviNetDriverNameFormatters.PageContent.GetNamespaceQualifiedName(intf));
             fileContent.Replace("<INTERFACE_NAME_SYNTAX />", GetNameSyntax(intf, design));
             fileContent.Replace("<INTERFACE_ASSEMBLY_NAME/>", intf.ParentAssembly.Name);
             fileContent.Replace("<INTERFACE_ASSEMBLY_FILENAME/>", intf.ParentAssembly.FileName);
@@ -121,8 +121,8 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             ReplaceCustomFields(intf.CustomFields, fileContent, "INTERFACE_CUSTOM_FIELD_PREFIX");
             fileContent.Replace("<INTERFACE_NAMESPACE/>", intf.Namespace);
             fileContent.Replace("<INTERFACE_NAMESPACE_LINK/>", GetLink(intf.ParentAssembly));
-            fileContent.Replace("<INTERFACE_NAME/>", Emitters.Emitter.GetName(intf));
-            fileContent.Replace("<INTERFACE_NAMESPACE_QUALIFIED_NAME/>", Emitters.Emitter.GetNamespaceQualifiedName(intf));
+            fileContent.Replace("<INTERFACE_NAME/>", IviNetDriverNameFormatters.PageContent.GetName(intf));
+            fileContent.Replace("<INTERFACE_NAMESPACE_QUALIFIED_NAME/>", IviNetDriverNameFormatters.PageContent.GetNamespaceQualifiedName(intf));
             fileContent.Replace("<INTERFACE_NAME_SYNTAX />", GetNameSyntax(intf, design));
             fileContent.Replace("<INTERFACE_ASSEMBLY_NAME/>", intf.ParentAssembly.Name);
             fileContent.Replace("<INTERFACE_ASSEMBLY_FILENAME/>", intf.ParentAssembly.FileName);
@@ -166,8 +166,8 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             ReplaceCustomFields(intf.CustomFields, fileContent, "INTERFACE_CUSTOM_FIELD_PREFIX");
             fileContent.Replace("<INTERFACE_NAMESPACE/>", intf.Namespace);
             fileContent.Replace("<INTERFACE_NAMESPACE_LINK/>", GetLink(intf.ParentAssembly));
-            fileContent.Replace("<INTERFACE_NAME/>", Emitters.Emitter.GetName(intf));
-            fileContent.Replace("<INTERFACE_NAMESPACE_QUALIFIED_NAME/>", Emitters.Emitter.GetNamespaceQualifiedName(intf));
+            fileContent.Replace("<INTERFACE_NAME/>", IviNetDriverNameFormatters.PageContent.GetName(intf));
+            fileContent.Replace("<INTERFACE_NAMESPACE_QUALIFIED_NAME/>", IviNetDriverNameFormatters.PageContent.GetNamespaceQualifiedName(intf));
             fileContent.Replace("<INTERFACE_NAME_SYNTAX />", GetNameSyntax(intf, design));
             fileContent.Replace("<INTERFACE_ASSEMBLY_NAME/>", intf.ParentAssembly.Name);
             fileContent.Replace("<INTERFACE_ASSEMBLY_FILENAME/>", intf.ParentAssembly.FileName);
@@ -210,8 +210,8 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             ReplaceCustomFields(intf.CustomFields, fileContent, "INTERFACE_CUSTOM_FIELD_PREFIX");
             fileContent.Replace("<INTERFACE_NAMESPACE/>", intf.Namespace);
             fileContent.Replace("<INTERFACE_NAMESPACE_LINK/>", GetLink(intf.ParentAssembly));
-            fileContent.Replace("<INTERFACE_NAME/>", Emitters.Emitter.GetName(intf));
-            fileContent.Replace("<INTERFACE_NAMESPACE_QUALIFIED_NAME/>", Emitters.Emitter.GetNamespaceQualifiedName(intf));
+            fileContent.Replace("<INTERFACE_NAME/>", IviNetDriverNameFormatters.PageContent.GetName(intf));
+            fileContent.Replace("<INTERFACE_NAMESPACE_QUALIFIED_NAME/>", IviNetDriverNameFormatters.PageContent.GetNamespaceQualifiedName(intf));
             fileContent.Replace("<INTERFACE_NAME_SYNTAX />", GetNameSyntax(intf, design));
             fileContent.Replace("<INTERFACE_ASSEMBLY_NAME/>", intf.ParentAssembly.Name);
             fileContent.Replace("<INTERFACE_ASSEMBLY_FILENAME/>", intf.ParentAssembly.FileName);
@@ -234,7 +234,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         private string GetNameSyntaxVisualBasicContent(IviNetInterface intf)
         {
             var nameContent = new StringBuilder(Template.IviNetInterfaceSyntaxVisualBasic);
-            nameContent.Replace("<INTERFACE_NAME/>", Emitters.VisualBasic9Emitter.GetName(intf));
+            nameContent.Replace("<INTERFACE_NAME/>", IviNetDriverNameFormatters.VbNetPageContent.GetName(intf));
             nameContent.Replace("<INTERFACE_INHERITED_INTERFACES />", GetInheritedInterfacesSyntaxVisualBasicContent(intf));
             return nameContent.ToString();
         }
@@ -273,7 +273,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                 if (interfaceShouldBeLinked) inheritedInterfacesSyntaxVisualBasicContent.Replace("<INTERFACE_NAME_LINK/>", GetLink(baseInterface));
                 // This must stay inside the loop, after the Append. Moving it after the loop would
                 // give every entry the last base interface's name.
-                inheritedInterfacesSyntaxVisualBasicContent.Replace("<INTERFACE_NAME/>", Emitters.VisualBasic9Emitter.GetName(baseInterface));
+                inheritedInterfacesSyntaxVisualBasicContent.Replace("<INTERFACE_NAME/>", IviNetDriverNameFormatters.VbNetPageContent.GetName(baseInterface));
             }
             return inheritedInterfacesSyntaxVisualBasicContent.ToString();
         }
@@ -281,7 +281,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         private string GetNameSyntaxCSharpContent(IviNetInterface intf)
         {
             var nameContent = new StringBuilder(Template.IviNetInterfaceSyntaxCSharp);
-            nameContent.Replace("<INTERFACE_NAME/>", Emitters.CSharp30Emitter.GetName(intf));
+            nameContent.Replace("<INTERFACE_NAME/>", IviNetDriverNameFormatters.CSharpPageContent.GetName(intf));
             nameContent.Replace("<INTERFACE_INHERITED_INTERFACES />", GetInheritedInterfacesSyntaxCSharpContent(intf));
             return nameContent.ToString();
         }
@@ -314,7 +314,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                 // and relies on earlier ones being filled already. Keep the Append/Replace pairing
                 // per iteration.
                 if (interfaceShouldBeLinked) inheritedInterfacesSyntaxCSharpContent.Replace("<INTERFACE_NAME_LINK/>", GetLink(baseInterface));
-                inheritedInterfacesSyntaxCSharpContent.Replace("<INTERFACE_NAME/>", Emitters.CSharp30Emitter.GetName(baseInterface));
+                inheritedInterfacesSyntaxCSharpContent.Replace("<INTERFACE_NAME/>", IviNetDriverNameFormatters.CSharpPageContent.GetName(baseInterface));
             }
             return inheritedInterfacesSyntaxCSharpContent.ToString();
         }
@@ -430,12 +430,12 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             // summary. The overloaded flag is passed on so the link targets the overload page.
             if (overloaded)
             {
-                name = Emitters.Emitter.GetName(method, false, false);
+                name = IviNetDriverNameFormatters.PageContent.GetName(method, false, false);
                 summary = Resources.MethodOverload;
             }
             else
             {
-                name = Emitters.Emitter.GetName(method, false, true);
+                name = IviNetDriverNameFormatters.PageContent.GetName(method, false, true);
                 summary = method.HelpSummary;
             }
             declareMethodContent.Replace("<METHOD_NAME/>", name);
@@ -448,7 +448,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         private string GetDeclarePropertyContent(IviNetProperty property)
         {
             var declarePropertyContent = new StringBuilder(Template.IviNetInterfaceProperty);
-            declarePropertyContent.Replace("<PROPERTY_NAME/>", Emitters.Emitter.GetName(property));
+            declarePropertyContent.Replace("<PROPERTY_NAME/>", IviNetDriverNameFormatters.PageContent.GetName(property));
             // The property's HelpSummary is dereferenced, so it must not be null.
             declarePropertyContent.Replace("<PROPERTY_SUMMARY/>", property.HelpSummary.TextToHtmlAttribute());
             declarePropertyContent.Replace("<PROPERTY_LINK/>", GetLink(property));
@@ -458,7 +458,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         private string GetDeclareEventContent(IviNetEvent evnt)
         {
             var declareEventContent = new StringBuilder(Template.IviNetInterfaceEvent);
-            declareEventContent.Replace("<EVENT_NAME/>", Emitters.Emitter.GetName(evnt));
+            declareEventContent.Replace("<EVENT_NAME/>", IviNetDriverNameFormatters.PageContent.GetName(evnt));
             // The event's HelpSummary is dereferenced, so it must not be null.
             declareEventContent.Replace("<EVENT_SUMMARY/>", evnt.HelpSummary.TextToHtmlAttribute());
             declareEventContent.Replace("<EVENT_LINK/>", GetLink(evnt));
@@ -477,15 +477,15 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             // read alike.
             if (overloaded)
             {
-                name = Emitters.Emitter.GetName(method, false, false);
+                name = IviNetDriverNameFormatters.PageContent.GetName(method, false, false);
                 summary = Resources.MethodOverload;
             }
             else
             {
-                name = Emitters.Emitter.GetName(method, false, true);
+                name = IviNetDriverNameFormatters.PageContent.GetName(method, false, true);
                 summary = method.HelpSummary;
             }
-            declareInheritedMethodContent.Replace("<INTERFACE_NAME/>", Emitters.Emitter.GetName(parentInterface));
+            declareInheritedMethodContent.Replace("<INTERFACE_NAME/>", IviNetDriverNameFormatters.PageContent.GetName(parentInterface));
             declareInheritedMethodContent.Replace("<METHOD_NAME/>", name);
             declareInheritedMethodContent.Replace("<METHOD_SUMMARY/>", summary.TextToHtmlAttribute());
             declareInheritedMethodContent.Replace("<METHOD_LINK/>", GetLink(method, overloaded));
@@ -499,8 +499,8 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             if (!(property.ParentType is IviNetInterface)) return String.Empty;
             var parentInterface = property.ParentType as IviNetInterface;
             var declareInheritedPropertyContent = new StringBuilder(Template.IviNetInterfaceInheritedProperty);
-            declareInheritedPropertyContent.Replace("<INTERFACE_NAME/>", Emitters.Emitter.GetName(parentInterface));
-            declareInheritedPropertyContent.Replace("<PROPERTY_NAME/>", Emitters.Emitter.GetName(property));
+            declareInheritedPropertyContent.Replace("<INTERFACE_NAME/>", IviNetDriverNameFormatters.PageContent.GetName(parentInterface));
+            declareInheritedPropertyContent.Replace("<PROPERTY_NAME/>", IviNetDriverNameFormatters.PageContent.GetName(property));
             declareInheritedPropertyContent.Replace("<PROPERTY_SUMMARY/>", property.HelpSummary.TextToHtmlAttribute());
             declareInheritedPropertyContent.Replace("<PROPERTY_LINK/>", GetLink(property));
             return declareInheritedPropertyContent.ToString();
@@ -513,8 +513,8 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             if (!(evnt.ParentType is IviNetInterface)) return String.Empty;
             var parentInterface = evnt.ParentType as IviNetInterface;
             var declareInheritedEventContent = new StringBuilder(Template.IviNetInterfaceInheritedEvent);
-            declareInheritedEventContent.Replace("<INTERFACE_NAME/>", Emitters.Emitter.GetName(parentInterface));
-            declareInheritedEventContent.Replace("<EVENT_NAME/>", Emitters.Emitter.GetName(evnt));
+            declareInheritedEventContent.Replace("<INTERFACE_NAME/>", IviNetDriverNameFormatters.PageContent.GetName(parentInterface));
+            declareInheritedEventContent.Replace("<EVENT_NAME/>", IviNetDriverNameFormatters.PageContent.GetName(evnt));
             declareInheritedEventContent.Replace("<EVENT_SUMMARY/>", evnt.HelpSummary.TextToHtmlAttribute());
             declareInheritedEventContent.Replace("<EVENT_LINK/>", GetLink(evnt));
             return declareInheritedEventContent.ToString();

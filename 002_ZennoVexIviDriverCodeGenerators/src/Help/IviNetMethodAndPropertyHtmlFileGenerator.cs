@@ -128,7 +128,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                 template.Append(Template.IviNetMethodAndPropertySyntaxVisualBasicType);
             }
 
-            template.Replace(Resources.MethodAndPropertyType_Name, IviNetTypeNameGenerator.GetVisualBasicGenerator().GetName(type));
+            template.Replace(Resources.MethodAndPropertyType_Name, IviNetDriverNameFormatters.VbNetPageContent.GetName(type));
             template.Replace(Resources.MethodAndPropertyType_ArraySuffix, GetSyntaxVisualBasicTypeArray(isArray));
             return template.ToString();
         }
@@ -287,7 +287,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
 
             // Example: a non-linked array type becomes the C# type name followed by the array
             // suffix template; a scalar gets an empty suffix.
-            template.Replace(Resources.MethodAndPropertyType_Name, IviNetTypeNameGenerator.GetCSharpGenerator().GetName(type));
+            template.Replace(Resources.MethodAndPropertyType_Name, IviNetDriverNameFormatters.CSharpPageContent.GetName(type));
             template.Replace(Resources.MethodAndPropertyType_ArraySuffix, GetSyntaxCSharpTypeArray(isArray));
             return template.ToString();
         }

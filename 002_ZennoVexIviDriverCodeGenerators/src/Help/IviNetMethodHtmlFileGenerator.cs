@@ -74,20 +74,20 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             {
                 // Overloaded methods are named with the third flag set, which distinguishes the
                 // overload on its own page, while the full name below always uses the plain name.
-                content.Replace(Resources.TagMethodName, SyntaxResolvers.GetDefault().GetName(meth, false, true));
+                content.Replace(Resources.TagMethodName, IviNetDriverNameFormatters.PageContent.GetName(meth, false, true));
             }
             else
             {
-                content.Replace(Resources.TagMethodName, SyntaxResolvers.GetDefault().GetName(meth, false, false));
+                content.Replace(Resources.TagMethodName, IviNetDriverNameFormatters.PageContent.GetName(meth, false, false));
             }
 
             content.Replace(Resources.TagMethodFullName, String.Format(Resources.MethodFullNameFormat,
-                SyntaxResolvers.GetDefault().GetNamespaceQualifiedName(meth.ParentType), SyntaxResolvers.GetDefault().GetName(meth, false, false)));
+                IviNetDriverNameFormatters.PageContent.GetNamespaceQualifiedName(meth.ParentType), IviNetDriverNameFormatters.PageContent.GetName(meth, false, false)));
             content.Replace(Resources.TagMethodNamespace, meth.ParentType.Namespace);
             content.Replace(Resources.TagMethodAssemblyLink, this.GetLink(meth.ParentType.ParentAssembly));
             content.Replace(Resources.TagMethodAssemblyName, meth.ParentType.ParentAssembly.Name);
             content.Replace(Resources.TagMethodAssemblyFile, meth.ParentType.ParentAssembly.FileName);
-            content.Replace(Resources.TagMethodType, SyntaxResolvers.GetDefault().GetName(meth.ParentType));
+            content.Replace(Resources.TagMethodType, IviNetDriverNameFormatters.PageContent.GetName(meth.ParentType));
             content.Replace(Resources.TagMethodTypeLink, this.GetLink(meth.ParentType));
 
             content.Replace(Resources.TagMethodSyntax, this.GetSyntaxPartEntry(meth, design));
@@ -344,7 +344,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             {
                 entry.Append(Template.IviNetMethodSyntaxVisualBasicSub);
             }
-            entry.Replace(Resources.TagMethodName, SyntaxResolvers.GetVisualBasic().GetName(meth, false, false));
+            entry.Replace(Resources.TagMethodName, IviNetDriverNameFormatters.VbNetPageContent.GetName(meth, false, false));
             entry.Replace(Resources.TagSyntaxVisualBasicParameters, this.GetSyntaxVisualBasicParameters(meth));
             if (meth.IsStatic)
             {
@@ -372,7 +372,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             {
                 entry.Replace(Resources.TagSyntaxCSharpReturnType, this.GetSyntaxCSharpTypeVoid());
             }
-            entry.Replace(Resources.TagMethodName, SyntaxResolvers.GetCSharp().GetName(meth, false, false));
+            entry.Replace(Resources.TagMethodName, IviNetDriverNameFormatters.CSharpPageContent.GetName(meth, false, false));
             entry.Replace(Resources.TagSyntaxCSharpParameters, GetSyntaxCSharpParameters(meth));
             if (meth.IsStatic)
             {
@@ -433,12 +433,12 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             this.ReplaceCustomFields(meth.CustomFields, content, Resources.MethodUsageParagraphTag);
             content.Replace(Resources.TagMethodNamespace, meth.ParentType.Namespace);
             content.Replace(Resources.TagMethodAssemblyLink, this.GetLink(meth.ParentType.ParentAssembly));
-            content.Replace(Resources.TagOverloadedMethodName, SyntaxResolvers.GetDefault().GetName(meth, false, false));
+            content.Replace(Resources.TagOverloadedMethodName, IviNetDriverNameFormatters.PageContent.GetName(meth, false, false));
             content.Replace(Resources.TagOverloadedMethodFullName, String.Format(Resources.MethodFullNameFormat,
-                SyntaxResolvers.GetDefault().GetNamespaceQualifiedName(meth.ParentType), SyntaxResolvers.GetDefault().GetName(meth, false, false)));
+                IviNetDriverNameFormatters.PageContent.GetNamespaceQualifiedName(meth.ParentType), IviNetDriverNameFormatters.PageContent.GetName(meth, false, false)));
             content.Replace(Resources.TagMethodAssemblyName, meth.ParentType.ParentAssembly.Name);
             content.Replace(Resources.TagMethodAssemblyFile, meth.ParentType.ParentAssembly.FileName);
-            content.Replace(Resources.TagMethodType, SyntaxResolvers.GetDefault().GetName(meth.ParentType));
+            content.Replace(Resources.TagMethodType, IviNetDriverNameFormatters.PageContent.GetName(meth.ParentType));
             content.Replace(Resources.TagMethodTypeLink, this.GetLink(meth.ParentType));
             content.Replace(Resources.TagMethodOverloads, this.GetMethodOverloadEntries(meth));
             return content.ToString();
@@ -511,19 +511,19 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             if (method.ParentType is IviNetClass)
             {
                 entry.Append(method.IsStatic ? Template.IviNetClassStaticMethod : Template.IviNetClassMethod);
-                entry.Replace(Resources.TagDocClassName, SyntaxResolvers.GetDefault().GetName((IviNetClass)method.ParentType));
+                entry.Replace(Resources.TagDocClassName, IviNetDriverNameFormatters.PageContent.GetName((IviNetClass)method.ParentType));
             }
             else if (method.ParentType is IviNetInterface)
             {
                 entry.Append(Template.IviNetInterfaceMethod);
-                entry.Replace(Resources.TagDocInterfaceName, SyntaxResolvers.GetDefault().GetName((IviNetInterface)method.ParentType));
+                entry.Replace(Resources.TagDocInterfaceName, IviNetDriverNameFormatters.PageContent.GetName((IviNetInterface)method.ParentType));
             }
             else if (method.ParentType is IviNetStruct)
             {
                 entry.Append(method.IsStatic ? Template.IviNetStructStaticMethod : Template.IviNetStructMethod);
-                entry.Replace(Resources.TagDocStructName, SyntaxResolvers.GetDefault().GetName((IviNetStruct)method.ParentType));
+                entry.Replace(Resources.TagDocStructName, IviNetDriverNameFormatters.PageContent.GetName((IviNetStruct)method.ParentType));
             }
-            entry.Replace(Resources.TagMethodName, SyntaxResolvers.GetDefault().GetName(method, false, true));
+            entry.Replace(Resources.TagMethodName, IviNetDriverNameFormatters.PageContent.GetName(method, false, true));
             entry.Replace(Resources.TagMethodDescription, ZennoVex.Utility.TextUtility.TextToHtmlAttribute(method.HelpSummary));
             entry.Replace(Resources.TagMethodOverloadUsageLink, this.GetLink(method, false));
             ReplaceOverloadedMethodImplementedInterfacesEntry(entry, method, false);
@@ -546,7 +546,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                 {
                     // The trailing space separates the interface name from the method name that
                     // follows in the template.
-                    implementedInterfaceMemberNames = SyntaxResolvers.GetDefault().GetName(parentInterfaceOfParentInterfaceMemberOfFirstImplementedInterfaceMember) + " ";
+                    implementedInterfaceMemberNames = IviNetDriverNameFormatters.PageContent.GetName(parentInterfaceOfParentInterfaceMemberOfFirstImplementedInterfaceMember) + " ";
                 }
             }
             // The tag is always replaced, with an empty string when no interface applies, so it
@@ -567,14 +567,14 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             if (method.ParentType is IviNetClass)
             {
                 entry.Append(Template.IviNetClassInheritedMethod);
-                entry.Replace(Resources.TagDocClassName, SyntaxResolvers.GetDefault().GetName((IviNetClass)method.ParentType));
+                entry.Replace(Resources.TagDocClassName, IviNetDriverNameFormatters.PageContent.GetName((IviNetClass)method.ParentType));
             }
             else if (method.ParentType is IviNetInterface)
             {
                 entry.Append(Template.IviNetInterfaceInheritedMethod);
-                entry.Replace(Resources.TagDocInterfaceName, SyntaxResolvers.GetDefault().GetName((IviNetInterface)method.ParentType));
+                entry.Replace(Resources.TagDocInterfaceName, IviNetDriverNameFormatters.PageContent.GetName((IviNetInterface)method.ParentType));
             }
-            entry.Replace(Resources.TagMethodName, SyntaxResolvers.GetDefault().GetName(method, false, true));
+            entry.Replace(Resources.TagMethodName, IviNetDriverNameFormatters.PageContent.GetName(method, false, true));
             entry.Replace(Resources.TagMethodDescription, ZennoVex.Utility.TextUtility.TextToHtmlAttribute(method.HelpSummary));
             entry.Replace(Resources.TagMethodOverloadUsageLink, this.GetLink(method, false));
             ReplaceOverloadedMethodImplementedInterfacesEntry(entry, method, false);

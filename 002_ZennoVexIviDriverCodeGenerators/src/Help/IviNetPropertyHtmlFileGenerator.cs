@@ -45,14 +45,14 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
 
             // The help-file name of the property is used here; the syntax blocks use the Visual
             // Basic and C# resolvers instead.
-            sb.Replace(DocTagIdentifiers.Name, NameResolver.ForHelpFile().GetName(prop));
+            sb.Replace(DocTagIdentifiers.Name, IviNetDriverNameFormatters.PageContent.GetName(prop));
             // Fully qualified member reference, e.g. "Ns.IFoo" and "Bar" give "Ns.IFoo.Bar".
-            sb.Replace(DocTagIdentifiers.TypeMemberReference, string.Format("{0}.{1}", NameResolver.ForHelpFile().GetNamespaceQualifiedName(prop.ParentType), NameResolver.ForHelpFile().GetName(prop)));
+            sb.Replace(DocTagIdentifiers.TypeMemberReference, string.Format("{0}.{1}", IviNetDriverNameFormatters.PageContent.GetNamespaceQualifiedName(prop.ParentType), IviNetDriverNameFormatters.PageContent.GetName(prop)));
             sb.Replace(DocTagIdentifiers.NamespaceName, prop.ParentType.Namespace);
             sb.Replace(DocTagIdentifiers.AssemblyLinkReference, GetLink(prop.ParentType.ParentAssembly));
             sb.Replace(DocTagIdentifiers.AssemblyName, prop.ParentType.ParentAssembly.Name);
             sb.Replace(DocTagIdentifiers.AssemblyDllFileName, prop.ParentType.ParentAssembly.FileName);
-            sb.Replace(DocTagIdentifiers.ParentTypeName, NameResolver.ForHelpFile().GetName(prop.ParentType));
+            sb.Replace(DocTagIdentifiers.ParentTypeName, IviNetDriverNameFormatters.PageContent.GetName(prop.ParentType));
             sb.Replace(DocTagIdentifiers.ParentTypeLinkReference, GetLink(prop.ParentType));
             // The summary is HTML-escaped first, then its line breaks are handled by
             // ReplaceDesignTags according to the design flag.
@@ -587,7 +587,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             }
 
             sb.Replace(DocTagIdentifiers.DataType, GetSyntaxVisualBasicType(prop.Type, prop.Type.IsArray));
-            sb.Replace(DocTagIdentifiers.Name, NameResolver.ForVisualBasic().GetName(prop));
+            sb.Replace(DocTagIdentifiers.Name, IviNetDriverNameFormatters.VbNetPageContent.GetName(prop));
             sb.Replace(DocTagIdentifiers.Accessibility, GetSyntaxVisualBasicPropertyAccessibility(prop.Access));
 
             if (prop.IsStatic)
@@ -655,7 +655,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             {
                 sb.Append(Template.IviNetPropertySyntaxCSharpNoParam);
                 sb.Replace(DocTagIdentifiers.DataType, GetSyntaxCSharpType(prop.Type, prop.Type.IsArray));
-                sb.Replace(DocTagIdentifiers.Name, NameResolver.ForCSharp().GetName(prop));
+                sb.Replace(DocTagIdentifiers.Name, IviNetDriverNameFormatters.CSharpPageContent.GetName(prop));
                 sb.Replace(DocTagIdentifiers.Accessibility, GetSyntaxCSharpPropertyAccessibility(prop.Access));
             }
 
@@ -681,7 +681,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                 sb.Append(Template.IviNetPropertySyntaxCSharpGetterSetter);
 
                 // The method name is "Get" plus the C# name, e.g. "GetVoltage".
-                sb.Replace(DocTagIdentifiers.MethodName, string.Format("Get{0}", NameResolver.ForCSharp().GetName(prop)));
+                sb.Replace(DocTagIdentifiers.MethodName, string.Format("Get{0}", IviNetDriverNameFormatters.CSharpPageContent.GetName(prop)));
                 sb.Replace(DocTagIdentifiers.ReturnType, GetSyntaxCSharpType(prop.Type, prop.Type.IsArray));
                 sb.Replace(DocTagIdentifiers.ParameterList, GetSyntaxCSharpGetterParameterList(prop));
             }
@@ -787,7 +787,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             {
                 sb.Append(Template.IviNetPropertySyntaxCSharpGetterSetter);
 
-                sb.Replace(DocTagIdentifiers.MethodName, string.Format("Set{0}", NameResolver.ForCSharp().GetName(prop)));
+                sb.Replace(DocTagIdentifiers.MethodName, string.Format("Set{0}", IviNetDriverNameFormatters.CSharpPageContent.GetName(prop)));
                 // The generated setter always returns void.
                 sb.Replace(DocTagIdentifiers.ReturnType, GetSyntaxCSharpType(IviNetPrimitiveType.Void, false));
                 sb.Replace(DocTagIdentifiers.ParameterList, GetSyntaxCSharpSetterParameterList(prop));

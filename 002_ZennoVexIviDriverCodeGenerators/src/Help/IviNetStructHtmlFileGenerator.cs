@@ -44,8 +44,8 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             ReplaceTypeParameters(driver, content, strct);
             content.Replace(Tags.IviNetNamespace, strct.Namespace);
             content.Replace(Tags.IviNetAssemblyLink, GetLink(strct.ParentAssembly));
-            content.Replace(Tags.IviNetName, NameManager.IviNetNameFormatter.GetName(strct));
-            content.Replace(Tags.IviNetNamespaceQualifiedName, NameManager.IviNetNameFormatter.GetNamespaceQualifiedName(strct));
+            content.Replace(Tags.IviNetName, IviNetDriverNameFormatters.PageContent.GetName(strct));
+            content.Replace(Tags.IviNetNamespaceQualifiedName, IviNetDriverNameFormatters.PageContent.GetNamespaceQualifiedName(strct));
             content.Replace(Tags.IviNetSyntax, this.GetSyntax(strct, design));
             content.Replace(Tags.IviNetAssemblyName, strct.ParentAssembly.Name);
             content.Replace(Tags.IviNetAssemblyFileName, strct.ParentAssembly.FileName);
@@ -69,7 +69,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         private string GetSyntaxVisualBasic(IviNetStruct strct)
         {
             StringBuilder syntaxVisualBasic = new StringBuilder(Template.IviNetStructSyntaxVisualBasic);
-            syntaxVisualBasic.Replace(Tags.IviNetName, NameManager.VisualBasicNameFormatter.GetName(strct));
+            syntaxVisualBasic.Replace(Tags.IviNetName, IviNetDriverNameFormatters.VbNetPageContent.GetName(strct));
             syntaxVisualBasic.Replace(Tags.IviNetSyntaxVisualBasicBaseInterfaces, this.GetSyntaxVisualBasicBaseInterfaces(strct));
             return syntaxVisualBasic.ToString();
         }
@@ -106,14 +106,14 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                 // shouldLink is true.
                 if (shouldLink)
                     syntaxVisualBasicBaseInterfaces.Replace(Tags.IviNetBaseInterfaceLink, this.GetLink((IviNetType)baseInterface));
-                syntaxVisualBasicBaseInterfaces.Replace(Tags.IviNetBaseInterfaceName, NameManager.VisualBasicNameFormatter.GetName((IviNetType)baseInterface));
+                syntaxVisualBasicBaseInterfaces.Replace(Tags.IviNetBaseInterfaceName, IviNetDriverNameFormatters.VbNetPageContent.GetName((IviNetType)baseInterface));
             }
             return syntaxVisualBasicBaseInterfaces.ToString();
         }
         private string GetSyntaxCSharp(IviNetStruct strct)
         {
             StringBuilder syntaxCSharp = new StringBuilder(Template.IviNetStructSyntaxCSharp);
-            syntaxCSharp.Replace(Tags.IviNetName, NameManager.CSharpNameFormatter.GetName(strct));
+            syntaxCSharp.Replace(Tags.IviNetName, IviNetDriverNameFormatters.CSharpPageContent.GetName(strct));
             syntaxCSharp.Replace(Tags.IviNetSyntaxCSharpBaseInterfaces, this.GetSyntaxCSharpBaseInterfaces(strct));
             return syntaxCSharp.ToString();
         }
@@ -144,7 +144,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
 
                 if (shouldLink)
                     syntaxCSharpBaseInterfaces.Replace(Tags.IviNetBaseInterfaceLink, this.GetLink((IviNetType)baseInterface));
-                syntaxCSharpBaseInterfaces.Replace(Tags.IviNetBaseInterfaceName, NameManager.CSharpNameFormatter.GetName((IviNetType)baseInterface));
+                syntaxCSharpBaseInterfaces.Replace(Tags.IviNetBaseInterfaceName, IviNetDriverNameFormatters.CSharpPageContent.GetName((IviNetType)baseInterface));
             }
             return syntaxCSharpBaseInterfaces.ToString();
         }
@@ -257,7 +257,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                 bool isOverloaded = method.IsOverloaded;
                 if (isOverloaded)
                 {
-                    string name = NameManager.IviNetNameFormatter.GetName(method, false, false);
+                    string name = IviNetDriverNameFormatters.PageContent.GetName(method, false, false);
                     if (processedMethodNames.Contains(name))
                         continue;
                     processedMethodNames.Add(name);
@@ -313,7 +313,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                     // caption is added.
                     IviNetInterface inter = member.ImplementedInterfaceMembers.First().ParentType as IviNetInterface;
                     if (inter != null && !IsInterfaceIVi(inter))
-                        interfaceCaption = NameManager.IviNetNameFormatter.GetName((IviNetType)inter) + ".";
+                        interfaceCaption = IviNetDriverNameFormatters.PageContent.GetName((IviNetType)inter) + ".";
                 }
             }
             workContent.Replace(Tags.IviNetImplementedInterfaceCaption, interfaceCaption);
@@ -334,7 +334,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             StringBuilder workContent = new StringBuilder(method.IsStatic ? Template.IviNetStructStaticMethod : Template.IviNetStructMethod);
 
             string help = overloaded ? Resources.CustomFilesInfoMethod : method.HelpSummary;
-            string fullName = NameManager.IviNetNameFormatter.GetName(method, false, !overloaded);
+            string fullName = IviNetDriverNameFormatters.PageContent.GetName(method, false, !overloaded);
 
             workContent.Replace(Tags.IviNetMethodName, fullName);
             workContent.Replace(Tags.IviNetMethodSummary, TextUtility.TextToHtmlAttribute(help));
@@ -351,7 +351,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             StringBuilder workContent = new StringBuilder(Template.IviNetStructConstructor);
 
             string help = overloaded ? Resources.CustomFilesInfoConstructor : method.HelpSummary;
-            string fullName = NameManager.IviNetNameFormatter.GetName(method, false, !overloaded);
+            string fullName = IviNetDriverNameFormatters.PageContent.GetName(method, false, !overloaded);
 
             workContent.Replace(Tags.IviNetConstructorName, fullName);
             workContent.Replace(Tags.IviNetConstructorSummary, TextUtility.TextToHtmlAttribute(help));
@@ -367,7 +367,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         private string GetProperty(IviNetProperty property)
         {
             StringBuilder workContent = new StringBuilder(property.IsStatic ? Template.IviNetStructStaticProperty : Template.IviNetStructProperty);
-            workContent.Replace(Tags.IviNetPropertyName, NameManager.IviNetNameFormatter.GetName(property));
+            workContent.Replace(Tags.IviNetPropertyName, IviNetDriverNameFormatters.PageContent.GetName(property));
             workContent.Replace(Tags.IviNetPropertySummary, TextUtility.TextToHtmlAttribute(property.HelpSummary));
             workContent.Replace(Tags.IviNetPropertyLink, this.GetLink(property));
             this.ReplaceImplementedMemberCaption(workContent, property, false);
@@ -377,7 +377,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         private string GetEvent(IviNetEvent evnt)
         {
             StringBuilder workContent = new StringBuilder(evnt.IsStatic ? Template.IviNetStructStaticEvent : Template.IviNetStructEvent);
-            workContent.Replace(Tags.IviNetEventName, NameManager.IviNetNameFormatter.GetName(evnt));
+            workContent.Replace(Tags.IviNetEventName, IviNetDriverNameFormatters.PageContent.GetName(evnt));
             workContent.Replace(Tags.IviNetEventSummary, TextUtility.TextToHtmlAttribute(evnt.HelpSummary));
             workContent.Replace(Tags.IviNetEventLink, this.GetLink(evnt));
             this.ReplaceImplementedMemberCaption(workContent, evnt, false);
@@ -406,8 +406,8 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             ReplaceCustomFields(strct.CustomFields, content, Resources.CustomFilesInfoFile);
             content.Replace(Tags.IviNetNamespace, strct.Namespace);
             content.Replace(Tags.IviNetAssemblyLink, GetLink(strct.ParentAssembly));
-            content.Replace(Tags.IviNetName, NameManager.IviNetNameFormatter.GetName(strct));
-            content.Replace(Tags.IviNetNamespaceQualifiedName, NameManager.IviNetNameFormatter.GetNamespaceQualifiedName(strct));
+            content.Replace(Tags.IviNetName, IviNetDriverNameFormatters.PageContent.GetName(strct));
+            content.Replace(Tags.IviNetNamespaceQualifiedName, IviNetDriverNameFormatters.PageContent.GetNamespaceQualifiedName(strct));
             content.Replace(Tags.IviNetSyntax, this.GetSyntax(strct, design));
             content.Replace(Tags.IviNetAssemblyName, strct.ParentAssembly.Name);
             content.Replace(Tags.IviNetAssemblyFileName, strct.ParentAssembly.FileName);
@@ -435,8 +435,8 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             ReplaceCustomFields(strct.CustomFields, content, Resources.CustomFilesInfoFile);
             content.Replace(Tags.IviNetNamespace, strct.Namespace);
             content.Replace(Tags.IviNetAssemblyLink, GetLink(strct.ParentAssembly));
-            content.Replace(Tags.IviNetName, NameManager.IviNetNameFormatter.GetName(strct));
-            content.Replace(Tags.IviNetNamespaceQualifiedName, NameManager.IviNetNameFormatter.GetNamespaceQualifiedName(strct));
+            content.Replace(Tags.IviNetName, IviNetDriverNameFormatters.PageContent.GetName(strct));
+            content.Replace(Tags.IviNetNamespaceQualifiedName, IviNetDriverNameFormatters.PageContent.GetNamespaceQualifiedName(strct));
             content.Replace(Tags.IviNetSyntax, this.GetSyntax(strct, design));
             content.Replace(Tags.IviNetAssemblyName, strct.ParentAssembly.Name);
             content.Replace(Tags.IviNetAssemblyFileName, strct.ParentAssembly.FileName);
@@ -464,8 +464,8 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             ReplaceCustomFields(strct.CustomFields, content, Resources.CustomFilesInfoFile);
             content.Replace(Tags.IviNetNamespace, strct.Namespace);
             content.Replace(Tags.IviNetAssemblyLink, GetLink(strct.ParentAssembly));
-            content.Replace(Tags.IviNetName, NameManager.IviNetNameFormatter.GetName(strct));
-            content.Replace(Tags.IviNetNamespaceQualifiedName, NameManager.IviNetNameFormatter.GetNamespaceQualifiedName(strct));
+            content.Replace(Tags.IviNetName, IviNetDriverNameFormatters.PageContent.GetName(strct));
+            content.Replace(Tags.IviNetNamespaceQualifiedName, IviNetDriverNameFormatters.PageContent.GetNamespaceQualifiedName(strct));
             content.Replace(Tags.IviNetSyntax, this.GetSyntax(strct, design));
             content.Replace(Tags.IviNetAssemblyName, strct.ParentAssembly.Name);
             content.Replace(Tags.IviNetAssemblyFileName, strct.ParentAssembly.FileName);
@@ -492,8 +492,8 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             ReplaceCustomFields(strct.CustomFields, content, Resources.CustomFilesInfoFile);
             content.Replace(Tags.IviNetNamespace, strct.Namespace);
             content.Replace(Tags.IviNetAssemblyLink, GetLink(strct.ParentAssembly));
-            content.Replace(Tags.IviNetName, NameManager.IviNetNameFormatter.GetName(strct));
-            content.Replace(Tags.IviNetNamespaceQualifiedName, NameManager.IviNetNameFormatter.GetNamespaceQualifiedName(strct));
+            content.Replace(Tags.IviNetName, IviNetDriverNameFormatters.PageContent.GetName(strct));
+            content.Replace(Tags.IviNetNamespaceQualifiedName, IviNetDriverNameFormatters.PageContent.GetNamespaceQualifiedName(strct));
             content.Replace(Tags.IviNetSyntax, this.GetSyntax(strct, design));
             content.Replace(Tags.IviNetAssemblyName, strct.ParentAssembly.Name);
             content.Replace(Tags.IviNetAssemblyFileName, strct.ParentAssembly.FileName);
