@@ -179,7 +179,7 @@ namespace ZennoVex.IviDriver.CodeGenerators
 	        {
 		        switch (item.Type.Name)
 		        {
-				case "HANDLE":
+				case IviCPrimitiveType.NameIntPtr:
 					userDataTypeName = "FP_DATATYPE_HANDLE";
 				if (controlType == FPCtrlType.Input && !item.IsArray) controlType = FPCtrlType.Ring;
 					break;

@@ -162,13 +162,13 @@ namespace ZennoVex.IviDriver.CodeGenerators
                 case "Int64":
                     getterDeclaration = IviCTypeTemplate.GetAttributeViInt64SignatureParameters;
                     break;
-                case "Real64":
+                case IviCPrimitiveType.NameDouble:
                     getterDeclaration = IviCTypeTemplate.GetAttributeViReal64SignatureParameters;
                     break;
                 case "Boolean":
                     getterDeclaration = IviCTypeTemplate.GetAttributeViBooleanSignatureParameters;
                     break;
-                case "Session":
+                case IviCPrimitiveType.NameIntPtr:
                     getterDeclaration = IviCTypeTemplate.GetAttributeViSessionSignatureParameters;
                     break;
             }
@@ -215,13 +215,13 @@ namespace ZennoVex.IviDriver.CodeGenerators
                 case "Int64":
                     setterDeclaration = IviCTypeTemplate.SetAttributeViInt64SignatureParameters;
                     break;
-                case "Real64":
+                case IviCPrimitiveType.NameDouble:
                     setterDeclaration = IviCTypeTemplate.SetAttributeViReal64SignatureParameters;
                     break;
                 case "Boolean":
                     setterDeclaration = IviCTypeTemplate.SetAttributeViBooleanSignatureParameters;
                     break;
-                case "Session":
+                case IviCPrimitiveType.NameIntPtr:
                     setterDeclaration = IviCTypeTemplate.SetAttributeViSessionSignatureParameters;
                     break;
             }

@@ -35,6 +35,7 @@ namespace ZennoVex.Tests.Generators
             function.Members.Add(new IviCEnumMember { DisplayName = "DC Volts", PrefixedName = "ACDMM_VAL_DC_VOLTS" });
             var measurement = new IviCBranchNode { Name = "Measurement", DisplayName = "Measurement" };
             var configure = new IviCFunction { Name = "ACDMM_Configure", DisplayName = "Configure", HelpSummary = "Configures a measurement." };
+            configure.Parameters.Add(Parameter("Vi", IviCPrimitiveType.Session));
             configure.Parameters.Add(Parameter("Function", function));
             configure.Parameters.Add(Parameter("Range", IviCPrimitiveType.Real64));
             configure.Parameters.Add(Parameter("Readings", IviCPrimitiveType.Real64, ParameterDirection.Out, true));
@@ -52,7 +53,8 @@ namespace ZennoVex.Tests.Generators
             FPPanel panel = loaded.FindNode("ACDMM_Configure").FunctionPanel;
             Assert.Equal("Configures a measurement.", panel.HelpText);
             Assert.Equal(new[] { 1, 17 }, new[] { panel.X, panel.Y });
-            Assert.Equal(new[] { "Function", "Range", "Readings" }, panel.GetOrderedParameterControls().Select(c => c.Label));
+            Assert.Equal(new[] { "Vi", "Function", "Range", "Readings" }, panel.GetOrderedParameterControls().Select(c => c.Label));
+            Assert.Equal("FP_DATATYPE_HANDLE", panel.Controls["Vi"].DataTypeString);
             Assert.Equal(FPCtrlType.Ring, panel.Controls["Function"].CtrlType);
             Assert.Equal("FP_DATATYPE_REAL64_ARRAY", panel.Controls["Readings"].DataTypeString);
             Assert.Equal("Range help.", panel.Controls["Range"].HelpText);
@@ -97,7 +99,10 @@ namespace ZennoVex.Tests.Generators
             var modifier = new ConfigStoreXmlFileModifier();
             modifier.SetPrefix(store, "CNT");
             modifier.AddPhysicalNames(store, "Channel", new[] { "CH3" });
+            modifier.AddPhysicalNames(store, "Channel", new[] { "CH9" });
+            modifier.RemovePhysicalNames(store, "Channel", new[] { "CH9" });
             modifier.RemoveIviComPublishedApi(store, driver.IviInstrumentClasses.Single());
+            Assert.Null(store.SelectSingleNode(names + "/Name[text() = 'CH9']"));
             Assert.Equal("CNT", store.SelectSingleNode("//DriverPrefix").InnerText);
             Assert.Equal("n104", ((XmlElement)store.SelectNodes(names)[4]).GetAttribute("Alias"));
             Assert.Equal("p51", ((XmlElement)store.SelectSingleNode(api + "InstrumentDriver/InstrumentDriverRef")).GetAttribute("Alias"));
@@ -117,6 +122,11 @@ namespace ZennoVex.Tests.Generators
             IviCAttribute count = library.FindAttributeByName("Count", false);
             Assert.Equal("ViStatus _VI_FUNC COUNT9_GetCount(ViSession Vi, ViConstString RepCapIdentifier, ViInt32* AttributeValue);", IviCTypeUtility.GetAttributeGetterDeclaration(count));
             Assert.Equal("ViStatus _VI_FUNC COUNT9_SetCount(ViSession Vi, ViConstString RepCapIdentifier, ViInt32 AttributeValue);", IviCTypeUtility.GetAttributeSetterDeclaration(count));
+            Assert.Equal("ViStatus _VI_FUNC COUNT9_GetGate(ViSession Vi, ViConstString RepCapIdentifier, ViReal64* AttributeValue);",
+                IviCTypeUtility.GetAttributeGetterDeclaration(library.FindAttributeByName("Gate", false)));
+            var handle = new IviCAttribute { Name = "Handle", Type = IviCPrimitiveType.Session };
+            library.RootNode.Attributes.Add(handle);
+            Assert.Equal("ViStatus _VI_FUNC COUNT9_SetHandle(ViSession Vi, ViConstString RepCapIdentifier, ViSession AttributeValue);", IviCTypeUtility.GetAttributeSetterDeclaration(handle));
         }
     }
 }

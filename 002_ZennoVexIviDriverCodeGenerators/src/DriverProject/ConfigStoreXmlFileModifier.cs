@@ -264,7 +264,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.DriverProject
                 //
                 // Start by trying to find the unprefixed name (there is only one)
                 //
-                XmlElement physicalName = configStore.SelectSingleNode(string.Format("/IviConfigurationStore/Grouping/Driver/InitializationValues/PhysicalNames/IviPhysicalName/Name[text() = '{0}']",
+                XmlElement physicalName = configStore.SelectSingleNode(string.Format("/IviConfigurationStore/Grouping/Driver/InitializationValues/PhysicalNames/IviPhysicalName/Name[text() = '{1}']",
                     repCapName, item)) as XmlElement;
                 if (physicalName != null)
                 {
