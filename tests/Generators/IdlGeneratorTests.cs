@@ -1,5 +1,8 @@
 using System;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
+using ZennoVex.IviComDriver.ObjectModel;
 using ZennoVex.IviDriver.CodeGenerators;
 using ZennoVex.IviDriver.ObjectModel;
 using ZennoVex.IviDriver.ObjectModel.IviCom;
@@ -37,6 +40,21 @@ namespace ZennoVex.Tests.Generators
             int unnumbered = idl.IndexOf("HRESULT Abort();", StringComparison.Ordinal);
             Assert.True(0 < getter && getter < method && method < setter && setter < unnumbered, idl);
             Assert.DoesNotContain("@", idl);
+        }
+
+        [Fact]
+        public void IdlOfAFactoryDriverImportsNamedLibrariesUnderDistinctUuids()
+        {
+            Driver driver = IviComDriverFactory.CreateDriver("Acme34", "Acme34-1", "Vendor", "Maker", "Corp", true, "ACME34",
+                false, LxiComplianceLevel.None, new[] { "IviTestCounter" }, "IviTestCounter", "IviTestCounter", false, false);
+
+            string idl = new IdlGenerator().GetFileContent(driver.IviCom.TypeLib);
+
+            Assert.Equal(3, Regex.Matches(idl, "importlib\\(\"[^\"]+\"\\)").Count);
+            Guid[] uuids = Regex.Matches(idl, "uuid\\(([^)]*)\\)").Cast<Match>().Select(m => new Guid(m.Groups[1].Value)).ToArray();
+            Assert.True(uuids.Length >= 4, idl);
+            Assert.DoesNotContain(Guid.Empty, uuids);
+            Assert.Equal(uuids.Length, uuids.Distinct().Count());
         }
     }
 }

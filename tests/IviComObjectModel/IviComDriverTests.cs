@@ -25,6 +25,11 @@ namespace ZennoVex.Tests.IviComObjectModel
         int Count { get; set; }
     }
 
+    public interface IIviTestTimer
+    {
+        double Interval { get; set; }
+    }
+
     public class IviComDriverTests
     {
         private static Driver Create(string name, bool iviC, bool cloning = false, string iviCClass = "IviTestCounter")
@@ -144,6 +149,12 @@ namespace ZennoVex.Tests.IviComObjectModel
             Assert.Equal("QueryGate", loadedGate.IviComProperty.IviCGetterFunction.Name);
             Assert.Equal("ACME34_VAL_GATE_AUTO", ((IviCEnum)loadedGate.ParentNode.Functions.First(f => f.Name == "Reset").Parameters.Last().Type).Members.Single().PrefixedName);
             Assert.NotEqual(Create("Acme34", true).SaveToXml(), Create("Other", false).SaveToXml());
+
+            // Two instrument classes from one assembly share its referenced type library.
+            Driver two = IviComDriverFactory.CreateDriver("Two", "Two-1", "Vendor", "Maker", "Corp", false, string.Empty,
+                false, LxiComplianceLevel.None, new[] { "IviTestCounter", "IviTestTimer" }, string.Empty, "IviTestCounter", false, false);
+            string twoXml = two.SaveToXml();
+            Assert.Equal(twoXml, ((Driver)new Driver().LoadFromXml(twoXml)).SaveToXml());
         }
 
         [Fact]

@@ -52,9 +52,14 @@ namespace ZennoVex.IviDriver.ObjectModel
                 }
 
                 AssemblyName assemblyName = type.Assembly.GetName();
-                IviComTypeLibrary imported = new IviComTypeLibrary { Name = assemblyName.Name, VersionMajor = assemblyName.Version.Major, VersionMinor = assemblyName.Version.Minor };
+                IviComTypeLibrary imported = typeLib.ReferencedTypeLibraries[assemblyName.Name];
+                if (null == imported)
+                {
+                    imported = new IviComTypeLibrary { Name = assemblyName.Name, FileName = assemblyName.Name + StringDecoder.Decode("ᒗᓍᓕᓕ"), VersionMajor = assemblyName.Version.Major, VersionMinor = assemblyName.Version.Minor };
+                    typeLib.ReferencedTypeLibraries.Add(imported);
+                }
+
                 classInterface = ImportIviComInterface(type, imported);
-                typeLib.ReferencedTypeLibraries.Add(imported);
             }
 
             IviComTypeLibrary classTypeLib = classInterface.ParentTypeLibrary;
@@ -103,7 +108,7 @@ namespace ZennoVex.IviDriver.ObjectModel
             IviComInterface iface = typeLib.Interfaces[type.Name];
             if (null == iface)
             {
-                iface = new IviComInterface { Name = type.Name, ParentTypeLibrary = typeLib };
+                iface = new IviComInterface { Name = type.Name, Guid = type.GUID, ParentTypeLibrary = typeLib };
                 typeLib.Interfaces.Add(iface);
                 foreach (PropertyInfo property in type.GetProperties())
                 {

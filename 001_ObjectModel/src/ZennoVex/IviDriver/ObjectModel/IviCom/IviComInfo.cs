@@ -65,6 +65,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
         internal void AddInherentCapabilities()
         {
             var lib = new IviComTypeLibrary { Name = StringDecoder.Decode("ᒲᓟᓒᒭᓛᓒᓟᓎᓛᒵᓒᓋ") };
+            lib.FileName = lib.Name + StringDecoder.Decode("ᒗᓍᓕᓕ");
             var inherent = new[]
             {
                 StringDecoder.Decode("ᒲᒲᓟᓒᒭᓛᓒᓟᓎᓛ"),

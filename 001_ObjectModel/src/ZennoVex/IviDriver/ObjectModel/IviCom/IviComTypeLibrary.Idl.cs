@@ -9,6 +9,14 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
     public partial class IviComTypeLibrary
     {
         /// <summary>
+        /// Creates a type library with a new uuid.
+        /// </summary>
+        public IviComTypeLibrary()
+        {
+            this.LibraryUuid = Guid.NewGuid();
+        }
+
+        /// <summary>
         /// Gets or sets the uuid of the type library.
         /// </summary>
         public Guid LibraryUuid { get; set; }

@@ -6,5 +6,12 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
     /// </summary>
     public abstract class IviComUserDefinedType : IviComType
     {
+        /// <summary>
+        /// Creates the type with a new GUID.
+        /// </summary>
+        protected IviComUserDefinedType()
+        {
+            this.Guid = System.Guid.NewGuid();
+        }
     }
 }
