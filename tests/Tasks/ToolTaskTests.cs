@@ -45,10 +45,7 @@ namespace ZennoVex.Tests.Tasks
         {
             string dir = Tools.TempDir();
             var config = new Dictionary<string, string> { { "XDG_CONFIG_HOME", Path.Combine(dir, "config") } };
-            string p12 = Path.Combine(dir, "signer.p12");
-            Assert.Equal(0, Tools.Run("makecert", $"-r -n \"CN=Test Signer\" -p12 \"{p12}\" pw \"{dir}/signer.cer\"", out _));
-            Assert.Equal(0, Tools.Run("certmgr", $"-add -c -p pw My \"{p12}\"", out _, config));
-            string thumbprint = new X509Certificate2(p12, "pw").Thumbprint;
+            string thumbprint = Tools.AddSigningCertificate(dir, config);
             string target = Path.Combine(dir, "signed.exe");
             File.Copy(Path.Combine(Tools.Stub("makecab"), "makecab.exe"), target);
             string signTool = Path.Combine(Tools.Stub("signtool"), "signtool.exe");

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Security.Cryptography.X509Certificates;
+using Xunit;
 
 namespace ZennoVex.Tests.Tasks
 {
@@ -38,6 +40,21 @@ namespace ZennoVex.Tests.Tasks
                 process.WaitForExit();
                 return process.ExitCode;
             }
+        }
+
+        /// <summary>Makes a self-signed certificate and adds it, with its key, to the "My" store under the environment's
+        /// XDG_CONFIG_HOME; returns its thumbprint.</summary>
+        internal static string AddSigningCertificate(string dir, IDictionary<string, string> environment)
+        {
+            string p12 = Path.Combine(dir, "signer.p12");
+            // Now and then Mono's makecert writes a .p12 whose key Mono does not pair with the certificate: make another.
+            do
+            {
+                Assert.Equal(0, Run("makecert", $"-r -n \"CN=Test Signer\" -p12 \"{p12}\" pw \"{dir}/signer.cer\"", out _));
+            }
+            while (!new X509Certificate2(p12, "pw").HasPrivateKey);
+            Assert.Equal(0, Run("certmgr", $"-add -c -p pw My \"{p12}\"", out _, environment));
+            return new X509Certificate2(p12, "pw").Thumbprint;
         }
     }
 }

@@ -19,10 +19,7 @@ namespace ZennoVex.Tests.Tasks
                 { "XDG_CONFIG_HOME", Path.Combine(dir, "config") },
                 { "MONO_IOMAP", "all" }
             };
-            string p12 = Path.Combine(dir, "signer.p12");
-            Assert.Equal(0, Tools.Run("makecert", $"-r -n \"CN=Example Signer\" -p12 \"{p12}\" pw \"{dir}/signer.cer\"", out _));
-            Assert.Equal(0, Tools.Run("certmgr", $"-add -c -p pw My \"{p12}\"", out _, environment));
-            string thumbprint = new X509Certificate2(p12, "pw").Thumbprint;
+            string thumbprint = Tools.AddSigningCertificate(dir, environment);
 
             int exitCode = Tools.Run("xbuild", $"/nologo /v:n /p:CertificateThumbprint={thumbprint} \"{Path.Combine(Tools.Root, "examples/Tasks.proj")}\"", out string log, environment);
 
