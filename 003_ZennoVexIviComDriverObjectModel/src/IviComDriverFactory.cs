@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics.CodeAnalysis;
 using ZennoVex.IviDriver;
 using ZennoVex.IviDriver.ObjectModel;
 using ZennoVex.IviDriver.ObjectModel.IviC;
@@ -44,7 +43,6 @@ namespace ZennoVex.IviComDriver.ObjectModel
         /// <paramref name="instrClassNames"/> or <paramref name="iviCInstrClassName"/> or
         /// <paramref name="matlabPrimaryInstrClass"/> is null.
         /// </exception>
-        [SuppressMessage("Microsoft.Usage", "CA1801:ReviewUnusedParameters", MessageId = "isLxiCloningEnabled")]
         public static Driver CreateDriver(string newProjectName, string instrumentModel,
             string driverVendor, string instrumentManufacturer, string assemblyNamePrefix,
             bool createIviCWrapper, string iviCPrefix, bool createMatlabWrapper,
@@ -189,7 +187,7 @@ namespace ZennoVex.IviComDriver.ObjectModel
             }
             if (lxiComplianceLevel != LxiComplianceLevel.None)
             {
-                InstrumentClassUtility.SetLxiComplianceLevel(ret, driverType, lxiComplianceLevel, isClassCloningEnabled);
+                InstrumentClassUtility.SetLxiComplianceLevel(ret, driverType, lxiComplianceLevel, isLxiCloningEnabled);
             }
             foreach (var c in instrClassNames)
             {

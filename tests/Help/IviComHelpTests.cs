@@ -13,6 +13,12 @@ using ZennoVex.Tests.Tasks;
 
 namespace ZennoVex.Tests.Help
 {
+    /// <summary>The root interface of the IVI LXI sync class, which LXI drivers implement.</summary>
+    public interface IIviLxiSync
+    {
+        double ArmDelay { get; set; }
+    }
+
     /// <summary>The GenerateIviComDriverHelp task, run under xbuild on IVI-COM projects the object model saved.</summary>
     public class IviComHelpTests
     {
@@ -71,6 +77,23 @@ namespace ZennoVex.Tests.Help
             Assert.Contains("AttributeValue Out Parameter", attribute);
             Assert.Contains("(IVI-COM and IVI-C custom specific driver)", File.ReadAllText(Path.Combine(otherHtml, "Overview.html")));
             Assert.DoesNotContain(Directory.GetFiles(otherHtml), f => f.Contains("IAcme34Measurement"));
+        }
+
+        [Fact]
+        public void LxiDriversListTheLxiSyncRootInterface()
+        {
+            // IIviLxiSync, declared below, is the LXI sync class's root interface in both models.
+            string net = IviNetDriverHelpTests.Build(IviNetDriver.ObjectModel.IviNetDriverFactory.CreateDriver("Lxi5", "L5", "Acme", "Acme Instruments", "Acme",
+                LxiComplianceLevel.Full, new[] { "IviTestMeter" }, true, false));
+            Assert.Contains("IIviLxiSync", File.ReadAllText(Path.Combine(net, "IviNetHierarchy.html")));
+            Assert.Contains("IIviTestMeter", File.ReadAllText(Path.Combine(net, "IviNetHierarchy.html")));
+
+            string dir = Tools.TempDir();
+            Driver com = IviComDriverFactory.CreateDriver("Lxi7", "L7", "Volt", "Volt Inc", "Volt", false, string.Empty, false,
+                LxiComplianceLevel.TwoPointZero, new string[0], string.Empty, string.Empty, true, false);
+            string project = Path.Combine(dir, "Lxi7.nimbus");
+            File.WriteAllText(project, com.SaveToXml());
+            Assert.Contains("IIviLxiSync", File.ReadAllText(Path.Combine(RunHelp(project, Path.Combine(dir, "help")), "IviComHierarchy.html")));
         }
 
         [Fact]

@@ -32,7 +32,7 @@ namespace ZennoVex.Tests.Help
             return driver;
         }
 
-        private static string Build(Driver driver)
+        internal static string Build(Driver driver)
         {
             string output = Path.Combine(Path.GetTempPath(), "nethelp-" + Guid.NewGuid().ToString("N"));
             new IviNetDriverHelpBuilder(IviNetDriverHelpFormats.All).BuildHelp(driver, new IviNetDriverHtmlTemplate(TemplatePath), output, "Help3", false);

@@ -1,5 +1,6 @@
 namespace ZennoVex.IviDriver.ObjectModel
 {
+    using System;
     using System.Linq;
     using System.Xml.Linq;
     using ZennoVex.IviDriver.ObjectModel.IviC;
@@ -32,9 +33,15 @@ namespace ZennoVex.IviDriver.ObjectModel
                 new XAttribute("IsDynamic", r.IsDynamic),
                 XmlModel.Attribute("Parent", null == r.Parent ? null : r.Parent.Name),
                 r.PhysicalNameLists.Select(l => new XElement(ns + "PhysicalNameList", l)))));
+            Func<IviInstrumentClassInfo, XElement> writeClass = c => new XElement(
+                ns + "InstrumentClass",
+                new XAttribute("Name", c.Name),
+                XmlModel.Attribute("Version", c.Version),
+                IviComXml.WriteInterfaceReference(c.IviComRootInterface),
+                null == c.IviNetRootInterface ? null : IviNetXmlWriter.WriteTypeReference(ns + "IviNetRootInterface", c.IviNetRootInterface));
             if (null != this.Lxi)
             {
-                root.Add(new XElement(ns + "Lxi", new XAttribute("ComplianceLevel", this.Lxi.ComplianceLevel)));
+                root.Add(new XElement(ns + "Lxi", new XAttribute("ComplianceLevel", this.Lxi.ComplianceLevel), null == this.Lxi.IviLxiSync ? null : writeClass(this.Lxi.IviLxiSync)));
             }
 
             if (null != this.IviNet)
@@ -42,12 +49,7 @@ namespace ZennoVex.IviDriver.ObjectModel
                 root.Add(this.IviNet.WriteXml(ns, importedAssembliesToEmbed));
             }
 
-            root.Add(this.IviInstrumentClasses.Select(c => new XElement(
-                ns + "InstrumentClass",
-                new XAttribute("Name", c.Name),
-                XmlModel.Attribute("Version", c.Version),
-                IviComXml.WriteInterfaceReference(c.IviComRootInterface),
-                null == c.IviNetRootInterface ? null : IviNetXmlWriter.WriteTypeReference(ns + "IviNetRootInterface", c.IviNetRootInterface))));
+            root.Add(this.IviInstrumentClasses.Select(writeClass));
 
             root.Add(this.IviCom?.WriteXml(ns), this.IviC?.WriteXml(ns));
         }
@@ -97,19 +99,34 @@ namespace ZennoVex.IviDriver.ObjectModel
                 reader = this.IviNet.ReadXml(iviNet, ns);
             }
 
-            foreach (XElement element in root.Elements(ns + "InstrumentClass"))
+            Func<XElement, IviInstrumentClassInfo> readClass = element =>
             {
                 XElement iviNetRootInterface = element.Element(ns + "IviNetRootInterface");
-                this.IviInstrumentClasses.Add(new IviInstrumentClassInfo(
+                return new IviInstrumentClassInfo(
                     (string)element.Attribute("Name"),
                     XmlModel.ReadVersion(element, "Version"),
-                    null == iviNetRootInterface ? null : (IviNetInterface)reader.ReadTypeReference(iviNetRootInterface)));
+                    null == iviNetRootInterface ? null : (IviNetInterface)reader.ReadTypeReference(iviNetRootInterface));
+            };
+            foreach (XElement element in root.Elements(ns + "InstrumentClass"))
+            {
+                this.IviInstrumentClasses.Add(readClass(element));
+            }
+
+            XElement lxiSync = lxi?.Element(ns + "InstrumentClass");
+            if (null != lxiSync)
+            {
+                this.Lxi.IviLxiSync = readClass(lxiSync);
             }
 
             root.Elements(ns + "IviCom").ToList().ForEach(e => (this.IviCom = new IviComInfo(this)).ReadXml(e, ns));
             foreach (XElement element in root.Elements(ns + "InstrumentClass").Where(e => null != e.Attribute("IviComInterface")))
             {
                 this.IviInstrumentClasses[(string)element.Attribute("Name")].IviComRootInterface = IviComXml.ReadInterfaceReference(element, this.IviCom.TypeLib);
+            }
+
+            if (null != lxiSync?.Attribute("IviComInterface"))
+            {
+                this.Lxi.IviLxiSync.IviComRootInterface = IviComXml.ReadInterfaceReference(lxiSync, this.IviCom.TypeLib);
             }
 
             root.Elements(ns + "IviC").ToList().ForEach(e => (this.IviC = new IviCInfo(this)).ReadXml(e, ns));

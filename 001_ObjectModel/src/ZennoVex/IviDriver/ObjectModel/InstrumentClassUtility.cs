@@ -11,6 +11,11 @@ namespace ZennoVex.IviDriver.ObjectModel
     public static partial class InstrumentClassUtility
     {
         /// <summary>
+        /// The name of the IVI LXI synchronization class, whose root interface is "I" + this name.
+        /// </summary>
+        internal const string LxiSyncClassName = "IviLxiSync";
+
+        /// <summary>
         /// Adds the inherent capabilities: the driver's main class implements the inherent driver interface
         /// (which derives from <see cref="IDisposable"/>) and <see cref="IServiceProvider"/>; the root
         /// interface derives from the inherent driver interface when deriveRootInterface is true.
@@ -54,6 +59,11 @@ namespace ZennoVex.IviDriver.ObjectModel
         public static void SetLxiComplianceLevel(DriverBase driver, DriverTypes driverTypes, LxiComplianceLevel lxiComplianceLevel, bool isCloningEnabled)
         {
             driver.Lxi = new LxiInfo(lxiComplianceLevel);
+            if (null != driver.IviNet && LxiComplianceLevel.None != lxiComplianceLevel)
+            {
+                driver.Lxi.IviLxiSync = ImportInstrumentClass(driver, LxiSyncClassName, false, isCloningEnabled);
+            }
+
             SetIviComLxiComplianceLevel(driver, driverTypes, lxiComplianceLevel, isCloningEnabled);
         }
 
@@ -67,41 +77,49 @@ namespace ZennoVex.IviDriver.ObjectModel
         {
             if (null != driver.IviNet && null == driver.IviInstrumentClasses[instrumentClassName])
             {
-                IviNetAssembly assembly = driver.IviNet.Assembly;
-                string interfaceName = 'I' + instrumentClassName;
-                IviNetInterface classInterface = assembly.ReferencedAssemblies.SelectMany(a => a.Interfaces).FirstOrDefault(i => i.Name == interfaceName);
-                if (null == classInterface)
-                {
-                    Assembly definingAssembly = AppDomain.CurrentDomain.GetAssemblies()
-                        .FirstOrDefault(a => !a.IsDynamic && a.GetExportedTypes().Any(t => t.IsInterface && t.Name == interfaceName));
-                    if (null == definingAssembly)
-                    {
-                        throw new ArgumentException("No loaded assembly defines the IVI.NET interface of the instrument class " + instrumentClassName + ".", "instrumentClassName");
-                    }
-
-                    IviNetAssembly imported = IviNetAssemblyImporter.ImportAssembly(definingAssembly, false);
-                    assembly.ReferencedAssemblies.Add(imported);
-                    classInterface = imported.Interfaces[interfaceName];
-                }
-
-                Version version = classInterface.ParentAssembly.Version;
-                // The class's root interface is the root interface of the assembly defining it.
-                classInterface.ParentAssembly.RootInterface = classInterface.ParentAssembly.RootInterface ?? classInterface;
-                if (isCloningEnabled)
-                {
-                    classInterface = CloneInterface(classInterface, assembly);
-                }
-
-                driver.IviInstrumentClasses.Add(new IviInstrumentClassInfo(instrumentClassName, version, classInterface));
-                if (deriveRootInterface)
-                {
-                    assembly.RootInterface.BaseInterfaces.Add(classInterface);
-                }
-
-                assembly.RootClass.AddImplementedInterface(classInterface, driver.IviNetTypeCache);
+                driver.IviInstrumentClasses.Add(ImportInstrumentClass(driver, instrumentClassName, deriveRootInterface, isCloningEnabled));
             }
 
             AddIviComInstrumentClass(driver, instrumentClassName, driverTypes, deriveRootInterface, isCloningEnabled);
+        }
+
+        /// <summary>
+        /// The IVI.NET part of <see cref="AddInstrumentClass"/>: returns the class, which the driver's main class implements.
+        /// </summary>
+        private static IviInstrumentClassInfo ImportInstrumentClass(DriverBase driver, string instrumentClassName, bool deriveRootInterface, bool isCloningEnabled)
+        {
+            IviNetAssembly assembly = driver.IviNet.Assembly;
+            string interfaceName = 'I' + instrumentClassName;
+            IviNetInterface classInterface = assembly.ReferencedAssemblies.SelectMany(a => a.Interfaces).FirstOrDefault(i => i.Name == interfaceName);
+            if (null == classInterface)
+            {
+                Assembly definingAssembly = AppDomain.CurrentDomain.GetAssemblies()
+                    .FirstOrDefault(a => !a.IsDynamic && a.GetExportedTypes().Any(t => t.IsInterface && t.Name == interfaceName));
+                if (null == definingAssembly)
+                {
+                    throw new ArgumentException("No loaded assembly defines the IVI.NET interface of the instrument class " + instrumentClassName + ".", "instrumentClassName");
+                }
+
+                IviNetAssembly imported = IviNetAssemblyImporter.ImportAssembly(definingAssembly, false);
+                assembly.ReferencedAssemblies.Add(imported);
+                classInterface = imported.Interfaces[interfaceName];
+            }
+
+            Version version = classInterface.ParentAssembly.Version;
+            // The class's root interface is the root interface of the assembly defining it.
+            classInterface.ParentAssembly.RootInterface = classInterface.ParentAssembly.RootInterface ?? classInterface;
+            if (isCloningEnabled)
+            {
+                classInterface = CloneInterface(classInterface, assembly);
+            }
+
+            if (deriveRootInterface)
+            {
+                assembly.RootInterface.BaseInterfaces.Add(classInterface);
+            }
+
+            assembly.RootClass.AddImplementedInterface(classInterface, driver.IviNetTypeCache);
+            return new IviInstrumentClassInfo(instrumentClassName, version, classInterface);
         }
 
         /// <summary>

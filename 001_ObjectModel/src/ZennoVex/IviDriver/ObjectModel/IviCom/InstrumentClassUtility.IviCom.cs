@@ -34,11 +34,25 @@ namespace ZennoVex.IviDriver.ObjectModel
         /// </summary>
         static partial void AddIviComInstrumentClass(DriverBase driver, string instrumentClassName, DriverTypes driverTypes, bool deriveRootInterface, bool isCloningEnabled)
         {
-            if ((driverTypes & DriverTypes.IviComDriver) == 0 || null != driver.IviInstrumentClasses[instrumentClassName])
+            if ((driverTypes & DriverTypes.IviComDriver) != 0 && null == driver.IviInstrumentClasses[instrumentClassName])
             {
-                return;
+                driver.IviInstrumentClasses.Add(ImportIviComInstrumentClass(driver, instrumentClassName, driverTypes, isCloningEnabled));
             }
+        }
 
+        static partial void SetIviComLxiComplianceLevel(DriverBase driver, DriverTypes driverTypes, LxiComplianceLevel lxiComplianceLevel, bool isCloningEnabled)
+        {
+            if ((driverTypes & DriverTypes.IviComDriver) != 0 && LxiComplianceLevel.None != lxiComplianceLevel)
+            {
+                driver.Lxi.IviLxiSync = ImportIviComInstrumentClass(driver, LxiSyncClassName, DriverTypes.IviComDriver, isCloningEnabled);
+            }
+        }
+
+        /// <summary>
+        /// The IVI-COM and IVI-C part of <see cref="AddIviComInstrumentClass"/>: returns the class, which the root class implements.
+        /// </summary>
+        private static IviInstrumentClassInfo ImportIviComInstrumentClass(DriverBase driver, string instrumentClassName, DriverTypes driverTypes, bool isCloningEnabled)
+        {
             IviComTypeLibrary typeLib = driver.IviCom.TypeLib;
             string interfaceName = 'I' + instrumentClassName;
             IviComInterface classInterface = typeLib.ReferencedTypeLibraries.SelectMany(l => l.Interfaces).FirstOrDefault(i => i.Name == interfaceName);
@@ -63,7 +77,7 @@ namespace ZennoVex.IviDriver.ObjectModel
             }
 
             IviComTypeLibrary classTypeLib = classInterface.ParentTypeLibrary;
-            driver.IviInstrumentClasses.Add(new IviInstrumentClassInfo(instrumentClassName, new Version(classTypeLib.VersionMajor, classTypeLib.VersionMinor), null) { IviComRootInterface = classInterface });
+            var classInfo = new IviInstrumentClassInfo(instrumentClassName, new Version(classTypeLib.VersionMajor, classTypeLib.VersionMinor), null) { IviComRootInterface = classInterface };
             var implemented = new List<IviComInterface>();
             CollectReturnedInterfaces(classInterface, implemented);
             implemented.Remove(classInterface);
@@ -85,6 +99,8 @@ namespace ZennoVex.IviDriver.ObjectModel
             {
                 driver.IviC.AddAttributes(implemented);
             }
+
+            return classInfo;
         }
 
         /// <summary>
