@@ -30,11 +30,6 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         /// <param name="help3ContentWillBeSigned">Whether the content will be packed into a signed cabinet.</param>
         public static void WriteAllFiles(HelpProject project, string outputFolder, string help3OutputFolder, bool help3ContentWillBeSigned)
         {
-            if (project == null)
-                throw new ArgumentNullException("project");
-            if (outputFolder == null)
-                throw new ArgumentNullException("outputFolder");
-
             string contentFolder = Path.Combine(outputFolder, help3OutputFolder ?? string.Empty);
             string topicFolder = Path.Combine(contentFolder, "help3");
             FolderUtility.EnsureExists(topicFolder);
@@ -86,7 +81,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
 
         private static string GetTopicFileName(HelpTopic topic)
         {
-            return Path.GetFileNameWithoutExtension(topic.NodePath.Replace('\\', '/')) + ".htm";
+            return Path.GetFileName(topic.NodePath.Replace('\\', '/'));
         }
 
         private static XDocument GetTopicDocument(HelpProject project, HelpTopic topic, HelpTableOfContentsNode node, string html)

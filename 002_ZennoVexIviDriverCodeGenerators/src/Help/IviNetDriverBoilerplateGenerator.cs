@@ -109,7 +109,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         {
             StringBuilder sb = new StringBuilder( Template.IviNetHierarchyRootInterface );
             sb.Replace( "==IVINET_ASSEMBLY_ROOT_INTERFACE_NAME==", rootInterface.Name );
-            sb.Replace( "==IVINET_ASSEMBLY_ROOT_INTERFACE_LINK==", GetLink( rootInterface ) );
+            sb.Replace( "==IVINET_ASSEMBLY_ROOT_INTERFACE_LINK==", ShouldLinkType( rootInterface ) ? GetLink( rootInterface ) : string.Empty );
             return sb.ToString();
         }
 

@@ -177,7 +177,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                     evt = refEvt;
             }
 
-            return evt.GetSafeHtmlQualifiedName();
+            return IviNetDriverHelpTopicFilePaths.GetIviNetEventFileName(evt);
 		}
 
         protected string GetLink(IviNetMethod meth, bool isOverloaded)
@@ -195,12 +195,11 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                     meth = refMethod;
             }
  
-            // An overloaded method gets the short anchor instead of the qualified name, so the
-            // link can point into a shared overload page.
+            // An overloaded method links the page shared by its overloads.
             if (isOverloaded)
-                return meth.GetSafeHtmlSmallAnchor();
+                return IviNetDriverHelpTopicFilePaths.GetIviNetOverloadedMethodFileName(meth);
             else
-                return meth.GetSafeHtmlQualifiedName();
+                return IviNetDriverHelpTopicFilePaths.GetIviNetMethodFileName(meth);
 		}
 
 		protected string GetLink(IviNetProperty prop)
@@ -218,7 +217,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                     prop = refProp;
             }
 
-            return prop.GetSafeHtmlQualifiedName();
+            return IviNetDriverHelpTopicFilePaths.GetIviNetPropertyFileName(prop);
         }
 
         protected string GetParentTypeKind(IviNetTypeMember member)

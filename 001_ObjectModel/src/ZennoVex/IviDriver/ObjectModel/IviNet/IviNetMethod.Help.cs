@@ -53,14 +53,6 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
         }
 
         /// <summary>
-        /// Returns the name of the help page shared by the overloads of the method.
-        /// </summary>
-        public string GetSafeHtmlSmallAnchor()
-        {
-            return IviNetType.GetSafeHtmlName(this.ParentType.GetCSharpName(FormatOptions.All) + "." + this.Name) + ".html";
-        }
-
-        /// <summary>
         /// Returns the name, with the generic parameters when the options ask for them.
         /// </summary>
         internal string GetCSharpName(FormatOptions options)

@@ -69,14 +69,6 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
         }
 
         /// <summary>
-        /// Returns the name of the help page of the member: the page name of its type, a dot and its signature.
-        /// </summary>
-        public string GetSafeHtmlQualifiedName()
-        {
-            return IviNetType.GetSafeHtmlName(this.ParentType.GetCSharpName(FormatOptions.All) + "." + this.GetCSharpSignature(FormatOptions.Generic | FormatOptions.ParamTypes)) + ".html";
-        }
-
-        /// <summary>
         /// Returns the type of the property, the return type of the method or the handler type of the event.
         /// </summary>
         private IviNetType GetMemberType()
