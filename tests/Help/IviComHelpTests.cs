@@ -49,7 +49,7 @@ namespace ZennoVex.Tests.Help
             string[] written = Directory.GetFiles(Path.Combine(dir, "help")).Select(Path.GetFileName).ToArray();
             Assert.Contains("Acme34.hhp", written);
             Assert.Contains("Acme34.hhc", written);
-            Assert.Contains("Acme34.hhk", written);
+            Assert.Contains("IAcme34Measurement", File.ReadAllText(Path.Combine(dir, "help", "Acme34.hhk")));
             Assert.Contains(written, f => f.EndsWith(".HxC", StringComparison.OrdinalIgnoreCase));
             Assert.Contains("Html\\" + measurement + ".Read.html", File.ReadAllText(Path.Combine(dir, "help", "Acme34.hhc")));
             Assert.NotEmpty(Directory.GetFiles(Path.Combine(dir, "help", "Content", "help3")));

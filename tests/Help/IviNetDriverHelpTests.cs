@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using Xunit;
 using ZennoVex.IviDriver.CodeGenerators.Help;
@@ -63,7 +64,16 @@ namespace ZennoVex.Tests.Help
 
                 Assert.Contains("VoltMeasure", File.ReadAllText(Path.Combine(first, "DMM2030.hhc")));
                 Assert.True(File.Exists(Path.Combine(first, "DMM2030.hhp")));
-                Assert.True(File.Exists(Path.Combine(first, "DMM2030.hhk")));
+                Assert.Contains("VoltMeasure", File.ReadAllText(Path.Combine(first, "DMM2030.hhk")));
+                // Every link of a page, member links included, reaches a page of the help, in Help 1 and in Help 3.
+                foreach (string folder in new[] { first, Path.Combine(first, "Help3", "help3") })
+                {
+                    string[] links = Directory.GetFiles(folder, "*.html")
+                        .SelectMany(f => Regex.Matches(File.ReadAllText(f), "href=\"([^\"#:]+)\"").Cast<Match>().Select(m => m.Groups[1].Value)).ToArray();
+                    Assert.Contains(links, l => l.StartsWith("Acme.DMM2030.IDMM2030.", StringComparison.Ordinal));
+                    Assert.All(links, l => Assert.True(File.Exists(Path.Combine(folder, l)), l));
+                }
+
                 Assert.Contains("VoltRange", File.ReadAllText(Path.Combine(first, "{!DMM2030}.hxt")));
                 string[] help3 = Directory.GetFiles(Path.Combine(first, "Help3", "help3"));
                 Assert.NotEmpty(help3);

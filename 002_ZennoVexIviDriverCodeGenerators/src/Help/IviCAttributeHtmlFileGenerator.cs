@@ -144,7 +144,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             // shared with function pages.
             StringBuilder buf = new StringBuilder(this.Template.IviCFunctionParameterDescriptions);
 
-            buf.Replace("$$driver-attribute-param-desc-entry$$", this.GetParamDescription(attr, driver));
+            buf.Replace("$$IviCFunctionParameterDescription$$", this.GetParamDescription(attr, driver));
             return (buf.ToString());
         }
 
@@ -222,8 +222,8 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         {
             StringBuilder buf = new StringBuilder(this.Template.CommonParameterDescription);
 
-            buf.Replace("$$driver-attribute-help-param-name$$", name);
-            buf.Replace("$$driver-attribute-help-param-desc$$", description);
+            buf.Replace("$$Name$$", name);
+            buf.Replace("$$Summary$$", description);
 
             return (buf.ToString());
         }
@@ -412,8 +412,8 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         {
             StringBuilder buf = new StringBuilder(this.Template.IviCFunctionSyntaxParameterEntry);
 
-            buf.Replace("$$driver-attribute-syntax-param-name$$", param.Name);
-            buf.Replace("$$driver-attribute-syntax-param-type$$", this.GetParamType(param));
+            buf.Replace("$$Name$$", param.Name);
+            buf.Replace("$$Type$$", this.GetParamType(param));
             return (buf.ToString());
         }
 
@@ -421,8 +421,8 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         {
             StringBuilder buf = new StringBuilder(this.Template.IviCFunctionSyntaxParameterEntryLast);
 
-            buf.Replace("$$driver-attribute-syntax-param-name$$", param.Name);
-            buf.Replace("$$driver-attribute-syntax-param-type$$", this.GetParamType(param));
+            buf.Replace("$$Name$$", param.Name);
+            buf.Replace("$$Type$$", this.GetParamType(param));
             return (buf.ToString());
         }
 
@@ -434,9 +434,9 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         {
             StringBuilder buf = new StringBuilder(this.Template.IviCFunctionSyntaxType);
 
-            buf.Replace("$$driver-attribute-syntax-param-type-type$$", IviCTypeFormatter.GetCppName(param.Type, param.Direction));
-            buf.Replace("$$driver-attribute-syntax-param-type-ptr$$", IviCTypeFormatter.GetCppPointer(param));
-            buf.Replace("$$driver-attribute-syntax-param-type-arrayspec$$", IviCTypeFormatter.GetCppArray(param));
+            buf.Replace("$$DataType$$", IviCTypeFormatter.GetCppName(param.Type, param.Direction));
+            buf.Replace("$$Pointer$$", IviCTypeFormatter.GetCppPointer(param));
+            buf.Replace("$$Array$$", IviCTypeFormatter.GetCppArray(param));
             return (buf.ToString());
         }
 

@@ -6,7 +6,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
     internal static class IviComMethodAndPropertyHtmlTemplate
     {
         /// <summary>Placeholder of the parameter name.</summary>
-        public const string Tag_ParamName = "[param.Name]";
+        public const string Tag_ParamName = "$$Name$$";
 
         /// <summary>Placeholder of the parameter type.</summary>
         public const string Tag_ParamType = "[param.Type]";
@@ -15,7 +15,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         public const string Tag_ParamDirection = "[param.Direction]";
 
         /// <summary>Placeholder of the parameter description.</summary>
-        public const string Tag_ParamDescription = "[param.Description]";
+        public const string Tag_ParamDescription = "$$Summary$$";
 
         /// <summary>Placeholder of the name of the repeated capability a parameter selects.</summary>
         public const string Tag_ParamAssociatedRepCapName = "[param.RepCapName]";

@@ -357,7 +357,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         constructorsNode.Append(Template.IviNetClassMethods);
 
         // set method node link here
-        constructorsNode.Replace("<!--ClassMethodsInnerTable-->", tableValueText);
+        constructorsNode.Replace(Resources.TagClassMethodEntries, tableValueText);
         constructorsNode.Replace("<!--StringIviNetClassMethodsNode-->", Resources.IviNetClassConstructorsNodeText);
       }
       return(constructorsNode.ToString());
@@ -388,7 +388,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         methodsNode.Append(Template.IviNetClassMethods);
 
         // set method node link here
-        methodsNode.Replace("<!--ClassMethodsInnerTable-->", tableValueText);
+        methodsNode.Replace(Resources.TagClassMethodEntries, tableValueText);
         methodsNode.Replace("<!--StringIviNetClassMethodsNode-->", Resources.IviNetClassMethodsNodeText);
       }
       return(methodsNode.ToString());
@@ -523,9 +523,9 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         methodName = IviNetDriverNameFormatters.CSharpPageContent.GetName(method, false, true);
         summary = method.HelpSummary;
       }
-      htmlText.Replace("<!--ClassMethodName-->", methodName);
-      htmlText.Replace("<!--ClassMethodSummary-->", TextUtility.TextToHtmlAttribute(summary));
-      htmlText.Replace("<!--ClassMethodHtmlFileNameWithoutExtension-->", GetLink(method, isOverloaded));
+      htmlText.Replace(Resources.TagMethodName, methodName);
+      htmlText.Replace(Resources.TagMethodDescription, TextUtility.TextToHtmlAttribute(summary));
+      htmlText.Replace(Resources.TagMethodOverloadUsageLink, GetLink(method, isOverloaded));
       SetupMemberNameWithInterface(htmlText, method, isOverloaded);
 
       return(htmlText.ToString());
@@ -545,9 +545,9 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         methodName = IviNetDriverNameFormatters.CSharpPageContent.GetName(method, false, true);
         summary = method.HelpSummary;
       }
-      htmlText.Replace("<!--ClassConstructorName-->", methodName);
-      htmlText.Replace("<!--ClassConstructorSummary-->", TextUtility.TextToHtmlAttribute(summary));
-      htmlText.Replace("<!--ClassConstructorHtmlFileNameWithoutExtension-->", GetLink(method, isOverloaded));
+      htmlText.Replace("%%ConstructorName%%", methodName);
+      htmlText.Replace("%%ConstructorSummary%%", TextUtility.TextToHtmlAttribute(summary));
+      htmlText.Replace("%%ConstructorLink%%", GetLink(method, isOverloaded));
       return(htmlText.ToString());
     }
 
@@ -565,7 +565,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         if (parentType != null && !IsExcludedInterface(parentType))
           name = IviNetDriverNameFormatters.CSharpPageContent.GetName(parentType) + ".";
       }
-      htmlText.Replace("<!--ClassMemberNameWithInterface-->", name);
+      htmlText.Replace(Resources.TagOverloadedMethodImplementedInterfaceMemberNames, name);
     }
 
     private bool IsExcludedInterface(IviNetInterface type)
@@ -612,10 +612,10 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
           methodName = IviNetDriverNameFormatters.CSharpPageContent.GetName(method, false, true);
           summary = method.HelpSummary;
         }
-        htmlText.Replace("<!--ClassName-->", IviNetDriverNameFormatters.CSharpPageContent.GetName(parentCls));
-        htmlText.Replace("<!--ClassMethodName-->", methodName);
-        htmlText.Replace("<!--ClassMethodSummary-->", TextUtility.TextToHtmlAttribute(summary));
-        htmlText.Replace("<!--ClassMethodHtmlFileNameWithoutExtension-->", GetLink(method, isOverloaded));
+        htmlText.Replace(Resources.TagDocClassName, IviNetDriverNameFormatters.CSharpPageContent.GetName(parentCls));
+        htmlText.Replace(Resources.TagMethodName, methodName);
+        htmlText.Replace(Resources.TagMethodDescription, TextUtility.TextToHtmlAttribute(summary));
+        htmlText.Replace(Resources.TagMethodOverloadUsageLink, GetLink(method, isOverloaded));
         SetupMemberNameWithInterface(htmlText, method, isOverloaded);
         return(htmlText.ToString());
       }

@@ -34,19 +34,19 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         internal const string IviNetBaseInterfaceName = "<!--IviNetBaseInterfaceName-->";
 
         /// <summary>
-        /// Placeholder &lt;!--IviNetConstructorLink--&gt;.
+        /// Placeholder %%ConstructorLink%%.
         /// </summary>
-        internal const string IviNetConstructorLink = "<!--IviNetConstructorLink-->";
+        internal const string IviNetConstructorLink = "%%ConstructorLink%%";
 
         /// <summary>
-        /// Placeholder &lt;!--IviNetConstructorName--&gt;.
+        /// Placeholder %%ConstructorName%%.
         /// </summary>
-        internal const string IviNetConstructorName = "<!--IviNetConstructorName-->";
+        internal const string IviNetConstructorName = "%%ConstructorName%%";
 
         /// <summary>
-        /// Placeholder &lt;!--IviNetConstructorSummary--&gt;.
+        /// Placeholder %%ConstructorSummary%%.
         /// </summary>
-        internal const string IviNetConstructorSummary = "<!--IviNetConstructorSummary-->";
+        internal const string IviNetConstructorSummary = "%%ConstructorSummary%%";
 
         /// <summary>
         /// Placeholder &lt;!--IviNetConstructors--&gt;.
@@ -54,9 +54,9 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         internal const string IviNetConstructors = "<!--IviNetConstructors-->";
 
         /// <summary>
-        /// Placeholder &lt;!--IviNetConstructorsList--&gt;.
+        /// Placeholder %%StructConstructorList%%.
         /// </summary>
-        internal const string IviNetConstructorsList = "<!--IviNetConstructorsList-->";
+        internal const string IviNetConstructorsList = "%%StructConstructorList%%";
 
         /// <summary>
         /// Placeholder &lt;!--IviNetEventLink--&gt;.
@@ -84,9 +84,9 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         internal const string IviNetEvents = "<!--IviNetEvents-->";
 
         /// <summary>
-        /// Placeholder &lt;!--IviNetImplementedInterfaceCaption--&gt;.
+        /// Placeholder &lt;!--TagOverloadedMethodImplementedInterfaceMemberNames--&gt;.
         /// </summary>
-        internal const string IviNetImplementedInterfaceCaption = "<!--IviNetImplementedInterfaceCaption-->";
+        internal const string IviNetImplementedInterfaceCaption = "<!--TagOverloadedMethodImplementedInterfaceMemberNames-->";
 
         /// <summary>
         /// Placeholder &lt;!--IviNetInfo--&gt;.
@@ -94,24 +94,24 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         internal const string IviNetInfo = "<!--IviNetInfo-->";
 
         /// <summary>
-        /// Placeholder &lt;!--IviNetMethodLink--&gt;.
+        /// Placeholder &lt;!--TagMethodOverloadUsageLink--&gt;.
         /// </summary>
-        internal const string IviNetMethodLink = "<!--IviNetMethodLink-->";
+        internal const string IviNetMethodLink = "<!--TagMethodOverloadUsageLink-->";
 
         /// <summary>
-        /// Placeholder &lt;!--IviNetMethodList--&gt;.
+        /// Placeholder &lt;!--TagStructMethodEntries--&gt;.
         /// </summary>
-        internal const string IviNetMethodList = "<!--IviNetMethodList-->";
+        internal const string IviNetMethodList = "<!--TagStructMethodEntries-->";
 
         /// <summary>
-        /// Placeholder &lt;!--IviNetMethodName--&gt;.
+        /// Placeholder &lt;!--TagMethodName--&gt;.
         /// </summary>
-        internal const string IviNetMethodName = "<!--IviNetMethodName-->";
+        internal const string IviNetMethodName = "<!--TagMethodName-->";
 
         /// <summary>
-        /// Placeholder &lt;!--IviNetMethodSummary--&gt;.
+        /// Placeholder &lt;!--TagMethodDescription--&gt;.
         /// </summary>
-        internal const string IviNetMethodSummary = "<!--IviNetMethodSummary-->";
+        internal const string IviNetMethodSummary = "<!--TagMethodDescription-->";
 
         /// <summary>
         /// Placeholder &lt;!--IviNetMethods--&gt;.

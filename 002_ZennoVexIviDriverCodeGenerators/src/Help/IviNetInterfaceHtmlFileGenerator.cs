@@ -328,7 +328,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             if (methods.Length > 0)
             {
                 methodsPageInnerContent.Append(Template.IviNetInterfaceMethods);
-                methodsPageInnerContent.Replace("<INTERFACE_METHODS/>", methods);
+                methodsPageInnerContent.Replace(Resources.TagInterfaceMethodEntries, methods);
                 // Fills a marker inside the methods section template. It only applies when that
                 // section is emitted, so it stays inside the non-empty branch.
                 methodsPageInnerContent.Replace("//<INTERFACE_METHODS_CONTENTS_ADDED/>", Resources.InterfaceMethodsContentsAdded);
@@ -438,10 +438,10 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                 name = IviNetDriverNameFormatters.PageContent.GetName(method, false, true);
                 summary = method.HelpSummary;
             }
-            declareMethodContent.Replace("<METHOD_NAME/>", name);
+            declareMethodContent.Replace(Resources.TagMethodName, name);
             // The summary is converted with TextToHtmlAttribute, so it must not be null.
-            declareMethodContent.Replace("<METHOD_SUMMARY/>", summary.TextToHtmlAttribute());
-            declareMethodContent.Replace("<METHOD_LINK/>", GetLink(method, overloaded));
+            declareMethodContent.Replace(Resources.TagMethodDescription, summary.TextToHtmlAttribute());
+            declareMethodContent.Replace(Resources.TagMethodOverloadUsageLink, GetLink(method, overloaded));
             return declareMethodContent.ToString();
         }
 
@@ -485,10 +485,10 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                 name = IviNetDriverNameFormatters.PageContent.GetName(method, false, true);
                 summary = method.HelpSummary;
             }
-            declareInheritedMethodContent.Replace("<INTERFACE_NAME/>", IviNetDriverNameFormatters.PageContent.GetName(parentInterface));
-            declareInheritedMethodContent.Replace("<METHOD_NAME/>", name);
-            declareInheritedMethodContent.Replace("<METHOD_SUMMARY/>", summary.TextToHtmlAttribute());
-            declareInheritedMethodContent.Replace("<METHOD_LINK/>", GetLink(method, overloaded));
+            declareInheritedMethodContent.Replace(Resources.TagDocInterfaceName, IviNetDriverNameFormatters.PageContent.GetName(parentInterface));
+            declareInheritedMethodContent.Replace(Resources.TagMethodName, name);
+            declareInheritedMethodContent.Replace(Resources.TagMethodDescription, summary.TextToHtmlAttribute());
+            declareInheritedMethodContent.Replace(Resources.TagMethodOverloadUsageLink, GetLink(method, overloaded));
             return declareInheritedMethodContent.ToString();
         }
 
