@@ -26,7 +26,8 @@ namespace ZennoVex.Tests.Help
 
         private static string RunHelp(string project, string output)
         {
-            int exitCode = Tools.Run("xbuild", $"/nologo /p:ProjectFilePath=\"{project}\" /p:OutputFolderPath=\"{output}\" \"{Path.Combine(Tools.Root, "examples/IviComHelp.proj")}\"", out string log);
+            string example = Path.Combine(Tools.Root, "examples/IviComHelp.proj");
+            int exitCode = Tools.Run("xbuild", $"/nologo /p:ProjectFilePath=\"{project}\" /p:OutputFolderPath=\"{output}\" \"{example}\"", out string log);
             Assert.True(exitCode == 0, log);
             Assert.Contains("Help 3.0 NamespaceTopics XML files", log);
             return Path.Combine(output, "Html");
@@ -58,11 +59,17 @@ namespace ZennoVex.Tests.Help
             Driver other = IviComDriverFactory.CreateDriver("Volt7", "V7", "Volt", "Volt Inc", "Volt", true, "VOLT7", true,
                 LxiComplianceLevel.None, new string[0], string.Empty, string.Empty, false, false);
             var source = new IviComInterface { Name = "IVolt7Source", HelpSummary = "Source settings.", ParentTypeLibrary = other.IviCom.TypeLib };
-            source.Properties.Add(new IviComProperty { Name = "Level", HelpSummary = "Output level.", Type = IviComPrimitiveType.Double, Access = PropertyAccess.ReadWrite });
+            source.Properties.Add(new IviComProperty
+            {
+                Name = "Level", HelpSummary = "Output level.", Type = IviComPrimitiveType.Double, Access = PropertyAccess.ReadWrite
+            });
             other.IviCom.TypeLib.Interfaces.Add(source);
             // Its IVI-C library has an attribute: the attribute page shows the library's accessors with their parameters.
             var sourceBranch = new IviCBranchNode { Name = "Source", DisplayName = "Source" };
-            sourceBranch.Attributes.Add(new IviCAttribute { Name = "Level", DisplayName = "Level", Type = IviCPrimitiveType.Real64, HelpSummary = "Output level." });
+            sourceBranch.Attributes.Add(new IviCAttribute
+            {
+                Name = "Level", DisplayName = "Level", Type = IviCPrimitiveType.Real64, HelpSummary = "Output level."
+            });
             other.IviC.Library.RootNode.Branches.Add(sourceBranch);
             string otherProject = Path.Combine(dir, "Volt7.nimbus");
             File.WriteAllText(otherProject, other.SaveToXml());
@@ -100,7 +107,11 @@ namespace ZennoVex.Tests.Help
         public void MissingProjectFileFailsTheTask()
         {
             string missing = Path.Combine(Tools.TempDir(), "None.nimbus");
-            var task = new GenerateIviComDriverHelp { BuildEngine = new TestBuildEngine(), ProjectFilePath = missing, TemplateFilePath = Template, OutputFolderPath = Tools.TempDir(), Help3ContentPath = "Content" };
+            var task = new GenerateIviComDriverHelp
+            {
+                BuildEngine = new TestBuildEngine(), ProjectFilePath = missing, TemplateFilePath = Template, OutputFolderPath = Tools.TempDir(),
+                Help3ContentPath = "Content"
+            };
 
             var e = Assert.Throws<InvalidOperationException>(() => task.Execute());
             Assert.Contains(missing, e.Message);

@@ -24,10 +24,14 @@ namespace ZennoVex.Tests.Help
             Driver driver = IviNetDriverFactory.CreateDriver(project, "M1", "Acme", "Acme Instruments", "Acme",
                 LxiComplianceLevel.None, instrumentClasses, false, false);
             IviNetInterface root = driver.IviNet.Assembly.RootInterface;
-            IviNetMethod method = new IviNetMethod(member + "Measure", root, IviNetPrimitiveType.FromType(typeof(double))) { HelpSummary = "Measures the " + member + " signal." };
-            method.Parameters.Add(new IviNetParameter("count", IviNetPrimitiveType.FromType(typeof(int)), ParameterDirection.In, method) { HelpSummary = "Number of readings." });
+            IviNetType real = IviNetPrimitiveType.FromType(typeof(double));
+            IviNetMethod method = new IviNetMethod(member + "Measure", root, real) { HelpSummary = "Measures the " + member + " signal." };
+            method.Parameters.Add(new IviNetParameter("count", IviNetPrimitiveType.FromType(typeof(int)), ParameterDirection.In, method)
+            {
+                HelpSummary = "Number of readings."
+            });
             root.Methods.Add(method);
-            root.Properties.Add(new IviNetProperty(member + "Range", root, IviNetPrimitiveType.FromType(typeof(double)), PropertyAccess.ReadWrite) { HelpSummary = "The " + member + " range." });
+            root.Properties.Add(new IviNetProperty(member + "Range", root, real, PropertyAccess.ReadWrite) { HelpSummary = "The " + member + " range." });
             root.Events.Add(new IviNetEvent(member + "Overload", root, IviNetPrimitiveType.Object) { HelpSummary = "Raised on a " + member + " overload." });
             driver.IviNet.Assembly.RootClass.AddImplementedInterface(root, driver.IviNetTypeCache);
             return driver;
@@ -53,7 +57,11 @@ namespace ZennoVex.Tests.Help
             try
             {
                 string topics = Topics(first);
-                foreach (string text in new[] { "IDMM2030", "DMM2030", "VoltMeasure", "Measures the Volt signal.", "Number of readings.", "VoltRange", "The Volt range.", "VoltOverload", "Raised on a Volt overload." })
+                foreach (string text in new[]
+                {
+                    "IDMM2030", "DMM2030", "VoltMeasure", "Measures the Volt signal.", "Number of readings.", "VoltRange", "The Volt range.", "VoltOverload",
+                    "Raised on a Volt overload."
+                })
                 {
                     Assert.Contains(text, topics);
                 }
@@ -96,7 +104,10 @@ namespace ZennoVex.Tests.Help
             string project = Path.GetTempFileName();
             File.WriteAllText(project, Create("DMM2030", "Volt").SaveToXml());
             var engine = new TestBuildEngine();
-            var task = new GenerateIviNetDriverHelp { BuildEngine = engine, ProjectFilePath = project, TemplateFilePath = TemplatePath, OutputFolderPath = output, Help3ContentPath = "Help3" };
+            var task = new GenerateIviNetDriverHelp
+            {
+                BuildEngine = engine, ProjectFilePath = project, TemplateFilePath = TemplatePath, OutputFolderPath = output, Help3ContentPath = "Help3"
+            };
             try
             {
                 var error = Assert.Throws<TypeInitializationException>(() => task.Execute());

@@ -174,9 +174,10 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
 
         private static XDocument GetManifest(HelpProject project, bool help3ContentWillBeSigned)
         {
+            string packageFileName = GetPackageFileName(project, help3ContentWillBeSigned);
             XElement package = new XElement(Xhtml + "div", new XAttribute("class", "package"),
-                new XElement(Xhtml + "span", new XAttribute("class", "name"), Path.GetFileNameWithoutExtension(GetPackageFileName(project, help3ContentWillBeSigned))),
-                new XElement(Xhtml + "a", new XAttribute("class", "current-link"), new XAttribute("href", GetPackageFileName(project, help3ContentWillBeSigned)), GetPackageFileName(project, help3ContentWillBeSigned)));
+                new XElement(Xhtml + "span", new XAttribute("class", "name"), Path.GetFileNameWithoutExtension(packageFileName)),
+                new XElement(Xhtml + "a", new XAttribute("class", "current-link"), new XAttribute("href", packageFileName), packageFileName));
             return new XDocument(new XElement(Xhtml + "html",
                 new XElement(Xhtml + "head", new XElement(Xhtml + "title", project.Title ?? project.Name)),
                 new XElement(Xhtml + "body", new XAttribute("class", "vendor-book"),
