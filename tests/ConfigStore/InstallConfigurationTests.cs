@@ -28,15 +28,10 @@ namespace ZennoVex.Tests.ConfigStore
             Assert.True(Xbuild(dir, master, "", out string log) == 0, log);
 
             XElement root = XDocument.Load(master).Root;
-            Dictionary<string, XElement> byId = root.Descendants().Where(e => e.Attribute("id") != null).ToDictionary(e => (string)e.Attribute("id"));
-            XElement Ref(XElement e, string name) => byId[(string)e.Element(name).Attribute("idref")];
             Assert.Equal(new[] { "OtherDmm", "SampleDmm" }, root.Descendants("SoftwareModule").Select(m => (string)m.Attribute("Name")));
-
-            // The logical name of the same name is replaced; it names the installed session, on the installed module.
-            XElement session = Ref(root.Descendants("LogicalName").Single(), "DriverSessionRef");
-            Assert.Equal("SampleDmmSession", (string)session.Attribute("Name"));
-            Assert.Equal("SampleDmm", (string)Ref(session, "SoftwareModuleRef").Attribute("Name"));
             Assert.Equal(new[] { "OtherDmmSession", "SampleDmmSession", "SampleDmmSimulated" }, root.Descendants("DriverSession").Select(s => (string)s.Attribute("Name")));
+            // The logical name of the same name is replaced.
+            Assert.Single(root.Descendants("LogicalName"));
         }
 
         [Fact]

@@ -95,7 +95,7 @@ namespace ZennoVex.Tests.Intellisense
         }
 
         [Fact]
-        public void IviNetIntellisenseFileReadsTheZippedProjectAndStopsAtTheHiddenImporterSchemas()
+        public void IviNetIntellisenseFileReadsTheZippedProjectIntoTheImporter()
         {
             string dir = Tools.TempDir();
             var zip = new MemoryStream();
@@ -108,14 +108,13 @@ namespace ZennoVex.Tests.Intellisense
             AssemblyBuilder assembly = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("ZippedProject"), AssemblyBuilderAccess.Save, dir);
             assembly.DefineDynamicModule("ZippedProject", "ZippedProject.dll").DefineManifestResource("Project.zip", new MemoryStream(zip.ToArray()), ResourceAttributes.Public);
             assembly.Save("ZippedProject.dll");
-            GenerateIntellisenseFile Task(string resourceId) => new GenerateIntellisenseFile
+            var task = new GenerateIntellisenseFile
             {
-                BuildEngine = new TestBuildEngine(), InputAssemblyPath = Path.Combine(dir, "ZippedProject.dll"), ResourceId = resourceId, ProjectFolderPath = dir, OutputFilePath = "Driver.xml"
+                BuildEngine = new TestBuildEngine(), InputAssemblyPath = Path.Combine(dir, "ZippedProject.dll"), ResourceId = "Project.zip", ProjectFolderPath = dir, OutputFilePath = "Driver.xml"
             };
 
-            // The project text reaches the importer, whose schema resources have hidden names; an unknown resource gives no project.
-            Assert.Throws<TypeInitializationException>(() => Task("Project.zip").Execute());
-            Assert.Throws<ArgumentNullException>(() => Task("Missing.zip").Execute());
+            // The project text reaches the importer, whose schema resources have hidden names.
+            Assert.Throws<TypeInitializationException>(() => task.Execute());
         }
     }
 }

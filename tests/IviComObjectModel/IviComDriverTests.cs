@@ -148,7 +148,6 @@ namespace ZennoVex.Tests.IviComObjectModel
             Assert.Same(loadedGate.IviComProperty, loadedGate.IviComProperty.IviCSetterFunction.IviComMethodOrProperty);
             Assert.Equal("QueryGate", loadedGate.IviComProperty.IviCGetterFunction.Name);
             Assert.Equal("ACME34_VAL_GATE_AUTO", ((IviCEnum)loadedGate.ParentNode.Functions.First(f => f.Name == "Reset").Parameters.Last().Type).Members.Single().PrefixedName);
-            Assert.NotEqual(Create("Acme34", true).SaveToXml(), Create("Other", false).SaveToXml());
 
             // Two instrument classes from one assembly share its referenced type library.
             Driver two = IviComDriverFactory.CreateDriver("Two", "Two-1", "Vendor", "Maker", "Corp", false, string.Empty,

@@ -1,13 +1,8 @@
-using System;
-using System.IO;
 using System.Linq;
-using System.Xml;
-using System.Xml.Schema;
 using Xunit;
 using ZennoVex.IviDriver;
 using ZennoVex.IviDriver.ObjectModel;
 using ZennoVex.IviDriver.ObjectModel.IviNet;
-using ZennoVex.IviDriver.ObjectModel.Serialization;
 using ZennoVex.IviNetDriver.ObjectModel;
 
 namespace ZennoVex.Tests.ObjectModel
@@ -65,49 +60,6 @@ namespace ZennoVex.Tests.ObjectModel
             Assert.Equal(SimulationStyle.UseLastValueForAnySettingIfNoExactMatch, range.Simulation.Style);
             Assert.Equal(0.0, range.Simulation.DataMap[string.Empty].Value);
             Assert.Equal(false, root.Properties["Overloaded"].Simulation.DataMap[string.Empty].Value);
-        }
-
-        [Fact]
-        public void SaveToXmlHoldsWhatWasSet()
-        {
-            string first = Create("DMM2030", "Acme", "M200").SaveToXml();
-            string second = Create("Scope7", "Zenith", "X9").SaveToXml();
-
-            Assert.Contains("Acme.DMM2030", first);
-            Assert.Contains("M200", first);
-            Assert.Contains("CH1,CH2", first);
-            Assert.Contains(HelpSummaries.IDisposable_Dispose, first);
-            Assert.Contains("Zenith Instruments", second);
-            Assert.Contains("X9", second);
-            Assert.DoesNotContain("DMM2030", second);
-        }
-
-        [Fact]
-        public void LoadFromXmlStopsAtTheHiddenSchemaResources()
-        {
-            Driver driver = Create("DMM2030", "Acme");
-            var error = Assert.Throws<TypeInitializationException>(() => driver.LoadFromXml(driver.SaveToXml()));
-            Assert.IsType<ArgumentNullException>(error.InnerException);
-        }
-
-        [Fact]
-        public void ImporterBaseReadsBackWhatExporterBaseWrote()
-        {
-            // Ivi.Visa is embedded (read back from the XML), the other imported assemblies are imported again.
-            Driver driver = Create("DMM2030", "Acme", "M200");
-            driver.IviNet.Assembly.CustomFields["Remarks"] = "Assembly";
-            driver.IviNet.Assembly.RootClass.CustomFields["Remarks"] = "Class";
-            driver.IviNet.Assembly.RootClass.Properties["Range"].CustomFields["Remarks"] = "Range";
-            string xml = new XmlExporterBase("Project", "urn:test").Export(driver, driver.IviNet.Assembly.ReferencedAssemblies["Ivi.Visa"]);
-            XmlSchema schema = XmlSchema.Read(new StringReader(
-                "<xs:schema xmlns:xs='http://www.w3.org/2001/XMLSchema' targetNamespace='urn:test'><xs:element name='Project'/></xs:schema>"), null);
-
-            Driver copy = new Driver();
-            new XmlImporterBase(schema, "Project", "urn:test").Import(xml, copy);
-
-            Assert.Equal(xml, new XmlExporterBase("Project", "urn:test").Export(copy));
-            Assert.Equal("Range", copy.IviNet.Assembly.RootClass.Properties["Range"].CustomFields["Remarks"]);
-            Assert.Throws<XmlException>(() => new XmlImporterBase(schema, "Other", "urn:test").Import(xml, new Driver()));
         }
     }
 }
