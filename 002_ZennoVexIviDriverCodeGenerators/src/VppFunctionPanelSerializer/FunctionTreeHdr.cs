@@ -139,9 +139,6 @@ namespace ZennoVex.IviDriver.CodeGenerators.VppFunctionPanelSerializer
         // Writes the header with the counts known now; FinalSave writes it again with the offsets
         internal void Save(BinaryWriter writer)
         {
-            if (writer == null)
-                throw new ArgumentNullException("writer");
-
             m_headerSaveOffset = writer.BaseStream.Position;
             m_numNodes = (m_functionPanelFile.RootNode == null) ? 0 : m_functionPanelFile.GetAllNodes().Length;
             m_numUserDataTypes = m_functionPanelFile.UserDataTypes.Count;
@@ -151,9 +148,6 @@ namespace ZennoVex.IviDriver.CodeGenerators.VppFunctionPanelSerializer
         // Writes the auto-load list at the end, then rewrites the header in place
         internal void FinalSave(BinaryWriter writer)
         {
-            if (writer == null)
-                throw new ArgumentNullException("writer");
-
             m_autoLoadListOffset = 0;
             if (m_functionPanelFile.AutoLoadList.AutoLoadNames.Count > 0)
             {

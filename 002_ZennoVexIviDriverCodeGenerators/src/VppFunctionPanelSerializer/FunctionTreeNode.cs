@@ -169,9 +169,6 @@ namespace ZennoVex.IviDriver.CodeGenerators.VppFunctionPanelSerializer
         // Save to stream; a name longer than the field is cut to fit
         internal void Save(BinaryWriter writer)
         {
-            if (writer == null)
-                throw new ArgumentNullException("writer");
-
             ByteArrayConverter converter = new ByteArrayConverter(EndianFormat.BigEndian);
             writer.Write(converter.Int16ToByteArray((short)Level));
             writer.Write((byte)(int)Type);
