@@ -76,7 +76,11 @@ namespace ZennoVex.IviDriver.ObjectModel
                     Style = XmlModel.ReadEnum<RepeatedCapabilityStyle>(element, "Style"),
                     IsDynamic = (bool)element.Attribute("IsDynamic")
                 };
-                element.Elements(ns + "PhysicalNameList").Select(l => l.Value).ToList().ForEach(repeatedCapability.PhysicalNameLists.Add);
+                foreach (XElement list in element.Elements(ns + "PhysicalNameList"))
+                {
+                    repeatedCapability.PhysicalNameLists.Add(list.Value);
+                }
+
                 this.RepeatedCapabilities.Add(repeatedCapability);
             }
 
@@ -118,7 +122,12 @@ namespace ZennoVex.IviDriver.ObjectModel
                 this.Lxi.IviLxiSync = readClass(lxiSync);
             }
 
-            root.Elements(ns + "IviCom").ToList().ForEach(e => (this.IviCom = new IviComInfo(this)).ReadXml(e, ns));
+            foreach (XElement iviCom in root.Elements(ns + "IviCom"))
+            {
+                this.IviCom = new IviComInfo(this);
+                this.IviCom.ReadXml(iviCom, ns);
+            }
+
             foreach (XElement element in root.Elements(ns + "InstrumentClass").Where(e => null != e.Attribute("IviComInterface")))
             {
                 this.IviInstrumentClasses[(string)element.Attribute("Name")].IviComRootInterface = IviComXml.ReadInterfaceReference(element, this.IviCom.TypeLib);
@@ -129,7 +138,11 @@ namespace ZennoVex.IviDriver.ObjectModel
                 this.Lxi.IviLxiSync.IviComRootInterface = IviComXml.ReadInterfaceReference(lxiSync, this.IviCom.TypeLib);
             }
 
-            root.Elements(ns + "IviC").ToList().ForEach(e => (this.IviC = new IviCInfo(this)).ReadXml(e, ns));
+            foreach (XElement iviC in root.Elements(ns + "IviC"))
+            {
+                this.IviC = new IviCInfo(this);
+                this.IviC.ReadXml(iviC, ns);
+            }
         }
     }
 }

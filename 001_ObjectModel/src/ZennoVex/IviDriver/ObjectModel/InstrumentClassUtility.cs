@@ -145,8 +145,16 @@ namespace ZennoVex.IviDriver.ObjectModel
         private static IviNetInterface CloneInterface(IviNetInterface original, IviNetAssembly assembly)
         {
             IviNetInterface clone = new IviNetInterface { BaseName = original.BaseName, Namespace = assembly.DefaultNamespace, ParentAssembly = assembly, HelpSummary = original.HelpSummary };
-            original.BaseInterfaces.ToList().ForEach(clone.BaseInterfaces.Add);
-            original.Methods.Cast<IviNetTypeMember>().Concat(original.Properties).Concat(original.Events).ToList().ForEach(m => m.CreateImplementation(clone));
+            foreach (IviNetInterface baseInterface in original.BaseInterfaces)
+            {
+                clone.BaseInterfaces.Add(baseInterface);
+            }
+
+            foreach (IviNetTypeMember member in original.Methods.Cast<IviNetTypeMember>().Concat(original.Properties).Concat(original.Events))
+            {
+                member.CreateImplementation(clone);
+            }
+
             assembly.Interfaces.Add(clone);
             return clone;
         }

@@ -15,7 +15,10 @@ namespace ZennoVex.IviDriver.ObjectModel
         {
             foreach (IviCBranchNode branch in this.IviC.Library.RootNode.GetSubtree())
             {
-                branch.Attributes.Where(a => a.IsClassDriverAttribute).ToList().ForEach(a => branch.Attributes.Remove(a));
+                foreach (IviCAttribute attribute in branch.Attributes.Where(a => a.IsClassDriverAttribute).ToList())
+                {
+                    branch.Attributes.Remove(attribute);
+                }
             }
         }
     }

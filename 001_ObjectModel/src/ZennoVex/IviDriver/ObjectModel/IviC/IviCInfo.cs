@@ -157,7 +157,11 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
             }
 
             var enumType = new IviCEnum(typeName);
-            enumElement.Elements(ns + "Member").Select(ReadEnumMember).ToList().ForEach(enumType.Members.Add);
+            foreach (XElement member in enumElement.Elements(ns + "Member"))
+            {
+                enumType.Members.Add(ReadEnumMember(member));
+            }
+
             return enumType;
         }
 
@@ -217,8 +221,16 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
                 function.AssociatedRepeatedCapability = driver.RepeatedCapabilities[(string)e.Attribute("AssociatedRepeatedCapability")];
                 function.IviComMethodOrProperty = IviComXml.ReadMemberReference(e, driver.IviCom?.TypeLib);
                 function.ReturnValueType = ReadType(e, ns, "ReturnValueType");
-                e.Elements(ns + "IviCGetterFunctionOf").ToList().ForEach(g => ((IviComProperty)IviComXml.ReadMemberReference(g, driver.IviCom.TypeLib)).IviCGetterFunction = function);
-                e.Elements(ns + "IviCSetterFunctionOf").ToList().ForEach(s => ((IviComProperty)IviComXml.ReadMemberReference(s, driver.IviCom.TypeLib)).IviCSetterFunction = function);
+                foreach (XElement g in e.Elements(ns + "IviCGetterFunctionOf"))
+                {
+                    ((IviComProperty)IviComXml.ReadMemberReference(g, driver.IviCom.TypeLib)).IviCGetterFunction = function;
+                }
+
+                foreach (XElement s in e.Elements(ns + "IviCSetterFunctionOf"))
+                {
+                    ((IviComProperty)IviComXml.ReadMemberReference(s, driver.IviCom.TypeLib)).IviCSetterFunction = function;
+                }
+
                 foreach (XElement p in e.Elements(ns + "Parameter"))
                 {
                     function.Parameters.Add(new IviCFunctionParameter

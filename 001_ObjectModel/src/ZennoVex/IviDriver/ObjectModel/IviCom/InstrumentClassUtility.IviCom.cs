@@ -84,7 +84,11 @@ namespace ZennoVex.IviDriver.ObjectModel
             if (isCloningEnabled)
             {
                 IviComInterface clone = new IviComInterface { Name = classInterface.Name, HelpSummary = classInterface.HelpSummary, ParentTypeLibrary = typeLib, BaseInterface = classInterface.BaseInterface };
-                classInterface.Properties.Select(p => new IviComProperty { Name = p.Name, Access = p.Access, Type = p.Type }).ToList().ForEach(clone.Properties.Add);
+                foreach (IviComProperty property in classInterface.Properties)
+                {
+                    clone.Properties.Add(new IviComProperty { Name = property.Name, Access = property.Access, Type = property.Type });
+                }
+
                 typeLib.Interfaces.Add(clone);
                 classInterface = clone;
             }
@@ -153,7 +157,11 @@ namespace ZennoVex.IviDriver.ObjectModel
                 if (null == enumType)
                 {
                     enumType = new IviComEnum { Name = type.Name, ParentTypeLibrary = typeLib };
-                    Enum.GetNames(type).Select(n => new IviComEnumMember { Name = n, Value = Convert.ToInt32(Enum.Parse(type, n)) }).ToList().ForEach(enumType.Members.Add);
+                    foreach (string name in Enum.GetNames(type))
+                    {
+                        enumType.Members.Add(new IviComEnumMember { Name = name, Value = Convert.ToInt32(Enum.Parse(type, name)) });
+                    }
+
                     typeLib.Enums.Add(enumType);
                 }
 

@@ -73,7 +73,11 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
                 result.BaseName = type.IsGenericTypeDefinition && type.Name.Contains('`') ? type.Name.Substring(0, type.Name.IndexOf('`')) : type.Name;
                 result.Namespace = type.IsNested ? type.DeclaringType.FullName.Replace('+', '.') : type.Namespace;
                 result.IsImported = true;
-                type.GetGenericArguments().ToList().ForEach(a => result.GenericParameters.Add(new IviNetGenericParameter(a.Name)));
+                foreach (Type argument in type.GetGenericArguments())
+                {
+                    result.GenericParameters.Add(new IviNetGenericParameter(argument.Name));
+                }
+
                 return result;
             }
 

@@ -13,7 +13,10 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
         /// </summary>
         public IviNetClass(params string[] genericParameterNames)
         {
-            genericParameterNames.ToList().ForEach(n => this.GenericParameters.Add(new IviNetGenericParameter(n)));
+            foreach (string name in genericParameterNames)
+            {
+                this.GenericParameters.Add(new IviNetGenericParameter(name));
+            }
         }
 
         /// <summary>

@@ -1,7 +1,6 @@
 namespace ZennoVex.IviDriver.ObjectModel.IviNet
 {
     using System.Collections.Generic;
-    using System.Linq;
 
     /// <summary>
     /// A type of the IVI.NET object model: a type defined in an assembly, a primitive type, an array
@@ -144,7 +143,11 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
         internal static IviNetType MakeGenericType(IviNetType definition, IEnumerable<IviNetType> arguments)
         {
             IviNetType type = new IviNetType { GenericTypeDefinition = definition, ParentAssembly = definition.ParentAssembly, Namespace = definition.Namespace };
-            arguments.ToList().ForEach(type.GenericArguments.Add);
+            foreach (IviNetType argument in arguments)
+            {
+                type.GenericArguments.Add(argument);
+            }
+
             return type;
         }
     }

@@ -167,7 +167,11 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
                 type.IsImported = (bool?)typeElement.Attribute("IsImported") ?? false;
                 XmlModel.ReadCustomFields(typeElement, type.CustomFields);
                 type.ParentAssembly = assembly;
-                typeElement.Elements(this.ns + "GenericParameter").ToList().ForEach(p => type.GenericParameters.Add(new IviNetGenericParameter((string)p.Attribute("Name"))));
+                foreach (XElement parameter in typeElement.Elements(this.ns + "GenericParameter"))
+                {
+                    type.GenericParameters.Add(new IviNetGenericParameter((string)parameter.Attribute("Name")));
+                }
+
                 assembly.AddType(type);
                 this.types.Add(new KeyValuePair<IviNetType, XElement>(type, typeElement));
             }
@@ -195,7 +199,11 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
                 ((IviNetClass)type).BaseClass = (IviNetClass)this.ReadTypeReference(baseClass);
             }
 
-            element.Elements(this.ns + "BaseInterface").Select(this.ReadTypeReference).Cast<IviNetInterface>().ToList().ForEach(container.BaseInterfaces.Add);
+            foreach (XElement baseInterface in element.Elements(this.ns + "BaseInterface"))
+            {
+                container.BaseInterfaces.Add((IviNetInterface)this.ReadTypeReference(baseInterface));
+            }
+
             foreach (XElement member in element.Elements().Where(e => e.Name == this.ns + "Method" || e.Name == this.ns + "Property" || e.Name == this.ns + "Event"))
             {
                 this.members.Add(new KeyValuePair<IviNetTypeMember, XElement>(this.ReadMember(container, member), member));
