@@ -56,7 +56,7 @@ namespace ZennoVex.Nimbus.BuildTool
         /// <summary>
         /// The WiX platform name of the bitness: "x86" or "x64".
         /// </summary>
-        private protected string GetBitness(Bitness bitness)
+        internal string GetBitness(Bitness bitness)
         {
             return (bitness == Bitness.Bit64) ? "x64" : "x86";
         }
@@ -64,7 +64,7 @@ namespace ZennoVex.Nimbus.BuildTool
         /// <summary>
         /// The Win64 attribute, with its leading space, for a WiX component of the bitness.
         /// </summary>
-        private protected string GetWin64Attribute(Bitness bitness)
+        internal string GetWin64Attribute(Bitness bitness)
         {
             return (bitness == Bitness.Bit64) ? @" Win64=""yes""" : @" Win64=""no""";
         }
