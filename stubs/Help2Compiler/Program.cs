@@ -35,7 +35,8 @@ internal static class Program
         int errors = 0;
         Action<string, IXmlLineInfo, string> error = (file, at, text) =>
         {
-            log.AppendFormat("error HXC4001: {0} : error : {1}\r\n", extended ? string.Format("{0}({1},{2})", file, at.LineNumber, at.LinePosition) : file, text);
+            log.AppendFormat("error HXC4001: {0} : error : {1}\r\n",
+                extended ? string.Format("{0}({1},{2})", file, at.LineNumber, at.LinePosition) : file, text);
             errors++;
         };
         Action<string, string> warning = (file, text) =>

@@ -73,7 +73,8 @@ internal static class Program
     private static int Install(string mediaPath, bool silent)
     {
         XDocument media = XDocument.Load(mediaPath);
-        Func<XElement, string, string> span = (parent, name) => parent.Descendants().Where(e => e.Name.LocalName == "span" && (string)e.Attribute("class") == name).Select(e => e.Value.Trim()).FirstOrDefault();
+        Func<XElement, string, string> span = (parent, name) => parent.Descendants()
+            .Where(e => e.Name.LocalName == "span" && (string)e.Attribute("class") == name).Select(e => e.Value.Trim()).FirstOrDefault();
         XElement details = media.Descendants().First(e => (string)e.Attribute("class") == "details");
         string catalog = Path.Combine(Library, span(details, "product"), span(details, "locale"));
         if (!Directory.Exists(catalog))

@@ -29,7 +29,8 @@ namespace Ivi.ConfigServer.Interop
                 string location = Environment.GetEnvironmentVariable(MasterLocationVariable);
                 if (string.IsNullOrEmpty(location))
                 {
-                    throw new InvalidOperationException("The master configuration store location is not set (environment variable " + MasterLocationVariable + ").");
+                    throw new InvalidOperationException("The master configuration store location is not set (environment variable "
+                        + MasterLocationVariable + ").");
                 }
                 return location;
             }

@@ -66,8 +66,10 @@ namespace Microsoft.Cci
     {
         private readonly NameTable nameTable = new NameTable();
         private readonly InternFactory internFactory = new InternFactory();
-        private readonly Dictionary<string, MutableCodeModel.Assembly> unitsByPath = new Dictionary<string, MutableCodeModel.Assembly>(StringComparer.OrdinalIgnoreCase);
-        private readonly Dictionary<string, MutableCodeModel.Assembly> unitsByName = new Dictionary<string, MutableCodeModel.Assembly>(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<string, MutableCodeModel.Assembly> unitsByPath =
+            new Dictionary<string, MutableCodeModel.Assembly>(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<string, MutableCodeModel.Assembly> unitsByName =
+            new Dictionary<string, MutableCodeModel.Assembly>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<object, object> wrappers = new Dictionary<object, object>(new IdentityComparer());
         private readonly List<PdbReader> pdbReaders = new List<PdbReader>();
         private readonly HostAssemblyResolver resolver;
@@ -304,7 +306,8 @@ namespace Microsoft.Cci
         {
             private readonly object instance;
             internal InstanceKey(object instance) { this.instance = instance; }
-            public override bool Equals(object obj) { InstanceKey other = obj as InstanceKey; return other != null && ReferenceEquals(other.instance, this.instance); }
+            public override bool Equals(object obj) { InstanceKey other = obj as InstanceKey; return other != null
+                && ReferenceEquals(other.instance, this.instance); }
             public override int GetHashCode() { return RuntimeHelpers.GetHashCode(this.instance) ^ 0x5a5a; }
         }
 

@@ -117,9 +117,11 @@ namespace Microsoft.Cci
             }
         }
 
-        public void AddExceptionHandlerInformation(HandlerKind kind, ITypeReference exceptionType, ILGeneratorLabel tryStart, ILGeneratorLabel tryEnd, ILGeneratorLabel handlerStart, ILGeneratorLabel handlerEnd, ILGeneratorLabel filterDecisionStart)
+        public void AddExceptionHandlerInformation(HandlerKind kind, ITypeReference exceptionType, ILGeneratorLabel tryStart, ILGeneratorLabel tryEnd,
+            ILGeneratorLabel handlerStart, ILGeneratorLabel handlerEnd, ILGeneratorLabel filterDecisionStart)
         {
-            this.handlers.Add(new Handler { Kind = kind, ExceptionType = exceptionType, TryStart = tryStart, TryEnd = tryEnd, HandlerStart = handlerStart, HandlerEnd = handlerEnd, FilterStart = filterDecisionStart });
+            this.handlers.Add(new Handler { Kind = kind, ExceptionType = exceptionType, TryStart = tryStart, TryEnd = tryEnd, HandlerStart = handlerStart,
+                HandlerEnd = handlerEnd, FilterStart = filterDecisionStart });
         }
 
         /// <summary>The label lands on the next emitted instruction; marking it again moves it.</summary>
@@ -212,7 +214,8 @@ namespace Microsoft.Cci
                 this.SequencePoints.Add(Tuple.Create(instruction, location));
             }
             this.Instructions.Add(instruction);
-            this.Emitted.Add(new Operation { OperationCode = operationCode, Value = value, Offset = this.offset, Location = this.pendingLocation ?? SourceDummy.PrimarySourceLocation });
+            this.Emitted.Add(new Operation { OperationCode = operationCode, Value = value, Offset = this.offset,
+                Location = this.pendingLocation ?? SourceDummy.PrimarySourceLocation });
             this.pendingLocation = null;
             this.offset += SizeOf(instruction.OpCode, operand);
         }
@@ -408,7 +411,8 @@ namespace Microsoft.Cci
     {
         private readonly ILGenerator generator;
 
-        public ILGeneratorMethodBody(ILGenerator generator, bool localsAreZeroed, uint maxStack, IMethodDefinition methodDefinition, IEnumerable<ILocalDefinition> localVariables, IEnumerable<ITypeDefinition> privateHelperTypes)
+        public ILGeneratorMethodBody(ILGenerator generator, bool localsAreZeroed, uint maxStack, IMethodDefinition methodDefinition,
+            IEnumerable<ILocalDefinition> localVariables, IEnumerable<ITypeDefinition> privateHelperTypes)
         {
             this.generator = generator;
             this.LocalsAreZeroed = localsAreZeroed;
@@ -429,7 +433,8 @@ namespace Microsoft.Cci
         {
             ModuleDefinition module = method.Module;
             List<ILocalDefinition> locals = this.LocalVariables.ToList();
-            List<VariableDefinition> variables = locals.Select(l => new VariableDefinition(module.ImportReference(Cecil.TypeOf(((LocalDefinition)l).Type)))).ToList();
+            List<VariableDefinition> variables =
+                locals.Select(l => new VariableDefinition(module.ImportReference(Cecil.TypeOf(((LocalDefinition)l).Type)))).ToList();
             List<ExceptionHandler> handlers = this.generator.Finish(variables, locals);
 
             // Read the old debug information before the body changes under it.

@@ -43,11 +43,13 @@ namespace Microsoft.Cci.Immutable
         /// names are the namespace parts followed by the type name. The type is looked up in the given assembly
         /// (following type forwarders); one that is not there stays an unresolved reference.
         /// </summary>
-        public INamespaceTypeReference CreateReference(IAssemblyReference assemblyReference, bool isValueType, ushort genericParameterCount, PrimitiveTypeCode typeCode, params string[] names)
+        public INamespaceTypeReference CreateReference(IAssemblyReference assemblyReference, bool isValueType, ushort genericParameterCount,
+            PrimitiveTypeCode typeCode, params string[] names)
         {
             string ns = string.Join(".", names.Take(names.Length - 1));
             string name = names[names.Length - 1] + (genericParameterCount > 0 ? "`" + genericParameterCount : string.Empty);
-            MutableCodeModel.Assembly assembly = (assemblyReference as MutableCodeModel.Assembly) ?? (assemblyReference.ResolvedUnit as MutableCodeModel.Assembly);
+            MutableCodeModel.Assembly assembly = (assemblyReference as MutableCodeModel.Assembly)
+                ?? (assemblyReference.ResolvedUnit as MutableCodeModel.Assembly);
             string key = (assembly == null ? assemblyReference.Name.Value : assembly.Definition.FullName) + "|" + ns + "." + name;
             INamespaceTypeReference result;
             if (this.references.TryGetValue(key, out result))

@@ -102,38 +102,45 @@ namespace Microsoft.Cci
         ITypeDefinition ITypeReference.ResolvedType { get { return this.ResolvedType; } }
         public uint InternedKey { get { return Cecil.KeyOf(this.Reference); } }
         public bool IsEnum { get { TypeDefinition d = this.Definition ?? this.Reference.Resolve(); return d != null && d.IsEnum; } }
-        public bool IsValueType { get { TypeDefinition d = this.Definition ?? this.Reference.Resolve(); return d != null ? d.IsValueType : this.Reference.IsValueType; } }
+        public bool IsValueType { get { TypeDefinition d = this.Definition ?? this.Reference.Resolve();
+            return d != null ? d.IsValueType : this.Reference.IsValueType; } }
         public IName Name { get { return this.host.NameFor(this.Reference.Name); } }
         public IEnumerable<ILocation> Locations { get { return Enumerable<ILocation>.Empty; } }
 
         public IEnumerable<ICustomAttribute> Attributes
         {
-            get { return this.Definition == null ? Enumerable<ICustomAttribute>.Empty : this.Definition.CustomAttributes.Select(a => (ICustomAttribute)this.host.Wrap(a)).ToList(); }
+            get { return this.Definition == null ? Enumerable<ICustomAttribute>.Empty
+                : this.Definition.CustomAttributes.Select(a => (ICustomAttribute)this.host.Wrap(a)).ToList(); }
         }
 
         public IEnumerable<ITypeReference> Interfaces
         {
-            get { return this.Definition == null ? Enumerable<ITypeReference>.Empty : this.Definition.Interfaces.Select(i => this.host.Wrap(i.InterfaceType)).ToList(); }
+            get { return this.Definition == null ? Enumerable<ITypeReference>.Empty
+                : this.Definition.Interfaces.Select(i => this.host.Wrap(i.InterfaceType)).ToList(); }
         }
 
         public IEnumerable<IEventDefinition> Events
         {
-            get { return this.Definition == null ? Enumerable<IEventDefinition>.Empty : this.Definition.Events.Select(e => (IEventDefinition)this.host.Wrap(e)).ToList(); }
+            get { return this.Definition == null ? Enumerable<IEventDefinition>.Empty
+                : this.Definition.Events.Select(e => (IEventDefinition)this.host.Wrap(e)).ToList(); }
         }
 
         public IEnumerable<IPropertyDefinition> Properties
         {
-            get { return this.Definition == null ? Enumerable<IPropertyDefinition>.Empty : this.Definition.Properties.Select(p => (IPropertyDefinition)this.host.Wrap(p)).ToList(); }
+            get { return this.Definition == null ? Enumerable<IPropertyDefinition>.Empty
+                : this.Definition.Properties.Select(p => (IPropertyDefinition)this.host.Wrap(p)).ToList(); }
         }
 
         internal IEnumerable<MutableCodeModel.MethodDefinition> Methods
         {
-            get { return this.Definition == null ? Enumerable<MutableCodeModel.MethodDefinition>.Empty : this.Definition.Methods.Select(m => this.host.Wrap(m)).ToList(); }
+            get { return this.Definition == null ? Enumerable<MutableCodeModel.MethodDefinition>.Empty
+                : this.Definition.Methods.Select(m => this.host.Wrap(m)).ToList(); }
         }
 
         internal IEnumerable<TypeWrapper> NestedTypes
         {
-            get { return this.Definition == null ? Enumerable<TypeWrapper>.Empty : this.Definition.NestedTypes.Select(t => this.host.WrapDefinition(t)).ToList(); }
+            get { return this.Definition == null ? Enumerable<TypeWrapper>.Empty
+                : this.Definition.NestedTypes.Select(t => this.host.WrapDefinition(t)).ToList(); }
         }
 
         internal ITypeReference BaseType
@@ -225,7 +232,8 @@ namespace Microsoft.Cci
             get
             {
                 FieldDefinition definition = this.Reference as FieldDefinition;
-                return definition == null ? Enumerable<ICustomAttribute>.Empty : definition.CustomAttributes.Select(a => (ICustomAttribute)this.host.Wrap(a)).ToList();
+                return definition == null ? Enumerable<ICustomAttribute>.Empty
+                    : definition.CustomAttributes.Select(a => (ICustomAttribute)this.host.Wrap(a)).ToList();
             }
         }
 
@@ -272,7 +280,8 @@ namespace Microsoft.Cci
         public bool IsModified { get { return this.Parameter.ParameterType is IModifierType; } }
         public bool IsOut { get { return this.Parameter.IsOut; } }
         public IName Name { get { return this.host.NameFor(this.Parameter.Name ?? string.Empty); } }
-        public IEnumerable<ICustomAttribute> Attributes { get { return this.Parameter.CustomAttributes.Select(a => (ICustomAttribute)this.host.Wrap(a)).ToList(); } }
+        public IEnumerable<ICustomAttribute> Attributes { get { return this.Parameter.CustomAttributes
+            .Select(a => (ICustomAttribute)this.host.Wrap(a)).ToList(); } }
         public IEnumerable<ILocation> Locations { get { return Enumerable<ILocation>.Empty; } }
     }
 

@@ -205,7 +205,8 @@ namespace Microsoft.Cci.MutableCodeModel
         /// <summary>Attributes added to the list since it was read, to be written into the module.</summary>
         internal IEnumerable<CustomAttribute> AddedAttributes
         {
-            get { return this.attributes == null ? Enumerable<CustomAttribute>.Empty : this.attributes.OfType<CustomAttribute>().Where(a => a.Attribute == null).ToList(); }
+            get { return this.attributes == null ? Enumerable<CustomAttribute>.Empty
+                : this.attributes.OfType<CustomAttribute>().Where(a => a.Attribute == null).ToList(); }
         }
 
         public override string ToString() { return MemberHelper.GetMemberSignature(this, NameFormattingOptions.None); }
@@ -266,7 +267,8 @@ namespace Microsoft.Cci.MutableCodeModel
         public bool IsConstructor { get { return this.Definition.IsConstructor && !this.Definition.IsStatic; } }
         public bool IsStaticConstructor { get { return this.Definition.IsConstructor && this.Definition.IsStatic; } }
         public ITypeDefinition Container { get { return this.ContainingTypeDefinition; } }
-        public IEnumerable<IParameterDefinition> Parameters { get { return this.Definition.Parameters.Select(p => (IParameterDefinition)this.Host.Wrap(p)).ToList(); } }
+        public IEnumerable<IParameterDefinition> Parameters { get { return this.Definition.Parameters
+            .Select(p => (IParameterDefinition)this.Host.Wrap(p)).ToList(); } }
     }
 
     public class CustomAttribute : ICustomAttribute
@@ -325,14 +327,16 @@ namespace Microsoft.Cci.MutableCodeModel
 
         public List<ICustomAttribute> AssemblyAttributes
         {
-            get { return this.assemblyAttributes ?? (this.assemblyAttributes = this.Definition.CustomAttributes.Select(a => (ICustomAttribute)this.host.Wrap(a)).ToList()); }
+            get { return this.assemblyAttributes
+                ?? (this.assemblyAttributes = this.Definition.CustomAttributes.Select(a => (ICustomAttribute)this.host.Wrap(a)).ToList()); }
         }
 
         IEnumerable<ICustomAttribute> IAssembly.AssemblyAttributes { get { return this.AssemblyAttributes; } }
 
         internal IEnumerable<CustomAttribute> AddedAttributes
         {
-            get { return this.assemblyAttributes == null ? Enumerable<CustomAttribute>.Empty : this.assemblyAttributes.OfType<CustomAttribute>().Where(a => a.Attribute == null).ToList(); }
+            get { return this.assemblyAttributes == null ? Enumerable<CustomAttribute>.Empty
+                : this.assemblyAttributes.OfType<CustomAttribute>().Where(a => a.Attribute == null).ToList(); }
         }
 
         public IName Name { get { return this.host.NameFor(this.Definition.Name.Name); } }

@@ -178,7 +178,8 @@ namespace Microsoft.Cci
             Write((MutableCodeModel.Assembly)module, stream, null);
         }
 
-        public static void WritePeToStream(IModule module, IMetadataHost host, Stream stream, PdbReader sourceLocationProvider, ILGenerator.LocalScopeProvider localScopeProvider, PdbWriter pdbWriter)
+        public static void WritePeToStream(IModule module, IMetadataHost host, Stream stream, PdbReader sourceLocationProvider,
+            ILGenerator.LocalScopeProvider localScopeProvider, PdbWriter pdbWriter)
         {
             Write((MutableCodeModel.Assembly)module, stream, pdbWriter);
         }

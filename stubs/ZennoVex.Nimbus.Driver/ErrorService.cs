@@ -32,7 +32,8 @@ namespace ZennoVex.Nimbus
 
         public static Exception OperationNotSupportedForModel(string typeName, string memberName, string model)
         {
-            return new NotSupportedException(string.Format(CultureInfo.InvariantCulture, "{0}.{1} is not supported by the instrument model {2}.", typeName, memberName, model));
+            return new NotSupportedException(string.Format(CultureInfo.InvariantCulture,
+                "{0}.{1} is not supported by the instrument model {2}.", typeName, memberName, model));
         }
     }
 }

@@ -12,7 +12,8 @@ using System.Text.RegularExpressions;
 
 internal static class Program
 {
-    private static readonly Regex Link = new Regex(@"(?:href|src)\s*=\s*""(?<t>[^""]*)""|<param\s+name=""Local""\s+value=""(?<t>[^""]*)""", RegexOptions.IgnoreCase);
+    private static readonly Regex Link = new Regex(@"(?:href|src)\s*=\s*""(?<t>[^""]*)""|<param\s+name=""Local""\s+value=""(?<t>[^""]*)""",
+        RegexOptions.IgnoreCase);
 
     private static int Main(string[] args)
     {

@@ -44,7 +44,8 @@ internal static class Program
         // Store names are case-insensitive on Windows; Mono keeps each store in a folder named as given.
         StoreName storeName;
         string name = options.ContainsKey("/s") ? options["/s"] : "My";
-        var store = Enum.TryParse(name, true, out storeName) ? new X509Store(storeName, StoreLocation.CurrentUser) : new X509Store(name, StoreLocation.CurrentUser);
+        var store = Enum.TryParse(name, true, out storeName) ? new X509Store(storeName, StoreLocation.CurrentUser)
+            : new X509Store(name, StoreLocation.CurrentUser);
         store.Open(OpenFlags.ReadOnly);
         X509Certificate2Collection found = store.Certificates.Find(X509FindType.FindByThumbprint, thumbprint, false);
         store.Close();

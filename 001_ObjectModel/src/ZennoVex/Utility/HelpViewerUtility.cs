@@ -64,7 +64,8 @@ namespace ZennoVex.Utility
         /// locale, the folder that holds the packages and the book's title. On failure the
         /// message tells why.
         /// </summary>
-        public static bool ParseHelp3MediaSource(string mediaSourcePath, out string devLibName, out string locLibName, out string attachPath, out string progressWindowTitle, out string message)
+        public static bool ParseHelp3MediaSource(string mediaSourcePath, out string devLibName, out string locLibName, out string attachPath,
+            out string progressWindowTitle, out string message)
         {
             devLibName = locLibName = attachPath = progressWindowTitle = message = null;
             try

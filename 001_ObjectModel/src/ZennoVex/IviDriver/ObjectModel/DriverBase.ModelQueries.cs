@@ -137,7 +137,8 @@ namespace ZennoVex.IviDriver.ObjectModel
         /// <summary>
         /// Returns the commands that read and write a property of the model; empty commands when none are given.
         /// </summary>
-        public PropertyInstrumentCommandInfo GetEffectivePropertyInstrumentCommand(ModelSpecificCollection<PropertyInstrumentCommandInfo> commandMap, string model)
+        public PropertyInstrumentCommandInfo GetEffectivePropertyInstrumentCommand(ModelSpecificCollection<PropertyInstrumentCommandInfo> commandMap,
+            string model)
         {
             return this.GetEffectiveEntry(commandMap, model) ?? new PropertyInstrumentCommandInfo(string.Empty, string.Empty);
         }

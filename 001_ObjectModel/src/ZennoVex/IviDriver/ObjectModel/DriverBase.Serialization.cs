@@ -25,7 +25,8 @@ namespace ZennoVex.IviDriver.ObjectModel
                 XmlModel.Attribute("DefaultInstrumentModel", this.DefaultInstrumentModel),
                 XmlModel.Attribute("DriverVendor", this.DriverVendor),
                 XmlModel.Attribute("InstrumentManufacturer", this.InstrumentManufacturer));
-            root.Add(this.InstrumentFamilies.Select(f => new XElement(ns + "InstrumentFamily", new XAttribute("Name", f.Name), f.Models.Select(m => new XElement(ns + "Model", m)))));
+            root.Add(this.InstrumentFamilies.Select(f => new XElement(ns + "InstrumentFamily", new XAttribute("Name", f.Name),
+                f.Models.Select(m => new XElement(ns + "Model", m)))));
             root.Add(this.RepeatedCapabilities.Select(r => new XElement(
                 ns + "RepeatedCapability",
                 new XAttribute("Name", r.Name),
@@ -41,7 +42,8 @@ namespace ZennoVex.IviDriver.ObjectModel
                 null == c.IviNetRootInterface ? null : IviNetXmlWriter.WriteTypeReference(ns + "IviNetRootInterface", c.IviNetRootInterface));
             if (null != this.Lxi)
             {
-                root.Add(new XElement(ns + "Lxi", new XAttribute("ComplianceLevel", this.Lxi.ComplianceLevel), null == this.Lxi.IviLxiSync ? null : writeClass(this.Lxi.IviLxiSync)));
+                root.Add(new XElement(ns + "Lxi", new XAttribute("ComplianceLevel", this.Lxi.ComplianceLevel),
+                    null == this.Lxi.IviLxiSync ? null : writeClass(this.Lxi.IviLxiSync)));
             }
 
             if (null != this.IviNet)
@@ -66,7 +68,8 @@ namespace ZennoVex.IviDriver.ObjectModel
             this.InstrumentManufacturer = (string)root.Attribute("InstrumentManufacturer");
             foreach (XElement family in root.Elements(ns + "InstrumentFamily"))
             {
-                this.InstrumentFamilies.Add(new InstrumentFamily((string)family.Attribute("Name"), family.Elements(ns + "Model").Select(m => m.Value).ToArray()));
+                this.InstrumentFamilies.Add(new InstrumentFamily((string)family.Attribute("Name"),
+                    family.Elements(ns + "Model").Select(m => m.Value).ToArray()));
             }
 
             foreach (XElement element in root.Elements(ns + "RepeatedCapability"))
@@ -130,7 +133,8 @@ namespace ZennoVex.IviDriver.ObjectModel
 
             foreach (XElement element in root.Elements(ns + "InstrumentClass").Where(e => null != e.Attribute("IviComInterface")))
             {
-                this.IviInstrumentClasses[(string)element.Attribute("Name")].IviComRootInterface = IviComXml.ReadInterfaceReference(element, this.IviCom.TypeLib);
+                this.IviInstrumentClasses[(string)element.Attribute("Name")].IviComRootInterface = IviComXml.ReadInterfaceReference(element,
+                    this.IviCom.TypeLib);
             }
 
             if (null != lxiSync?.Attribute("IviComInterface"))

@@ -28,14 +28,16 @@ namespace ZennoVex.IviDriver.ObjectModel
                 IviNetAssembly inherentAssembly = assembly.ReferencedAssemblies[InherentTypes.AssemblyName];
                 if (null == inherentAssembly)
                 {
-                    inherentAssembly = new IviNetAssembly(null) { Name = InherentTypes.AssemblyName, DefaultNamespace = InherentTypes.AssemblyName, IsImported = true };
+                    inherentAssembly = new IviNetAssembly(null) { Name = InherentTypes.AssemblyName, DefaultNamespace = InherentTypes.AssemblyName,
+                        IsImported = true };
                     assembly.ReferencedAssemblies.Add(inherentAssembly);
                 }
 
                 IviNetInterface driverInterface = inherentAssembly.Interfaces[InherentTypes.DriverInterfaceName];
                 if (null == driverInterface)
                 {
-                    driverInterface = new IviNetInterface { BaseName = InherentTypes.DriverInterfaceName, Namespace = InherentTypes.AssemblyName, ParentAssembly = inherentAssembly, IsImported = true };
+                    driverInterface = new IviNetInterface { BaseName = InherentTypes.DriverInterfaceName, Namespace = InherentTypes.AssemblyName,
+                        ParentAssembly = inherentAssembly, IsImported = true };
                     driverInterface.BaseInterfaces.Add(FindReferencedInterface(assembly, typeof(IDisposable)));
                     inherentAssembly.Interfaces.Add(driverInterface);
                     inherentAssembly.RootInterface = driverInterface;
@@ -73,7 +75,8 @@ namespace ZennoVex.IviDriver.ObjectModel
         /// the driver gets its own copy of that interface. The driver's main class implements the interface
         /// and, when deriveRootInterface is true, the root interface derives from it.
         /// </summary>
-        public static void AddInstrumentClass(DriverBase driver, string instrumentClassName, DriverTypes driverTypes, bool deriveRootInterface, bool isCloningEnabled)
+        public static void AddInstrumentClass(DriverBase driver, string instrumentClassName, DriverTypes driverTypes, bool deriveRootInterface,
+            bool isCloningEnabled)
         {
             if (null != driver.IviNet && null == driver.IviInstrumentClasses[instrumentClassName])
             {
@@ -86,7 +89,8 @@ namespace ZennoVex.IviDriver.ObjectModel
         /// <summary>
         /// The IVI.NET part of <see cref="AddInstrumentClass"/>: returns the class, which the driver's main class implements.
         /// </summary>
-        private static IviInstrumentClassInfo ImportInstrumentClass(DriverBase driver, string instrumentClassName, bool deriveRootInterface, bool isCloningEnabled)
+        private static IviInstrumentClassInfo ImportInstrumentClass(DriverBase driver, string instrumentClassName, bool deriveRootInterface,
+            bool isCloningEnabled)
         {
             IviNetAssembly assembly = driver.IviNet.Assembly;
             string interfaceName = 'I' + instrumentClassName;
@@ -97,7 +101,8 @@ namespace ZennoVex.IviDriver.ObjectModel
                     .FirstOrDefault(a => !a.IsDynamic && a.GetExportedTypes().Any(t => t.IsInterface && t.Name == interfaceName));
                 if (null == definingAssembly)
                 {
-                    throw new ArgumentException("No loaded assembly defines the IVI.NET interface of the instrument class " + instrumentClassName + ".", "instrumentClassName");
+                    throw new ArgumentException("No loaded assembly defines the IVI.NET interface of the instrument class " + instrumentClassName + ".",
+                        "instrumentClassName");
                 }
 
                 IviNetAssembly imported = IviNetAssemblyImporter.ImportAssembly(definingAssembly, false);
@@ -130,12 +135,14 @@ namespace ZennoVex.IviDriver.ObjectModel
         /// <summary>
         /// IVI-COM and IVI-C part of <see cref="SetLxiComplianceLevel"/>.
         /// </summary>
-        static partial void SetIviComLxiComplianceLevel(DriverBase driver, DriverTypes driverTypes, LxiComplianceLevel lxiComplianceLevel, bool isCloningEnabled);
+        static partial void SetIviComLxiComplianceLevel(DriverBase driver, DriverTypes driverTypes, LxiComplianceLevel lxiComplianceLevel,
+            bool isCloningEnabled);
 
         /// <summary>
         /// IVI-COM and IVI-C part of <see cref="AddInstrumentClass"/>.
         /// </summary>
-        static partial void AddIviComInstrumentClass(DriverBase driver, string instrumentClassName, DriverTypes driverTypes, bool deriveRootInterface, bool isCloningEnabled);
+        static partial void AddIviComInstrumentClass(DriverBase driver, string instrumentClassName, DriverTypes driverTypes, bool deriveRootInterface,
+            bool isCloningEnabled);
 
         private static IviNetInterface FindReferencedInterface(IviNetAssembly assembly, Type type)
         {
@@ -144,7 +151,8 @@ namespace ZennoVex.IviDriver.ObjectModel
 
         private static IviNetInterface CloneInterface(IviNetInterface original, IviNetAssembly assembly)
         {
-            IviNetInterface clone = new IviNetInterface { BaseName = original.BaseName, Namespace = assembly.DefaultNamespace, ParentAssembly = assembly, HelpSummary = original.HelpSummary };
+            IviNetInterface clone = new IviNetInterface { BaseName = original.BaseName, Namespace = assembly.DefaultNamespace, ParentAssembly = assembly,
+                HelpSummary = original.HelpSummary };
             foreach (IviNetInterface baseInterface in original.BaseInterfaces)
             {
                 clone.BaseInterfaces.Add(baseInterface);

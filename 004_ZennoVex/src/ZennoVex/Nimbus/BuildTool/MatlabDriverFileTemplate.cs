@@ -13,7 +13,8 @@ namespace ZennoVex.Nimbus.BuildTool
             {
                 if (object.ReferenceEquals(resourceMan, null))
                 {
-                    resourceMan = new global::System.Resources.ResourceManager("ZennoVex.Nimbus.BuildTool.MatlabDriverFileTemplate", typeof(MatlabDriverFileTemplate).Assembly);
+                    resourceMan = new global::System.Resources.ResourceManager("ZennoVex.Nimbus.BuildTool.MatlabDriverFileTemplate",
+                        typeof(MatlabDriverFileTemplate).Assembly);
                 }
                 return resourceMan;
             }

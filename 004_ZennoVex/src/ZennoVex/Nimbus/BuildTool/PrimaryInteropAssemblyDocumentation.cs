@@ -53,7 +53,8 @@ namespace ZennoVex.Nimbus.BuildTool
         /// </summary>
         public static string GetPropertySetterParametersSignature(IviComProperty property)
         {
-            return FormatSignature(GetIndexParameterTypeIds(property).Concat(new[] { GetParameterTypeId(property.Type, property.IsArray, ParameterDirection.In) }));
+            return FormatSignature(GetIndexParameterTypeIds(property)
+                .Concat(new[] { GetParameterTypeId(property.Type, property.IsArray, ParameterDirection.In) }));
         }
 
         private static IEnumerable<string> GetIndexParameterTypeIds(IviComProperty property)

@@ -45,7 +45,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
         /// </summary>
         internal void AddInherentCapabilities()
         {
-            foreach (IviCPrimitiveType type in new[] { IviCPrimitiveType.Int32, IviCPrimitiveType.Real64, IviCPrimitiveType.String, IviCPrimitiveType.Boolean, IviCPrimitiveType.Session })
+            foreach (IviCPrimitiveType type in new[] { IviCPrimitiveType.Int32, IviCPrimitiveType.Real64, IviCPrimitiveType.String, IviCPrimitiveType.Boolean,
+                IviCPrimitiveType.Session })
             {
                 this.library.RootNode.Functions.Add(CreateAttributeAccessor("GetAttribute" + type.CName, type, true));
                 this.library.RootNode.Functions.Add(CreateAttributeAccessor("SetAttribute" + type.CName, type, false));
@@ -61,16 +62,22 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
         /// </summary>
         private static IviCFunction CreateAttributeAccessor(string name, IviCPrimitiveType type, bool getter)
         {
-            var function = new IviCFunction { Name = name, DisplayName = name, HelpSummary = (getter ? "Reads the value of an attribute of type " : "Writes the value of an attribute of type ") + type.CName + "." };
+            var function = new IviCFunction { Name = name, DisplayName = name,
+                HelpSummary = (getter ? "Reads the value of an attribute of type " : "Writes the value of an attribute of type ") + type.CName + "." };
             function.Parameters.Add(new IviCFunctionParameter { Name = "Vi", Type = IviCPrimitiveType.Session, HelpSummary = "The instrument session." });
-            function.Parameters.Add(new IviCFunctionParameter { Name = "RepCapIdentifier", Type = IviCPrimitiveType.String, HelpSummary = "The repeated capability the attribute applies to; empty for none." });
-            function.Parameters.Add(new IviCFunctionParameter { Name = "AttributeID", Type = IviCPrimitiveType.Int32, HelpSummary = "The ID of the attribute." });
+            function.Parameters.Add(new IviCFunctionParameter { Name = "RepCapIdentifier", Type = IviCPrimitiveType.String,
+                HelpSummary = "The repeated capability the attribute applies to; empty for none." });
+            function.Parameters.Add(new IviCFunctionParameter { Name = "AttributeID", Type = IviCPrimitiveType.Int32,
+                HelpSummary = "The ID of the attribute." });
             if (getter && type == IviCPrimitiveType.String)
             {
-                function.Parameters.Add(new IviCFunctionParameter { Name = "AttributeValueBufferSize", Type = IviCPrimitiveType.Int32, HelpSummary = "The number of characters the value buffer holds." });
+                function.Parameters.Add(new IviCFunctionParameter { Name = "AttributeValueBufferSize", Type = IviCPrimitiveType.Int32,
+                    HelpSummary = "The number of characters the value buffer holds." });
             }
 
-            function.Parameters.Add(new IviCFunctionParameter { Name = "AttributeValue", Type = type, Direction = getter ? ParameterDirection.Out : ParameterDirection.In, HelpSummary = getter ? "Returns the value of the attribute." : "The value to set the attribute to." });
+            function.Parameters.Add(new IviCFunctionParameter { Name = "AttributeValue", Type = type,
+                Direction = getter ? ParameterDirection.Out : ParameterDirection.In,
+                HelpSummary = getter ? "Returns the value of the attribute." : "The value to set the attribute to." });
             return function;
         }
 
@@ -108,9 +115,11 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
                 XmlModel.Attribute("WarningCodeBase", this.library.WarningCodeBase),
                 WriteBranch(ns, this.library.RootNode, this.Driver.IviCom == null ? new IviComProperty[0]
                     : IviComXml.GetLibraryAndReferences(this.Driver.IviCom.TypeLib).SelectMany(l => l.Interfaces).SelectMany(i => i.Properties).ToArray()),
-                this.library.Errors.Select(e => new XElement(ns + "Error", XmlModel.Attribute("PrefixedName", e.PrefixedName), XmlModel.Attribute("ErrorCode", e.ErrorCode),
+                this.library.Errors.Select(e => new XElement(ns + "Error", XmlModel.Attribute("PrefixedName", e.PrefixedName),
+                    XmlModel.Attribute("ErrorCode", e.ErrorCode),
                     XmlModel.Attribute("HelpSummary", e.HelpSummary), XmlModel.Attribute("Excluded", e.Excluded))),
-                this.library.Warnings.Select(w => new XElement(ns + "Warning", XmlModel.Attribute("PrefixedName", w.PrefixedName), XmlModel.Attribute("WarningCode", w.WarningCode),
+                this.library.Warnings.Select(w => new XElement(ns + "Warning", XmlModel.Attribute("PrefixedName", w.PrefixedName),
+                    XmlModel.Attribute("WarningCode", w.WarningCode),
                     XmlModel.Attribute("HelpSummary", w.HelpSummary), XmlModel.Attribute("Excluded", w.Excluded))));
         }
 
@@ -127,11 +136,13 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
             ReadBranch(element.Element(ns + "Branch"), ns, this.library.RootNode, this.Driver);
             foreach (XElement e in element.Elements(ns + "Error"))
             {
-                this.library.Errors.Add(new IviCError { PrefixedName = (string)e.Attribute("PrefixedName"), ErrorCode = (int)e.Attribute("ErrorCode"), HelpSummary = (string)e.Attribute("HelpSummary"), Excluded = (bool)e.Attribute("Excluded") });
+                this.library.Errors.Add(new IviCError { PrefixedName = (string)e.Attribute("PrefixedName"), ErrorCode = (int)e.Attribute("ErrorCode"),
+                    HelpSummary = (string)e.Attribute("HelpSummary"), Excluded = (bool)e.Attribute("Excluded") });
             }
             foreach (XElement w in element.Elements(ns + "Warning"))
             {
-                this.library.Warnings.Add(new IviCWarning { PrefixedName = (string)w.Attribute("PrefixedName"), WarningCode = (int)w.Attribute("WarningCode"), HelpSummary = (string)w.Attribute("HelpSummary"), Excluded = (bool)w.Attribute("Excluded") });
+                this.library.Warnings.Add(new IviCWarning { PrefixedName = (string)w.Attribute("PrefixedName"), WarningCode = (int)w.Attribute("WarningCode"),
+                    HelpSummary = (string)w.Attribute("HelpSummary"), Excluded = (bool)w.Attribute("Excluded") });
             }
         }
 
@@ -141,7 +152,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
         private static object[] WriteType(XNamespace ns, string name, IviCType type)
         {
             var enumType = type as IviCEnum;
-            return new object[] { XmlModel.Attribute(name, type?.Name), enumType == null ? null : new XElement(ns + name, enumType.Members.Select(m => WriteEnumMember(ns + "Member", m))) };
+            return new object[] { XmlModel.Attribute(name, type?.Name), enumType == null ? null : new XElement(ns + name,
+                enumType.Members.Select(m => WriteEnumMember(ns + "Member", m))) };
         }
 
         /// <summary>
@@ -171,7 +183,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
         internal static XElement WriteEnumMember(XName name, IviCEnumMember member)
         {
             return new XElement(name, XmlModel.Attribute("PrefixedName", member.PrefixedName), XmlModel.Attribute("DisplayName", member.DisplayName),
-                XmlModel.Attribute("Value", member.Value), XmlModel.Attribute("HelpSummary", member.HelpSummary), XmlModel.Attribute("Excluded", member.Excluded));
+                XmlModel.Attribute("Value", member.Value), XmlModel.Attribute("HelpSummary", member.HelpSummary),
+                XmlModel.Attribute("Excluded", member.Excluded));
         }
 
         /// <summary>
@@ -193,7 +206,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
         {
             return WriteNode(ns + "Branch", branch,
                 branch.Functions.Select(f => WriteNode(ns + "Function", f,
-                    XmlModel.Attribute("AssociatedRepeatedCapability", f.AssociatedRepeatedCapability?.Name), IviComXml.WriteMemberReference(f.IviComMethodOrProperty),
+                    XmlModel.Attribute("AssociatedRepeatedCapability", f.AssociatedRepeatedCapability?.Name),
+                    IviComXml.WriteMemberReference(f.IviComMethodOrProperty),
                     WriteType(ns, "ReturnValueType", f.ReturnValueType),
                     properties.Where(p => p.IviCGetterFunction == f).Select(p => new XElement(ns + "IviCGetterFunctionOf", IviComXml.WriteMemberReference(p))),
                     properties.Where(p => p.IviCSetterFunction == f).Select(p => new XElement(ns + "IviCSetterFunctionOf", IviComXml.WriteMemberReference(p))),
@@ -202,14 +216,16 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
                     XmlModel.Attribute("IsArray", p.IsArray), XmlModel.Attribute("Kind", p.Kind), XmlModel.Attribute("HelpSummary", p.HelpSummary))))),
                 branch.Attributes.Select(a => WriteNode(ns + "Attribute", a,
                     WriteType(ns, "Type", a.Type), XmlModel.Attribute("IsClassDriverAttribute", a.IsClassDriverAttribute),
-                    XmlModel.Attribute("AssociatedRepeatedCapability", a.AssociatedRepeatedCapability?.Name), IviComXml.WriteMemberReference(a.IviComProperty))),
+                    XmlModel.Attribute("AssociatedRepeatedCapability", a.AssociatedRepeatedCapability?.Name),
+                    IviComXml.WriteMemberReference(a.IviComProperty))),
                 branch.Branches.Select(b => WriteBranch(ns, b, properties)));
         }
 
         private static XElement WriteNode(XName name, IviCNode node, params object[] content)
         {
             return new XElement(name, XmlModel.Attribute("Name", node.Name), XmlModel.Attribute("DisplayName", node.DisplayName),
-                XmlModel.Attribute("HelpSummary", node.HelpSummary), XmlModel.Attribute("Excluded", node.Excluded), XmlModel.WriteCustomFields(name.Namespace, node.CustomFields), content);
+                XmlModel.Attribute("HelpSummary", node.HelpSummary), XmlModel.Attribute("Excluded", node.Excluded),
+                XmlModel.WriteCustomFields(name.Namespace, node.CustomFields), content);
         }
 
         private static void ReadBranch(XElement element, XNamespace ns, IviCBranchNode branch, DriverBase driver)

@@ -123,8 +123,10 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
             var interfaces = new List<IviComInterface> { instrumentClass.IviComRootInterface };
             InstrumentClassUtility.CollectReturnedInterfaces(instrumentClass.IviComRootInterface, interfaces);
             var names = new HashSet<string>(interfaces.Select(i => i.Name));
-            return this.GetAllAttributes().Where(a => a.IviComProperty != null).Any(a => a.IviComProperty.ParentType != null && names.Contains(a.IviComProperty.ParentType.Name))
-                || this.GetAllFunctions().Where(f => f.IviComMethodOrProperty != null).Any(f => f.IviComMethodOrProperty.ParentType != null && names.Contains(f.IviComMethodOrProperty.ParentType.Name));
+            return this.GetAllAttributes().Where(a => a.IviComProperty != null).Any(a => a.IviComProperty.ParentType != null
+                && names.Contains(a.IviComProperty.ParentType.Name))
+                || this.GetAllFunctions().Where(f => f.IviComMethodOrProperty != null).Any(f => f.IviComMethodOrProperty.ParentType != null
+                    && names.Contains(f.IviComMethodOrProperty.ParentType.Name));
         }
 
         /// <summary>

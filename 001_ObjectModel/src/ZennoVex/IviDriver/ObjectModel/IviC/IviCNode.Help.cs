@@ -40,7 +40,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
         /// </summary>
         public virtual string PrefixedName
         {
-            get { return (this.ParentLibrary == null || string.IsNullOrEmpty(this.ParentLibrary.Prefix)) ? this.Name : this.ParentLibrary.Prefix + "_" + this.Name; }
+            get { return (this.ParentLibrary == null || string.IsNullOrEmpty(this.ParentLibrary.Prefix))
+                ? this.Name : this.ParentLibrary.Prefix + "_" + this.Name; }
         }
 
         /// <summary>

@@ -32,7 +32,8 @@ namespace ZennoVex.IviDriver.ObjectModel
         /// wrapper the IVI-C library gets their attributes. An IVI-COM interface has one base
         /// interface, which the root interface already has, so deriveRootInterface does not apply.
         /// </summary>
-        static partial void AddIviComInstrumentClass(DriverBase driver, string instrumentClassName, DriverTypes driverTypes, bool deriveRootInterface, bool isCloningEnabled)
+        static partial void AddIviComInstrumentClass(DriverBase driver, string instrumentClassName, DriverTypes driverTypes, bool deriveRootInterface,
+            bool isCloningEnabled)
         {
             if ((driverTypes & DriverTypes.IviComDriver) != 0 && null == driver.IviInstrumentClasses[instrumentClassName])
             {
@@ -40,7 +41,8 @@ namespace ZennoVex.IviDriver.ObjectModel
             }
         }
 
-        static partial void SetIviComLxiComplianceLevel(DriverBase driver, DriverTypes driverTypes, LxiComplianceLevel lxiComplianceLevel, bool isCloningEnabled)
+        static partial void SetIviComLxiComplianceLevel(DriverBase driver, DriverTypes driverTypes, LxiComplianceLevel lxiComplianceLevel,
+            bool isCloningEnabled)
         {
             if ((driverTypes & DriverTypes.IviComDriver) != 0 && LxiComplianceLevel.None != lxiComplianceLevel)
             {
@@ -51,7 +53,8 @@ namespace ZennoVex.IviDriver.ObjectModel
         /// <summary>
         /// The IVI-COM and IVI-C part of <see cref="AddIviComInstrumentClass"/>: returns the class, which the root class implements.
         /// </summary>
-        private static IviInstrumentClassInfo ImportIviComInstrumentClass(DriverBase driver, string instrumentClassName, DriverTypes driverTypes, bool isCloningEnabled)
+        private static IviInstrumentClassInfo ImportIviComInstrumentClass(DriverBase driver, string instrumentClassName, DriverTypes driverTypes,
+            bool isCloningEnabled)
         {
             IviComTypeLibrary typeLib = driver.IviCom.TypeLib;
             string interfaceName = 'I' + instrumentClassName;
@@ -62,14 +65,16 @@ namespace ZennoVex.IviDriver.ObjectModel
                     .FirstOrDefault(t => t.IsInterface && t.Name == interfaceName);
                 if (null == type)
                 {
-                    throw new ArgumentException("No loaded assembly defines the IVI-COM interface of the instrument class " + instrumentClassName + ".", "instrumentClassName");
+                    throw new ArgumentException("No loaded assembly defines the IVI-COM interface of the instrument class " + instrumentClassName + ".",
+                        "instrumentClassName");
                 }
 
                 AssemblyName assemblyName = type.Assembly.GetName();
                 IviComTypeLibrary imported = typeLib.ReferencedTypeLibraries[assemblyName.Name];
                 if (null == imported)
                 {
-                    imported = new IviComTypeLibrary { Name = assemblyName.Name, FileName = assemblyName.Name + StringDecoder.Decode("ᒗᓍᓕᓕ"), VersionMajor = assemblyName.Version.Major, VersionMinor = assemblyName.Version.Minor };
+                    imported = new IviComTypeLibrary { Name = assemblyName.Name, FileName = assemblyName.Name + StringDecoder.Decode("ᒗᓍᓕᓕ"),
+                        VersionMajor = assemblyName.Version.Major, VersionMinor = assemblyName.Version.Minor };
                     typeLib.ReferencedTypeLibraries.Add(imported);
                 }
 
@@ -77,13 +82,15 @@ namespace ZennoVex.IviDriver.ObjectModel
             }
 
             IviComTypeLibrary classTypeLib = classInterface.ParentTypeLibrary;
-            var classInfo = new IviInstrumentClassInfo(instrumentClassName, new Version(classTypeLib.VersionMajor, classTypeLib.VersionMinor), null) { IviComRootInterface = classInterface };
+            var classInfo = new IviInstrumentClassInfo(instrumentClassName,
+                new Version(classTypeLib.VersionMajor, classTypeLib.VersionMinor), null) { IviComRootInterface = classInterface };
             var implemented = new List<IviComInterface>();
             CollectReturnedInterfaces(classInterface, implemented);
             implemented.Remove(classInterface);
             if (isCloningEnabled)
             {
-                IviComInterface clone = new IviComInterface { Name = classInterface.Name, HelpSummary = classInterface.HelpSummary, ParentTypeLibrary = typeLib, BaseInterface = classInterface.BaseInterface };
+                IviComInterface clone = new IviComInterface { Name = classInterface.Name, HelpSummary = classInterface.HelpSummary, ParentTypeLibrary = typeLib,
+                    BaseInterface = classInterface.BaseInterface };
                 foreach (IviComProperty property in classInterface.Properties)
                 {
                     clone.Properties.Add(new IviComProperty { Name = property.Name, Access = property.Access, Type = property.Type });
@@ -135,7 +142,8 @@ namespace ZennoVex.IviDriver.ObjectModel
                     IviComType propertyType = ImportIviComType(property.PropertyType, typeLib);
                     if (null != propertyType)
                     {
-                        PropertyAccess access = !property.CanWrite ? PropertyAccess.ReadOnly : property.CanRead ? PropertyAccess.ReadWrite : PropertyAccess.WriteOnly;
+                        PropertyAccess access = !property.CanWrite ? PropertyAccess.ReadOnly
+                            : property.CanRead ? PropertyAccess.ReadWrite : PropertyAccess.WriteOnly;
                         iface.Properties.Add(new IviComProperty { Name = property.Name, Access = access, Type = propertyType });
                     }
                 }

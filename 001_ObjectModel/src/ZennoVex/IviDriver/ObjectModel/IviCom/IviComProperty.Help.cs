@@ -7,7 +7,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
     /// </summary>
     public partial class IviComProperty
     {
-        private readonly ModelSpecificCollection<PropertyInstrumentCommandInfo> instrumentCommandMap = new ModelSpecificCollection<PropertyInstrumentCommandInfo>();
+        private readonly ModelSpecificCollection<PropertyInstrumentCommandInfo> instrumentCommandMap =
+            new ModelSpecificCollection<PropertyInstrumentCommandInfo>();
 
         private readonly RangeCheckInfo rangeCheck = new RangeCheckInfo();
 

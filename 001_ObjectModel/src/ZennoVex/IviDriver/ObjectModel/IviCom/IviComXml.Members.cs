@@ -17,7 +17,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
                 XmlModel.Attribute("ReturnValueType", m.ReturnValueType == null ? null : m.ReturnValueType.Name),
                 XmlModel.Attribute("ReturnValueIsArray", m.ReturnValueIsArray),
                 XmlModel.Attribute("ReturnValueHelpSummary", m.ReturnValueHelpSummary),
-                m.InstrumentCommandMap.Select(c => new XElement(ns + "InstrumentCommand", XmlModel.Attribute("Model", c.Key), XmlModel.Attribute("Command", c.Value.Command))));
+                m.InstrumentCommandMap.Select(c => new XElement(ns + "InstrumentCommand", XmlModel.Attribute("Model", c.Key),
+                    XmlModel.Attribute("Command", c.Value.Command))));
         }
 
         private static IviComMethod ReadMethod(XElement element, XNamespace ns, DriverBase driver, List<Action<Func<string, IviComType>>> fixups)
@@ -53,13 +54,15 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
                 content,
                 WriteParameters(name.Namespace, member),
                 XmlModel.WriteCustomFields(name.Namespace, member.CustomFields),
-                member.SupportedMap.Select(s => new XElement(name.Namespace + "Supported", XmlModel.Attribute("Model", s.Key), XmlModel.Attribute("IsSupported", s.Value.IsSupported))));
+                member.SupportedMap.Select(s => new XElement(name.Namespace + "Supported", XmlModel.Attribute("Model", s.Key),
+                    XmlModel.Attribute("IsSupported", s.Value.IsSupported))));
         }
 
         /// <summary>
         /// Reads what <see cref="WriteMember"/> wrote for every method and property into the member.
         /// </summary>
-        private static T ReadMember<T>(XElement element, XNamespace ns, T member, DriverBase driver, List<Action<Func<string, IviComType>>> fixups) where T : IviComMethodAndPropertyBase
+        private static T ReadMember<T>(XElement element, XNamespace ns, T member, DriverBase driver,
+            List<Action<Func<string, IviComType>>> fixups) where T : IviComMethodAndPropertyBase
         {
             member.Name = (string)element.Attribute("Name");
             member.HelpSummary = (string)element.Attribute("HelpSummary");

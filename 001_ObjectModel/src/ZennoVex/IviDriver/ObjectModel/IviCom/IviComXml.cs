@@ -49,7 +49,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
         {
             return WriteType(name, enumType, enumType.Members.Select(m => new XElement(ns + "Member",
                 XmlModel.Attribute("Name", m.Name), XmlModel.Attribute("Value", m.Value), XmlModel.Attribute("ErrorMessage", m.ErrorMessage),
-                XmlModel.Attribute("HelpSummary", m.HelpSummary), m.IviCEnumMember == null ? null : IviCInfo.WriteEnumMember(ns + "IviCEnumMember", m.IviCEnumMember))));
+                XmlModel.Attribute("HelpSummary", m.HelpSummary),
+                m.IviCEnumMember == null ? null : IviCInfo.WriteEnumMember(ns + "IviCEnumMember", m.IviCEnumMember))));
         }
 
         private static IviComEnum ReadEnum(XElement element, XNamespace ns, IviComTypeLibrary lib)
@@ -90,7 +91,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
         /// </summary>
         internal static XAttribute[] WriteInterfaceReference(IviComInterface iface)
         {
-            return iface == null ? null : new[] { new XAttribute("IviComTypeLibrary", iface.ParentTypeLibrary.Name), new XAttribute("IviComInterface", iface.Name) };
+            return iface == null ? null : new[] { new XAttribute("IviComTypeLibrary", iface.ParentTypeLibrary.Name),
+                new XAttribute("IviComInterface", iface.Name) };
         }
 
         /// <summary>
@@ -109,7 +111,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
         /// </summary>
         internal static object[] WriteMemberReference(IviComMethodAndPropertyBase member)
         {
-            return member == null ? null : new object[] { WriteInterfaceReference(member.ParentType), new XAttribute(member is IviComMethod ? "IviComMethod" : "IviComProperty", member.Name) };
+            return member == null ? null : new object[] { WriteInterfaceReference(member.ParentType),
+                new XAttribute(member is IviComMethod ? "IviComMethod" : "IviComProperty", member.Name) };
         }
 
         /// <summary>
@@ -262,7 +265,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
             }, driver, fixups);
             foreach (XElement c in element.Elements(ns + "InstrumentCommand"))
             {
-                p.InstrumentCommandMap.Add((string)c.Attribute("Model"), new PropertyInstrumentCommandInfo((string)c.Attribute("GetterCommand"), (string)c.Attribute("SetterCommand")));
+                p.InstrumentCommandMap.Add((string)c.Attribute("Model"), new PropertyInstrumentCommandInfo((string)c.Attribute("GetterCommand"),
+                    (string)c.Attribute("SetterCommand")));
             }
             XElement rangeCheck = element.Element(ns + "RangeCheck");
             p.RangeCheck.Style = XmlModel.ReadEnum<RangeCheckStyle>(rangeCheck, "Style");

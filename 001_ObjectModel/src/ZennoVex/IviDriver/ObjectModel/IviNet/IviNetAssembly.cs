@@ -115,7 +115,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
         /// </summary>
         internal IEnumerable<IviNetType> GetAllTypes()
         {
-            return this.Classes.Cast<IviNetType>().Concat(this.Interfaces).Concat(this.Structs).Concat(this.Enums).Concat(this.Delegates).Concat(this.Exceptions);
+            return this.Classes.Cast<IviNetType>().Concat(this.Interfaces).Concat(this.Structs).Concat(this.Enums).Concat(this.Delegates)
+                .Concat(this.Exceptions);
         }
 
         /// <summary>

@@ -126,7 +126,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
                     classType.BaseClass = this.Resolve(type.BaseType) as IviNetClass;
                 }
 
-                foreach (Type baseInterface in type.GetInterfaces().Where(i => i.IsPublic || i.IsNestedPublic || 0 != (this.memberFlags & BindingFlags.NonPublic)))
+                foreach (Type baseInterface in type.GetInterfaces().Where(i => i.IsPublic || i.IsNestedPublic
+                    || 0 != (this.memberFlags & BindingFlags.NonPublic)))
                 {
                     IviNetInterface resolved = this.Resolve(baseInterface) as IviNetInterface;
                     if (null != resolved)
@@ -190,7 +191,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
                         return false;
                     }
 
-                    ParameterDirection direction = !parameter.ParameterType.IsByRef ? ParameterDirection.In : (parameter.IsOut ? ParameterDirection.Out : ParameterDirection.InOut);
+                    ParameterDirection direction = !parameter.ParameterType.IsByRef ? ParameterDirection.In
+                        : (parameter.IsOut ? ParameterDirection.Out : ParameterDirection.InOut);
                     member.Parameters.Add(new IviNetParameter(parameter.Name, parameterType, direction, member));
                 }
 

@@ -7,7 +7,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
     /// </summary>
     public partial class IviNetEnumMember
     {
-        private readonly ModelSpecificCollection<EnumMemberInstrumentCommandInfo> instrumentCommandMap = new ModelSpecificCollection<EnumMemberInstrumentCommandInfo>();
+        private readonly ModelSpecificCollection<EnumMemberInstrumentCommandInfo> instrumentCommandMap =
+            new ModelSpecificCollection<EnumMemberInstrumentCommandInfo>();
 
         /// <summary>
         /// Gets the enumeration the member belongs to.

@@ -65,7 +65,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
         /// </summary>
         internal string GetCSharpName(FormatOptions options)
         {
-            return 0 == (options & FormatOptions.Generic) || !this.IsGenericMethod ? this.Name : this.Name + "<" + string.Join(",", this.genericArguments.Select(a => a.BaseName)) + ">";
+            return 0 == (options & FormatOptions.Generic) || !this.IsGenericMethod ? this.Name : this.Name + "<"
+                + string.Join(",", this.genericArguments.Select(a => a.BaseName)) + ">";
         }
     }
 }

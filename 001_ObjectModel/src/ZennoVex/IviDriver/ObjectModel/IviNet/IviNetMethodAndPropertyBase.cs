@@ -39,7 +39,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
                 return false;
             }
 
-            return this.GetImplementedInterfaces().Any(i => i.Namespace == driverInterface.Namespace || IviNetClass.GetInterfaceClosure(driverInterface).Contains(i));
+            return this.GetImplementedInterfaces().Any(i => i.Namespace == driverInterface.Namespace
+                || IviNetClass.GetInterfaceClosure(driverInterface).Contains(i));
         }
 
         /// <summary>

@@ -5,7 +5,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
     /// </summary>
     public partial class IviNetProperty
     {
-        private readonly ModelSpecificCollection<PropertyInstrumentCommandInfo> instrumentCommandMap = new ModelSpecificCollection<PropertyInstrumentCommandInfo>();
+        private readonly ModelSpecificCollection<PropertyInstrumentCommandInfo> instrumentCommandMap =
+            new ModelSpecificCollection<PropertyInstrumentCommandInfo>();
 
         private readonly RangeCheckInfo rangeCheck = new RangeCheckInfo();
 

@@ -40,7 +40,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
 
             IviNetPrimitiveType primitive = this.Type as IviNetPrimitiveType;
             return this.Type is IviNetEnum
-                || (null != primitive && (typeof(string) == primitive.RuntimeType || (primitive.RuntimeType.IsPrimitive && typeof(IntPtr) != primitive.RuntimeType && typeof(UIntPtr) != primitive.RuntimeType)));
+                || (null != primitive && (typeof(string) == primitive.RuntimeType
+                    || (primitive.RuntimeType.IsPrimitive && typeof(IntPtr) != primitive.RuntimeType && typeof(UIntPtr) != primitive.RuntimeType)));
         }
 
         /// <inheritdoc/>

@@ -80,10 +80,12 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
             if (null != this.GenericTypeDefinition)
             {
                 string name = this.GenericTypeDefinition.GetCSharpName(options & ~FormatOptions.Generic);
-                return 0 == (options & FormatOptions.Generic) ? name : name + "<" + string.Join(",", this.GenericArguments.Select(a => a.GetCSharpName(options))) + ">";
+                return 0 == (options & FormatOptions.Generic) ? name : name + "<"
+                    + string.Join(",", this.GenericArguments.Select(a => a.GetCSharpName(options))) + ">";
             }
 
-            string result = 0 != (options & FormatOptions.QualifiedTypeNames) && !this.IsGenericParameter && !string.IsNullOrEmpty(this.Namespace) ? this.Namespace + "." + this.BaseName : this.BaseName;
+            string result = 0 != (options & FormatOptions.QualifiedTypeNames) && !this.IsGenericParameter && !string.IsNullOrEmpty(this.Namespace)
+                ? this.Namespace + "." + this.BaseName : this.BaseName;
             if (0 != (options & FormatOptions.Generic) && this.IsGenericTypeDefinition)
             {
                 result += "<" + string.Join(",", this.GenericParameters.Select(p => p.BaseName)) + ">";

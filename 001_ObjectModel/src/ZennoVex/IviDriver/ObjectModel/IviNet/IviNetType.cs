@@ -142,7 +142,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
         /// </summary>
         internal static IviNetType MakeGenericType(IviNetType definition, IEnumerable<IviNetType> arguments)
         {
-            IviNetType type = new IviNetType { GenericTypeDefinition = definition, ParentAssembly = definition.ParentAssembly, Namespace = definition.Namespace };
+            IviNetType type = new IviNetType { GenericTypeDefinition = definition, ParentAssembly = definition.ParentAssembly,
+                Namespace = definition.Namespace };
             foreach (IviNetType argument in arguments)
             {
                 type.GenericArguments.Add(argument);

@@ -73,7 +73,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
         /// </summary>
         public string GetSafeHtmlQualifiedName()
         {
-            return IviNetType.GetSafeHtmlName(this.ParentType.GetCSharpName(FormatOptions.All) + "." + this.GetCSharpSignature(FormatOptions.Generic | FormatOptions.ParamTypes)) + ".html";
+            return IviNetType.GetSafeHtmlName(this.ParentType.GetCSharpName(FormatOptions.All) + "."
+                + this.GetCSharpSignature(FormatOptions.Generic | FormatOptions.ParamTypes)) + ".html";
         }
 
         /// <summary>
@@ -94,7 +95,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
         {
             bool types = 0 != (options & FormatOptions.ParamTypes);
             bool names = 0 != (options & FormatOptions.Params);
-            return string.Join(", ", parameters.Select(p => (types ? p.Type.GetCSharpName(typeOptions) : string.Empty) + (types && names ? " " : string.Empty) + (names ? p.Name : string.Empty)));
+            return string.Join(", ", parameters.Select(p => (types ? p.Type.GetCSharpName(typeOptions) : string.Empty) + (types && names ? " " : string.Empty)
+                + (names ? p.Name : string.Empty)));
         }
     }
 }

@@ -186,7 +186,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
             {
                 foreach (XElement member in element.Elements(this.ns + "Member"))
                 {
-                    enumType.Members.Add(new IviNetEnumMember((string)member.Attribute("Name"), (long)member.Attribute("Value")) { HelpSummary = (string)member.Attribute("HelpSummary"), ParentEnum = enumType });
+                    enumType.Members.Add(new IviNetEnumMember((string)member.Attribute("Name"), (long)member.Attribute("Value"))
+                        { HelpSummary = (string)member.Attribute("HelpSummary"), ParentEnum = enumType });
                 }
 
                 return;
@@ -204,7 +205,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
                 container.BaseInterfaces.Add((IviNetInterface)this.ReadTypeReference(baseInterface));
             }
 
-            foreach (XElement member in element.Elements().Where(e => e.Name == this.ns + "Method" || e.Name == this.ns + "Property" || e.Name == this.ns + "Event"))
+            foreach (XElement member in element.Elements().Where(e => e.Name == this.ns + "Method" || e.Name == this.ns + "Property"
+                || e.Name == this.ns + "Event"))
             {
                 this.members.Add(new KeyValuePair<IviNetTypeMember, XElement>(this.ReadMember(container, member), member));
             }
@@ -226,7 +228,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
             }
             else if (element.Name == this.ns + "Property")
             {
-                IviNetProperty property = new IviNetProperty(name, container, this.ReadTypeReference(element.Element(this.ns + "Type")), XmlModel.ReadEnum<PropertyAccess>(element, "Access"));
+                IviNetProperty property = new IviNetProperty(name, container, this.ReadTypeReference(element.Element(this.ns + "Type")),
+                    XmlModel.ReadEnum<PropertyAccess>(element, "Access"));
                 container.Properties.Add(property);
                 member = property;
             }
@@ -259,7 +262,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
                     foreach (XElement data in simulation.Elements(this.ns + "Data"))
                     {
                         string typeName = (string)data.Attribute("Type");
-                        object value = null == typeName ? null : Convert.ChangeType((string)data.Attribute("Value"), Type.GetType(typeName), CultureInfo.InvariantCulture);
+                        object value = null == typeName ? null : Convert.ChangeType((string)data.Attribute("Value"), Type.GetType(typeName),
+                            CultureInfo.InvariantCulture);
                         methodOrProperty.Simulation.DataMap.Add((string)data.Attribute("Key"), new SimulationData { Value = value });
                     }
                 }
@@ -273,7 +277,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
             foreach (XElement implements in element.Elements(this.ns + "Implements"))
             {
                 IviNetTypeMemberContainer implementedInterface = (IviNetTypeMemberContainer)this.ReadTypeReference(implements.Element(this.ns + "Interface"));
-                member.ImplementedInterfaceMembers.Add(GetMembersNamed(implementedInterface, member, (string)implements.Attribute("Name"))[(int)implements.Attribute("Overload")]);
+                member.ImplementedInterfaceMembers.Add(GetMembersNamed(implementedInterface, member,
+                    (string)implements.Attribute("Name"))[(int)implements.Attribute("Overload")]);
             }
         }
     }

@@ -46,7 +46,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
             }
             else if (null != type.GenericTypeDefinition)
             {
-                element.Add(WriteTypeReference(ns + "Definition", type.GenericTypeDefinition), type.GenericArguments.Select(a => WriteTypeReference(ns + "Argument", a)));
+                element.Add(WriteTypeReference(ns + "Definition", type.GenericTypeDefinition),
+                    type.GenericArguments.Select(a => WriteTypeReference(ns + "Argument", a)));
             }
             else if (type is IviNetGenericParameter)
             {
@@ -109,7 +110,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
             IviNetEnum enumType = type as IviNetEnum;
             if (null != enumType)
             {
-                element.Add(enumType.Members.Select(m => new XElement(this.ns + "Member", new XAttribute("Name", m.Name), new XAttribute("Value", m.Value), XmlModel.Attribute("HelpSummary", m.HelpSummary))));
+                element.Add(enumType.Members.Select(m => new XElement(this.ns + "Member", new XAttribute("Name", m.Name), new XAttribute("Value", m.Value),
+                    XmlModel.Attribute("HelpSummary", m.HelpSummary))));
                 return element;
             }
 
