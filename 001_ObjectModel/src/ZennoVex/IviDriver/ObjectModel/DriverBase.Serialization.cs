@@ -25,7 +25,8 @@ namespace ZennoVex.IviDriver.ObjectModel
                 XmlModel.Attribute("DefaultInstrumentModel", this.DefaultInstrumentModel),
                 XmlModel.Attribute("DriverVendor", this.DriverVendor),
                 XmlModel.Attribute("InstrumentManufacturer", this.InstrumentManufacturer));
-            root.Add(this.InstrumentFamilies.Select(f => new XElement(ns + "InstrumentFamily", new XAttribute("Name", f.Name), f.Models.Select(m => new XElement(ns + "Model", m)))));
+            root.Add(this.InstrumentFamilies.Select(f => new XElement(ns + "InstrumentFamily", new XAttribute("Name", f.Name),
+                f.Models.Select(m => new XElement(ns + "Model", m)))));
             root.Add(this.RepeatedCapabilities.Select(r => new XElement(
                 ns + "RepeatedCapability",
                 new XAttribute("Name", r.Name),
@@ -41,7 +42,8 @@ namespace ZennoVex.IviDriver.ObjectModel
                 null == c.IviNetRootInterface ? null : IviNetXmlWriter.WriteTypeReference(ns + "IviNetRootInterface", c.IviNetRootInterface));
             if (null != this.Lxi)
             {
-                root.Add(new XElement(ns + "Lxi", new XAttribute("ComplianceLevel", this.Lxi.ComplianceLevel), null == this.Lxi.IviLxiSync ? null : writeClass(this.Lxi.IviLxiSync)));
+                root.Add(new XElement(ns + "Lxi", new XAttribute("ComplianceLevel", this.Lxi.ComplianceLevel),
+                    null == this.Lxi.IviLxiSync ? null : writeClass(this.Lxi.IviLxiSync)));
             }
 
             if (null != this.IviNet)
@@ -66,7 +68,8 @@ namespace ZennoVex.IviDriver.ObjectModel
             this.InstrumentManufacturer = (string)root.Attribute("InstrumentManufacturer");
             foreach (XElement family in root.Elements(ns + "InstrumentFamily"))
             {
-                this.InstrumentFamilies.Add(new InstrumentFamily((string)family.Attribute("Name"), family.Elements(ns + "Model").Select(m => m.Value).ToArray()));
+                this.InstrumentFamilies.Add(new InstrumentFamily((string)family.Attribute("Name"),
+                    family.Elements(ns + "Model").Select(m => m.Value).ToArray()));
             }
 
             foreach (XElement element in root.Elements(ns + "RepeatedCapability"))
@@ -76,7 +79,11 @@ namespace ZennoVex.IviDriver.ObjectModel
                     Style = XmlModel.ReadEnum<RepeatedCapabilityStyle>(element, "Style"),
                     IsDynamic = (bool)element.Attribute("IsDynamic")
                 };
-                element.Elements(ns + "PhysicalNameList").Select(l => l.Value).ToList().ForEach(repeatedCapability.PhysicalNameLists.Add);
+                foreach (XElement list in element.Elements(ns + "PhysicalNameList"))
+                {
+                    repeatedCapability.PhysicalNameLists.Add(list.Value);
+                }
+
                 this.RepeatedCapabilities.Add(repeatedCapability);
             }
 
@@ -118,10 +125,16 @@ namespace ZennoVex.IviDriver.ObjectModel
                 this.Lxi.IviLxiSync = readClass(lxiSync);
             }
 
-            root.Elements(ns + "IviCom").ToList().ForEach(e => (this.IviCom = new IviComInfo(this)).ReadXml(e, ns));
+            foreach (XElement iviCom in root.Elements(ns + "IviCom"))
+            {
+                this.IviCom = new IviComInfo(this);
+                this.IviCom.ReadXml(iviCom, ns);
+            }
+
             foreach (XElement element in root.Elements(ns + "InstrumentClass").Where(e => null != e.Attribute("IviComInterface")))
             {
-                this.IviInstrumentClasses[(string)element.Attribute("Name")].IviComRootInterface = IviComXml.ReadInterfaceReference(element, this.IviCom.TypeLib);
+                this.IviInstrumentClasses[(string)element.Attribute("Name")].IviComRootInterface = IviComXml.ReadInterfaceReference(element,
+                    this.IviCom.TypeLib);
             }
 
             if (null != lxiSync?.Attribute("IviComInterface"))
@@ -129,7 +142,11 @@ namespace ZennoVex.IviDriver.ObjectModel
                 this.Lxi.IviLxiSync.IviComRootInterface = IviComXml.ReadInterfaceReference(lxiSync, this.IviCom.TypeLib);
             }
 
-            root.Elements(ns + "IviC").ToList().ForEach(e => (this.IviC = new IviCInfo(this)).ReadXml(e, ns));
+            foreach (XElement iviC in root.Elements(ns + "IviC"))
+            {
+                this.IviC = new IviCInfo(this);
+                this.IviC.ReadXml(iviC, ns);
+            }
         }
     }
 }

@@ -73,7 +73,11 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
                 result.BaseName = type.IsGenericTypeDefinition && type.Name.Contains('`') ? type.Name.Substring(0, type.Name.IndexOf('`')) : type.Name;
                 result.Namespace = type.IsNested ? type.DeclaringType.FullName.Replace('+', '.') : type.Namespace;
                 result.IsImported = true;
-                type.GetGenericArguments().ToList().ForEach(a => result.GenericParameters.Add(new IviNetGenericParameter(a.Name)));
+                foreach (Type argument in type.GetGenericArguments())
+                {
+                    result.GenericParameters.Add(new IviNetGenericParameter(argument.Name));
+                }
+
                 return result;
             }
 
@@ -122,7 +126,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
                     classType.BaseClass = this.Resolve(type.BaseType) as IviNetClass;
                 }
 
-                foreach (Type baseInterface in type.GetInterfaces().Where(i => i.IsPublic || i.IsNestedPublic || 0 != (this.memberFlags & BindingFlags.NonPublic)))
+                foreach (Type baseInterface in type.GetInterfaces().Where(i => i.IsPublic || i.IsNestedPublic
+                    || 0 != (this.memberFlags & BindingFlags.NonPublic)))
                 {
                     IviNetInterface resolved = this.Resolve(baseInterface) as IviNetInterface;
                     if (null != resolved)
@@ -186,7 +191,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
                         return false;
                     }
 
-                    ParameterDirection direction = !parameter.ParameterType.IsByRef ? ParameterDirection.In : (parameter.IsOut ? ParameterDirection.Out : ParameterDirection.InOut);
+                    ParameterDirection direction = !parameter.ParameterType.IsByRef ? ParameterDirection.In
+                        : (parameter.IsOut ? ParameterDirection.Out : ParameterDirection.InOut);
                     member.Parameters.Add(new IviNetParameter(parameter.Name, parameterType, direction, member));
                 }
 

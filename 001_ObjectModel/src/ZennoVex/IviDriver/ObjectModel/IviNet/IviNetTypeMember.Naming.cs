@@ -86,7 +86,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
         {
             bool types = 0 != (options & FormatOptions.ParamTypes);
             bool names = 0 != (options & FormatOptions.Params);
-            return string.Join(", ", parameters.Select(p => (types ? p.Type.GetCSharpName(typeOptions) : string.Empty) + (types && names ? " " : string.Empty) + (names ? p.Name : string.Empty)));
+            return string.Join(", ", parameters.Select(p => (types ? p.Type.GetCSharpName(typeOptions) : string.Empty) + (types && names ? " " : string.Empty)
+                + (names ? p.Name : string.Empty)));
         }
     }
 }

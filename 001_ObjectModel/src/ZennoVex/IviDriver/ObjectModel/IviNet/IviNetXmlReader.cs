@@ -167,7 +167,11 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
                 type.IsImported = (bool?)typeElement.Attribute("IsImported") ?? false;
                 XmlModel.ReadCustomFields(typeElement, type.CustomFields);
                 type.ParentAssembly = assembly;
-                typeElement.Elements(this.ns + "GenericParameter").ToList().ForEach(p => type.GenericParameters.Add(new IviNetGenericParameter((string)p.Attribute("Name"))));
+                foreach (XElement parameter in typeElement.Elements(this.ns + "GenericParameter"))
+                {
+                    type.GenericParameters.Add(new IviNetGenericParameter((string)parameter.Attribute("Name")));
+                }
+
                 assembly.AddType(type);
                 this.types.Add(new KeyValuePair<IviNetType, XElement>(type, typeElement));
             }
@@ -182,7 +186,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
             {
                 foreach (XElement member in element.Elements(this.ns + "Member"))
                 {
-                    enumType.Members.Add(new IviNetEnumMember((string)member.Attribute("Name"), (long)member.Attribute("Value")) { HelpSummary = (string)member.Attribute("HelpSummary"), ParentEnum = enumType });
+                    enumType.Members.Add(new IviNetEnumMember((string)member.Attribute("Name"), (long)member.Attribute("Value"))
+                        { HelpSummary = (string)member.Attribute("HelpSummary"), ParentEnum = enumType });
                 }
 
                 return;
@@ -195,8 +200,13 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
                 ((IviNetClass)type).BaseClass = (IviNetClass)this.ReadTypeReference(baseClass);
             }
 
-            element.Elements(this.ns + "BaseInterface").Select(this.ReadTypeReference).Cast<IviNetInterface>().ToList().ForEach(container.BaseInterfaces.Add);
-            foreach (XElement member in element.Elements().Where(e => e.Name == this.ns + "Method" || e.Name == this.ns + "Property" || e.Name == this.ns + "Event"))
+            foreach (XElement baseInterface in element.Elements(this.ns + "BaseInterface"))
+            {
+                container.BaseInterfaces.Add((IviNetInterface)this.ReadTypeReference(baseInterface));
+            }
+
+            foreach (XElement member in element.Elements().Where(e => e.Name == this.ns + "Method" || e.Name == this.ns + "Property"
+                || e.Name == this.ns + "Event"))
             {
                 this.members.Add(new KeyValuePair<IviNetTypeMember, XElement>(this.ReadMember(container, member), member));
             }
@@ -218,7 +228,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
             }
             else if (element.Name == this.ns + "Property")
             {
-                IviNetProperty property = new IviNetProperty(name, container, this.ReadTypeReference(element.Element(this.ns + "Type")), XmlModel.ReadEnum<PropertyAccess>(element, "Access"));
+                IviNetProperty property = new IviNetProperty(name, container, this.ReadTypeReference(element.Element(this.ns + "Type")),
+                    XmlModel.ReadEnum<PropertyAccess>(element, "Access"));
                 container.Properties.Add(property);
                 member = property;
             }
@@ -251,7 +262,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
                     foreach (XElement data in simulation.Elements(this.ns + "Data"))
                     {
                         string typeName = (string)data.Attribute("Type");
-                        object value = null == typeName ? null : Convert.ChangeType((string)data.Attribute("Value"), Type.GetType(typeName), CultureInfo.InvariantCulture);
+                        object value = null == typeName ? null : Convert.ChangeType((string)data.Attribute("Value"), Type.GetType(typeName),
+                            CultureInfo.InvariantCulture);
                         methodOrProperty.Simulation.DataMap.Add((string)data.Attribute("Key"), new SimulationData { Value = value });
                     }
                 }
@@ -265,7 +277,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
             foreach (XElement implements in element.Elements(this.ns + "Implements"))
             {
                 IviNetTypeMemberContainer implementedInterface = (IviNetTypeMemberContainer)this.ReadTypeReference(implements.Element(this.ns + "Interface"));
-                member.ImplementedInterfaceMembers.Add(GetMembersNamed(implementedInterface, member, (string)implements.Attribute("Name"))[(int)implements.Attribute("Overload")]);
+                member.ImplementedInterfaceMembers.Add(GetMembersNamed(implementedInterface, member,
+                    (string)implements.Attribute("Name"))[(int)implements.Attribute("Overload")]);
             }
         }
     }
