@@ -1,6 +1,5 @@
 namespace ZennoVex.IviDriver.CodeGenerators.Help
 {
-    using System;
     using ZennoVex.IviDriver.ObjectModel.IviC;
 
     /// <summary>
@@ -14,11 +13,6 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         /// </summary>
         public static string GetCofeHelpFileFolderFromPath(IviCLibrary library)
         {
-            if (library == null)
-            {
-                throw new ArgumentNullException("library");
-            }
-
             return (library.Prefix ?? string.Empty).ToLowerInvariant();
         }
     }
