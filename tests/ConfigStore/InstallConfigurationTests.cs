@@ -13,7 +13,8 @@ namespace ZennoVex.Tests.ConfigStore
         private const string Master =
             "<IviConfigurationStore>" +
             "<PublishedAPIs><PublishedAPI id='p1' Name='IviDriver' MajorVersion='1' MinorVersion='0' Type='IVI.NET'/></PublishedAPIs>" +
-            "<SoftwareModules><SoftwareModule id='p2' Name='OtherDmm'><PublishedAPIRefs><PublishedAPIRef idref='p1'/></PublishedAPIRefs></SoftwareModule></SoftwareModules>" +
+            "<SoftwareModules><SoftwareModule id='p2' Name='OtherDmm'><PublishedAPIRefs><PublishedAPIRef idref='p1'/></PublishedAPIRefs>" +
+            "</SoftwareModule></SoftwareModules>" +
             "<DriverSessions><DriverSession id='p3' Name='OtherDmmSession'><SoftwareModuleRef idref='p2' Name='OtherDmm'/></DriverSession></DriverSessions>" +
             "<LogicalNames><LogicalName id='p4' Name='SampleDmm'><DriverSessionRef idref='p3'/></LogicalName></LogicalNames>" +
             "</IviConfigurationStore>";
@@ -29,7 +30,8 @@ namespace ZennoVex.Tests.ConfigStore
 
             XElement root = XDocument.Load(master).Root;
             Assert.Equal(new[] { "OtherDmm", "SampleDmm" }, root.Descendants("SoftwareModule").Select(m => (string)m.Attribute("Name")));
-            Assert.Equal(new[] { "OtherDmmSession", "SampleDmmSession", "SampleDmmSimulated" }, root.Descendants("DriverSession").Select(s => (string)s.Attribute("Name")));
+            Assert.Equal(new[] { "OtherDmmSession", "SampleDmmSession", "SampleDmmSimulated" },
+                root.Descendants("DriverSession").Select(s => (string)s.Attribute("Name")));
             // The logical name of the same name is replaced.
             Assert.Single(root.Descendants("LogicalName"));
         }

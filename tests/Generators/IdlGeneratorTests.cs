@@ -14,13 +14,20 @@ namespace ZennoVex.Tests.Generators
         [Fact]
         public void IdlHoldsInterfacesAndMethodsInIdlOrder()
         {
-            var lib = new IviComTypeLibrary { Name = "AcmeDmmLib", LibraryUuid = new Guid("0d7c3b1e-51aa-4c8e-9a51-2b7e61c0f3a4"), VersionMajor = 1, VersionMinor = 2, HelpSummary = "Acme \"DMM\" driver" };
+            var lib = new IviComTypeLibrary
+            {
+                Name = "AcmeDmmLib", LibraryUuid = new Guid("0d7c3b1e-51aa-4c8e-9a51-2b7e61c0f3a4"), VersionMajor = 1, VersionMinor = 2,
+                HelpSummary = "Acme \"DMM\" driver"
+            };
             var dmm = new IviComInterface { Name = "IAcmeDmm", Guid = new Guid("5e0f6d2a-7c41-4f0b-8d3e-9b2a1c4d6e70"), HelpSummary = "Root interface" };
             var read = new IviComMethod { Name = "Read", IdlIndex = 2, ReturnValueType = IviComPrimitiveType.Double };
             read.Parameters.Add(new IviComParameter { Name = "MaxTime", Type = IviComPrimitiveType.Int32, Direction = ParameterDirection.In });
             dmm.Methods.Add(read);
             dmm.Methods.Add(new IviComMethod { Name = "Abort", IdlIndex = -1 });
-            dmm.Properties.Add(new IviComProperty { Name = "Range", Type = IviComPrimitiveType.Double, Access = PropertyAccess.ReadWrite, GetterIdlIndex = 1, SetterIdlIndex = 3 });
+            dmm.Properties.Add(new IviComProperty
+            {
+                Name = "Range", Type = IviComPrimitiveType.Double, Access = PropertyAccess.ReadWrite, GetterIdlIndex = 1, SetterIdlIndex = 3
+            });
             lib.Interfaces.Add(dmm);
             var driver = new IviComClass { Name = "AcmeDmm", Guid = new Guid("9a8b7c6d-5e4f-4a3b-8c2d-1e0f9a8b7c6d"), DefaultInterface = dmm };
             driver.BaseInterfaces.Add(dmm);

@@ -90,7 +90,8 @@ namespace ZennoVex.Tests.Generators
             string api = "/IviConfigurationStore/Grouping/InstrumentDriverTechnology/DotNetInstrumentDriver/";
             string names = "/IviConfigurationStore/Grouping/Driver/InitializationValues/PhysicalNames/IviPhysicalName";
             Assert.Equal(new[] { "IviTestCounter __ComObject p50", "IviTestCounter IntPtr p51" },
-                store.SelectNodes(api + "PublishedAPI/Specification").Cast<XmlElement>().Select(e => e.GetAttribute("Name") + " " + e.GetAttribute("Type") + " " + e.GetAttribute("Alias")));
+                store.SelectNodes(api + "PublishedAPI/Specification").Cast<XmlElement>().Select(e => e.GetAttribute("Name") + " " + e.GetAttribute("Type")
+                    + " " + e.GetAttribute("Alias")));
             Assert.Equal(2, store.SelectNodes(api + "InstrumentDriver/InstrumentDriverRef").Count);
             Assert.Equal(new[] { "CH1", "Channel/CH2", "Trace/CH2", "T1" }, store.SelectNodes(names + "/Name").Cast<XmlElement>().Select(e => e.InnerText));
             Assert.Equal("COUNT9", store.SelectSingleNode("//DriverPrefix").InnerText);
@@ -113,20 +114,25 @@ namespace ZennoVex.Tests.Generators
         {
             IviCLibrary library = CreateCounter().IviC.Library;
             IviCFunction getString = library.FindAttributeGetter(IviCPrimitiveType.String);
-            Assert.Equal("ViStatus _VI_FUNC COUNT9_GetAttributeViString(ViSession Vi, ViConstString RepCapIdentifier, ViInt32 AttributeID, ViInt32 AttributeValueBufferSize, ViChar AttributeValue[]);",
+            Assert.Equal("ViStatus _VI_FUNC COUNT9_GetAttributeViString(ViSession Vi, ViConstString RepCapIdentifier, ViInt32 AttributeID,"
+                + " ViInt32 AttributeValueBufferSize, ViChar AttributeValue[]);",
                 IviCTypeUtility.GetFunctionDeclaration(getString));
             Assert.Equal("ViSession, ViConstString, ViInt32, ViInt32, ViChar[]", IviCTypeUtility.GetFunctionParameterTypes(getString));
-            Assert.Equal("ViStatus _VI_FUNC COUNT9_SetAttributeViReal64(ViSession Vi, ViConstString RepCapIdentifier, ViInt32 AttributeID, ViReal64 AttributeValue);",
+            Assert.Equal(
+                "ViStatus _VI_FUNC COUNT9_SetAttributeViReal64(ViSession Vi, ViConstString RepCapIdentifier, ViInt32 AttributeID, ViReal64 AttributeValue);",
                 IviCTypeUtility.GetFunctionDeclaration(library.FindFunctionByName("SetAttributeViReal64", false)));
 
             IviCAttribute count = library.FindAttributeByName("Count", false);
-            Assert.Equal("ViStatus _VI_FUNC COUNT9_GetCount(ViSession Vi, ViConstString RepCapIdentifier, ViInt32* AttributeValue);", IviCTypeUtility.GetAttributeGetterDeclaration(count));
-            Assert.Equal("ViStatus _VI_FUNC COUNT9_SetCount(ViSession Vi, ViConstString RepCapIdentifier, ViInt32 AttributeValue);", IviCTypeUtility.GetAttributeSetterDeclaration(count));
+            Assert.Equal("ViStatus _VI_FUNC COUNT9_GetCount(ViSession Vi, ViConstString RepCapIdentifier, ViInt32* AttributeValue);",
+                IviCTypeUtility.GetAttributeGetterDeclaration(count));
+            Assert.Equal("ViStatus _VI_FUNC COUNT9_SetCount(ViSession Vi, ViConstString RepCapIdentifier, ViInt32 AttributeValue);",
+                IviCTypeUtility.GetAttributeSetterDeclaration(count));
             Assert.Equal("ViStatus _VI_FUNC COUNT9_GetGate(ViSession Vi, ViConstString RepCapIdentifier, ViReal64* AttributeValue);",
                 IviCTypeUtility.GetAttributeGetterDeclaration(library.FindAttributeByName("Gate", false)));
             var handle = new IviCAttribute { Name = "Handle", Type = IviCPrimitiveType.Session };
             library.RootNode.Attributes.Add(handle);
-            Assert.Equal("ViStatus _VI_FUNC COUNT9_SetHandle(ViSession Vi, ViConstString RepCapIdentifier, ViSession AttributeValue);", IviCTypeUtility.GetAttributeSetterDeclaration(handle));
+            Assert.Equal("ViStatus _VI_FUNC COUNT9_SetHandle(ViSession Vi, ViConstString RepCapIdentifier, ViSession AttributeValue);",
+                IviCTypeUtility.GetAttributeSetterDeclaration(handle));
         }
     }
 }

@@ -28,7 +28,8 @@ namespace ZennoVex.Tests.Generators
             string sln = new SolutionFileGenerator().GetFileContent(Projects(), version);
 
             Assert.Contains(format, sln);
-            Assert.Contains("Project(\"{8bc9ceb8-8b4a-11d0-8d11-00a0c91bc942}\") = \"Acme34401\", \"Acme34401\\Acme34401.vcproj\", \"{6a3c1f52-8d1e-4b7a-9e44-0c5d2b7f1a10}\"\r\nEndProject", sln);
+            Assert.Contains("Project(\"{8bc9ceb8-8b4a-11d0-8d11-00a0c91bc942}\") = \"Acme34401\", \"Acme34401\\Acme34401.vcproj\", "
+                + "\"{6a3c1f52-8d1e-4b7a-9e44-0c5d2b7f1a10}\"\r\nEndProject", sln);
             Assert.Contains("{6a3c1f52-8d1e-4b7a-9e44-0c5d2b7f1a10}.Debug|Win32.Build.0 = Debug|Win32", sln);
             Assert.Contains("{6a3c1f52-8d1e-4b7a-9e44-0c5d2b7f1a10}.Release|x64.ActiveCfg = Release|x64", sln);
             Assert.DoesNotContain("Release|x64.Build.0", sln);

@@ -21,7 +21,8 @@ namespace ZennoVex.Tests.HelpTasks
             Install("hhc", "hhc.exe", programFiles, "HTML Help Workshop");
             string project = Path.Combine(dir, "Driver.hhp");
             File.WriteAllText(project, "[OPTIONS]\nCompiled file=Driver.chm\nContents file=Driver.hhc\n\n[FILES]\ntopic.htm\n");
-            File.WriteAllText(Path.Combine(dir, "Driver.hhc"), "<ul><li><object type=\"text/sitemap\"><param name=\"Local\" value=\"topic.htm\"></object></ul>");
+            File.WriteAllText(Path.Combine(dir, "Driver.hhc"),
+                "<ul><li><object type=\"text/sitemap\"><param name=\"Local\" value=\"topic.htm\"></object></ul>");
             File.WriteAllText(Path.Combine(dir, "topic.htm"), "<html><body><a href=\"missing.htm\">more</a></body></html>");
 
             WithProgramFiles(programFiles, () =>
@@ -38,7 +39,10 @@ namespace ZennoVex.Tests.HelpTasks
                 Assert.StartsWith("HHC5003: ", Assert.Single(engine.Errors));
 
                 engine = new TestBuildEngine();
-                Assert.True(new CompileHelp1x { BuildEngine = engine, HelpProjectFilePath = project, IgnoreWarnings = "HHC3004", IgnoreErrors = "hhc5003" }.Execute());
+                Assert.True(new CompileHelp1x
+                {
+                    BuildEngine = engine, HelpProjectFilePath = project, IgnoreWarnings = "HHC3004", IgnoreErrors = "hhc5003"
+                }.Execute());
                 Assert.Empty(engine.Warnings);
                 Assert.Empty(engine.Errors);
             });
@@ -76,7 +80,8 @@ namespace ZennoVex.Tests.HelpTasks
                 Assert.Contains("The compiled output is located at Driver.HxS.", engine.Messages);
                 Assert.True(File.Exists(Path.Combine(dir, "Driver.HxS")));
 
-                File.WriteAllText(Path.Combine(dir, "Driver.HxF"), "<HelpFileList>\n  <File Url=\"topic.htm\" />\n  <File Url=\"absent.htm\" />\n</HelpFileList>");
+                File.WriteAllText(Path.Combine(dir, "Driver.HxF"),
+                    "<HelpFileList>\n  <File Url=\"topic.htm\" />\n  <File Url=\"absent.htm\" />\n</HelpFileList>");
                 engine = new TestBuildEngine();
                 Assert.False(new CompileHelp2x { BuildEngine = engine, HelpCollectionDefinitionPath = collection }.Execute());
                 Assert.Equal("Driver.HxF", Assert.Single(engine.Errors));
@@ -95,7 +100,8 @@ namespace ZennoVex.Tests.HelpTasks
             string media = Path.Combine(dir, "HelpContentSetup.msha");
             File.WriteAllText(media, "<html xmlns=\"http://www.w3.org/1999/xhtml\"><head /><body>"
                 + "<div class=\"details\"><span class=\"product\">VS</span><span class=\"locale\">en-us</span><span class=\"name\">Sample Driver</span></div>"
-                + "<div class=\"package-list\"><div class=\"package\"><span class=\"name\">SampleDriver</span><a class=\"current-link\" href=\"SampleDriver.mshc\">SampleDriver.mshc</a></div></div>"
+                + "<div class=\"package-list\"><div class=\"package\"><span class=\"name\">SampleDriver</span>"
+                + "<a class=\"current-link\" href=\"SampleDriver.mshc\">SampleDriver.mshc</a></div></div>"
                 + "</body></html>");
             using (var package = new Ionic.Zip.ZipFile())
             {
@@ -112,7 +118,8 @@ namespace ZennoVex.Tests.HelpTasks
                 string viewer1 = Install("HelpLibManager", "HelpLibManager.exe", programFiles, "Microsoft Help Viewer", "v1.0");
                 Install("HelpLibManager", "HlpCtntMgr.exe", programFiles, "Microsoft Help Viewer", "v2.0");
                 engine = new TestBuildEngine();
-                Assert.True(new MergeHelp3Content { BuildEngine = engine, HelpSourceMediaPath = media, SilentInstall = true }.Execute(), string.Join("\n", engine.Errors));
+                Assert.True(new MergeHelp3Content { BuildEngine = engine, HelpSourceMediaPath = media, SilentInstall = true }.Execute(),
+                    string.Join("\n", engine.Errors));
                 Assert.True(File.Exists(Path.Combine(viewer1, "Library/VS/en-us/Sample Driver/SampleDriver/topic.htm")));
             });
         }

@@ -23,7 +23,8 @@ namespace ZennoVex.Tests.Intellisense
             string output = Path.Combine(dir, "out");
             Directory.CreateDirectory(Path.Combine(output, "matlab"));
             File.WriteAllText(Path.Combine(output, "matlab", "Stale.m"), "% from an earlier build");
-            int exitCode = Tools.Run("xbuild", $"/nologo /t:{target} /p:NimbusProjectFilePath=\"{project}\" /p:OutputDirectory=\"{output}\" \"{Path.Combine(Tools.Root, "examples/Intellisense.proj")}\"", out string log);
+            int exitCode = Tools.Run("xbuild", $"/nologo /t:{target} /p:NimbusProjectFilePath=\"{project}\" /p:OutputDirectory=\"{output}\""
+                + $" \"{Path.Combine(Tools.Root, "examples/Intellisense.proj")}\"", out string log);
             Assert.True(exitCode == 0, log);
             return output;
         }
@@ -67,12 +68,15 @@ namespace ZennoVex.Tests.Intellisense
             XNamespace wix = "http://schemas.microsoft.com/wix/2006/wi";
             XElement[] fragments = XDocument.Load(Path.Combine(output, "MatlabWrapperCode.wxs")).Root.Elements(wix + "Fragment").ToArray();
 
-            Assert.Equal(new[] { "no", "yes" }, fragments.Select(f => f.Descendants(wix + "Component").Select(c => (string)c.Attribute("Win64")).Distinct().Single()));
+            Assert.Equal(new[] { "no", "yes" },
+                fragments.Select(f => f.Descendants(wix + "Component").Select(c => (string)c.Attribute("Win64")).Distinct().Single()));
             foreach (XElement fragment in fragments)
             {
-                Assert.Equal(new[] { "Acme34.m", "GetLastCreatedVariableName.m", "Measurement.m" }, fragment.Descendants(wix + "File").Select(f => (string)f.Attribute("Name")));
+                Assert.Equal(new[] { "Acme34.m", "GetLastCreatedVariableName.m", "Measurement.m" },
+                    fragment.Descendants(wix + "File").Select(f => (string)f.Attribute("Name")));
                 // Every component, nested ones included, is referenced once from the component group.
-                Assert.Equal(fragment.Descendants(wix + "Component").Select(c => (string)c.Attribute("Id")), fragment.Descendants(wix + "ComponentRef").Select(r => (string)r.Attribute("Id")));
+                Assert.Equal(fragment.Descendants(wix + "Component").Select(c => (string)c.Attribute("Id")),
+                    fragment.Descendants(wix + "ComponentRef").Select(r => (string)r.Attribute("Id")));
             }
         }
 
@@ -106,11 +110,13 @@ namespace ZennoVex.Tests.Intellisense
             }
 
             AssemblyBuilder assembly = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("ZippedProject"), AssemblyBuilderAccess.Save, dir);
-            assembly.DefineDynamicModule("ZippedProject", "ZippedProject.dll").DefineManifestResource("Project.zip", new MemoryStream(zip.ToArray()), ResourceAttributes.Public);
+            assembly.DefineDynamicModule("ZippedProject", "ZippedProject.dll").DefineManifestResource("Project.zip", new MemoryStream(zip.ToArray()),
+                ResourceAttributes.Public);
             assembly.Save("ZippedProject.dll");
             var task = new GenerateIntellisenseFile
             {
-                BuildEngine = new TestBuildEngine(), InputAssemblyPath = Path.Combine(dir, "ZippedProject.dll"), ResourceId = "Project.zip", ProjectFolderPath = dir, OutputFilePath = "Driver.xml"
+                BuildEngine = new TestBuildEngine(), InputAssemblyPath = Path.Combine(dir, "ZippedProject.dll"), ResourceId = "Project.zip",
+                ProjectFolderPath = dir, OutputFilePath = "Driver.xml"
             };
 
             // The project text reaches the importer, whose schema resources have hidden names.

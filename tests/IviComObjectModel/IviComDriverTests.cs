@@ -144,10 +144,12 @@ namespace ZennoVex.Tests.IviComObjectModel
                 Assert.Equal(driver.IviC == null, loaded.IviC == null);
             }
             IviCAttribute loadedGate = ((Driver)new Driver().LoadFromXml(acme.SaveToXml())).IviC.Library.FindAttributeByName("Gate", false);
-            Assert.Equal(new object[] { "IIviTestCounter", RangeCheckStyle.Range }, new object[] { loadedGate.IviComProperty.ParentType.Name, loadedGate.IviComProperty.RangeCheck.Style });
+            Assert.Equal(new object[] { "IIviTestCounter", RangeCheckStyle.Range },
+                new object[] { loadedGate.IviComProperty.ParentType.Name, loadedGate.IviComProperty.RangeCheck.Style });
             Assert.Same(loadedGate.IviComProperty, loadedGate.IviComProperty.IviCSetterFunction.IviComMethodOrProperty);
             Assert.Equal("QueryGate", loadedGate.IviComProperty.IviCGetterFunction.Name);
-            Assert.Equal("ACME34_VAL_GATE_AUTO", ((IviCEnum)loadedGate.ParentNode.Functions.First(f => f.Name == "Reset").Parameters.Last().Type).Members.Single().PrefixedName);
+            Assert.Equal("ACME34_VAL_GATE_AUTO",
+                ((IviCEnum)loadedGate.ParentNode.Functions.First(f => f.Name == "Reset").Parameters.Last().Type).Members.Single().PrefixedName);
 
             // Two instrument classes from one assembly share its referenced type library.
             Driver two = IviComDriverFactory.CreateDriver("Two", "Two-1", "Vendor", "Maker", "Corp", false, string.Empty,

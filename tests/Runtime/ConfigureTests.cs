@@ -28,7 +28,8 @@ namespace ZennoVex.Tests.Runtime
                              module.Descendants("Structure").Single().Descendants("Value").Select(v => v.Parent.Attribute("Name").Value + "=" + v.Value));
 
                 XElement session = root.Descendants("DriverSession").First(s => (string)s.Attribute("Name") == "SampleDmmSession");
-                Assert.Equal((string)root.Descendants("HardwareAsset").Single().Attribute("id"), (string)session.Element("HardwareAssetRef").Attribute("idref"));
+                Assert.Equal((string)root.Descendants("HardwareAsset").Single().Attribute("id"),
+                    (string)session.Element("HardwareAssetRef").Attribute("idref"));
                 Assert.Equal((string)session.Attribute("id"), (string)root.Descendants("DriverSessionRef").Single().Attribute("idref"));
                 Assert.Equal("1", (string)root.Descendants("DriverSession").Last().Element("Simulate"));
             }

@@ -15,7 +15,11 @@ namespace ZennoVex.Tests.Tasks
             {
                 // xunit runs a shadow copy of the task assembly; the weaver needs the CCI stand-in beside the exe.
                 var engine = new TestBuildEngine();
-                var missing = new WeaveDriver { BuildEngine = engine, ToolDirectory = Tools.Output, TargetAssemblyPath = run.Driver + ".missing", IntermediateOutputDirectory = run.Intermediate };
+                var missing = new WeaveDriver
+                {
+                    BuildEngine = engine, ToolDirectory = Tools.Output, TargetAssemblyPath = run.Driver + ".missing",
+                    IntermediateOutputDirectory = run.Intermediate
+                };
                 Assert.False(missing.Execute());
                 Assert.Equal(2, missing.ExitCode);
                 Assert.StartsWith("Invalid Nimbus Build Tool command line.", Assert.Single(engine.Errors));
@@ -23,7 +27,10 @@ namespace ZennoVex.Tests.Tasks
                 // An exception in the tool comes back as an exceptions entry, logged as "[type] message".
                 string notAnAssembly = Path.Combine(run.Folder, "NotAnAssembly.dll");
                 File.WriteAllText(notAnAssembly, "text");
-                var broken = new WeaveDriver { BuildEngine = engine, ToolDirectory = Tools.Output, TargetAssemblyPath = notAnAssembly, IntermediateOutputDirectory = run.Intermediate };
+                var broken = new WeaveDriver
+                {
+                    BuildEngine = engine, ToolDirectory = Tools.Output, TargetAssemblyPath = notAnAssembly, IntermediateOutputDirectory = run.Intermediate
+                };
                 Assert.False(broken.Execute());
                 Assert.Equal(4, broken.ExitCode);
                 Assert.StartsWith("[System.BadImageFormatException] ", engine.Errors[1]);

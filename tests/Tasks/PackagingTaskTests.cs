@@ -33,7 +33,11 @@ namespace ZennoVex.Tests.Tasks
             Directory.CreateDirectory(Path.Combine(dir, "help/Content"));
             File.WriteAllText(Path.Combine(dir, "help/Content/topic.htm"), "<html/>");
             var engine = new TestBuildEngine();
-            var task = new ZipFolder { BuildEngine = engine, InputFolderPath = Path.Combine(dir, "help"), OutputFilePath = Path.Combine(dir, "help.zip"), ParentFolderPathInZip = "Help3" };
+            var task = new ZipFolder
+            {
+                BuildEngine = engine, InputFolderPath = Path.Combine(dir, "help"), OutputFilePath = Path.Combine(dir, "help.zip"),
+                ParentFolderPathInZip = "Help3"
+            };
 
             Assert.True(task.Execute());
             using (var zip = Ionic.Zip.ZipFile.Read(task.OutputFilePath))

@@ -55,11 +55,17 @@ namespace ZennoVex.Tests.Tasks
             try
             {
                 var engine = new TestBuildEngine();
-                Assert.True(new SignFile { BuildEngine = engine, SignToolPath = signTool, CertificateThumbprint = thumbprint, SigningTarget = target }.Execute());
+                Assert.True(new SignFile
+                {
+                    BuildEngine = engine, SignToolPath = signTool, CertificateThumbprint = thumbprint, SigningTarget = target
+                }.Execute());
                 Assert.Equal(thumbprint, new X509Certificate2(X509Certificate.CreateFromSignedFile(target)).Thumbprint);
 
                 Assert.False(new SignFile { BuildEngine = engine, SignToolPath = signTool, CertificateThumbprint = "00", SigningTarget = target }.Execute());
-                Assert.False(new SignFile { BuildEngine = engine, SignToolPath = signTool, CertificateThumbprint = thumbprint, SigningTarget = target + ".missing" }.Execute());
+                Assert.False(new SignFile
+                {
+                    BuildEngine = engine, SignToolPath = signTool, CertificateThumbprint = thumbprint, SigningTarget = target + ".missing"
+                }.Execute());
                 Assert.Contains("No certificates were found that met all the given criteria.", engine.Errors[0]);
                 Assert.Contains("signed.exe.missing", engine.Errors[1]);
             }
@@ -73,7 +79,8 @@ namespace ZennoVex.Tests.Tasks
         public void SignDriverResignsTheAssembly()
         {
             string dir = Tools.TempDir();
-            string key = Path.Combine(dir, "key.snk"), publicKey = Path.Combine(dir, "public.snk"), source = Path.Combine(dir, "Driver.cs"), assembly = Path.Combine(dir, "Driver.dll");
+            string key = Path.Combine(dir, "key.snk"), publicKey = Path.Combine(dir, "public.snk"), source = Path.Combine(dir, "Driver.cs"),
+                assembly = Path.Combine(dir, "Driver.dll");
             File.WriteAllText(source, "public static class Driver { }");
             Assert.Equal(0, Tools.Run("sn", $"-q -k \"{key}\"", out _));
             Assert.Equal(0, Tools.Run("sn", $"-q -p \"{key}\" \"{publicKey}\"", out _));
@@ -82,7 +89,10 @@ namespace ZennoVex.Tests.Tasks
 
             var engine = new TestBuildEngine();
             // Mono's ToolTask runs ToolExe from the folder of GenerateFullPathToTool; ToolExe defaults to ToolName.
-            var task = new SignDriver { BuildEngine = engine, ToolExe = "sn.exe", SDKToolPath = Tools.Stub("sn"), TargetAssemblyPath = assembly, KeyFilePath = key };
+            var task = new SignDriver
+            {
+                BuildEngine = engine, ToolExe = "sn.exe", SDKToolPath = Tools.Stub("sn"), TargetAssemblyPath = assembly, KeyFilePath = key
+            };
             Assert.True(task.Execute());
             Assert.Equal(0, Tools.Run("sn", $"-q -v \"{assembly}\"", out _));
 

@@ -34,7 +34,8 @@ namespace ZennoVex.Tests.Tasks
                 // Every task of the build tool that a target calls, by its short or full name, ran and succeeded.
                 XElement root = XDocument.Load(project).Root;
                 string[] tasks = root.Elements(msbuild + "UsingTask").Select(t => (string)t.Attribute("TaskName")).ToArray();
-                foreach (string task in root.Elements(msbuild + "Target").Elements().Select(e => e.Name.LocalName).Where(n => tasks.Any(t => t == n || t.EndsWith("." + n))))
+                foreach (string task in root.Elements(msbuild + "Target").Elements().Select(e => e.Name.LocalName)
+                    .Where(n => tasks.Any(t => t == n || t.EndsWith("." + n))))
                 {
                     Assert.Contains($"Done executing task \"{task}\"", log);
                 }
