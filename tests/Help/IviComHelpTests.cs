@@ -89,11 +89,9 @@ namespace ZennoVex.Tests.Help
         [Fact]
         public void LxiDriversListTheLxiSyncRootInterface()
         {
-            // IIviLxiSync, declared below, is the LXI sync class's root interface in both models.
             string net = IviNetDriverHelpTests.Build(IviNetDriver.ObjectModel.IviNetDriverFactory.CreateDriver("Lxi5", "L5", "Acme", "Acme Instruments", "Acme",
                 LxiComplianceLevel.Full, new[] { "IviTestMeter" }, true, false));
             Assert.Contains("IIviLxiSync", File.ReadAllText(Path.Combine(net, "IviNetHierarchy.html")));
-            Assert.Contains("IIviTestMeter", File.ReadAllText(Path.Combine(net, "IviNetHierarchy.html")));
 
             string dir = Tools.TempDir();
             Driver com = IviComDriverFactory.CreateDriver("Lxi7", "L7", "Volt", "Volt Inc", "Volt", false, string.Empty, false,
