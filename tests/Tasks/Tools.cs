@@ -47,14 +47,16 @@ namespace ZennoVex.Tests.Tasks
         internal static string AddSigningCertificate(string dir, IDictionary<string, string> environment)
         {
             string p12 = Path.Combine(dir, "signer.p12");
+            X509Certificate2 certificate;
             // Now and then Mono's makecert writes a .p12 whose key Mono does not pair with the certificate: make another.
             do
             {
                 Assert.Equal(0, Run("makecert", $"-r -n \"CN=Test Signer\" -p12 \"{p12}\" pw \"{dir}/signer.cer\"", out _));
+                certificate = new X509Certificate2(p12, "pw");
             }
-            while (!new X509Certificate2(p12, "pw").HasPrivateKey);
+            while (!certificate.HasPrivateKey);
             Assert.Equal(0, Run("certmgr", $"-add -c -p pw My \"{p12}\"", out _, environment));
-            return new X509Certificate2(p12, "pw").Thumbprint;
+            return certificate.Thumbprint;
         }
     }
 }
