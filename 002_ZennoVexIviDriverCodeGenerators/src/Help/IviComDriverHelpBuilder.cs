@@ -343,7 +343,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help {
             nsManager.AddNamespace("hlp", "http://www.drivervendor.example/NimbusDriverStudio/IviComDriverHelpTemplate/2008/1");
 
             // process boilerplate 
-            foreach (XmlElement fileElement in definition.SelectNodes("/hlp:DriverDocumentation/Binaries/ProcessedFile", nsManager)) {
+            foreach (XmlElement fileElement in definition.SelectNodes("/hlp:DriverDocumentation/Boilerplate/ProcessedFile", nsManager)) {
                 string fileName = fileElement.GetAttribute("Name");
                 string appliesTo = fileElement.GetAttribute("AppliesTo");
 
