@@ -54,8 +54,6 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
 
         public string GetTopicLink(string topicTitle, string topicURL)
         {
-            if (topicURL.StartsWith("http://", StringComparison.OrdinalIgnoreCase))
-                topicURL = topicURL.Substring("http://".Length);
             return String.Format(@"<param name=""Local"" value=""{0}""/>" + Environment.NewLine +
                                  @"<param name=""Name"" value=""{1}""/>", topicURL, topicTitle);
         }
