@@ -264,7 +264,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
           // GetSyntaxVisualBasicBaseClass, or the declaration will print a base class that isn't
           // there or leave one out.
           if(cls.BaseClass != null && ShouldShowTypeAsLink(cls.BaseClass))
-            template = ShouldLinkType(cls.BaseClass) ? Template.IviNetClassSyntaxVisualBasicFirstBaseInterfaceWithBaseClassLinked : Template.IviNetClassSyntaxVisualBasicFirstBaseInterfaceWithBaseClass;
+            template = linked ? Template.IviNetClassSyntaxVisualBasicFirstBaseInterfaceWithBaseClassLinked : Template.IviNetClassSyntaxVisualBasicFirstBaseInterfaceWithBaseClass;
           else
             template = linked ? Template.IviNetClassSyntaxVisualBasicFirstBaseInterfaceNoBaseClassLinked : Template.IviNetClassSyntaxVisualBasicFirstBaseInterfaceNoBaseClass;
         }
@@ -326,7 +326,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
           // GetSyntaxCSharpBaseClass, or the declaration will print a base class that isn't there
           // or leave one out.
           if(cls.BaseClass != null && ShouldShowTypeAsLink(cls.BaseClass))
-            template = ShouldLinkType(cls.BaseClass) ? Template.IviNetClassSyntaxCSharpFirstBaseInterfaceWithBaseClassLinked : Template.IviNetClassSyntaxCSharpFirstBaseInterfaceWithBaseClass;
+            template = linked ? Template.IviNetClassSyntaxCSharpFirstBaseInterfaceWithBaseClassLinked : Template.IviNetClassSyntaxCSharpFirstBaseInterfaceWithBaseClass;
           else
             template = linked ? Template.IviNetClassSyntaxCSharpFirstBaseInterfaceNoBaseClassLinked : Template.IviNetClassSyntaxCSharpFirstBaseInterfaceNoBaseClass;
         }
