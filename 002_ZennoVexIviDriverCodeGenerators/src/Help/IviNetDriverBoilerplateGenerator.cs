@@ -193,8 +193,8 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             sb.Replace( "==PROJECT_DRIVER_DEFAULT_NAMESPACE==", driver.IviNet.Assembly.DefaultNamespace );
             sb.Replace( "==PROJECT_DRIVER_SETUP_VENDOR==", driver.DriverVendor );
             sb.Replace( "==PROJECT_DRIVER_SETUP_DESCRIPTION==", driver.IviNet.Description );
-            // This vendor-uppercase token is filled from ProjectName, not from DriverVendor.
-            sb.Replace( "==PROJECT_DRIVER_SETUP_VENDOR_UPPERCASE==", driver.ProjectName );
+            // This vendor-uppercase token is filled from DriverVendor in upper case.
+            sb.Replace( "==PROJECT_DRIVER_SETUP_VENDOR_UPPERCASE==", driver.DriverVendor.ToUpper() );
             sb.Replace( "==PROJECT_DEFAULT_INSTRUMENT_MODEL==", driver.DefaultInstrumentModel );
             sb.Replace( "==PROJECT_FORMAL_DRIVER_VERSION_MAJOR_MINOR==", string.Format( "{0}.{1}", driver.IviNet.Version.Major, driver.IviNet.Version.Minor ) );
             sb.Replace( "==PROJECT_FORMAL_DRIVER_VERSION_MAJOR_MINOR_BUILD==", string.Format( "{0}.{1}.{2}", driver.IviNet.Version.Major, driver.IviNet.Version.Minor, driver.IviNet.Version.Build ) );
