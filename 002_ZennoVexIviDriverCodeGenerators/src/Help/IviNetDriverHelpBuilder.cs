@@ -433,7 +433,8 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
                         string topicFileName = topicFile;
                         if (!String.IsNullOrEmpty(destinationFolder))
                         {
-                            topicFileName = destinationFolder;
+                            topicFileName = Path.Combine(destinationFolder, topicFile);
+                            FolderUtility.EnsureExists(Path.Combine(outputFolderPath, destinationFolder));
                         }
                         string helpProjectRelativeTopicPath = Path.Combine(helpProjectRelativeFolderPath, topicFileName);
 
