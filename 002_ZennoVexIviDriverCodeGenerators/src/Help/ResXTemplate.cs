@@ -205,6 +205,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             }
 
             // Otherwise get the replacement text.
+            mReplacementCache[g.Value] = string.Empty;
             try
             {
                 // The referenced name is looked up as a text template, so its own references are
@@ -225,7 +226,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             }                
 
             // Save the value in the cache.
-            mReplacementCache.Add (g.Value, cachedValue);
+            mReplacementCache[g.Value] = cachedValue;
             // A missing or failing reference is cached and returned as an empty string, so it
             // quietly disappears from the output instead of stopping generation.
             return cachedValue;
