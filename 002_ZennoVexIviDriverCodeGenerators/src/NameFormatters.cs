@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using ZennoVex.IviDriver.ObjectModel.IviNet;
 
 /// <summary>
@@ -332,9 +333,9 @@ internal static class NameFormatters
         public string GetName(IviNetType type)
         {
             string name = type
-                .GetCSharpName(FormatOptions.TypeNoModifiers | FormatOptions.QualifiedTypeNames)
-                .Replace("int", "Integer")
-                .Replace("uint", "UInteger");
+                .GetCSharpName(FormatOptions.TypeNoModifiers | FormatOptions.QualifiedTypeNames);
+            name = Regex.Replace(name, @"\bint\b", "Integer");
+            name = Regex.Replace(name, @"\buint\b", "UInteger");
 
             // need to remove array suffix (arrays are always 1 deep for Ivi.Net)
             if (type.IsArray)
@@ -378,9 +379,9 @@ internal static class NameFormatters
                 opts |= FormatOptions.ParameterTypes;
             }
 
-            string sig = meth.GetCSharpSignature(opts)
-                .Replace("int", "Integer")
-                .Replace("uint", "UInteger");
+            string sig = meth.GetCSharpSignature(opts);
+            sig = Regex.Replace(sig, @"\bint\b", "Integer");
+            sig = Regex.Replace(sig, @"\buint\b", "UInteger");
 
             if (meth.IsConstructor)
             {
@@ -400,9 +401,9 @@ internal static class NameFormatters
         public string GetName(IviNetType type)
         {
             string name = type
-                .GetCSharpName(FormatOptions.TypeNoModifiers)
-                .Replace("int", "Integer")
-                .Replace("uint", "UInteger");
+                .GetCSharpName(FormatOptions.TypeNoModifiers);
+            name = Regex.Replace(name, @"\bint\b", "Integer");
+            name = Regex.Replace(name, @"\buint\b", "UInteger");
 
             // need to remove array suffix (arrays are always 1 deep for Ivi.Net)
             if (type.IsArray)
@@ -444,9 +445,9 @@ internal static class NameFormatters
                 opts |= FormatOptions.ParameterTypes;
             }
 
-            string sig = meth.GetCSharpSignature(opts)
-                .Replace("int", "Integer")
-                .Replace("uint", "UInteger");
+            string sig = meth.GetCSharpSignature(opts);
+            sig = Regex.Replace(sig, @"\bint\b", "Integer");
+            sig = Regex.Replace(sig, @"\buint\b", "UInteger");
 
             if (meth.IsConstructor)
             {
