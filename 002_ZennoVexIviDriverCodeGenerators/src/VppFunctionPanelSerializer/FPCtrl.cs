@@ -146,7 +146,13 @@ namespace ZennoVex.IviDriver.CodeGenerators.VppFunctionPanelSerializer {
         /// <value>The label.</value>
         public string Label {
             get { return m_label; }
-            set { m_label = value; }
+            set {
+                int maxLabelLen = m_parentPanel.FunctionPanelFile.Constants.MAX_CTRL_LABEL_LEN;
+                if (value != null && value.Length > maxLabelLen) {
+                    value = value.Substring(0, maxLabelLen);
+                }
+                m_label = value;
+            }
         }
 
         /// <summary>
