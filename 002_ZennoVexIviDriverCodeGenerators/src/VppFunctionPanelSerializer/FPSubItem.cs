@@ -155,8 +155,12 @@ namespace ZennoVex.IviDriver.CodeGenerators.VppFunctionPanelSerializer
                 lastChar = currChar;
             }
             
-            // A final unquoted token is never added here. An unclosed quoted string is also
+            // A final unquoted token is added here. An unclosed quoted string is
             // dropped.
+            if ((sb != null) && (strMode == false))
+            {
+                list.Add(sb);
+            }
             return (string[]) list.ToArray(typeof(string));
         }
         #endregion
