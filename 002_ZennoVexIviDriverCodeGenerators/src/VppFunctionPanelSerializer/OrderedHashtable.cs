@@ -36,9 +36,15 @@ namespace ZennoVex.IviDriver.CodeGenerators.VppFunctionPanelSerializer {
                 return null;
             }
             set {
-                // The setter ignores the key and looks up the value itself, so IndexOf returns -1
-                // when the value is not already in the list.
-                int index = List.IndexOf(value);
+                // The setter replaces the first element with the key; the index stays -1 when no
+                // element has the key.
+                int index = -1;
+                for (int i = 0; i < List.Count; i++) {
+                    if (key.Equals(GetKey(List[i]))) {
+                        index = i;
+                        break;
+                    }
+                }
                 List[index] = value;
             }
         }
