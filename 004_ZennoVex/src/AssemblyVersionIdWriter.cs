@@ -75,9 +75,9 @@ internal class AssemblyVersionIdWriter
 			// returned as is, and no library is produced.
 			if(exitCode == 0)
 			{
-				// When GetLibraryPath returns an absolute path, Path.Combine discards outputFolder
-				// and the library goes next to the assembly.
-				string libraryPath = Path.Combine(outputFolder, GetLibraryPath(assemblyPath));
+				// Only the file name of the library path is used, so the library is always created
+				// in outputFolder.
+				string libraryPath = Path.Combine(outputFolder, Path.GetFileName(GetLibraryPath(assemblyPath)));
 				exitCode = RunProcess(linkerPath, GetLinkerArguments(compiledFile, libraryPath), linkerFolder);
 			}
 			return exitCode;
