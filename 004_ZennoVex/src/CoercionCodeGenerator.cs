@@ -161,8 +161,8 @@ internal class CoercionCodeGenerator : AttributeGeneratorBase
             }
 
             // The coercion and validation helpers are looked up by this exact signature on the
-            // driver base type, so it must match (double, property type, property-type array).
-            ITypeReference[] argTypes = new ITypeReference[] { CodeGeneratorHost.TypeSystem.Double, propertyDef.Type, allowedValuesArray };
+            // driver base type, so it must match (property type, property-type array).
+            ITypeReference[] argTypes = new ITypeReference[] { propertyDef.Type, allowedValuesArray };
             ITypeDefinition builtInValidationTypeCci = FindDriverBaseType(method.ContainingTypeDefinition.ResolvedType);
 
             // if element indicates coercion, generate code to coerce values
