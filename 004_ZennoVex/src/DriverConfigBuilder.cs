@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -809,9 +810,9 @@ internal class DriverConfigBuilder
         builder.Replace(StringDecoder.Decode("ᒎᒱᓎᓕᓙᒯᓒᓕᓎᒹᓊᓝᓑᒎ"), helpFilePath);
         builder.Replace(StringDecoder.Decode("ᒎᒱᓎᓕᓙᒬᓘᓗᓝᓎᓡᓝᒲᒭᒎ"), helpContextId.ToString());
         builder.Replace(StringDecoder.Decode("ᒎᒭᓎᓜᓌᓛᓒᓙᓝᓒᓘᓗᒎ"), description);
-        // value.ToString() uses the current culture. A Real value may be written with a
-        // locale-specific decimal mark.
-        builder.Replace(StringDecoder.Decode("ᒎᒿᓊᓕᓞᓎᒎ"), value.ToString());
+        // The value is written with the invariant culture, so a Real value always uses the same
+        // decimal mark whatever the current locale.
+        builder.Replace(StringDecoder.Decode("ᒎᒿᓊᓕᓞᓎᒎ"), Convert.ToString(value, CultureInfo.InvariantCulture));
         return builder.ToString();
     }
 }
