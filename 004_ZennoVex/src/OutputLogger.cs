@@ -117,13 +117,13 @@ internal static partial class OutputLogger
     {
       foreach(LogEntry entry in entries)
       {
-        // Exceptions get their own element layout; the other entries carry a message and an
+        // Exceptions get their own element layout; entries with a message carry it and an
         // optional source location.
         if(entry.Exception != null)
         {
           WriteException(writer, StringDecoder.Decode("ᓎᓗᓝᓛᓢ"), entry.Exception);
         }
-        else
+        if(entry.Exception == null || !string.IsNullOrEmpty(entry.Message))
         {
           writer.WriteStartElement(StringDecoder.Decode("ᓎᓗᓝᓛᓢ"));
           try
