@@ -42,11 +42,11 @@ static class PropertyExtensions
     }
 
     /// <summary>
-    /// Only instance properties are searched, so a static property never matches and yields null.
+    /// Instance and static properties are searched; yields null when no property matches.
     /// </summary>
     public static PropertyInfo FindReflectionProperty(this IPropertyDefinition propertyDef, Type type)
     {
-        const BindingFlags bindingFlags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+        const BindingFlags bindingFlags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
         // A property matches when the name, the index parameter count and each index parameter's
         // type all agree; the first such match wins.
