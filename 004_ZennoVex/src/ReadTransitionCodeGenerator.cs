@@ -47,8 +47,7 @@ sealed class ReadTransitionCodeGenerator : AttributeGeneratorBase
         // need the operations initialized because we need them for a phantom one-past-end label
         // that we create first, but need to insert last.
         Operation dummyOperation = new Operation { OperationCode = OperationCode.Nop, Location = SourceDummy.PrimarySourceLocation };
-        // Every check that passes branches here, past all the checks, so the original setter body
-        // runs next.
+        // Marks the end of all the checks, so the original setter body runs next.
         OperationHolder oneAfterEndLabel = new OperationHolder( dummyOperation );
 
         // generate type-specific elements
@@ -209,7 +208,7 @@ sealed class ReadTransitionCodeGenerator : AttributeGeneratorBase
             newOperations.Add( new Operation
             {
                 OperationCode = OperationCode.Br,
-                Value = oneAfterEndLabel,
+                Value = oneAfterCheckLabel,
                 Location = SourceDummy.PrimarySourceLocation
             } );
 
