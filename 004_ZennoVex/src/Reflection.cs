@@ -129,7 +129,7 @@ static class TypeExtensions
     }
 
     /// <summary>
-    /// Names are compared first; for arrays the innermost reflection element type is then matched
+    /// Names are compared first; for arrays the reflection element type is then matched
     /// recursively against the metadata element type.
     /// </summary>
     public static bool MatchesType(this ITypeDefinition definition, Type type)
@@ -149,7 +149,7 @@ static class TypeExtensions
             if (namesMatch)
             {
                 if (typeIsArray)
-                    namesMatch = ((IArrayType) definition).ElementType.ResolvedType.MatchesType(TypeExtensions.GetInnermostElementType(type));
+                    namesMatch = ((IArrayType) definition).ElementType.ResolvedType.MatchesType(type.GetElementType());
             }
         }
 
@@ -285,7 +285,7 @@ static class ParameterExtensions
             if (namesMatch)
             {
                 if (typeIsArray)
-                    namesMatch = definitionAsArrayType.ElementType.ResolvedType.MatchesType(TypeExtensions.GetInnermostElementType(parameterInfo.ParameterType));
+                    namesMatch = definitionAsArrayType.ElementType.ResolvedType.MatchesType(parameterInfo.ParameterType.GetElementType());
             }
         }
 
