@@ -670,6 +670,20 @@ internal sealed class RewriteEngine : MetadataRewriter, ICodeGeneratorHost
         {
             OutputLogger.Error(Resources.CciDriverMethodRewriteFailureMessage, new object[] { MemberHelper.GetMemberSignature(methodBody.MethodDefinition, NameFormattingOptions.SmartTypeName) });
 
+            // Branch operands turned into operation holders are turned back into offsets.
+            if (methodBody.Operations != null)
+            {
+                foreach (IOperation operation in methodBody.Operations)
+                {
+                    Operation branchOperation = operation as Operation;
+                    if (branchOperation == null) { continue; }
+                    OperationHolder holder = branchOperation.Value as OperationHolder;
+                    if (holder != null) { branchOperation.Value = holder.Operation().Offset; }
+                    OperationHolder[] holders = branchOperation.Value as OperationHolder[];
+                    if (holders != null) { branchOperation.Value = holders.Select(h => h.Operation().Offset).ToArray(); }
+                }
+            }
+
             // Return the input method body without any rewriting in case of rewriting issues.
             result = methodBody;
         }
