@@ -34,6 +34,12 @@ namespace ZennoVex.Tests.BuildTool
                     Assert.Equal("23.5", driver.Get("Temperature"));                           // Simulation
                     Assert.Equal("0", driver.Get("TemperatureReads"));
                     Assert.Equal("5", driver.Call("Measure"));                                 // DriverMethod
+                    driver.Call("Reset");
+                    driver.Caching(false);
+                    Assert.Equal("10", driver.Get("Range"));
+                    driver.Set("Range", 7.0);
+                    driver.Caching(true);
+                    Assert.Equal("7", driver.Get("Range"));                                    // Cache: nothing cached while off
                     Assert.Equal("", driver.Call("add_Warning"));
                     Assert.Equal("", driver.Call("Dispose"));
                     Assert.Equal("ObjectDisposedException", driver.Get("Label"));              // DriverProperty

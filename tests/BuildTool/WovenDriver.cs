@@ -25,6 +25,7 @@ namespace ZennoVex.Tests.BuildTool
         internal string Get(string property) { return this.probe.Run(property, null, false); }
         internal string Set(string property, object value) { return this.probe.Run(property, value, true); }
         internal string Call(string method) { return this.probe.Run(method, null, false); }
+        internal void Caching(bool enabled) { this.probe.Caching(enabled); }
 
         public void Dispose()
         {
@@ -39,6 +40,13 @@ namespace ZennoVex.Tests.BuildTool
             {
                 Type type = Assembly.Load("SampleDmm").GetType("SampleDmm.SampleDmm", true);
                 this.driver = Activator.CreateInstance(type, "SIM", false, false, options);
+            }
+
+            public void Caching(bool enabled)
+            {
+                object session = this.driver.GetType().GetProperty("Session").GetValue(this.driver, null);
+                object options = session.GetType().GetProperty("InitOptions").GetValue(session, null);
+                options.GetType().GetProperty("CachingEnabled").SetValue(options, enabled, null);
             }
 
             public string Run(string member, object value, bool set)

@@ -157,6 +157,10 @@ namespace ZennoVex.Nimbus.BuildTool
             {
                 // generate the operations for caching the value before returning
                 List<Operation> cachingCodeOperations = GenerateCacheReturnValue(sessionType, body, tempReturnValue, returnType);
+                // skip the cache update when caching is disabled, jumping straight to the reload
+                var reloadOperation = cachingCodeOperations[cachingCodeOperations.Count - 1];
+                cachingCodeOperations.Insert(1, new Operation() { OperationCode = OperationCode.Ldloc, Value = cachingEnabledVar, Location = SourceDummy.PrimarySourceLocation });
+                cachingCodeOperations.Insert(2, new Operation() { OperationCode = OperationCode.Brfalse, Value = new Label(reloadOperation), Location = SourceDummy.PrimarySourceLocation });
 
                 // A new list is built for every return, so no Operation instance appears twice in
                 // the body. Each ret gets its own store, cache update and reload.
