@@ -1,8 +1,8 @@
-// Stand-in for the Help 2 compiler: only "hhc [-w] [-e] <collection.HxC> <log>", the call CompileHelp2x
+// Stand-in for the Help 2 compiler: only "hxcomp [-w] [-e] <collection.HxC> <output>", the call CompileHelp2x
 // makes from the collection's folder. It reads the files that the .HxC names (File attributes, e.g. an
 // IncludeFile .HxF, TOCDef .HxT, KeywordIndexDef .HxK) and the topics an .HxF lists (File Url), checks
-// that each exists and that each topic has a title, and writes <collection>.HxS as a zip archive of them
-// (not the real Help 2 format). Its messages go to the log file, with CRLF line breaks:
+// that each exists and that each topic has a title, and writes <output> as a zip archive of them
+// (not the real Help 2 format). Its messages go to the console, with CRLF line breaks:
 //   "HXCMUL3001: <file>(line,col) : warning : text" (left out with -w),
 //   "error HXC4001: <file>(line,col) : error : text" (the location only with -e),
 // then the summary "Compile time: ..." and the output file's name.
@@ -26,7 +26,7 @@ internal static class Program
         string[] files = args.Where(a => !a.StartsWith("-")).ToArray();
         if (files.Length != 2)
         {
-            Console.WriteLine("Usage: hhc [-w] [-e] <collection.HxC> <log>");
+            Console.WriteLine("Usage: hxcomp [-w] [-e] <collection.HxC> <output>");
             return 1;
         }
 
@@ -50,7 +50,7 @@ internal static class Program
         if (!File.Exists(files[0]))
         {
             log.AppendFormat("error HXC4002: {0}(1,1) : error : The collection cannot be opened.\r\n", files[0]);
-            File.WriteAllText(files[1], log.ToString());
+            Console.Write(log.ToString());
             return 1;
         }
 
@@ -86,7 +86,7 @@ internal static class Program
             warning(topic, "The topic has no title.");
         }
 
-        string output = Path.GetFileNameWithoutExtension(files[0]) + ".HxS";
+        string output = files[1];
         if (errors == 0)
         {
             File.Delete(output);
@@ -102,7 +102,7 @@ internal static class Program
         log.AppendFormat("{0} Internet links\r\n", Regex.Matches(html, @"href\s*=\s*""https?:", RegexOptions.IgnoreCase).Count);
         log.AppendFormat("{0} Graphics\r\n\r\n", Regex.Matches(html, @"<img\b", RegexOptions.IgnoreCase).Count);
         log.Append(errors == 0 ? output : "-");
-        File.WriteAllText(files[1], log.ToString());
+        Console.Write(log.ToString());
         return errors == 0 ? 0 : 1;
     }
 }

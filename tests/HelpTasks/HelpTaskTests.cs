@@ -77,14 +77,15 @@ namespace ZennoVex.Tests.HelpTasks
 
                 engine = new TestBuildEngine();
                 Assert.True(new CompileHelp2x { BuildEngine = engine, HelpCollectionDefinitionPath = collection }.Execute());
-                Assert.Contains("The compiled output is located at Driver.HxS.", engine.Messages);
-                Assert.True(File.Exists(Path.Combine(dir, "Driver.HxS")));
+                Assert.Contains("The compiled output is located at Driver.chm.", engine.Messages);
+                Assert.True(File.Exists(Path.Combine(dir, "Driver.chm")));
 
                 File.WriteAllText(Path.Combine(dir, "Driver.HxF"),
                     "<HelpFileList>\n  <File Url=\"topic.htm\" />\n  <File Url=\"absent.htm\" />\n</HelpFileList>");
                 engine = new TestBuildEngine();
                 Assert.False(new CompileHelp2x { BuildEngine = engine, HelpCollectionDefinitionPath = collection }.Execute());
                 Assert.Equal("Driver.HxF", Assert.Single(engine.Errors));
+                Assert.True(new CompileHelp2x { BuildEngine = new TestBuildEngine(), HelpCollectionDefinitionPath = collection, IgnoreErrors = "4001" }.Execute());
             }
             finally
             {

@@ -94,8 +94,8 @@ namespace ZennoVex.Nimbus.BuildTool
                 // spits out its output in this directory :(
                 Environment.CurrentDirectory = Path.GetDirectoryName(HelpCollectionDefinitionPath);
 
-                // The compiler's console output is not redirected; diagnostics are read back
-                // afterwards from the file named by outputFilePath.
+                // The compiler's console output is redirected so its diagnostics can be parsed
+                // once it exits.
                 var processStartInfo = new ProcessStartInfo
                 {
                     FileName = this.HelpCompilerPath,
@@ -107,7 +107,7 @@ namespace ZennoVex.Nimbus.BuildTool
                     Arguments = String.Format("-w -e \"{0}\" \"{1}\"", Path.GetFileName(HelpCollectionDefinitionPath), outputFilePath),
 
                     CreateNoWindow = true,
-                    RedirectStandardOutput = false,
+                    RedirectStandardOutput = true,
                     UseShellExecute = false,
                 };
 
@@ -141,11 +141,11 @@ namespace ZennoVex.Nimbus.BuildTool
                 {
                     using (Process process = Process.Start(processStartInfo))
                     {
+                        string compilerOutput = process.StandardOutput.ReadToEnd();
                         process.WaitForExit();
-                        // Runs only after the process has exited, so the file is complete when it
-                        // is read; a missing file throws and is reported by the catch as a task
-                        // error.
-                        LogCompilerOutput(File.ReadAllText(outputFilePath));
+                        // Runs only after the process has exited and all of its console output
+                        // has been read.
+                        LogCompilerOutput(compilerOutput);
                     }
                 }
 
@@ -174,8 +174,8 @@ namespace ZennoVex.Nimbus.BuildTool
             // Warning codes must contain "MUL" followed by digits, e.g. "HXCMUL1234"; the subject
             // stops at the first '[' and may be empty.
             var reWarnings = new Regex(@"(?<Code>[a-zA-Z]*MUL\d+): (?<Filename>[^(]+)\((?<Line>[0-9]+),(?<Column>[0-9]+)\) : warning : (?<Subject>[^\[]*)?", RegexOptions.IgnoreCase|RegexOptions.Multiline);
-            // The error code group includes the word "error", e.g. "error HXC5678", so
-            // IgnoreErrors entries have to be written in that form to match.
+            // The error code group includes the word "error", e.g. "error HXC5678"; IgnoreErrors
+            // entries may give that whole code, just its number, or the message.
             var reErrors = new Regex(@"(?<Code>error [a-zA-Z]*\d+): (?<Filename>[^(]+)\((?<Line>[0-9]+),(?<Column>[0-9]+)\) : error : (?<Subject>[^\[]*)?", RegexOptions.IgnoreCase|RegexOptions.Multiline);
 
             Match helpInformationMatch = reHelpInformation.Match(compilerOutput);
@@ -218,16 +218,16 @@ namespace ZennoVex.Nimbus.BuildTool
 
             if (isError)
             {
-                // Matching is exact and case-insensitive against the whole code; partial messages
-                // do not match.
-                if (ErrorsToIgnore.Any(w => String.Equals(w, code, StringComparison.OrdinalIgnoreCase)))
+                // Matching is case-insensitive against the whole code, its trailing number, or the
+                // whole message.
+                if (ErrorsToIgnore.Any(w => MatchesIgnoreEntry(w, code, subject)))
                 {
                     return;
                 }
             }
             else
             {
-                if (WarningsToIgnore.Any(e => String.Equals(e, code, StringComparison.OrdinalIgnoreCase)))
+                if (WarningsToIgnore.Any(e => MatchesIgnoreEntry(e, code, subject)))
                 {
                     return;
                 }
@@ -289,6 +289,13 @@ namespace ZennoVex.Nimbus.BuildTool
             this.WarningsLogged++;
         }
 
+        private static bool MatchesIgnoreEntry(string entry, string code, string subject)
+        {
+            return String.Equals(entry, code, StringComparison.OrdinalIgnoreCase)
+                || code.EndsWith(entry, StringComparison.OrdinalIgnoreCase)
+                || String.Equals(entry, subject.Trim(), StringComparison.OrdinalIgnoreCase);
+        }
+
         private string HelpCompilerPath
         {
             get
@@ -298,7 +305,7 @@ namespace ZennoVex.Nimbus.BuildTool
                 string path = Help20CompilerDir;
                 if (path.Length > 0)
                 {
-                    path = Path.Combine(path, @"hhc.exe");
+                    path = Path.Combine(path, @"hxcomp.exe");
                 }
                 return path;
             }
