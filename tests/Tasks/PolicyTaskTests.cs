@@ -50,7 +50,7 @@ namespace ZennoVex.Tests.Tasks
             string dir = Tools.TempDir();
             var task = new GenerateVersionPolicyFiles
             {
-                BuildEngine = new TestBuildEngine(), AssemblyPath = Driver.Value, CompatibleVersion = "policy.1.0", OutputDirectory = dir
+                BuildEngine = new TestBuildEngine(), AssemblyPath = Driver.Value, CompatibleVersion = "1.0", OutputDirectory = dir
             };
             Assert.True(task.Execute());
             Assert.Equal("policy.1.0.Driver.dll", task.PolicyAssemblyFileName);
@@ -64,7 +64,7 @@ namespace ZennoVex.Tests.Tasks
 
             Assert.Throws<FileNotFoundException>(() => new GenerateVersionPolicyFiles
             {
-                BuildEngine = new TestBuildEngine(), AssemblyPath = Driver.Value + ".missing", CompatibleVersion = "policy.1.0", OutputDirectory = dir
+                BuildEngine = new TestBuildEngine(), AssemblyPath = Driver.Value + ".missing", CompatibleVersion = "1.0", OutputDirectory = dir
             }.Execute());
         }
 

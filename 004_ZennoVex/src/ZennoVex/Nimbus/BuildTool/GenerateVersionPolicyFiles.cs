@@ -49,10 +49,10 @@ namespace ZennoVex.Nimbus.BuildTool
                 // and only its name is taken from it.
                 AssemblyName asm = (AssemblyName)AssemblyInspector.InvokeWithLoadMode(AssemblyPath, GetAssemblyName, null, false);
 
-                // The base name is the compatible version followed by the assembly name; version
-                // "1.0" and assembly "Foo" give "1.0.Foo", "1.0.Foo.config" and "1.0.Foo.dll".
+                // The base name is "policy." then the compatible version and the assembly name; version
+                // "1.0" and assembly "Foo" give "policy.1.0.Foo", "policy.1.0.Foo.config" and "policy.1.0.Foo.dll".
                 PolicyFileBaseName = String.Format(
-                    @"{0}.{1}",
+                    @"policy.{0}.{1}",
                     CompatibleVersion,
                     asm.Name);
 
