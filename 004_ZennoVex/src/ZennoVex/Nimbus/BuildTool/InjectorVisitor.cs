@@ -496,11 +496,11 @@ namespace ZennoVex.Nimbus.BuildTool
             }
             catch // warning: this isn't necessarily where an error occurs...
             {
-                // On any exception the original body is returned unwoven after logging, and the
-                // build continues.
+                // On any exception the error is logged and rethrown, because the body may already
+                // be partly rewritten.
                 BuildLog.LogError("Nimbus code weaver encountered a fatal error while processing method: {0}", methodBody.MethodDefinition.GetMemberSignature(NameFormattingOptions.SmartTypeName));
 
-                return methodBody;
+                throw;
             }
             finally
             {
