@@ -62,8 +62,8 @@ namespace ZennoVex.Nimbus.BuildTool
                 if (exitCode == 0)
                 {
                     // GetVersionIdFileName already returns a path rooted in the assembly's
-                    // directory, so with a rooted result Path.Combine ignores outputDir.
-                    string dllFile   = Path.Combine (outputDir, GetVersionIdFileName(driverAssemblyPath));
+                    // directory, so only its file name is combined with outputDir.
+                    string dllFile   = Path.Combine (outputDir, Path.GetFileName (GetVersionIdFileName(driverAssemblyPath)));
                     exitCode = RunProgram (linkerPath,
                                            GetLinkerCommandLine (resFile, dllFile),
                                            workingDir);
@@ -230,9 +230,10 @@ namespace ZennoVex.Nimbus.BuildTool
             using (Process p = Process.Start (startInfo))
             {
                 // Standard output is drained before reading the exit code so the child cannot
-                // block on a full pipe. ReadToEnd returns only at end of stream, so the process
-                // has exited by then.
+                // block on a full pipe. WaitForExit then ensures the process has exited before
+                // the exit code is read.
                 p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
                 exitCode = p.ExitCode;
             }
 
