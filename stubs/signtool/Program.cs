@@ -1,9 +1,9 @@
 // Stand-in for the Windows SDK's signtool.exe: only
-// "sign /q /s <store> /fd <alg> /sha1 <thumbprint> /td <alg> /t <url> <file>", the call SignFile makes.
+// "sign /q /s <store> /fd <alg> /sha1 <thumbprint> /td <alg> /tr <url> <file>", the call SignFile makes.
 // It finds the certificate by thumbprint in the current user's store and Authenticode-signs the file
 // with Mono.Security (a certificate added to Mono's store from a PKCS#12 file with "certmgr -add -c
-// -p <password> My <file>" has its private key). The file is not timestamped: /t and /td are read
-// and the timestamp server is not contacted.
+// -p <password> My <file>" has its private key). The file is not timestamped: /tr and /td are read
+// and the timestamp server is not contacted; /td is refused without /tr, as the RFC 3161 digest it names.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,7 +17,7 @@ internal static class Program
     {
         if (args.Length < 2 || args[0] != "sign")
         {
-            return Fail("Usage: signtool sign /s <store> /fd <alg> /sha1 <thumbprint> [/td <alg> /t <url>] <file>");
+            return Fail("Usage: signtool sign /s <store> /fd <alg> /sha1 <thumbprint> [/td <alg> /tr <url>] <file>");
         }
 
         var options = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
@@ -30,7 +30,7 @@ internal static class Program
         }
 
         string file = args[args.Length - 1];
-        if (i != args.Length - 1 || !options.ContainsKey("/sha1"))
+        if (i != args.Length - 1 || !options.ContainsKey("/sha1") || (options.ContainsKey("/td") && !options.ContainsKey("/tr")))
         {
             return Fail("SignTool Error: Invalid command line.");
         }

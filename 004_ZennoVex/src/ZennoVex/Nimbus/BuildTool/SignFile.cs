@@ -121,7 +121,7 @@ namespace ZennoVex.Nimbus.BuildTool
             // Signs quietly with the certificate of the given SHA1 thumbprint from the current
             // user's "my" store, using SHA256 for both the file digest and the timestamp. Only the
             // target path is quoted, so a time URL containing spaces would split the arguments.
-            return String.Format("sign /q /s my /fd SHA256 /sha1 {0} /td SHA256 /t {1} \"{2}\"",
+            return String.Format("sign /q /s my /fd SHA256 /sha1 {0} /td SHA256 /tr {1} \"{2}\"",
                 CertificateThumbprint,
                 TimeURL,
                 FileUtilities.RemoveSurroundingQuotes(SigningTarget));
