@@ -190,12 +190,12 @@ namespace ZennoVex.Nimbus.BuildTool
       {
         foreach(MessageEntry entry in Messages)
         {
-          // Entries with an exception are written only from the exception, so any message,
-          // subcategory or source location passed with LogWarningFromException or
-          // LogErrorFromException does not appear.
+          // Entries with an exception are written from the exception, followed by a normal entry
+          // when a message or source location was passed with LogWarningFromException or
+          // LogErrorFromException.
           if (entry.Exception != null)
             OutputException(xmlWriter, "entry", entry.Exception);
-          else
+          if (entry.Exception == null || !string.IsNullOrEmpty(entry.Message) || entry.SourceLocation != null)
           {
             xmlWriter.WriteStartElement("entry");
             try
