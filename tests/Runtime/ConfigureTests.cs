@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -14,7 +15,16 @@ namespace ZennoVex.Tests.Runtime
             using (BuildToolRun run = new BuildToolRun())
             {
                 string store = Path.Combine(run.Folder, "store.xml");
-                Assert.Equal(0, run.Exe("/configure", run.Driver, run.Intermediate, store));
+                string locale = Environment.GetEnvironmentVariable("LC_ALL");
+                Environment.SetEnvironmentVariable("LC_ALL", "de_DE.UTF-8"); // a decimal comma
+                try
+                {
+                    Assert.Equal(0, run.Exe("/configure", run.Driver, run.Intermediate, store));
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("LC_ALL", locale);
+                }
 
                 XElement root = XDocument.Load(store).Root;
                 XElement module = root.Descendants("SoftwareModule").Single();

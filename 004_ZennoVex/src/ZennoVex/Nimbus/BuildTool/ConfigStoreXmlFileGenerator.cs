@@ -2,6 +2,7 @@
 
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text;
@@ -793,9 +794,9 @@ namespace ZennoVex.Nimbus.BuildTool
 			sb.Replace("%HelpFilePath%", helpFilePath);
 			sb.Replace("%HelpContextID%", helpContextId.ToString());
 			sb.Replace("%Description%", description);
-			// The value is written with ToString under the current culture, so a real value's
-			// decimal separator follows that culture.
-			sb.Replace("%Value%", value.ToString());
+			// The value is written with the invariant culture, so a real value always uses the same
+			// decimal mark whatever the current locale.
+			sb.Replace("%Value%", Convert.ToString(value, CultureInfo.InvariantCulture));
 
 			return sb.ToString();
 		}
