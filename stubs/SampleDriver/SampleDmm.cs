@@ -156,6 +156,12 @@ namespace SampleDmm
         }
 
         [DriverMethod]
+        [NotSupported("SD2")]
+        public void LoadCalibration(double[][] table)
+        {
+        }
+
+        [DriverMethod]
         public IDisposable Lock()
         {
             return this.AcquireLock();

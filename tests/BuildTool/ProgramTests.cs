@@ -31,6 +31,7 @@ namespace ZennoVex.Tests.BuildTool
                     Assert.Equal("ArgumentNullException", driver.Set("Function", null));
                     Assert.Equal("NotSupportedException", driver.Get("AutoZero"));             // NotSupported
                     Assert.Equal("NotSupportedException", driver.Call("SelfCalibrate"));        // NotSupported for the model's family
+                    Assert.Equal("NotSupportedException", driver.Call("LoadCalibration"));      // a jagged array parameter
                     Assert.Equal("23.5", driver.Get("Temperature"));                           // Simulation
                     Assert.Equal("0", driver.Get("TemperatureReads"));
                     Assert.Equal("5", driver.Call("Measure"));                                 // DriverMethod

@@ -32,9 +32,9 @@ namespace ZennoVex.Cil.Extensions {
 
             if (result) {
                if (isClrArray) {
-                  // Compares the CCI element type with the innermost reflection element type, so
-                  // jagged arrays are judged by their root element.
-                  result = TypeDefinitionHelper.IsEquivalentTo(cciArrayType.ElementType.ResolvedType, TypeDefinitionHelper.GetRootElementType(clrParamInfo.ParameterType));
+                  // Compares the CCI element type with the reflection element type, so a jagged
+                  // array's element is itself an array.
+                  result = TypeDefinitionHelper.IsEquivalentTo(cciArrayType.ElementType.ResolvedType, clrParamInfo.ParameterType.GetElementType());
                }
             }
          }

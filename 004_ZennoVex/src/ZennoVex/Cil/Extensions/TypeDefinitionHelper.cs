@@ -152,9 +152,9 @@ namespace ZennoVex.Cil.Extensions
                     // array
                     if (clrIsArray)
                     {
-                        // Compares against the innermost element type, so nested arrays are
-                        // matched against their root element.
-                        match = IsEquivalentTo(cciArray.ElementType.ResolvedType, GetRootElementType(clrType));
+                        // Compares the element types, so a nested array is matched one level at
+                        // a time.
+                        match = IsEquivalentTo(cciArray.ElementType.ResolvedType, clrType.GetElementType());
                     }
                 }
             }
