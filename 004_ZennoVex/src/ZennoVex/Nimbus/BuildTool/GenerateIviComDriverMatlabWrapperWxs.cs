@@ -40,7 +40,7 @@ namespace ZennoVex.Nimbus.BuildTool
 
             using (StopwatchTimer stopwatchTimer = StartStopwatch())
             {
-                var sb = new StringBuilder(Resources.GetStringC());
+                var sb = new StringBuilder(Resources.GetMatlabWrapperWxsTemplate());
                 // As in the version-policy task, the 32-bit fragment goes to the merge-module slot
                 // and the 64-bit fragment to the package slot.
                 sb.Replace("<<FRAGMENT_MERGEMODULE>>", this.GetFragment(Bitness.Bit32));
@@ -55,7 +55,7 @@ namespace ZennoVex.Nimbus.BuildTool
 
         private string GetFragment(Bitness bitness)
         {
-            var sb = new StringBuilder(Resources.GetStringG());
+            var sb = new StringBuilder(Resources.GetMatlabWrapperFragmentTemplate());
             var deviceSpecificSb = new StringBuilder();
             var deviceSpecificRefs = new StringBuilder();
 
@@ -90,7 +90,7 @@ namespace ZennoVex.Nimbus.BuildTool
 
         private string GetDeviceSpecificDirectory(Driver driver, IviComClass cls, IviComInterface intf, string matlabNamespace, string folder, Bitness bitness)
         {
-            var sb = new StringBuilder(Resources.GetStringF());
+            var sb = new StringBuilder(Resources.GetMatlabWrapperDirectoryTemplate());
             var sbChildComponents = new StringBuilder();
             // The GetLastCreatedVariableName script sits directly in the device-specific folder,
             // and the root interface's tree goes under its ir_ subfolder.
@@ -107,7 +107,7 @@ namespace ZennoVex.Nimbus.BuildTool
 
         private string GetDirectory(Driver driver, IviComClass cls, IviComInterface intf, string matlabNamespace, string folder, Bitness bitness)
         {
-            var sb = new StringBuilder(Resources.GetStringF());
+            var sb = new StringBuilder(Resources.GetMatlabWrapperDirectoryTemplate());
             sb.Replace("<<GUID_FOLDER>>", GetNewElementId(@"PFF"));
             sb.Replace("<<FOLDER_NAME>>", Path.GetFileName(folder));
             sb.Replace("<<DIRECTORY_COMPONENTS>>", this.GetComponents(driver, intf, matlabNamespace, folder, bitness));
@@ -144,7 +144,7 @@ namespace ZennoVex.Nimbus.BuildTool
 
         private string GetComponent(string matlabNamespace, string matlabClassName, string folder, Bitness bitness)
         {
-            var sb = new StringBuilder(Resources.GetStringD());
+            var sb = new StringBuilder(Resources.GetMatlabWrapperComponentTemplate());
             sb.Replace("<<WIN64_ATTRIBUTE>>", this.GetWin64Attribute(bitness));
             sb.Replace("<<GUID_COMPONENT>>", GetNewElementId(@"PFC"));
             sb.Replace("<<COMPONENT_GUID>>", Guid.NewGuid().ToString());
@@ -155,7 +155,7 @@ namespace ZennoVex.Nimbus.BuildTool
 
         private string GetComponentRef(string componentId)
         {
-            var sb = new StringBuilder(Resources.GetStringE());
+            var sb = new StringBuilder(Resources.GetMatlabWrapperComponentRefTemplate());
             sb.Replace("<<GUID_COMPONENT>>", componentId);
             return sb.ToString();
         }

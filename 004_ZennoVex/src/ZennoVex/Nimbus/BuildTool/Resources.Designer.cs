@@ -52,23 +52,23 @@ namespace ZennoVex.Nimbus.BuildTool {
             return ResourceManager.GetString("StringB", resourceCulture);
         }
         
-        internal static string GetStringC() {
+        internal static string GetMatlabWrapperWxsTemplate() {
             return ResourceManager.GetString("StringC", resourceCulture);
         }
         
-        internal static string GetStringD() {
+        internal static string GetMatlabWrapperComponentTemplate() {
             return ResourceManager.GetString("StringD", resourceCulture);
         }
         
-        internal static string GetStringE() {
+        internal static string GetMatlabWrapperComponentRefTemplate() {
             return ResourceManager.GetString("StringE", resourceCulture);
         }
         
-        internal static string GetStringF() {
+        internal static string GetMatlabWrapperDirectoryTemplate() {
             return ResourceManager.GetString("StringF", resourceCulture);
         }
         
-        internal static string GetStringG() {
+        internal static string GetMatlabWrapperFragmentTemplate() {
             return ResourceManager.GetString("StringG", resourceCulture);
         }
         
