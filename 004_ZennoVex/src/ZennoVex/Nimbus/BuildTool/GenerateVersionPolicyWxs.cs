@@ -60,7 +60,7 @@ namespace ZennoVex.Nimbus.BuildTool
                     CompatibleVersions = string.Empty;
                 }
 
-                var sb = new StringBuilder(Resources.GetStringH());
+                var sb = new StringBuilder(Resources.GetVersionPolicyWxsTemplate());
 
                 // The same fragment template is filled twice, as 32-bit for the merge-module slot
                 // and 64-bit for the package slot.
@@ -76,7 +76,7 @@ namespace ZennoVex.Nimbus.BuildTool
 
         private string GetFragment(Bitness bitness)
         {
-            var sb = new StringBuilder(Resources.GetStringJ());
+            var sb = new StringBuilder(Resources.GetVersionPolicyFragmentTemplate());
             sb.Replace("<<CONFIGURATION_ARCHITECTURE>>", this.GetBitness(bitness));
             sb.Replace("<<DIRECTORY_COMPONENTS>>", this.GetComponents(bitness));
             return sb.ToString();
@@ -95,7 +95,7 @@ namespace ZennoVex.Nimbus.BuildTool
 
         private string GetComponent(Bitness bitness, string version)
         {
-            var sb = new StringBuilder(Resources.GetStringI());
+            var sb = new StringBuilder(Resources.GetVersionPolicyComponentTemplate());
             // Each entry needs at least two '.'-separated parts, or parts[1] throws; "2.1" gives
             // NEW_VERSION "2" and OLD_VERSION "1". An entry that is a full dotted version has more
             // parts, and only the first two are used.

@@ -72,15 +72,15 @@ namespace ZennoVex.Nimbus.BuildTool {
             return ResourceManager.GetString("StringG", resourceCulture);
         }
         
-        internal static string GetStringH() {
+        internal static string GetVersionPolicyWxsTemplate() {
             return ResourceManager.GetString("StringH", resourceCulture);
         }
         
-        internal static string GetStringI() {
+        internal static string GetVersionPolicyComponentTemplate() {
             return ResourceManager.GetString("StringI", resourceCulture);
         }
         
-        internal static string GetStringJ() {
+        internal static string GetVersionPolicyFragmentTemplate() {
             return ResourceManager.GetString("StringJ", resourceCulture);
         }
         
