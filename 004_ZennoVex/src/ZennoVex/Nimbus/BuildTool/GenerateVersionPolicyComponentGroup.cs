@@ -56,7 +56,7 @@ namespace ZennoVex.Nimbus.BuildTool
                 // two components.
                 foreach (string compatibleVersion in CompatibleVersions.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
                 {
-                    StringBuilder componentText = new StringBuilder(Resources.GetStringK());
+                    StringBuilder componentText = new StringBuilder(Resources.GetPolicyComponentGroupComponentTemplate());
                     // Each entry needs at least a major and minor part; "4" alone throws at the
                     // minor lookup, and parts after the minor are ignored.
                     string[] versionComponents = compatibleVersion.Split(new char[] { '.' }, StringSplitOptions.RemoveEmptyEntries);
@@ -73,7 +73,7 @@ namespace ZennoVex.Nimbus.BuildTool
                     policyFiles.Append(componentText.ToString());
                 }
 
-                StringBuilder fragmentText = new StringBuilder(Resources.GetStringL());
+                StringBuilder fragmentText = new StringBuilder(Resources.GetPolicyComponentGroupWxsTemplate());
 
                 fragmentText.Replace(@"$fgid$", FragmentId);
                 fragmentText.Replace(@"$cgid$", ComponentGroupId);

@@ -61,7 +61,7 @@ namespace ZennoVex.Nimbus.BuildTool
                 // only.
                 PolicyAssemblyFileName = PolicyFileBaseName + @".dll";
 
-                StringBuilder outputText = new StringBuilder(Resources.GetStringM());
+                StringBuilder outputText = new StringBuilder(Resources.GetPolicyConfigFileTemplate());
 
                 outputText.Replace(@"$asmName$", asm.Name);
                 // The public key token is rendered as text and uppercased before it goes into the

@@ -84,15 +84,15 @@ namespace ZennoVex.Nimbus.BuildTool {
             return ResourceManager.GetString("StringJ", resourceCulture);
         }
         
-        internal static string GetStringK() {
+        internal static string GetPolicyComponentGroupComponentTemplate() {
             return ResourceManager.GetString("StringK", resourceCulture);
         }
         
-        internal static string GetStringL() {
+        internal static string GetPolicyComponentGroupWxsTemplate() {
             return ResourceManager.GetString("StringL", resourceCulture);
         }
         
-        internal static string GetStringM() {
+        internal static string GetPolicyConfigFileTemplate() {
             return ResourceManager.GetString("StringM", resourceCulture);
         }
         
