@@ -39,7 +39,7 @@ namespace ZennoVex.Nimbus.BuildTool
 
         public override bool Execute()
         {
-            Log.LogMessage(Resources._uGenerateVersionPolicyComponentGroup_Executing, AssemblyName, CompatibleVersions);
+            Log.LogMessage(Resources.GenerateVersionPolicyComponentGroup_Executing, AssemblyName, CompatibleVersions);
 
             using (StartStopwatch())
             {

@@ -162,13 +162,13 @@ namespace ZennoVex.Nimbus.BuildTool {
             }
         }
         
-        internal static string _uExecuting {
+        internal static string Executing {
             get {
                 return ResourceManager.GetString("_uExecuting", resourceCulture);
             }
         }
         
-        internal static string _uGenerateVersionPolicyComponentGroup_Executing {
+        internal static string GenerateVersionPolicyComponentGroup_Executing {
             get {
                 return ResourceManager.GetString("_uGenerateVersionPolicyComponentGroup_Executing", resourceCulture);
             }

@@ -77,7 +77,7 @@ namespace ZennoVex.Nimbus.BuildTool
                     UseShellExecute = false
                 };
 
-                Log.LogMessage(Resources._uExecuting, startInfo.FileName, startInfo.Arguments);
+                Log.LogMessage(Resources.Executing, startInfo.FileName, startInfo.Arguments);
 
                 bool success = false;
                 using (StartStopwatch())
