@@ -785,44 +785,44 @@ namespace ZennoVex.Nimbus.BuildTool
             {
                 if(ivicomType == IviComPrimitiveType.Boolean)
                 {
-                    result.Append(MatlabInterfaceFileTemplate.GetResourceText07());
+                    result.Append(MatlabInterfaceFileTemplate.GetBooleanArrayArgumentCheckTemplate());
                 }
                 else if(ivicomType == IviComPrimitiveType.Double)
                 {
-                    result.Append(MatlabInterfaceFileTemplate.GetResourceText08());
+                    result.Append(MatlabInterfaceFileTemplate.GetDoubleArrayArgumentCheckTemplate());
                 }
                 else if(ivicomType == IviComPrimitiveType.Int16)
                 {
-                    result.Append(MatlabInterfaceFileTemplate.GetResourceText09());
+                    result.Append(MatlabInterfaceFileTemplate.GetInt16ArrayArgumentCheckTemplate());
                 }
                 else if(ivicomType == IviComPrimitiveType.Int32)
                 {
-                    result.Append(MatlabInterfaceFileTemplate.GetResourceText10());
+                    result.Append(MatlabInterfaceFileTemplate.GetInt32ArrayArgumentCheckTemplate());
                 }
                 else if(ivicomType == IviComPrimitiveType.String)
                 {
-                    result.Append(MatlabInterfaceFileTemplate.GetResourceText11());
+                    result.Append(MatlabInterfaceFileTemplate.GetStringArrayArgumentCheckTemplate());
                 }
             }
             else if(ivicomType == IviComPrimitiveType.Boolean)
             {
-                result.Append(MatlabInterfaceFileTemplate.GetResourceText02());
+                result.Append(MatlabInterfaceFileTemplate.GetBooleanArgumentCheckTemplate());
             }
             else if(ivicomType == IviComPrimitiveType.Double)
             {
-                result.Append(MatlabInterfaceFileTemplate.GetResourceText03());
+                result.Append(MatlabInterfaceFileTemplate.GetDoubleArgumentCheckTemplate());
             }
             else if(ivicomType == IviComPrimitiveType.Int16)
             {
-                result.Append(MatlabInterfaceFileTemplate.GetResourceText04());
+                result.Append(MatlabInterfaceFileTemplate.GetInt16ArgumentCheckTemplate());
             }
             else if(ivicomType == IviComPrimitiveType.Int32)
             {
-                result.Append(MatlabInterfaceFileTemplate.GetResourceText05());
+                result.Append(MatlabInterfaceFileTemplate.GetInt32ArgumentCheckTemplate());
             }
             else if(ivicomType == IviComPrimitiveType.String)
             {
-                result.Append(MatlabInterfaceFileTemplate.GetResourceText06());
+                result.Append(MatlabInterfaceFileTemplate.GetStringArgumentCheckTemplate());
             }
 
             result.Replace(StringDecoder.Decode("ᒎᒹᓊᓛᓊᓖᒷᓊᓖᓎᒎ"), parameterName);

@@ -52,43 +52,43 @@ namespace ZennoVex.Nimbus.BuildTool.Matlab {
             return ResourceManager.GetString("fwrite_m", resourceCulture);
         }
         
-        internal static string GetResourceText02() {
+        internal static string GetBooleanArgumentCheckTemplate() {
             return ResourceManager.GetString("fwriteFindFieldInList_h", resourceCulture);
         }
         
-        internal static string GetResourceText03() {
+        internal static string GetDoubleArgumentCheckTemplate() {
             return ResourceManager.GetString("fwriteFindFieldInList_m", resourceCulture);
         }
         
-        internal static string GetResourceText04() {
+        internal static string GetInt16ArgumentCheckTemplate() {
             return ResourceManager.GetString("fwriteIVIFile_h", resourceCulture);
         }
         
-        internal static string GetResourceText05() {
+        internal static string GetInt32ArgumentCheckTemplate() {
             return ResourceManager.GetString("fwriteIVIFile_m", resourceCulture);
         }
         
-        internal static string GetResourceText06() {
+        internal static string GetStringArgumentCheckTemplate() {
             return ResourceManager.GetString("fwriteList_h", resourceCulture);
         }
         
-        internal static string GetResourceText07() {
+        internal static string GetBooleanArrayArgumentCheckTemplate() {
             return ResourceManager.GetString("fwriteList_m", resourceCulture);
         }
         
-        internal static string GetResourceText08() {
+        internal static string GetDoubleArrayArgumentCheckTemplate() {
             return ResourceManager.GetString("fwriteStrArray_h", resourceCulture);
         }
         
-        internal static string GetResourceText09() {
+        internal static string GetInt16ArrayArgumentCheckTemplate() {
             return ResourceManager.GetString("fwriteSimpleVar_h", resourceCulture);
         }
         
-        internal static string GetResourceText10() {
+        internal static string GetInt32ArrayArgumentCheckTemplate() {
             return ResourceManager.GetString("fwriteSimpleVar_m", resourceCulture);
         }
         
-        internal static string GetResourceText11() {
+        internal static string GetStringArrayArgumentCheckTemplate() {
             return ResourceManager.GetString("fwriteStruct_h", resourceCulture);
         }
         
