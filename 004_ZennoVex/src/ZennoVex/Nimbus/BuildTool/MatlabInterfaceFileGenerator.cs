@@ -101,7 +101,7 @@ namespace ZennoVex.Nimbus.BuildTool
 
             if(ivicomProperties.Length > 0)
             {
-                result.Append(MatlabInterfaceFileTemplate.GetResourceText37());
+                result.Append(MatlabInterfaceFileTemplate.GetConfigurablePropertyListTemplate());
                 result.Replace(StringDecoder.Decode("ᒎᒭᓎᓌᓕᓊᓛᓊᓝᓒᓘᓗᓜᒎ"), GetConfigurablePropertyItems(ivicomProperties));
             }
 
@@ -118,7 +118,7 @@ namespace ZennoVex.Nimbus.BuildTool
 
             if(ivicomProperties.Length > 0)
             {
-                result.Append(MatlabInterfaceFileTemplate.GetResourceText34());
+                result.Append(MatlabInterfaceFileTemplate.GetStatusPropertyListTemplate());
                 result.Replace(StringDecoder.Decode("ᒎᒭᓎᓌᓕᓊᓛᓊᓝᓒᓘᓗᓜᒎ"), GetStatusPropertyItems(ivicomProperties));
             }
 
@@ -135,7 +135,7 @@ namespace ZennoVex.Nimbus.BuildTool
 
             if(ivicomProperties.Length > 0)
             {
-                result.Append(MatlabInterfaceFileTemplate.GetResourceText42());
+                result.Append(MatlabInterfaceFileTemplate.GetCommandPropertyListTemplate());
                 result.Replace(StringDecoder.Decode("ᒎᒭᓎᓌᓕᓊᓛᓊᓝᓒᓘᓗᓜᒎ"), GetCommandPropertyItems(ivicomProperties));
             }
 
@@ -187,7 +187,7 @@ namespace ZennoVex.Nimbus.BuildTool
         /// </summary>
         private string GetConfigurablePropertyItem(IviComProperty ivicomProperty)
         {
-            StringBuilder result = new StringBuilder(MatlabInterfaceFileTemplate.GetResourceText36());
+            StringBuilder result = new StringBuilder(MatlabInterfaceFileTemplate.GetConfigurablePropertyItemTemplate());
 
             result.Replace(StringDecoder.Decode("ᒎᒹᓛᓘᓙᓎᓛᓝᓢᒷᓊᓖᓎᒎ"), ivicomProperty.Name);
             result.Replace(StringDecoder.Decode("ᒎᒹᓛᓘᓙᓎᓛᓝᓢᒷᓊᓖᓎᒾᓙᓙᓎᓛᒎ"), ivicomProperty.Name.ToUpper());
@@ -198,7 +198,7 @@ namespace ZennoVex.Nimbus.BuildTool
 
         private string GetStatusPropertyItem(IviComProperty ivicomProperty)
         {
-            StringBuilder result = new StringBuilder(MatlabInterfaceFileTemplate.GetResourceText33());
+            StringBuilder result = new StringBuilder(MatlabInterfaceFileTemplate.GetStatusPropertyItemTemplate());
 
             result.Replace(StringDecoder.Decode("ᒎᒹᓛᓘᓙᓎᓛᓝᓢᒷᓊᓖᓎᒎ"), ivicomProperty.Name);
             result.Replace(StringDecoder.Decode("ᒎᒹᓛᓘᓙᓎᓛᓝᓢᒷᓊᓖᓎᒾᓙᓙᓎᓛᒎ"), ivicomProperty.Name.ToUpper());
@@ -209,7 +209,7 @@ namespace ZennoVex.Nimbus.BuildTool
 
         private string GetCommandPropertyItem(IviComProperty ivicomProperty)
         {
-            StringBuilder result = new StringBuilder(MatlabInterfaceFileTemplate.GetResourceText41());
+            StringBuilder result = new StringBuilder(MatlabInterfaceFileTemplate.GetCommandPropertyItemTemplate());
 
             result.Replace(StringDecoder.Decode("ᒎᒹᓛᓘᓙᓎᓛᓝᓢᒷᓊᓖᓎᒎ"), ivicomProperty.Name);
             result.Replace(StringDecoder.Decode("ᒎᒹᓛᓘᓙᓎᓛᓝᓢᒷᓊᓖᓎᒾᓙᓙᓎᓛᒎ"), ivicomProperty.Name.ToUpper());
@@ -229,7 +229,7 @@ namespace ZennoVex.Nimbus.BuildTool
 
             if(ivicomProperties.Length > 0)
             {
-                result.Append(MatlabInterfaceFileTemplate.GetResourceText30());
+                result.Append(MatlabInterfaceFileTemplate.GetPropertyDefinitionsSectionTemplate());
                 result.Replace(StringDecoder.Decode("ᒎᒭᓎᓏᓒᓗᓒᓝᓒᓘᓗᓜᒎ"), GetPropertyDefinitionList(driver, cls, intf, ivicomProperties, matlabNamespace));
             }
 
@@ -255,7 +255,7 @@ namespace ZennoVex.Nimbus.BuildTool
         /// </summary>
         private string GetPropertyDefinition(Driver driver, IviComClass cls, IviComInterface intf, IviComProperty ivicomProperty, string matlabNamespace)
         {
-            StringBuilder result = new StringBuilder(MatlabInterfaceFileTemplate.GetResourceText27());
+            StringBuilder result = new StringBuilder(MatlabInterfaceFileTemplate.GetPropertyDefinitionTemplate());
 
             result.Replace(StringDecoder.Decode("ᒎᒹᓛᓘᓙᓎᓛᓝᓢᒷᓊᓖᓎᒎ"), ivicomProperty.Name);
 
@@ -280,12 +280,12 @@ namespace ZennoVex.Nimbus.BuildTool
             // Interface-reference getters use a separate template that also needs the namespace.
             if(ivicomProperty.IsInterfaceReferenceProperty)
             {
-                result.Append(MatlabInterfaceFileTemplate.GetResourceText29());
+                result.Append(MatlabInterfaceFileTemplate.GetInterfaceReferencePropertyGetterTemplate());
                 result.Replace(StringDecoder.Decode("ᒎᒶᓊᓝᓕᓊᓋᒷᓊᓖᓎᓜᓙᓊᓌᓎᒎ"), matlabNamespace);
             }
             else
             {
-                result.Append(MatlabInterfaceFileTemplate.GetResourceText28());
+                result.Append(MatlabInterfaceFileTemplate.GetPropertyGetterTemplate());
             }
 
             result.Replace(StringDecoder.Decode("ᒎᒹᓛᓘᓙᓎᓛᓝᓢᒷᓊᓖᓎᒎ"), ivicomProperty.Name);
@@ -298,7 +298,7 @@ namespace ZennoVex.Nimbus.BuildTool
 
         private string GetPropertySetter(Driver driver, IviComClass cls, IviComInterface intf, IviComProperty ivicomProperty)
         {
-            StringBuilder result = new StringBuilder(MatlabInterfaceFileTemplate.GetResourceText31());
+            StringBuilder result = new StringBuilder(MatlabInterfaceFileTemplate.GetPropertySetterTemplate());
 
             result.Replace(StringDecoder.Decode("ᒎᒹᓛᓘᓙᓎᓛᓝᓢᒷᓊᓖᓎᒎ"), ivicomProperty.Name);
             result.Replace(StringDecoder.Decode("ᒎᒶᓊᓝᓕᓊᓋᒹᓛᓘᓙᓎᓛᓝᓢᒷᓊᓖᓎᒎ"), GetMatlabPropertyName(ivicomProperty));
@@ -519,7 +519,7 @@ namespace ZennoVex.Nimbus.BuildTool
 
         private string GetReadWritePropertyCall(Driver driver, IviComClass cls, IviComInterface intf, IviComProperty ivicomProperty, string matlabNamespace)
         {
-            StringBuilder result = new StringBuilder(MatlabInterfaceFileTemplate.GetResourceText35());
+            StringBuilder result = new StringBuilder(MatlabInterfaceFileTemplate.GetReadWritePropertyCallTemplate());
 
             // GetNewValueCheck is empty for read-only properties, but this path is only reached
             // for read-write ones.
@@ -542,12 +542,12 @@ namespace ZennoVex.Nimbus.BuildTool
             // read-only parameterized properties use the plain one.
             if(ivicomProperty.Kind == AttributeKind.RepCapIndexer)
             {
-                result.Append(MatlabInterfaceFileTemplate.GetResourceText38());
+                result.Append(MatlabInterfaceFileTemplate.GetRepCapIndexerReadPropertyCallTemplate());
                 result.Replace(StringDecoder.Decode("ᒎᒶᓊᓝᓕᓊᓋᒷᓊᓖᓎᓜᓙᓊᓌᓎᒎ"), matlabNamespace);
             }
             else
             {
-                result.Append(MatlabInterfaceFileTemplate.GetResourceText32());
+                result.Append(MatlabInterfaceFileTemplate.GetReadPropertyCallTemplate());
             }
 
             result.Replace(StringDecoder.Decode("ᒎᒹᓛᓘᓙᓎᓛᓝᓢᒷᓊᓖᓎᒎ"), ivicomProperty.Name);
@@ -558,7 +558,7 @@ namespace ZennoVex.Nimbus.BuildTool
 
         private string GetWritePropertyCall(Driver driver, IviComClass cls, IviComInterface intf, IviComProperty ivicomProperty, string matlabNamespace)
         {
-            StringBuilder result = new StringBuilder(MatlabInterfaceFileTemplate.GetResourceText40());
+            StringBuilder result = new StringBuilder(MatlabInterfaceFileTemplate.GetWritePropertyCallTemplate());
 
             result.Replace(StringDecoder.Decode("ᒎᒹᓛᓘᓙᓎᓛᓝᓢᒷᓊᓖᓎᒎ"), ivicomProperty.Name);
             result.Replace(StringDecoder.Decode("ᒎᒼᓎᓝᓝᓎᓛᒬᓊᓕᓕᒲᓗᓙᓞᓝᒹᓊᓛᓊᓖᓎᓝᓎᓛᓜᒎ"), GetPropertySetterCallArguments(ivicomProperty));
@@ -1068,7 +1068,7 @@ namespace ZennoVex.Nimbus.BuildTool
 
             if(ivicomReferenceProperties.Length > 0)
             {
-                result.Append(MatlabInterfaceFileTemplate.GetResourceText12());
+                result.Append(MatlabInterfaceFileTemplate.GetInterfaceReferencePropertiesHeaderTemplate());
                 result.Append(GetInterfaceReferencePropertyDeclarations(driver, cls, intf, ivicomReferenceProperties, matlabNamespace));
             }
 
@@ -1089,7 +1089,7 @@ namespace ZennoVex.Nimbus.BuildTool
 
         private string GetInterfaceReferencePropertyDeclaration(Driver driver, IviComClass cls, IviComInterface intf, IviComProperty ivicomReferenceProperty, string matlabNamespace)
         {
-            StringBuilder result = new StringBuilder(MatlabInterfaceFileTemplate.GetResourceText13());
+            StringBuilder result = new StringBuilder(MatlabInterfaceFileTemplate.GetInterfaceReferencePropertyDeclarationTemplate());
 
             result.Replace(StringDecoder.Decode("ᒎᒶᓊᓝᓕᓊᓋᒷᓊᓖᓎᓜᓙᓊᓌᓎᒎ"), matlabNamespace);
             result.Replace(StringDecoder.Decode("ᒎᒹᓛᓘᓙᓎᓛᓝᓢᒷᓊᓖᓎᒎ"), ivicomReferenceProperty.Name);
@@ -1115,7 +1115,7 @@ namespace ZennoVex.Nimbus.BuildTool
 
         private string GetInterfaceReferencePropertyListItem(IviComProperty ivicomReferenceProperty)
         {
-            StringBuilder result = new StringBuilder(MatlabInterfaceFileTemplate.GetResourceText14());
+            StringBuilder result = new StringBuilder(MatlabInterfaceFileTemplate.GetInterfaceReferencePropertyListItemTemplate());
 
             result.Replace(StringDecoder.Decode("ᒎᒹᓛᓘᓙᓎᓛᓝᓢᒷᓊᓖᓎᒎ"), ivicomReferenceProperty.Name);
 

@@ -92,15 +92,15 @@ namespace ZennoVex.Nimbus.BuildTool.Matlab {
             return ResourceManager.GetString("fwriteStruct_h", resourceCulture);
         }
         
-        internal static string GetResourceText12() {
+        internal static string GetInterfaceReferencePropertiesHeaderTemplate() {
             return ResourceManager.GetString("fwriteStruct_m", resourceCulture);
         }
         
-        internal static string GetResourceText13() {
+        internal static string GetInterfaceReferencePropertyDeclarationTemplate() {
             return ResourceManager.GetString("fwriteStructHead_h", resourceCulture);
         }
         
-        internal static string GetResourceText14() {
+        internal static string GetInterfaceReferencePropertyListItemTemplate() {
             return ResourceManager.GetString("fwriteStructHead_m", resourceCulture);
         }
         
@@ -152,51 +152,51 @@ namespace ZennoVex.Nimbus.BuildTool.Matlab {
             return ResourceManager.GetString("SDCallback_DDEExecuteScript", resourceCulture);
         }
         
-        internal static string GetResourceText27() {
+        internal static string GetPropertyDefinitionTemplate() {
             return ResourceManager.GetString("SDCallback_DDEPokeTopics", resourceCulture);
         }
         
-        internal static string GetResourceText28() {
+        internal static string GetPropertyGetterTemplate() {
             return ResourceManager.GetString("SDCallback_MFunction", resourceCulture);
         }
         
-        internal static string GetResourceText29() {
+        internal static string GetInterfaceReferencePropertyGetterTemplate() {
             return ResourceManager.GetString("SDCallback_MFunctionParameters", resourceCulture);
         }
         
-        internal static string GetResourceText30() {
+        internal static string GetPropertyDefinitionsSectionTemplate() {
             return ResourceManager.GetString("ResourceText30", resourceCulture);
         }
         
-        internal static string GetResourceText31() {
+        internal static string GetPropertySetterTemplate() {
             return ResourceManager.GetString("ResourceText31", resourceCulture);
         }
         
-        internal static string GetResourceText32() {
+        internal static string GetReadPropertyCallTemplate() {
             return ResourceManager.GetString("ResourceText32", resourceCulture);
         }
         
-        internal static string GetResourceText33() {
+        internal static string GetStatusPropertyItemTemplate() {
             return ResourceManager.GetString("ResourceText33", resourceCulture);
         }
         
-        internal static string GetResourceText34() {
+        internal static string GetStatusPropertyListTemplate() {
             return ResourceManager.GetString("ResourceText34", resourceCulture);
         }
         
-        internal static string GetResourceText35() {
+        internal static string GetReadWritePropertyCallTemplate() {
             return ResourceManager.GetString("ResourceText35", resourceCulture);
         }
         
-        internal static string GetResourceText36() {
+        internal static string GetConfigurablePropertyItemTemplate() {
             return ResourceManager.GetString("ResourceText36", resourceCulture);
         }
         
-        internal static string GetResourceText37() {
+        internal static string GetConfigurablePropertyListTemplate() {
             return ResourceManager.GetString("ResourceText37", resourceCulture);
         }
         
-        internal static string GetResourceText38() {
+        internal static string GetRepCapIndexerReadPropertyCallTemplate() {
             return ResourceManager.GetString("ResourceText38", resourceCulture);
         }
         
@@ -204,15 +204,15 @@ namespace ZennoVex.Nimbus.BuildTool.Matlab {
             return ResourceManager.GetString("ResourceText39", resourceCulture);
         }
         
-        internal static string GetResourceText40() {
+        internal static string GetWritePropertyCallTemplate() {
             return ResourceManager.GetString("ResourceText40", resourceCulture);
         }
         
-        internal static string GetResourceText41() {
+        internal static string GetCommandPropertyItemTemplate() {
             return ResourceManager.GetString("ResourceText41", resourceCulture);
         }
         
-        internal static string GetResourceText42() {
+        internal static string GetCommandPropertyListTemplate() {
             return ResourceManager.GetString("ResourceText42", resourceCulture);
         }
     }
