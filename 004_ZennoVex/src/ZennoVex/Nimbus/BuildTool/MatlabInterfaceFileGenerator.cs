@@ -321,7 +321,7 @@ namespace ZennoVex.Nimbus.BuildTool
 
             if(ivicomMethods.Length > 0 || ivicomProperties.Length > 0)
             {
-                result.Append(MatlabInterfaceFileTemplate.GetResourceText18());
+                result.Append(MatlabInterfaceFileTemplate.GetMethodDefinitionsSectionTemplate());
                 result.Replace(StringDecoder.Decode("ᒎᒭᓎᓏᓒᓗᓒᓝᓒᓘᓗᓜᒎ"), GetMethodDefinitionList(driver, cls, intf, ivicomMethods, ivicomProperties, matlabNamespace));
             }
 
@@ -368,7 +368,7 @@ namespace ZennoVex.Nimbus.BuildTool
         /// </summary>
         private string GetReadWritePropertyMethod(Driver driver, IviComClass cls, IviComInterface intf, IviComProperty ivicomProperty, string matlabNamespace)
         {
-            StringBuilder result = new StringBuilder(MatlabInterfaceFileTemplate.GetResourceText16());
+            StringBuilder result = new StringBuilder(MatlabInterfaceFileTemplate.GetMethodDefinitionTemplate());
 
             result.Replace(StringDecoder.Decode("ᒎᒶᓎᓝᓑᓘᓍᒷᓊᓖᓎᒎ"), ivicomProperty.Name);
             result.Replace(StringDecoder.Decode("ᒎᒶᓎᓝᓑᓘᓍᒷᓊᓖᓎᒾᓙᓙᓎᓛᒎ"), ivicomProperty.Name.ToUpper());
@@ -407,7 +407,7 @@ namespace ZennoVex.Nimbus.BuildTool
         /// </summary>
         private string GetReadPropertyMethod(Driver driver, IviComClass cls, IviComInterface intf, IviComProperty ivicomProperty, string matlabNamespace)
         {
-            StringBuilder result = new StringBuilder(MatlabInterfaceFileTemplate.GetResourceText16());
+            StringBuilder result = new StringBuilder(MatlabInterfaceFileTemplate.GetMethodDefinitionTemplate());
 
             result.Replace(StringDecoder.Decode("ᒎᒶᓎᓝᓑᓘᓍᒷᓊᓖᓎᒎ"), ivicomProperty.Name);
             result.Replace(StringDecoder.Decode("ᒎᒶᓎᓝᓑᓘᓍᒷᓊᓖᓎᒾᓙᓙᓎᓛᒎ"), ivicomProperty.Name.ToUpper());
@@ -440,7 +440,7 @@ namespace ZennoVex.Nimbus.BuildTool
         /// </summary>
         private string GetWritePropertyMethod(Driver driver, IviComClass cls, IviComInterface intf, IviComProperty ivicomProperty, string matlabNamespace)
         {
-            StringBuilder result = new StringBuilder(MatlabInterfaceFileTemplate.GetResourceText16());
+            StringBuilder result = new StringBuilder(MatlabInterfaceFileTemplate.GetMethodDefinitionTemplate());
 
             result.Replace(StringDecoder.Decode("ᒎᒶᓎᓝᓑᓘᓍᒷᓊᓖᓎᒎ"), ivicomProperty.Name);
             result.Replace(StringDecoder.Decode("ᒎᒶᓎᓝᓑᓘᓍᒷᓊᓖᓎᒾᓙᓙᓎᓛᒎ"), ivicomProperty.Name.ToUpper());
@@ -474,7 +474,7 @@ namespace ZennoVex.Nimbus.BuildTool
         /// </summary>
         private string GetMethodDefinition(Driver driver, IviComClass cls, IviComInterface intf, IviComMethod ivicomMethod, string matlabNamespace)
         {
-            StringBuilder result = new StringBuilder(MatlabInterfaceFileTemplate.GetResourceText16());
+            StringBuilder result = new StringBuilder(MatlabInterfaceFileTemplate.GetMethodDefinitionTemplate());
 
             result.Replace(StringDecoder.Decode("ᒎᒶᓎᓝᓑᓘᓍᒷᓊᓖᓎᒎ"), ivicomMethod.Name);
             result.Replace(StringDecoder.Decode("ᒎᒶᓎᓝᓑᓘᓍᒷᓊᓖᓎᒾᓙᓙᓎᓛᒎ"), ivicomMethod.Name.ToUpper());
@@ -507,7 +507,7 @@ namespace ZennoVex.Nimbus.BuildTool
 
         private string GetMethodCall(Driver driver, IviComClass cls, IviComInterface intf, IviComMethod ivicomMethod, string matlabNamespace)
         {
-            StringBuilder result = new StringBuilder(MatlabInterfaceFileTemplate.GetResourceText17());
+            StringBuilder result = new StringBuilder(MatlabInterfaceFileTemplate.GetMethodCallTemplate());
 
             result.Replace(StringDecoder.Decode("ᒎᒶᓎᓝᓑᓘᓍᒷᓊᓖᓎᒎ"), ivicomMethod.Name);
             result.Replace(StringDecoder.Decode("ᒎᒬᓊᓕᓕᒲᓗᓙᓞᓝᒹᓊᓛᓊᓖᓎᓝᓎᓛᓜᒎ"), GetMethodCallArguments(ivicomMethod));
@@ -576,7 +576,7 @@ namespace ZennoVex.Nimbus.BuildTool
 
             if(IsExtrinsicMethod(ivicomMethod))
             {
-                result.Append(MatlabInterfaceFileTemplate.GetResourceText24());
+                result.Append(MatlabInterfaceFileTemplate.GetArrayMethodTemplate());
             }
 
             return result.ToString();
@@ -588,7 +588,7 @@ namespace ZennoVex.Nimbus.BuildTool
 
             if(IsExtrinsicMethod(ivicomMethod))
             {
-                result.Append(MatlabInterfaceFileTemplate.GetResourceText23());
+                result.Append(MatlabInterfaceFileTemplate.GetArrayMethodEnableTemplate());
             }
 
             return result.ToString();
@@ -602,11 +602,11 @@ namespace ZennoVex.Nimbus.BuildTool
             {
                 if(onException)
                 {
-                    result.Append(MatlabInterfaceFileTemplate.GetResourceText26());
+                    result.Append(MatlabInterfaceFileTemplate.GetArrayMethodRestoreOnExceptionTemplate());
                 }
                 else
                 {
-                    result.Append(MatlabInterfaceFileTemplate.GetResourceText25());
+                    result.Append(MatlabInterfaceFileTemplate.GetArrayMethodRestoreTemplate());
                 }
             }
 
@@ -622,7 +622,7 @@ namespace ZennoVex.Nimbus.BuildTool
 
             if(IsConnectionMethod(ivicomMethod))
             {
-                result.Append(MatlabInterfaceFileTemplate.GetResourceText20());
+                result.Append(MatlabInterfaceFileTemplate.GetConnectionMethodTemplate());
             }
 
             return result.ToString();
@@ -634,7 +634,7 @@ namespace ZennoVex.Nimbus.BuildTool
 
             if(IsConnectionMethod(ivicomMethod))
             {
-                result.Append(MatlabInterfaceFileTemplate.GetResourceText19());
+                result.Append(MatlabInterfaceFileTemplate.GetConnectionMethodEnableTemplate());
             }
 
             return result.ToString();
@@ -648,11 +648,11 @@ namespace ZennoVex.Nimbus.BuildTool
             {
                 if(onException)
                 {
-                    result.Append(MatlabInterfaceFileTemplate.GetResourceText22());
+                    result.Append(MatlabInterfaceFileTemplate.GetConnectionMethodRestoreOnExceptionTemplate());
                 }
                 else
                 {
-                    result.Append(MatlabInterfaceFileTemplate.GetResourceText21());
+                    result.Append(MatlabInterfaceFileTemplate.GetConnectionMethodRestoreTemplate());
                 }
             }
 

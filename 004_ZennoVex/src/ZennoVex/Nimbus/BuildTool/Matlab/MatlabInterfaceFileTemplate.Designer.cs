@@ -108,47 +108,47 @@ namespace ZennoVex.Nimbus.BuildTool.Matlab {
             return ResourceManager.GetString("fwriteStructHeadSimple_h", resourceCulture);
         }
         
-        internal static string GetResourceText16() {
+        internal static string GetMethodDefinitionTemplate() {
             return ResourceManager.GetString("fwriteStructHeadSimple_m", resourceCulture);
         }
         
-        internal static string GetResourceText17() {
+        internal static string GetMethodCallTemplate() {
             return ResourceManager.GetString("fwriteSubStruct_h", resourceCulture);
         }
         
-        internal static string GetResourceText18() {
+        internal static string GetMethodDefinitionsSectionTemplate() {
             return ResourceManager.GetString("fwriteSubStruct_m", resourceCulture);
         }
         
-        internal static string GetResourceText19() {
+        internal static string GetConnectionMethodEnableTemplate() {
             return ResourceManager.GetString("fwriteSubStructHead_h", resourceCulture);
         }
         
-        internal static string GetResourceText20() {
+        internal static string GetConnectionMethodTemplate() {
             return ResourceManager.GetString("fwriteSubStructHead_m", resourceCulture);
         }
         
-        internal static string GetResourceText21() {
+        internal static string GetConnectionMethodRestoreTemplate() {
             return ResourceManager.GetString("MatlabSessionDriverSingleton_h", resourceCulture);
         }
         
-        internal static string GetResourceText22() {
+        internal static string GetConnectionMethodRestoreOnExceptionTemplate() {
             return ResourceManager.GetString("MatlabSessionDriverSingleton_m", resourceCulture);
         }
         
-        internal static string GetResourceText23() {
+        internal static string GetArrayMethodEnableTemplate() {
             return ResourceManager.GetString("MATLAB_Initialize_matlab", resourceCulture);
         }
         
-        internal static string GetResourceText24() {
+        internal static string GetArrayMethodTemplate() {
             return ResourceManager.GetString("MatlabObject_RangeChangedCallback_matlab", resourceCulture);
         }
         
-        internal static string GetResourceText25() {
+        internal static string GetArrayMethodRestoreTemplate() {
             return ResourceManager.GetString("matlabConstruction_m", resourceCulture);
         }
         
-        internal static string GetResourceText26() {
+        internal static string GetArrayMethodRestoreOnExceptionTemplate() {
             return ResourceManager.GetString("SDCallback_DDEExecuteScript", resourceCulture);
         }
         
