@@ -43,7 +43,7 @@ namespace ZennoVex.Nimbus.BuildTool
 
             // StringBuilder.Replace swaps every occurrence, so a placeholder may appear more than
             // once in the template.
-            StringBuilder result = new StringBuilder(MatlabInterfaceFileTemplate.GetResourceText15());
+            StringBuilder result = new StringBuilder(MatlabInterfaceFileTemplate.GetInterfaceFileTemplate());
 
             result.Replace(StringDecoder.Decode("ᒎᒶᓊᓝᓕᓊᓋᒬᓕᓊᓜᓜᒷᓊᓖᓎᒎ"), matlabClassName);
             result.Replace(StringDecoder.Decode("ᒎᒶᓊᓝᓕᓊᓋᒬᓕᓊᓜᓜᒷᓊᓖᓎᒾᓙᓙᓎᓛᒎ"), matlabClassName.ToUpper());
@@ -78,11 +78,11 @@ namespace ZennoVex.Nimbus.BuildTool
 
             if(intf.IsIviComCollectionInterface)
             {
-                result.Append(MatlabInterfaceFileTemplate.GetResourceText01());
+                result.Append(MatlabInterfaceFileTemplate.GetCollectionInterfaceConstructorTemplate());
             }
             else
             {
-                result.Append(MatlabInterfaceFileTemplate.GetResourceText00());
+                result.Append(MatlabInterfaceFileTemplate.GetInterfaceConstructorTemplate());
             }
 
             return result.ToString();
@@ -1132,7 +1132,7 @@ namespace ZennoVex.Nimbus.BuildTool
                 return TextUtility.TextToMatlabHelpString(helpSummary);
             }
 
-            return MatlabInterfaceFileTemplate.GetResourceText39();
+            return MatlabInterfaceFileTemplate.GetDefaultDescription();
         }
 
         private static bool HasParameters(IviComProperty ivicomProperty)

@@ -44,11 +44,11 @@ namespace ZennoVex.Nimbus.BuildTool.Matlab {
             resourceCulture = culture;
         }
         
-        internal static string GetResourceText00() {
+        internal static string GetInterfaceConstructorTemplate() {
             return ResourceManager.GetString("fwrite_h", resourceCulture);
         }
         
-        internal static string GetResourceText01() {
+        internal static string GetCollectionInterfaceConstructorTemplate() {
             return ResourceManager.GetString("fwrite_m", resourceCulture);
         }
         
@@ -104,7 +104,7 @@ namespace ZennoVex.Nimbus.BuildTool.Matlab {
             return ResourceManager.GetString("fwriteStructHead_m", resourceCulture);
         }
         
-        internal static string GetResourceText15() {
+        internal static string GetInterfaceFileTemplate() {
             return ResourceManager.GetString("fwriteStructHeadSimple_h", resourceCulture);
         }
         
@@ -200,7 +200,7 @@ namespace ZennoVex.Nimbus.BuildTool.Matlab {
             return ResourceManager.GetString("ResourceText38", resourceCulture);
         }
         
-        internal static string GetResourceText39() {
+        internal static string GetDefaultDescription() {
             return ResourceManager.GetString("ResourceText39", resourceCulture);
         }
         
