@@ -253,7 +253,7 @@ namespace ZennoVex.Nimbus.BuildTool
             var ops = new List<IOperation>();
             // This flag is true when the property type is a value type. Only then is the value
             // boxed, since CacheContainsValue and UpdateCacheValue take object.
-            bool isReferenceType = !returnType.IsReferenceType;
+            bool isValueType = !returnType.IsReferenceType;
 
 
             IMethodDefinition containsCacheMethod = containingType.GetMethod(CodeGeneratorHost.MetadataHost.NameTable.GetNameFor("CacheContainsValue"), new ITypeReference[] {SystemObjectType});
@@ -263,7 +263,7 @@ namespace ZennoVex.Nimbus.BuildTool
             ops.Add(new Operation() { OperationCode = OperationCode.Ldarg_0, Location = SourceDummy.PrimarySourceLocation});
             ops.Add(loadValueToCacheOperation);
             
-            if (isReferenceType)
+            if (isValueType)
                 ops.Add(new Operation() { OperationCode = OperationCode.Box, Value = returnType, Location = SourceDummy.PrimarySourceLocation });
 
             ops.Add(new Operation() { OperationCode = OperationCode.Callvirt, Value = containsCacheMethod, Location = SourceDummy.PrimarySourceLocation});
@@ -284,7 +284,7 @@ namespace ZennoVex.Nimbus.BuildTool
             ops.Add(new Operation() { OperationCode = OperationCode.Ldarg_0, Location = SourceDummy.PrimarySourceLocation});
             ops.Add(new Operation() { OperationCode = OperationCode.Ldarg_1, Location = SourceDummy.PrimarySourceLocation});
 
-            if (isReferenceType)
+            if (isValueType)
                 ops.Add(new Operation() { OperationCode = OperationCode.Box, Value = returnType, Location = SourceDummy.PrimarySourceLocation });
 
             ops.Add(new Operation() { OperationCode = OperationCode.Callvirt, Value = updateCacheMethod, Location = SourceDummy.PrimarySourceLocation});
@@ -307,10 +307,10 @@ namespace ZennoVex.Nimbus.BuildTool
             var ops = new List<IOperation>();
             // True for value types, which must be unboxed from the cached object. Reference types
             // only need a cast.
-            bool isReferenceType = !returnType.IsReferenceType;
+            bool isValueType = !returnType.IsReferenceType;
             // unbox.any turns the cached object back into a value type, while castclass checks a
             // reference type. Either way the stack holds the property type before ret.
-            OperationCode unboxOperation = isReferenceType ? OperationCode.Unbox_Any : OperationCode.Castclass;
+            OperationCode unboxOperation = isValueType ? OperationCode.Unbox_Any : OperationCode.Castclass;
             IMethodDefinition getCachedMethod = containingType.GetMethod(CodeGeneratorHost.MetadataHost.NameTable.GetNameFor("GetCacheValue"), new ITypeReference[] { SystemObjectRefType });
             var nop = new Operation() { OperationCode = OperationCode.Nop, Location = SourceDummy.PrimarySourceLocation};
             var label = new Label(nop);
@@ -348,7 +348,7 @@ namespace ZennoVex.Nimbus.BuildTool
             var ops = new List<Operation>();
             // True for value types. The stored return value is boxed only in that case, before it
             // is passed as object.
-            bool isReferenceType = !returnType.IsReferenceType;
+            bool isValueType = !returnType.IsReferenceType;
 
             IMethodDefinition updateCacheMethod = TypeHelper.GetMethod(containingType, CodeGeneratorHost.MetadataHost.NameTable.GetNameFor("UpdateCacheValue"), new ITypeReference[] { CodeGeneratorHost.MsCorLib.SystemObject });
 
@@ -360,7 +360,7 @@ namespace ZennoVex.Nimbus.BuildTool
             ops.Add(new Operation() { OperationCode = OperationCode.Ldarg_0, Location = SourceDummy.PrimarySourceLocation});
             ops.Add(new Operation() { OperationCode = OperationCode.Ldloc, Value = tempReturnValueVar, Location = SourceDummy.PrimarySourceLocation});
 
-            if (isReferenceType)
+            if (isValueType)
             {
                 ops.Add(new Operation() { OperationCode = OperationCode.Box, Value = returnType, Location = SourceDummy.PrimarySourceLocation});
             }
