@@ -153,7 +153,7 @@ namespace ZennoVex.Nimbus.BuildTool
             IMethodDefinition updateCacheMethod = TypeHelper.GetMethod(sessionType, CodeGeneratorHost.MetadataHost.NameTable.GetNameFor("UpdateCacheValue"), new ITypeReference[] { SystemObjectType });
             
             // for each return operation... only storing the result once but replacing the workload in each
-            foreach (IOperation returnOperation2 in operationsToReplace)
+            foreach (IOperation returnOperationToReplace in operationsToReplace)
             {
                 // generate the operations for caching the value before returning
                 List<Operation> cachingCodeOperations = GenerateCacheReturnValue(sessionType, body, tempReturnValue, returnType);
@@ -164,7 +164,7 @@ namespace ZennoVex.Nimbus.BuildTool
 
                 // A new list is built for every return, so no Operation instance appears twice in
                 // the body. Each ret gets its own store, cache update and reload.
-                InsertCodeBeforeReturnOperation(operations, returnOperation2, cachingCodeOperations);
+                InsertCodeBeforeReturnOperation(operations, returnOperationToReplace, cachingCodeOperations);
             }
         }
 
