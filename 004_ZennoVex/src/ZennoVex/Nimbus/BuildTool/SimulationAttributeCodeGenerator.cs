@@ -241,11 +241,11 @@ namespace ZennoVex.Nimbus.BuildTool
             // The new locals are read only after being stored on every path. Zero-initialization
             // keeps the method verifiable once locals are added to an existing body.
             body.LocalsAreZeroed = true;
-            var local1 = new LocalDefinition()
+            var resultLocal = new LocalDefinition()
             {
                 Type = property.Type.ResolvedType
             };
-            body.LocalVariables.Add(local1);
+            body.LocalVariables.Add(resultLocal);
 
             // The cache holds an object. Value types have to be unboxed with unbox.any, and
             // reference types only need a castclass.
@@ -271,7 +271,7 @@ namespace ZennoVex.Nimbus.BuildTool
                 operations.Insert(indexer++, new Operation()
                 {
                     OperationCode = OperationCode.Stloc,
-                    Value = local1,
+                    Value = resultLocal,
                     Location = SourceDummy.PrimarySourceLocation
                 });
             }
@@ -283,18 +283,18 @@ namespace ZennoVex.Nimbus.BuildTool
                     Location = SourceDummy.PrimarySourceLocation
                 };
                 var label2Lbl = new ZennoVex.Cil.Extensions.Label(label2Op);
-                var local2 = new LocalDefinition()
+                var cachedValueLocal = new LocalDefinition()
                 {
                     Type = this.SystemObjectType
                 };
-                body.LocalVariables.Add(local2);
-                var local3 = new LocalDefinition()
+                body.LocalVariables.Add(cachedValueLocal);
+                var notCachedLocal = new LocalDefinition()
                 {
                     Type = CodeGeneratorHost.MsCorLib.SystemBoolean.ResolvedType
                 };
-                body.LocalVariables.Add(local3);
+                body.LocalVariables.Add(notCachedLocal);
                 // The overload taking "ref object" is chosen. Its bool result says whether a
-                // cached value exists and is written to local2.
+                // cached value exists and is written to cachedValueLocal.
                 var getCacheValueByRefMethod = TypeDefinitionHelper.GetMethod(driverNodeMemberContainingType,
                     CodeGeneratorHost.MetadataHost.NameTable.GetNameFor("GetCacheValue"),
                     this.SystemObjectRefType);
@@ -307,7 +307,7 @@ namespace ZennoVex.Nimbus.BuildTool
                 operations.Insert(indexer++, new Operation()
                 {
                     OperationCode = OperationCode.Ldloca,
-                    Value = local2,
+                    Value = cachedValueLocal,
                     Location = SourceDummy.PrimarySourceLocation
                 });
                 operations.Insert(indexer++, new Operation()
@@ -331,13 +331,13 @@ namespace ZennoVex.Nimbus.BuildTool
                 operations.Insert(indexer++, new Operation()
                 {
                     OperationCode = OperationCode.Stloc,
-                    Value = local3,
+                    Value = notCachedLocal,
                     Location = SourceDummy.PrimarySourceLocation
                 });
                 operations.Insert(indexer++, new Operation()
                 {
                     OperationCode = OperationCode.Ldloc,
-                    Value = local3,
+                    Value = notCachedLocal,
                     Location = SourceDummy.PrimarySourceLocation
                 });
                 operations.Insert(indexer++, new Operation()
@@ -349,7 +349,7 @@ namespace ZennoVex.Nimbus.BuildTool
                 operations.Insert(indexer++, new Operation()
                 {
                     OperationCode = OperationCode.Ldloc,
-                    Value = local2,
+                    Value = cachedValueLocal,
                     Location = SourceDummy.PrimarySourceLocation
                 });
                 operations.Insert(indexer++, new Operation()
@@ -361,7 +361,7 @@ namespace ZennoVex.Nimbus.BuildTool
                 operations.Insert(indexer++, new Operation()
                 {
                     OperationCode = OperationCode.Stloc,
-                    Value = local1,
+                    Value = resultLocal,
                     Location = SourceDummy.PrimarySourceLocation
                 });
                 // A cache hit skips the default-value path and goes straight to the shared
@@ -381,7 +381,7 @@ namespace ZennoVex.Nimbus.BuildTool
                 operations.Insert(indexer++, new Operation()
                 {
                     OperationCode = OperationCode.Stloc,
-                    Value = local1,
+                    Value = resultLocal,
                     Location = SourceDummy.PrimarySourceLocation
                 });
             }
@@ -390,7 +390,7 @@ namespace ZennoVex.Nimbus.BuildTool
             operations.Insert(indexer++, new Operation()
             {
                 OperationCode = OperationCode.Ldloc,
-                Value = local1,
+                Value = resultLocal,
                 Location = SourceDummy.PrimarySourceLocation
             });
             operations.Insert(indexer++, new Operation()
