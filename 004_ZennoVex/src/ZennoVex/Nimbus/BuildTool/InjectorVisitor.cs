@@ -156,22 +156,22 @@ namespace ZennoVex.Nimbus.BuildTool
             IEnumerable<Label> labels = from op in operations
                                         where op.Value is Label
                                         select (Label)op.Value;
-            foreach (Label current in labels)
+            foreach (Label branchLabel in labels)
             {
-                if (!LabeledOperations.ContainsKey(current.Operation))
+                if (!LabeledOperations.ContainsKey(branchLabel.Operation))
                 {
-                    LabeledOperations.Add(current.Operation, new ILGeneratorLabel());
+                    LabeledOperations.Add(branchLabel.Operation, new ILGeneratorLabel());
                 }
             }
             labels = from op in operations
                      where op.Value is Label[]
                      from labelArray in (Label[])op.Value
                      select labelArray;
-            foreach (Label current2 in labels)
+            foreach (Label switchCaseLabel in labels)
             {
-                if (!LabeledOperations.ContainsKey(current2.Operation))
+                if (!LabeledOperations.ContainsKey(switchCaseLabel.Operation))
                 {
-                    LabeledOperations.Add(current2.Operation, new ILGeneratorLabel());
+                    LabeledOperations.Add(switchCaseLabel.Operation, new ILGeneratorLabel());
                 }
             }
         }
@@ -281,15 +281,15 @@ namespace ZennoVex.Nimbus.BuildTool
         public override IAssembly Rewrite(IAssembly assembly)
         {
             assembly = base.Rewrite(assembly);
-            Microsoft.Cci.MutableCodeModel.Assembly assembly2 = assembly as Microsoft.Cci.MutableCodeModel.Assembly;
-            if (assembly2 == null)
+            Microsoft.Cci.MutableCodeModel.Assembly mutableAssembly = assembly as Microsoft.Cci.MutableCodeModel.Assembly;
+            if (mutableAssembly == null)
             {
                 // Results that are not mutable assemblies are returned without any added
                 // attributes.
                 return assembly;
             }
 
-            this.ApplyNimbusCompilerModifiedAttribute(assembly2.AssemblyAttributes, this.GetType().Assembly.GetName().Version.ToString());
+            this.ApplyNimbusCompilerModifiedAttribute(mutableAssembly.AssemblyAttributes, this.GetType().Assembly.GetName().Version.ToString());
 
             // Attach serial number to driver
             IMethodDefinition nimbusSerialNumberAttributeCtor = Microsoft.Cci.TypeHelper.GetMethod(CciDriverTypes.NimbusSerialNumberAttribute, this.MetadataHost.NameTable.GetNameFor(".ctor"), MsCorLib.SystemString);
@@ -308,14 +308,14 @@ namespace ZennoVex.Nimbus.BuildTool
                                                                        }
                 };
 
-                assembly2.AssemblyAttributes.Add(nimbusSerialNumberAttribute);
+                mutableAssembly.AssemblyAttributes.Add(nimbusSerialNumberAttribute);
             }
             else
             {
                 BuildLog.LogError("Failed to apply {0} attribute to assembly.", NimbusDriverTypeNames.NimbusSerialNumberAttribute);
             }
 
-            return assembly2;
+            return mutableAssembly;
         }
         private string GetNimbusSerialNumber()
         {
@@ -473,11 +473,11 @@ namespace ZennoVex.Nimbus.BuildTool
 
                 if (this.PdbReader != null)
                 {
-                    foreach (INamespaceScope current in this.PdbReader.GetNamespaceScopes(methodBody))
+                    foreach (INamespaceScope namespaceScope in this.PdbReader.GetNamespaceScopes(methodBody))
                     {
-                        foreach (IUsedNamespace current2 in current.UsedNamespaces)
+                        foreach (IUsedNamespace usedNamespace in namespaceScope.UsedNamespaces)
                         {
-                            this.CurrentILGenerator.UseNamespace(current2.NamespaceName.Value);
+                            this.CurrentILGenerator.UseNamespace(usedNamespace.NamespaceName.Value);
                         }
                     }
                 }
@@ -661,13 +661,13 @@ namespace ZennoVex.Nimbus.BuildTool
             {
                 if (operation.Value is Label[])
                 {
-                    Label[] array = (Label[])operation.Value;
-                    ILGeneratorLabel[] array2 = new ILGeneratorLabel[array.Length];
-                    for (int i = 0; i < array.Length; i++)
+                    Label[] switchCaseTargets = (Label[])operation.Value;
+                    ILGeneratorLabel[] switchCaseLabels = new ILGeneratorLabel[switchCaseTargets.Length];
+                    for (int i = 0; i < switchCaseTargets.Length; i++)
                     {
-                        array2[i] = LabeledOperations[array[i].Operation];
+                        switchCaseLabels[i] = LabeledOperations[switchCaseTargets[i].Operation];
                     }
-                    CurrentILGenerator.Emit(OperationCode.Switch, array2);
+                    CurrentILGenerator.Emit(OperationCode.Switch, switchCaseLabels);
                     return;
                 }
                 if (operation.Value is Label)
