@@ -229,7 +229,7 @@ namespace ZennoVex.Nimbus.BuildTool
             // offset goes by.
             foreach (var exceptionInformation in methodBody.OperationExceptionInformation)
             {
-                ILGeneratorLabel filterDecisionStartOffset = (exceptionInformation.HandlerKind == HandlerKind.Filter) ? GetLabelForExceptionOperation(exceptionInformation.FilterDecisionStartOffset) : null;
+                ILGeneratorLabel filterDecisionStartLabel = (exceptionInformation.HandlerKind == HandlerKind.Filter) ? GetLabelForExceptionOperation(exceptionInformation.FilterDecisionStartOffset) : null;
 
                 CurrentILGenerator.AddExceptionHandlerInformation(
                     exceptionInformation.HandlerKind,
@@ -238,7 +238,7 @@ namespace ZennoVex.Nimbus.BuildTool
                     GetLabelForExceptionOperation(exceptionInformation.TryEndOffset),
                     GetLabelForExceptionOperation(exceptionInformation.HandlerStartOffset),
                     GetLabelForExceptionOperation(exceptionInformation.HandlerEndOffset),
-                    filterDecisionStartOffset);
+                    filterDecisionStartLabel);
             }
         }
         /// <summary>
