@@ -576,15 +576,12 @@ namespace ZennoVex.Nimbus.BuildTool
 
             // begin rewriting operations (replace instructions with labels)
             bool isFirstOperation = true;
-            IOperation currentOperation;
             foreach (IOperation operation in allOperations)
             {
                 this.EmitDebugInformationFor(operation, isFirstOperation, firstDebugLocation);
                 this.EmitLabelFor(operation);
 
-                currentOperation = operation;
-
-                if (currentOperation is ExceptionHandlingOperation)
+                if (operation is ExceptionHandlingOperation)
                 {
                     this.EmitExceptionHandlingOperation(operation);
                 }
