@@ -247,21 +247,21 @@ namespace ZennoVex.Nimbus.BuildTool
                 {
                     // No return statements found: generate code which polls driver instrument errors and leaves the try block before the finally block.
                 
-                    var finallyEndIndex = operations.IndexOf(finallyOp);
+                    var finallyStartIndex = operations.IndexOf(finallyOp);
 
                     if (pollInstrumentErrors)
                     {
                         var pollOperations = GeneratePollInstrumentErrorsCall(method, memberDef, pollInstrumentErrorsMethod);
                         if (pollOperations.Count > 0)
                         {
-                            operations.InsertRange(finallyEndIndex, pollOperations);
+                            operations.InsertRange(finallyStartIndex, pollOperations);
                             driverTracePolled = true;
-                            finallyEndIndex += pollOperations.Count;
+                            finallyStartIndex += pollOperations.Count;
                         }
                     }
 
                     var leaveOp = new Operation() { OperationCode = OperationCode.Leave, Value = leaveTargetLabel, Location = SourceDummy.PrimarySourceLocation };
-                    operations.Insert(finallyEndIndex, leaveOp);
+                    operations.Insert(finallyStartIndex, leaveOp);
                 }
 
                 // Shared leave target after the finally: reload the saved return value, if any,
