@@ -99,7 +99,7 @@ namespace ZennoVex.Nimbus.BuildTool
             // Maybe we need to initialize some locals, for example the ivi fields of enum types.
             body.LocalsAreZeroed = true;
 
-            bool driverTracePolled = false;
+            bool instrumentErrorsPolled = false;
 
             // The helper methods below are looked up on the driver node type containing the member
             // and called on ldarg_0, so the member must be an instance member.
@@ -234,7 +234,7 @@ namespace ZennoVex.Nimbus.BuildTool
                             if (pollOperations.Count > 0)
                             {
                                 operations.InsertRange(insertPos, pollOperations);
-                                driverTracePolled = true;
+                                instrumentErrorsPolled = true;
                                 insertPos += pollOperations.Count;
                             }
                         }
@@ -255,7 +255,7 @@ namespace ZennoVex.Nimbus.BuildTool
                         if (pollOperations.Count > 0)
                         {
                             operations.InsertRange(finallyStartIndex, pollOperations);
-                            driverTracePolled = true;
+                            instrumentErrorsPolled = true;
                             finallyStartIndex += pollOperations.Count;
                         }
                     }
@@ -290,7 +290,7 @@ namespace ZennoVex.Nimbus.BuildTool
 
             // In case were no finally clause was generated and will also not be generated, generate code which polls
             // driver instrument errors before each return statement.
-            if (pollInstrumentErrors && !driverTracePolled)
+            if (pollInstrumentErrors && !instrumentErrorsPolled)
             {
                 var returnOperations = FindReturnOperations(operations);
                 if (returnOperations.Count > 0)
