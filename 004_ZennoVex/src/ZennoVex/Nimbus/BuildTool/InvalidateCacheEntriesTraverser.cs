@@ -36,7 +36,7 @@ namespace ZennoVex.Nimbus.BuildTool
                                                                            InvalidateCacheEntriesAttribute).ToList();
             if (invalidateAttributes.Count > 0)
             {
-                ProcessDriverPropertyOrEvent(methodDefinition, invalidateAttributes);
+                ProcessDriverMethodOrProperty(methodDefinition, invalidateAttributes);
             }
         }
 
@@ -47,11 +47,11 @@ namespace ZennoVex.Nimbus.BuildTool
                                                                            InvalidateCacheEntriesAttribute).ToList();
             if (invalidateAttributes.Count > 0)
             {
-                ProcessDriverPropertyOrEvent(propertyDefinition, invalidateAttributes);
+                ProcessDriverMethodOrProperty(propertyDefinition, invalidateAttributes);
             }
         }
 
-        private void ProcessDriverPropertyOrEvent(ITypeDefinitionMember memberDefinition, IEnumerable<Attribute> invalidateAttributes)
+        private void ProcessDriverMethodOrProperty(ITypeDefinitionMember memberDefinition, IEnumerable<Attribute> invalidateAttributes)
         {
             List<string> invalidateKeys;
             // Reuses an existing list so keys from repeated visits or several attributes merge
