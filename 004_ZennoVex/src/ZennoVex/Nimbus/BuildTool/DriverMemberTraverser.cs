@@ -119,10 +119,10 @@ namespace ZennoVex.Nimbus.BuildTool
                                      ITypeDefinition requiredAttribute)
         {
             bool parentIsDriverType = CodeGeneratorHost.CciDriverTypes.ImplementsIDriverNode (member.ContainingTypeDefinition);
-            bool hasDriverMethodAttr = AttributeHelper.Contains (member.Attributes, requiredAttribute);
+            bool hasRequiredAttribute = AttributeHelper.Contains (member.Attributes, requiredAttribute);
 
             if (parentIsDriverType)
-                return hasDriverMethodAttr;
+                return hasRequiredAttribute;
 
             return false;
         }
