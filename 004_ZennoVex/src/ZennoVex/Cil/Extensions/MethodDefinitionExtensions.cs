@@ -103,9 +103,9 @@ namespace ZennoVex.Cil.Extensions {
       ) {
          // Compares interned keys of the resolved methods, so two references to the same method
          // compare equal even when they are distinct objects.
-         uint tempKey = interfaceMethodDef.ResolvedMethod.InternedKey;
+         uint interfaceMethodKey = interfaceMethodDef.ResolvedMethod.InternedKey;
          foreach(IMethodReference implementedMethodRef in MemberHelper.GetExplicitlyOverriddenMethods(methodDef)) {
-            if(implementedMethodRef.ResolvedMethod.InternedKey == tempKey) { return true; }
+            if(implementedMethodRef.ResolvedMethod.InternedKey == interfaceMethodKey) { return true; }
          }
          return false;
       }
@@ -114,9 +114,9 @@ namespace ZennoVex.Cil.Extensions {
          this IMethodDefinition methodDef,
          IMethodDefinition interfaceMethodDef
       ) {
-         uint tempKey = interfaceMethodDef.ResolvedMethod.InternedKey;
+         uint interfaceMethodKey = interfaceMethodDef.ResolvedMethod.InternedKey;
          foreach (IMethodDefinition implementedMethodDef in MemberHelper.GetImplicitlyImplementedInterfaceMethods(methodDef)) {
-            if (implementedMethodDef.ResolvedMethod.InternedKey == tempKey) { return true; }
+            if (implementedMethodDef.ResolvedMethod.InternedKey == interfaceMethodKey) { return true; }
          }
          return false;
       }
