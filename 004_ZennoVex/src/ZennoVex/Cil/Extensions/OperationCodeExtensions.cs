@@ -46,7 +46,7 @@ namespace ZennoVex.Cil.Extensions {
       internal static uint Size(this OperationCode operationCode, int switchSize) {
          int result = 0;
 
-         bool isArrayCreate = false;
+         bool isArrayOperation = false;
          switch (operationCode) {
             // i
             case OperationCode.Array_Create:
@@ -59,12 +59,12 @@ namespace ZennoVex.Cil.Extensions {
             case OperationCode.Array_Set:
             // i
             case OperationCode.Array_Addr:
-               isArrayCreate = true;
+               isArrayOperation = true;
                result += 5;
                break;
          }
 
-         if (! isArrayCreate) {
+         if (! isArrayOperation) {
             // Two-byte opcodes carry the 0xFE prefix in their code value, so any code at or above
             // 0xFE00 takes two bytes.
             unchecked {
