@@ -38,27 +38,27 @@ namespace ZennoVex.Cil.Extensions
                 bool match = true;
                 int i = 0;
                 // The parameter count was checked above, so parameterTypes[i++] stays in range.
-                foreach (IParameterDefinition parameterType in candidate.Parameters)
+                foreach (IParameterDefinition parameter in candidate.Parameters)
                 {
                     ITypeReference targetParameterType = parameterTypes[i++];
                     // A by-ref parameter matches only when the requested type is a
                     // ManagedPointerType whose target is equivalent.
-                    if (parameterType.IsByReference && targetParameterType is ManagedPointerType)
+                    if (parameter.IsByReference && targetParameterType is ManagedPointerType)
                     {
                         ManagedPointerType parameterRef = (ManagedPointerType)targetParameterType;
-                        if (TypeHelper.TypesAreEquivalent(parameterType.Type, parameterRef.TargetType, false))
+                        if (TypeHelper.TypesAreEquivalent(parameter.Type, parameterRef.TargetType, false))
                         {
                             continue;
                         }
                         match = false;
                         break;
                     }
-                    else if (!TypeHelper.TypesAreEquivalent(parameterType.Type, targetParameterType, false))
+                    else if (!TypeHelper.TypesAreEquivalent(parameter.Type, targetParameterType, false))
                     {
                         match = false;
                         break;
                     }
-                    else if (parameterType.IsByReference || parameterType.IsOut || parameterType.IsModified)
+                    else if (parameter.IsByReference || parameter.IsOut || parameter.IsModified)
                     {
                         match = false;
                         break;
