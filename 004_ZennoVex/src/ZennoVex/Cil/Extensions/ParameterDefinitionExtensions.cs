@@ -43,11 +43,11 @@ namespace ZennoVex.Cil.Extensions {
       }
 
       internal static string GetCciFormatTypeName(this IParameterDefinition cciParamDef) {
-         StringBuilder type = new StringBuilder(TypeHelper.GetTypeName(cciParamDef.Type.ResolvedType));
+         StringBuilder typeName = new StringBuilder(TypeHelper.GetTypeName(cciParamDef.Type.ResolvedType));
          // Appends '&' so that by-ref names compare equal to reflection names such as Int32&.
-         if (cciParamDef.IsByReference) { type.Append('&'); }
+         if (cciParamDef.IsByReference) { typeName.Append('&'); }
 
-         return type.ToString();
+         return typeName.ToString();
       }
    }
 }
