@@ -93,8 +93,7 @@ namespace ZennoVex.Cil.Extensions {
                return false;
             }
          );
-         MethodInfo clrMethod = matchingCLRMethods.FirstOrDefault();
-         return clrMethod;
+         return matchingCLRMethods.FirstOrDefault();
       }
 
       internal static bool IsExplicitInterfaceImplementionOf(

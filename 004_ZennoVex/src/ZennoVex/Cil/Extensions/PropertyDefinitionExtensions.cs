@@ -80,9 +80,7 @@ namespace ZennoVex.Cil.Extensions
                         }
                         return false;
                     });
-            var propertyInfo = members.FirstOrDefault();
-
-            return propertyInfo;
+            return members.FirstOrDefault();
         }
 
         /// <summary>
