@@ -26,16 +26,16 @@ namespace ZennoVex.Nimbus.BuildTool
             // InternedKey, not by instance.
             SupportedTypes = new List<ITypeDefinition>
             {
-                (ITypeDefinition)codeGeneratorHost.MsCorLib.SystemInt8.ResolvedType,
-                (ITypeDefinition)codeGeneratorHost.MsCorLib.SystemUInt8.ResolvedType,
-                (ITypeDefinition)codeGeneratorHost.MsCorLib.SystemInt16.ResolvedType,
-                (ITypeDefinition)codeGeneratorHost.MsCorLib.SystemUInt16.ResolvedType,
-                (ITypeDefinition)codeGeneratorHost.MsCorLib.SystemInt32.ResolvedType,
-                (ITypeDefinition)codeGeneratorHost.MsCorLib.SystemUInt32.ResolvedType,
-                (ITypeDefinition)codeGeneratorHost.MsCorLib.SystemInt64.ResolvedType,
-                (ITypeDefinition)codeGeneratorHost.MsCorLib.SystemUInt64.ResolvedType,
-                (ITypeDefinition)codeGeneratorHost.MsCorLib.SystemFloat32.ResolvedType,
-                (ITypeDefinition)codeGeneratorHost.MsCorLib.SystemFloat64.ResolvedType
+                codeGeneratorHost.MsCorLib.SystemInt8.ResolvedType,
+                codeGeneratorHost.MsCorLib.SystemUInt8.ResolvedType,
+                codeGeneratorHost.MsCorLib.SystemInt16.ResolvedType,
+                codeGeneratorHost.MsCorLib.SystemUInt16.ResolvedType,
+                codeGeneratorHost.MsCorLib.SystemInt32.ResolvedType,
+                codeGeneratorHost.MsCorLib.SystemUInt32.ResolvedType,
+                codeGeneratorHost.MsCorLib.SystemInt64.ResolvedType,
+                codeGeneratorHost.MsCorLib.SystemUInt64.ResolvedType,
+                codeGeneratorHost.MsCorLib.SystemFloat32.ResolvedType,
+                codeGeneratorHost.MsCorLib.SystemFloat64.ResolvedType
             };
             // Lookups in this dictionary use the key's own equality rather than InternedKey.
             // Subclasses add entries after the base constructor has filled it.
@@ -43,7 +43,7 @@ namespace ZennoVex.Nimbus.BuildTool
             // Every entry sets both the signed and the unsigned branch opcodes, and the caller
             // picks one. For floating-point operands the _Un branches also branch when either
             // value is NaN.
-            Map.Add((ITypeDefinition)codeGeneratorHost.MsCorLib.SystemFloat32.ResolvedType,
+            Map.Add(codeGeneratorHost.MsCorLib.SystemFloat32.ResolvedType,
                     new TypeSpecificOperations
                     {
                         LoadConstant = OperationCode.Ldc_R4,
@@ -72,7 +72,7 @@ namespace ZennoVex.Nimbus.BuildTool
                                                      }
                                                  }
                     });
-            Map.Add((ITypeDefinition)codeGeneratorHost.MsCorLib.SystemFloat64.ResolvedType,
+            Map.Add(codeGeneratorHost.MsCorLib.SystemFloat64.ResolvedType,
                     new TypeSpecificOperations
                     {
                         LoadConstant = OperationCode.Ldc_R8,
@@ -89,7 +89,7 @@ namespace ZennoVex.Nimbus.BuildTool
                     });
             // IL has no 8- or 16-bit constant load, so small integer types load with Ldc_I4 and
             // their conversions return a boxed int.
-            Map.Add((ITypeDefinition)codeGeneratorHost.MsCorLib.SystemInt8.ResolvedType,
+            Map.Add(codeGeneratorHost.MsCorLib.SystemInt8.ResolvedType,
                     new TypeSpecificOperations
                     {
                         LoadConstant = OperationCode.Ldc_I4,
@@ -120,7 +120,7 @@ namespace ZennoVex.Nimbus.BuildTool
                     });
             // Stelem_I1 stores one byte whatever its sign, so the signed and unsigned 8-bit
             // entries share it.
-            Map.Add((ITypeDefinition)codeGeneratorHost.MsCorLib.SystemUInt8.ResolvedType,
+            Map.Add(codeGeneratorHost.MsCorLib.SystemUInt8.ResolvedType,
                     new TypeSpecificOperations
                     {
                         LoadConstant = OperationCode.Ldc_I4,
@@ -147,7 +147,7 @@ namespace ZennoVex.Nimbus.BuildTool
                                                      }
                                                  }
                     });
-            Map.Add((ITypeDefinition)codeGeneratorHost.MsCorLib.SystemInt16.ResolvedType,
+            Map.Add(codeGeneratorHost.MsCorLib.SystemInt16.ResolvedType,
                     new TypeSpecificOperations
                     {
                         LoadConstant = OperationCode.Ldc_I4,
@@ -172,7 +172,7 @@ namespace ZennoVex.Nimbus.BuildTool
                                                      }
                                                  }
                     });
-            Map.Add((ITypeDefinition)codeGeneratorHost.MsCorLib.SystemInt32.ResolvedType,
+            Map.Add(codeGeneratorHost.MsCorLib.SystemInt32.ResolvedType,
                     new TypeSpecificOperations
                     {
                         LoadConstant = OperationCode.Ldc_I4,
@@ -199,7 +199,7 @@ namespace ZennoVex.Nimbus.BuildTool
                                                      }
                                                  }
                     });
-            Map.Add((ITypeDefinition)codeGeneratorHost.MsCorLib.SystemInt64.ResolvedType,
+            Map.Add(codeGeneratorHost.MsCorLib.SystemInt64.ResolvedType,
                     new TypeSpecificOperations
                     {
                         LoadConstant = OperationCode.Ldc_I8,
@@ -226,7 +226,7 @@ namespace ZennoVex.Nimbus.BuildTool
                                                      }
                                                  }
                     });
-            Map.Add((ITypeDefinition)codeGeneratorHost.MsCorLib.SystemUInt16.ResolvedType,
+            Map.Add(codeGeneratorHost.MsCorLib.SystemUInt16.ResolvedType,
                     new TypeSpecificOperations
                     {
                         LoadConstant = OperationCode.Ldc_I4,
@@ -253,7 +253,7 @@ namespace ZennoVex.Nimbus.BuildTool
                                                      }
                                                  }
                     });
-            Map.Add((ITypeDefinition)codeGeneratorHost.MsCorLib.SystemUInt32.ResolvedType,
+            Map.Add(codeGeneratorHost.MsCorLib.SystemUInt32.ResolvedType,
                     new TypeSpecificOperations
                     {
                         LoadConstant = OperationCode.Ldc_I4,
@@ -282,7 +282,7 @@ namespace ZennoVex.Nimbus.BuildTool
                                                      }
                                                  }
                     });
-            Map.Add((ITypeDefinition)codeGeneratorHost.MsCorLib.SystemUInt64.ResolvedType,
+            Map.Add(codeGeneratorHost.MsCorLib.SystemUInt64.ResolvedType,
                     new TypeSpecificOperations
                     {
                         LoadConstant = OperationCode.Ldc_I8,
@@ -392,10 +392,10 @@ namespace ZennoVex.Nimbus.BuildTool
         {
             // The base constructor has already run, so SupportedTypes and Map exist. String must
             // be added to both lists for the two lookup paths to agree.
-            SupportedTypes.Add((ITypeDefinition)codeGeneratorHost.MsCorLib.SystemString.ResolvedType);
+            SupportedTypes.Add(codeGeneratorHost.MsCorLib.SystemString.ResolvedType);
             // The branch opcodes and ConstantFromDouble are left at their defaults here, so they
             // must not be used for string.
-            Map.Add((ITypeDefinition)codeGeneratorHost.MsCorLib.SystemString.ResolvedType,
+            Map.Add(codeGeneratorHost.MsCorLib.SystemString.ResolvedType,
                     new TypeSpecificOperations
                     {
                         LoadConstant = OperationCode.Ldstr,
