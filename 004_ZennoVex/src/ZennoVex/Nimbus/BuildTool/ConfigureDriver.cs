@@ -53,10 +53,8 @@ namespace ZennoVex.Nimbus.BuildTool
     /// </summary> 
     protected override string GenerateCommandLineCommands()
     {
-      string command = String.Empty;
       // Each value is wrapped in quotes so paths containing spaces stay single arguments.
-      return command +
-             string.Format("/configure \"{0}\" \"{1}\" \"{2}\"",
+      return string.Format("/configure \"{0}\" \"{1}\" \"{2}\"",
                            TargetAssemblyPath,
                            RemoveTrailingSlash(IntermediateOutputDirectory),
                            ConfigStoreFilePath);
