@@ -19,10 +19,8 @@ namespace ZennoVex.Nimbus.BuildTool
 
         protected override string GenerateCommandLineCommands()
         {
-            var commandLine = string.Empty;
-            // commandLine is always empty here, so the format string is just the resource text;
-            // trailing slashes are removed from directory paths first.
-            return string.Format(commandLine + Resource.CommandLine, InputAssemblyPath, RemoveTrailingSlash(IntermediateOutputDirectory), ResourceCompilerPath, LinkerPath, RemoveTrailingSlash(OutputDirectory), RemoveTrailingSlash(WorkingDirectory), RemoveTrailingSlash(ResourceCompilerIncludePath));
+            // Trailing slashes are removed from directory paths first.
+            return string.Format(Resource.CommandLine, InputAssemblyPath, RemoveTrailingSlash(IntermediateOutputDirectory), ResourceCompilerPath, LinkerPath, RemoveTrailingSlash(OutputDirectory), RemoveTrailingSlash(WorkingDirectory), RemoveTrailingSlash(ResourceCompilerIncludePath));
         }
 
         protected override string ToolName => GetType().Name;
