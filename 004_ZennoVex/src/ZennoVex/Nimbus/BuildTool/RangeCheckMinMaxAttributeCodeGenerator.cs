@@ -267,7 +267,7 @@ namespace ZennoVex.Nimbus.BuildTool
                             new Operation
                             {
                                 OperationCode = OperationCode.Ldc_R8,
-                                Value = Convert.ToDouble(rangeCheckInfo.Min),
+                                Value = rangeCheckInfo.Min,
                                 Location = SourceDummy.PrimarySourceLocation
                             });
 
@@ -275,7 +275,7 @@ namespace ZennoVex.Nimbus.BuildTool
                             new Operation
                             {
                                 OperationCode = OperationCode.Ldc_R8,
-                                Value = Convert.ToDouble(rangeCheckInfo.Max),
+                                Value = rangeCheckInfo.Max,
                                 Location = SourceDummy.PrimarySourceLocation
                             });
 
