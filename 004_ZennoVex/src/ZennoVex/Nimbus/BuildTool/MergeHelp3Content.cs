@@ -59,61 +59,61 @@ namespace ZennoVex.Nimbus.BuildTool
                             return false;
                         }
 
-                        string previousUICommands;
+                        string libraryManagerArguments;
 
-                        previousUICommands = String.Format("/v2               /addc /c \"{0}\" /d \"{1}\" /s \"{2}\"",
+                        libraryManagerArguments = String.Format("/v2               /addc /c \"{0}\" /d \"{1}\" /s \"{2}\"",
                             devLibName,
                             locLibName,
                             attachPath);
 
                         // The result of this first call is not checked; only the second call for
                         // each viewer can fail the task.
-                        LaunchHelpLibraryManager(HelpViewerUtility.Help1xLibManagerPath, previousUICommands);
+                        LaunchHelpLibraryManager(HelpViewerUtility.Help1xLibManagerPath, libraryManagerArguments);
 
-                        previousUICommands = String.Format(@"/v2 {0} /u {1}",
+                        libraryManagerArguments = String.Format(@"/v2 {0} /u {1}",
                             commandLine,
                             HelpSourceMediaPath);
 
-                        if (!LaunchHelpLibraryManager(HelpViewerUtility.Help1xLibManagerPath, previousUICommands)) return false;
+                        if (!LaunchHelpLibraryManager(HelpViewerUtility.Help1xLibManagerPath, libraryManagerArguments)) return false;
                     }
 
                     if (HelpViewerUtility.IsHelpViewer20Installed)
                     {
                         Log.LogMessage(Resources.MergeHelp3Content_Help20Detected);
 
-                        string previousUICommands;
+                        string libraryManagerArguments;
 
                         // The title argument is an empty quoted string.
-                        previousUICommands = String.Format("/catalogname:\"{0}\" /title:\"\"",
+                        libraryManagerArguments = String.Format("/catalogname:\"{0}\" /title:\"\"",
                             HelpSourceMediaPath);
 
-                        LaunchHelpLibraryManager(HelpViewerUtility.Help20LibManagerPath, previousUICommands);
+                        LaunchHelpLibraryManager(HelpViewerUtility.Help20LibManagerPath, libraryManagerArguments);
 
-                        previousUICommands = String.Format("{0} /catalogname:\"{1}\" /unregister",
+                        libraryManagerArguments = String.Format("{0} /catalogname:\"{1}\" /unregister",
                             commandLine,
                             HelpSourceMediaPath);
 
                         // Viewers are handled in order 1.x, 2.0, 2.1, and the first failing
                         // checked call stops the rest.
-                        if (!LaunchHelpLibraryManager(HelpViewerUtility.Help20LibManagerPath, previousUICommands)) return false;
+                        if (!LaunchHelpLibraryManager(HelpViewerUtility.Help20LibManagerPath, libraryManagerArguments)) return false;
                     }
 
                     if (HelpViewerUtility.IsHelpViewer21Installed)
                     {
                         Log.LogMessage(Resources.MergeHelp3Content_Help21Detected);
 
-                        string previousUICommands;
+                        string libraryManagerArguments;
 
-                        previousUICommands = String.Format("/catalogname:\"{0}\" /title:\"\"",
+                        libraryManagerArguments = String.Format("/catalogname:\"{0}\" /title:\"\"",
                             HelpSourceMediaPath);
 
-                        LaunchHelpLibraryManager(HelpViewerUtility.Help21LibManagerPath, previousUICommands);
+                        LaunchHelpLibraryManager(HelpViewerUtility.Help21LibManagerPath, libraryManagerArguments);
 
-                        previousUICommands = String.Format("{0} /catalogname:\"{1}\" /unregister",
+                        libraryManagerArguments = String.Format("{0} /catalogname:\"{1}\" /unregister",
                             commandLine,
                             HelpSourceMediaPath);
 
-                        if (!LaunchHelpLibraryManager(HelpViewerUtility.Help21LibManagerPath, previousUICommands)) return false;
+                        if (!LaunchHelpLibraryManager(HelpViewerUtility.Help21LibManagerPath, libraryManagerArguments)) return false;
                     }
 
                     Log.LogMessage(Resources.MergeHelp3Content_Succeeded);
