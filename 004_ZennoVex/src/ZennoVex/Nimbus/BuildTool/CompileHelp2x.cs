@@ -220,14 +220,14 @@ namespace ZennoVex.Nimbus.BuildTool
             {
                 // Matching is case-insensitive against the whole code, its trailing number, or the
                 // whole message.
-                if (ErrorsToIgnore.Any(w => MatchesIgnoreEntry(w, code, subject)))
+                if (ErrorsToIgnore.Any(entry => MatchesIgnoreEntry(entry, code, subject)))
                 {
                     return;
                 }
             }
             else
             {
-                if (WarningsToIgnore.Any(e => MatchesIgnoreEntry(e, code, subject)))
+                if (WarningsToIgnore.Any(entry => MatchesIgnoreEntry(entry, code, subject)))
                 {
                     return;
                 }
