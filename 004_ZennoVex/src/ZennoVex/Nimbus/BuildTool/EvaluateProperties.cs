@@ -66,8 +66,8 @@ namespace ZennoVex.Nimbus.BuildTool
                             var value = keyValueArray[1];
                             var metaData = new Dictionary<string, string>
                             {
-                                { Resource.MSBuildProjectFileFullPath, key },
-                                { Resource.MSBuildProjectFileValue, value }
+                                { Resource.PropertyNameMetadata, key },
+                                { Resource.PropertyValueMetadata, value }
                             };
                             // The key is both the item spec and the metadata entry, so a
                             // duplicated key gives two items with the same spec.

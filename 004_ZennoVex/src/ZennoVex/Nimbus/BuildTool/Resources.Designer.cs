@@ -280,13 +280,13 @@ namespace ZennoVex.Nimbus.BuildTool {
                 }
             }
             
-            internal static string MSBuildProjectFileFullPath {
+            internal static string PropertyNameMetadata {
                 get {
                     return ResourceManager.GetString("MSBuildProjectFileFullPath", resourceCulture);
                 }
             }
             
-            internal static string MSBuildProjectFileValue {
+            internal static string PropertyValueMetadata {
                 get {
                     return ResourceManager.GetString("MSBuildProjectFileValue", resourceCulture);
                 }
