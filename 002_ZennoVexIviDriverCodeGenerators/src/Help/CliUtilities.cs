@@ -11,7 +11,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         /// The folder of the IVI-C driver's help files that the function pages refer to: the
         /// library prefix in lower case.
         /// </summary>
-        public static string GetCofeHelpFileFolderFromPath(IviCLibrary library)
+        public static string GetHelpFileFolder(IviCLibrary library)
         {
             return (library.Prefix ?? string.Empty).ToLowerInvariant();
         }

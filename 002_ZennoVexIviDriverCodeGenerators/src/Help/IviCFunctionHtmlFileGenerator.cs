@@ -85,7 +85,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             content.Replace("$$ParentMemberLink$$", GetLink(func.ParentNode));
             content.Replace("$$parent$$", func.ParentLibrary.Prefix);
             content.Replace("$$LibraryFunctionsMemberLink$$", GetLink(func.ParentLibrary, IviCLibraryHtmlFileGenerator.PageKind.FunctionsAndAttributes));
-            content.Replace("$$IviCDriverPrefixedWebsiteReference$$", CliUtilities.GetCofeHelpFileFolderFromPath(func.ParentLibrary));
+            content.Replace("$$IviCDriverPrefixedWebsiteReference$$", CliUtilities.GetHelpFileFolder(func.ParentLibrary));
 
             return content.ToString();
         }
