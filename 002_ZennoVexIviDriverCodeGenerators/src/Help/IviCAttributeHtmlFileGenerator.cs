@@ -321,7 +321,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             buf.Replace("$$driver-prefixed-attribute-name-constant$$", attr.AttributeId.ToString());
             buf.Replace("$$driver-attribute-syntax-getter$$", this.GetGetterSyntax(attr));
             buf.Replace("$$driver-attribute-syntax-setter$$", this.GetSetterSyntax(attr));
-            buf.Replace("$$driver-attribute-syntax-sp$$", this.GetSP(attr));
+            buf.Replace("$$driver-attribute-syntax-sp$$", this.GetAccessorSeparator(attr));
             return (buf.ToString());
         }
 
@@ -329,7 +329,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         /// Returns a line break that separates the getter and setter syntax blocks only when both
         /// accessors exist. Otherwise it returns an empty string so no stray blank line appears.
         /// </summary>
-        private string GetSP(IviCAttribute attr)
+        private string GetAccessorSeparator(IviCAttribute attr)
         {
             StringBuilder buf = new StringBuilder();
 
