@@ -348,18 +348,18 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
 
             if (attr.IsReadable)
             {
-                IviCFunction getterLib = attr.ParentLibrary.FindAttributeGetter(attr);
+                IviCFunction getterFunction = attr.ParentLibrary.FindAttributeGetter(attr);
 
                 // A missing getter is silently omitted from the syntax block rather than raising
                 // an error.
-                if (getterLib != null)
+                if (getterFunction != null)
                 {
                     buf.Append(this.Template.IviCAttributeSyntaxAccessor);
                     // The return type is formatted with ParameterDirection.In, so it is rendered
                     // as a plain value type rather than a pointer-style output type.
-                    buf.Replace("$$driver-attribute-syntax-type$$", IviCTypeFormatter.GetCppName(getterLib.ReturnValueType, ParameterDirection.In));
-                    buf.Replace("$$driver-prefixed-attribute-function-name$$", getterLib.PrefixedName);
-                    buf.Replace("$$driver-attribute-syntax-params$$", this.GetParameters(getterLib));
+                    buf.Replace("$$driver-attribute-syntax-type$$", IviCTypeFormatter.GetCppName(getterFunction.ReturnValueType, ParameterDirection.In));
+                    buf.Replace("$$driver-prefixed-attribute-function-name$$", getterFunction.PrefixedName);
+                    buf.Replace("$$driver-attribute-syntax-params$$", this.GetParameters(getterFunction));
                 }
             }
             return (buf.ToString());
@@ -371,14 +371,14 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
 
             if (attr.IsWritable)
             {
-                IviCFunction setterLib = attr.ParentLibrary.FindAttributeSetter(attr);
+                IviCFunction setterFunction = attr.ParentLibrary.FindAttributeSetter(attr);
 
-                if (setterLib != null)
+                if (setterFunction != null)
                 {
                     buf.Append(this.Template.IviCAttributeSyntaxAccessor);
-                    buf.Replace("$$driver-attribute-syntax-type$$", IviCTypeFormatter.GetCppName(setterLib.ReturnValueType, ParameterDirection.In));
-                    buf.Replace("$$driver-prefixed-attribute-function-name$$", setterLib.PrefixedName);
-                    buf.Replace("$$driver-attribute-syntax-params$$", this.GetParameters(setterLib));
+                    buf.Replace("$$driver-attribute-syntax-type$$", IviCTypeFormatter.GetCppName(setterFunction.ReturnValueType, ParameterDirection.In));
+                    buf.Replace("$$driver-prefixed-attribute-function-name$$", setterFunction.PrefixedName);
+                    buf.Replace("$$driver-attribute-syntax-params$$", this.GetParameters(setterFunction));
                 }
             }
             return (buf.ToString());
