@@ -398,12 +398,12 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         /// it is not modified. The summary is passed through TextToHtmlAttribute before insertion,
         /// but the name and link are inserted as returned.
         /// </summary>
-        private string GetClassItem(IviNetClass asm, string text)
+        private string GetClassItem(IviNetClass cls, string text)
         {
             var stringBuilder = new StringBuilder(text);
-            stringBuilder.Replace("@#Name#@", IviNetDriverNameFormatters.PageContent.GetName(asm));
-            stringBuilder.Replace("@#Summary#@", TextUtility.TextToHtmlAttribute(asm.HelpSummary));
-            stringBuilder.Replace("@#Link#@", this.GetLink(asm));
+            stringBuilder.Replace("@#Name#@", IviNetDriverNameFormatters.PageContent.GetName(cls));
+            stringBuilder.Replace("@#Summary#@", TextUtility.TextToHtmlAttribute(cls.HelpSummary));
+            stringBuilder.Replace("@#Link#@", this.GetLink(cls));
             return stringBuilder.ToString();
         }
         
@@ -411,39 +411,39 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         /// Same pattern as GetClassItem, but with placeholder names prefixed by Interface and a
         /// fixed item template.
         /// </summary>
-        private string GetInterfaceItem(IviNetInterface asm)
+        private string GetInterfaceItem(IviNetInterface intf)
         {
             var stringBuilder = new StringBuilder(Template.IviNetAssemblyInterface);
-            stringBuilder.Replace("@#InterfaceName#@", IviNetDriverNameFormatters.PageContent.GetName(asm));
-            stringBuilder.Replace("@#InterfaceSummary#@", TextUtility.TextToHtmlAttribute(asm.HelpSummary));
-            stringBuilder.Replace("@#InterfaceLink#@", this.GetLink(asm));
+            stringBuilder.Replace("@#InterfaceName#@", IviNetDriverNameFormatters.PageContent.GetName(intf));
+            stringBuilder.Replace("@#InterfaceSummary#@", TextUtility.TextToHtmlAttribute(intf.HelpSummary));
+            stringBuilder.Replace("@#InterfaceLink#@", this.GetLink(intf));
             return stringBuilder.ToString();
         }
         
-        private string GetEnumItem(IviNetEnum asm)
+        private string GetEnumItem(IviNetEnum enm)
         {
             var stringBuilder = new StringBuilder(Template.IviNetAssemblyEnum);
-            stringBuilder.Replace("@#EnumName#@", IviNetDriverNameFormatters.PageContent.GetName(asm));
-            stringBuilder.Replace("@#EnumSummary#@", TextUtility.TextToHtmlAttribute(asm.HelpSummary));
-            stringBuilder.Replace("@#EnumLink#@", this.GetLink(asm));
+            stringBuilder.Replace("@#EnumName#@", IviNetDriverNameFormatters.PageContent.GetName(enm));
+            stringBuilder.Replace("@#EnumSummary#@", TextUtility.TextToHtmlAttribute(enm.HelpSummary));
+            stringBuilder.Replace("@#EnumLink#@", this.GetLink(enm));
             return stringBuilder.ToString();
         }
         
-        private string GetStructItem(IviNetStruct asm)
+        private string GetStructItem(IviNetStruct strct)
         {
             var stringBuilder = new StringBuilder(Template.IviNetAssemblyStruct);
-            stringBuilder.Replace("@#StructName#@", IviNetDriverNameFormatters.PageContent.GetName(asm));
-            stringBuilder.Replace("@#StructSummary#@", TextUtility.TextToHtmlAttribute(asm.HelpSummary));
-            stringBuilder.Replace("@#StructLink#@", this.GetLink(asm));
+            stringBuilder.Replace("@#StructName#@", IviNetDriverNameFormatters.PageContent.GetName(strct));
+            stringBuilder.Replace("@#StructSummary#@", TextUtility.TextToHtmlAttribute(strct.HelpSummary));
+            stringBuilder.Replace("@#StructLink#@", this.GetLink(strct));
             return stringBuilder.ToString();
         }
         
-        private string GetDelegateItem(IviNetDelegate asm)
+        private string GetDelegateItem(IviNetDelegate del)
         {
             var stringBuilder = new StringBuilder(Template.IviNetAssemblyDelegate);
-            stringBuilder.Replace("@#DelegateName#@", IviNetDriverNameFormatters.PageContent.GetName(asm));
-            stringBuilder.Replace("@#DelegateSummary#@", TextUtility.TextToHtmlAttribute(asm.HelpSummary));
-            stringBuilder.Replace("@#DelegateLink#@", this.GetLink(asm));
+            stringBuilder.Replace("@#DelegateName#@", IviNetDriverNameFormatters.PageContent.GetName(del));
+            stringBuilder.Replace("@#DelegateSummary#@", TextUtility.TextToHtmlAttribute(del.HelpSummary));
+            stringBuilder.Replace("@#DelegateLink#@", this.GetLink(del));
             return stringBuilder.ToString();
         }
         
@@ -453,9 +453,9 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         /// CurrentDriver before any section is built, so the filter uses the type cache of the
         /// driver passed to the most recent call.
         /// </summary>
-        private bool IsNclType(IviNetType asm)
+        private bool IsNclType(IviNetType type)
         {
-            return this.CurrentDriver != null && asm.IsNclType(this.CurrentDriver.IviNetTypeCache);
+            return this.CurrentDriver != null && type.IsNclType(this.CurrentDriver.IviNetTypeCache);
         }
         
         /// <summary>
@@ -463,34 +463,34 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         /// IsNclType. A type is left out of the help lists exactly when its IsNclType check against
         /// the driver's IviNetTypeCache returns true.
         /// </summary>
-        private bool IsNotNclType(IviNetClass asm)
+        private bool IsNotNclType(IviNetClass type)
         {
-            return !this.IsNclType(asm);
+            return !this.IsNclType(type);
         }
         
-        private bool IsNotNclType(IviNetException asm)
+        private bool IsNotNclType(IviNetException type)
         {
-            return !this.IsNclType(asm);
+            return !this.IsNclType(type);
         }
         
-        private bool IsNotNclType(IviNetInterface asm)
+        private bool IsNotNclType(IviNetInterface type)
         {
-            return !this.IsNclType(asm);
+            return !this.IsNclType(type);
         }
         
-        private bool IsNotNclType(IviNetEnum asm)
+        private bool IsNotNclType(IviNetEnum type)
         {
-            return !this.IsNclType(asm);
+            return !this.IsNclType(type);
         }
         
-        private bool IsNotNclType(IviNetStruct asm)
+        private bool IsNotNclType(IviNetStruct type)
         {
-            return !this.IsNclType(asm);
+            return !this.IsNclType(type);
         }
         
-        private bool IsNotNclType(IviNetDelegate asm)
+        private bool IsNotNclType(IviNetDelegate type)
         {
-            return !this.IsNclType(asm);
+            return !this.IsNclType(type);
         }
     }
 }
