@@ -98,14 +98,14 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             return content.ToString();
         }
 
-        private string GetFunctionLinks(IviCLibrary f)
+        private string GetFunctionLinks(IviCLibrary library)
         {
             StringBuilder description = new StringBuilder();
 
             // Functions are listed in alphabetical order by unprefixed Name, using a
             // culture-sensitive comparison, and excluded ones are omitted. Each link is followed
             // by a line break.
-            foreach (IviCFunction func in f.GetAllFunctions().OrderBy<IviCFunction, string>(GetFunctionNameString))
+            foreach (IviCFunction func in library.GetAllFunctions().OrderBy<IviCFunction, string>(GetFunctionNameString))
             {
                 if (!func.Excluded)
                     description.AppendLine(GetFunctionLink(func));
@@ -125,13 +125,13 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             return description.ToString();
         }
 
-        private string GetAttributeLinks(IviCLibrary f)
+        private string GetAttributeLinks(IviCLibrary library)
         {
             StringBuilder description = new StringBuilder();
 
             // Attributes follow the same rules as functions: sorted by unprefixed Name, excluded
             // ones skipped, one line per link.
-            foreach (IviCAttribute attribute in f.GetAllAttributes().OrderBy<IviCAttribute, string>(GetAttributeNameString))
+            foreach (IviCAttribute attribute in library.GetAllAttributes().OrderBy<IviCAttribute, string>(GetAttributeNameString))
             {
                 if (!attribute.Excluded)
                     description.AppendLine(GetIviCAttributeLink(attribute));
@@ -140,13 +140,13 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             return description.ToString();
         }
 
-        private string GetIviCAttributeLink(IviCAttribute f)
+        private string GetIviCAttributeLink(IviCAttribute attribute)
         {
             StringBuilder description = new StringBuilder(Template.IviCLibraryAttribute);
 
-            description.Replace("$$PrefixedName$$", f.PrefixedName);
-            description.Replace("$$Summary$$", TextUtility.TextToHtmlAttribute(f.HelpSummary));
-            description.Replace("$$Sublink$$", GetLink(f));
+            description.Replace("$$PrefixedName$$", attribute.PrefixedName);
+            description.Replace("$$Summary$$", TextUtility.TextToHtmlAttribute(attribute.HelpSummary));
+            description.Replace("$$Sublink$$", GetLink(attribute));
 
             return description.ToString();
         }
@@ -160,9 +160,9 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             return f.Name;
         }
 
-        private static string GetAttributeNameString(IviCAttribute f)
+        private static string GetAttributeNameString(IviCAttribute attribute)
         {
-            return f.Name;
+            return attribute.Name;
         }
         #endregion
 
