@@ -257,10 +257,10 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help {
             // written.
             definitionSettings.ValidationType = ValidationType.Schema;
             definitionSettings.Schemas.Add(DefinitionSchema);
-            using (StringReader definitionReader1 = new StringReader(template.Definition)) {
-                using (XmlReader definitionReader2 = XmlReader.Create(definitionReader1, definitionSettings)) {
+            using (StringReader definitionTextReader = new StringReader(template.Definition)) {
+                using (XmlReader definitionXmlReader = XmlReader.Create(definitionTextReader, definitionSettings)) {
                     XmlDocument definitionDoc = new XmlDocument();
-                    definitionDoc.Load(definitionReader2);
+                    definitionDoc.Load(definitionXmlReader);
                     return definitionDoc;
                 }
             }
