@@ -1121,17 +1121,17 @@ namespace ZennoVex.IviDriver.CodeGenerators.VppFunctionPanelSerializer
 					}
 					string constRange = ranges[1];
 
-					string sd = string.Empty;
+					string helpText = string.Empty;
 					if(items[k+1].StartsWith("*"))
 					{
 						k++;
-						sd = items[k].Trim().Trim(new char[] {'"'}).Trim();
+						helpText = items[k].Trim().Trim(new char[] {'"'}).Trim();
 					}
 					// For duplicate constant names the first one read is kept, and later
 					// duplicates are silently dropped.
 					if (!this.Values.ContainsKey(constName))
 					{
-						this.Values.Add(new FPSubValueSetConstantValue(constName, constRange, sd, this));
+						this.Values.Add(new FPSubValueSetConstantValue(constName, constRange, helpText, this));
 					}
 				}
 			}
