@@ -83,9 +83,9 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             sb.Replace ("<!-- errorEnumerationValueWithCommonPrefix -->", 
                 error.PrefixedName);
             sb.Replace ("<!-- errorEnumerationValueHex -->", 
-                string.Format ("0x{0}", ((int) error.ErrorCode).ToString ("X")));
+                string.Format ("0x{0}", error.ErrorCode.ToString ("X")));
             sb.Replace ("<!-- errorEnumerationValueDecimal -->", 
-                string.Format ("{0}", ((int) error.ErrorCode).ToString()));
+                string.Format ("{0}", error.ErrorCode.ToString()));
             sb.Replace ("<!-- errorHelpSummary -->", 
                 TextUtility.TextToHtmlAttribute (error.HelpSummary));
             
@@ -115,9 +115,9 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             sb.Replace ("<!-- warningEnumerationValueWithCommonPrefix -->", 
                 warning.PrefixedName);
             sb.Replace ("<!-- warningEnumerationValueHex -->", 
-                string.Format ("0x{0}", ((int) warning.WarningCode).ToString ("X")));
+                string.Format ("0x{0}", warning.WarningCode.ToString ("X")));
             sb.Replace ("<!-- warningEnumerationValueDecimal -->", 
-                string.Format ("{0}", ((int) warning.WarningCode).ToString()));
+                string.Format ("{0}", warning.WarningCode.ToString()));
             sb.Replace ("<!-- warningHelpSummary -->", 
                 TextUtility.TextToHtmlAttribute (warning.HelpSummary));
             
