@@ -366,8 +366,8 @@ namespace ZennoVex.IviDriver.CodeGenerators.VppFunctionPanelSerializer {
             writer.Write(converter.Int16ToByteArray((short)this.DataTypeId));
             // The enum values are stored as single bytes, so any value above 255 would be
             // truncated.
-            writer.Write((byte)(int)this.CtrlType);
-            writer.Write((byte)(int)this.RingType);
+            writer.Write((byte)this.CtrlType);
+            writer.Write((byte)this.RingType);
             writer.Write(converter.Int16ToByteArray((short)this.CtrlWidth));
             // These four zero bytes fill the field that Load skips.
             writer.Write((byte)(0));

@@ -104,7 +104,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.VppFunctionPanelSerializer {
             writer.Write((int)0);
 
             // write out the numeric format
-            writer.Write((byte)(int)DfltFormat);
+            writer.Write((byte)DfltFormat);
             writer.Write(new byte[3]);
 
             // write out the expected value

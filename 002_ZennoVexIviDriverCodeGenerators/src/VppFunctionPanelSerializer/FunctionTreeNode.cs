@@ -171,7 +171,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.VppFunctionPanelSerializer
         {
             ByteArrayConverter converter = new ByteArrayConverter(EndianFormat.BigEndian);
             writer.Write(converter.Int16ToByteArray((short)Level));
-            writer.Write((byte)(int)Type);
+            writer.Write((byte)Type);
             writer.Write((byte)0);
             writer.Write(converter.Int32ToByteArray(NumFPWinBytes));
 
