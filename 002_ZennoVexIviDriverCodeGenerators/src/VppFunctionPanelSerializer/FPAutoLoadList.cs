@@ -66,7 +66,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.VppFunctionPanelSerializer {
             foreach (string s in this.AutoLoadNames) {
                 // Each entry is written as a length that includes the terminating null, then the
                 // text; for example, "abc" is written as length 4 followed by 4 bytes.
-                writer.Write(converter.Int32ToByteArray((int)(s.Length + 1)));
+                writer.Write(converter.Int32ToByteArray(s.Length + 1));
                 writer.Write(StringUtility.UnicodeToANSI(s, true));
             }
         }

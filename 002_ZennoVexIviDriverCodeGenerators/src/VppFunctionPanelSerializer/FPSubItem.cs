@@ -95,7 +95,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.VppFunctionPanelSerializer
             
             string sb = null;
             bool strMode = false;
-            char lastChar = (char) '\0';
+            char lastChar = '\0';
             char currChar;
             
             for(int i = 0; i < itemText.Length; i++)
