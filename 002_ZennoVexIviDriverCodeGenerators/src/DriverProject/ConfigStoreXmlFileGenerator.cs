@@ -250,8 +250,8 @@ namespace ZennoVex.IviDriver.CodeGenerators.DriverProject
             var idIndex = PublishedApiIndexBase;
 
             // CS published specifications
-            var ivicNetSpecifications = GetIviNetSpecifications(driver);
-            foreach (var netSpec in ivicNetSpecifications)
+            var iviNetSpecifications = GetIviNetSpecifications(driver);
+            foreach (var netSpec in iviNetSpecifications)
             {
                 fileContent.Append(
                     GetPublishedApi(
@@ -264,8 +264,8 @@ namespace ZennoVex.IviDriver.CodeGenerators.DriverProject
             }
 
             // COM published specifications
-            var ivicComSpecifications = GetIviComSpecifications(driver);
-            foreach (var iviSpecificationInfo in ivicComSpecifications)
+            var iviComSpecifications = GetIviComSpecifications(driver);
+            foreach (var iviSpecificationInfo in iviComSpecifications)
             {
                 fileContent.Append(
                     GetPublishedApi(
@@ -345,8 +345,8 @@ namespace ZennoVex.IviDriver.CodeGenerators.DriverProject
 
             // CS published specifications
 
-            var ivicNetSpecifications = GetIviNetSpecifications(driver);
-            foreach (var spec in ivicNetSpecifications)
+            var iviNetSpecifications = GetIviNetSpecifications(driver);
+            foreach (var spec in iviNetSpecifications)
             {
                 fileContent.Append(GetPublishedApiRef(idIndex));
                 idIndex++;
@@ -354,8 +354,8 @@ namespace ZennoVex.IviDriver.CodeGenerators.DriverProject
 
             // COM published specifications
 
-            var ivicComSpecifications = GetIviComSpecifications(driver);
-            foreach (var spec in ivicComSpecifications)
+            var iviComSpecifications = GetIviComSpecifications(driver);
+            foreach (var spec in iviComSpecifications)
             {
                 fileContent.Append(GetPublishedApiRef(idIndex));
                 idIndex++;
@@ -487,7 +487,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.DriverProject
         /// <returns>A list of IviCS specifications.</returns>
         private IviSpecificationInfo[] GetIviNetSpecifications(DriverBase driver)
         {
-            var ivicNetSpecifications = new List<IviSpecificationInfo>();
+            var iviNetSpecifications = new List<IviSpecificationInfo>();
 
             foreach (var iviClass in driver.IviInstrumentClasses)
             {
@@ -495,11 +495,11 @@ namespace ZennoVex.IviDriver.CodeGenerators.DriverProject
                 // class or none, depending on whether IviNet is present.
                 if (driver.IviNet != null)
                 {
-                    ivicNetSpecifications.Add(iviClass);
+                    iviNetSpecifications.Add(iviClass);
                 }
             }
 
-            return ivicNetSpecifications.ToArray();
+            return iviNetSpecifications.ToArray();
         }
 
         /// <summary>
