@@ -201,13 +201,13 @@ namespace ZennoVex.IviNetDriver.ObjectModel
                 disposeMethod.HelpSummary = HelpSummaries.IDisposable_Dispose;
             }
 
-            var privateDriver = from n in driver.IviNet.Assembly.RootClass.Methods
+            var getServiceCandidates = from n in driver.IviNet.Assembly.RootClass.Methods
                                 where n.Name == StringDecoder.Decode("ᒰᓎᓝᒼᓎᓛᓟᓒᓌᓎ")
                                    && 1 == n.GetImplementedInterfaces().Count()
                                    && StringDecoder.Decode("ᒲᒼᓎᓛᓟᓒᓌᓎᒹᓛᓘᓟᓒᓍᓎᓛ") == n.GetImplementedInterfaces().First().Name
                                 select n;
             // Same rule as above: zero matches skip the help text, more than one throws.
-            IviNetMethod getServiceMethod = privateDriver.SingleOrDefault();
+            IviNetMethod getServiceMethod = getServiceCandidates.SingleOrDefault();
             if (null != getServiceMethod)
             {
                 getServiceMethod.HelpSummary = HelpSummaries.IServiceProvder_GetService;
