@@ -172,12 +172,12 @@ namespace ZennoVex.IviNetDriver.ObjectModel
             
             // Picks simulatable properties of driver-node classes, leaving out those that
             // implement inherent interfaces.
-            var driverNodes = from n in driver.IviNet.Assembly.Classes.Where(n => n.IsDriverNode)
+            var simulatableProperties = from n in driver.IviNet.Assembly.Classes.Where(n => n.IsDriverNode)
                               from p in n.Properties.Where(p => p.CanSimulate(driver.IviNetTypeCache) && !p.IsImplementingInherentInterface(driver.IviNetTypeCache.InherentTypes))
                               select p;
             // This must run after all instrument classes are added, or their properties would miss
             // the simulation defaults.
-            driverNodes.ForEach(m =>
+            simulatableProperties.ForEach(m =>
                 {
                     m.Simulation.Style = SimulationStyle.UseLastValueForAnySettingIfNoExactMatch;
                     // Clearing first keeps exactly one entry: the empty key mapped to the factory
