@@ -54,8 +54,7 @@ namespace ZennoVex.IviNetDriver.ObjectModel
         {
             // A fresh importer is built per call; its schema is loaded once per process and shared
             // by all importers.
-            XmlImporter xmlImporter = new XmlImporter();
-            return xmlImporter.Import(xml);
+            return new XmlImporter().Import(xml);
         }	        
 	    
         /// <summary>
@@ -65,8 +64,7 @@ namespace ZennoVex.IviNetDriver.ObjectModel
         {
             // Exports this instance through the typed exporter, which rejects a null driver before
             // any XML is written.
-            XmlExporter xmlExporter = new XmlExporter();
-            return xmlExporter.Export(this);
+            return new XmlExporter().Export(this);
         }
 
         #endregion
