@@ -48,8 +48,7 @@ namespace ZennoVex.IviComDriver.ObjectModel
         /// <returns>A Driver-derived type.</returns>
         public override DriverBase LoadFromXml(string xml)
         {
-            XmlImporter imp = new XmlImporter();
-            return imp.Import(xml);
+            return new XmlImporter().Import(xml);
         }
 
         /// <summary>
@@ -58,8 +57,7 @@ namespace ZennoVex.IviComDriver.ObjectModel
         /// <returns>The XML representation of the driver.</returns>
         public override string SaveToXml()
         {
-            XmlExporter exporter = new XmlExporter();
-            return exporter.Export(this);
+            return new XmlExporter().Export(this);
         }
 
         /// <summary>
