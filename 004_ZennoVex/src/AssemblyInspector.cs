@@ -41,9 +41,9 @@ internal static class AssemblyInspector
     /// <param name="driverAssemblyPath">The path of the assembly to load.</param>
     /// <param name="callback">The callback to run against the loaded assembly.</param>
     /// <param name="parameter">The value passed on to the callback.</param>
-    /// <param name="alreadyLoaded">true to load the assembly for execution; false to load it for reflection only.</param>
+    /// <param name="loadForExecution">true to load the assembly for execution; false to load it for reflection only.</param>
     /// <returns>The callback's result, or null if the assembly could not be loaded or the callback failed.</returns>
-    internal static object InvokeWithLoadMode(string driverAssemblyPath, AssemblyLoadCallback callback, object parameter, bool alreadyLoaded)
+    internal static object InvokeWithLoadMode(string driverAssemblyPath, AssemblyLoadCallback callback, object parameter, bool loadForExecution)
     {
         if (driverAssemblyPath == null)
         {
@@ -73,7 +73,7 @@ internal static class AssemblyInspector
             IsolatedInvoker inner = (IsolatedInvoker)appDomain.CreateInstanceFromAndUnwrap(type.Assembly.Location, type.FullName);
             // The callback, the parameter and the returned value cross the domain boundary, so
             // they must be serializable or derive from MarshalByRefObject.
-            return inner.InvokeInDomain(driverAssemblyPath, callback, parameter, alreadyLoaded);
+            return inner.InvokeInDomain(driverAssemblyPath, callback, parameter, loadForExecution);
         }
         finally
         {
@@ -83,14 +83,14 @@ internal static class AssemblyInspector
 
     private class IsolatedInvoker : System.MarshalByRefObject
     {
-        internal object InvokeInDomain(string driverAssemblyPath, AssemblyLoadCallback callback, object parameter, bool alreadyLoaded)
+        internal object InvokeInDomain(string driverAssemblyPath, AssemblyLoadCallback callback, object parameter, bool loadForExecution)
         {
             try
             {
                 Assembly driverAssembly;
-                // Despite its name, true loads the assembly for execution; false loads it for
+                // true loads the assembly for execution; false loads it for
                 // reflection only, where its code cannot run.
-                if (alreadyLoaded)
+                if (loadForExecution)
                 {
                     driverAssembly = Assembly.LoadFrom(driverAssemblyPath);
                 }
