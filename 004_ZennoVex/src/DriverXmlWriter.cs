@@ -153,9 +153,9 @@ internal class DriverXmlWriter
             this.WritePropertyElement(xmlWriter, property);
         }
 
-        foreach (var event2 in container.Events)
+        foreach (var eventObj in container.Events)
         {
-            this.WriteEventElement(xmlWriter, event2);
+            this.WriteEventElement(xmlWriter, eventObj);
         }
     }
 
@@ -210,9 +210,9 @@ internal class DriverXmlWriter
         xmlWriter.WriteEndElement();
     }
 
-    private void WriteEventElement(XmlWriter xmlWriter, IviNetEvent event2)
+    private void WriteEventElement(XmlWriter xmlWriter, IviNetEvent eventObj)
     {
-        this.WriteContainerElement(xmlWriter, 'E', this.IdBuilder.GetMemberId(event2), event2.HelpSummary);
+        this.WriteContainerElement(xmlWriter, 'E', this.IdBuilder.GetMemberId(eventObj), eventObj.HelpSummary);
     }
 
     private void WriteParamElement(XmlWriter xmlWriter, IviNetParameter param)
