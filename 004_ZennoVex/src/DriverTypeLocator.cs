@@ -90,26 +90,26 @@ internal class DriverTypeLocator
 	{
 		// GetTypes loads every type in the assembly. If any type cannot be loaded, it throws
 		// ReflectionTypeLoadException and no field is set.
-		Type[] array = driverAssembly.GetTypes();
-		this.SetFirstResolvedType(this.FindType(array, TypeNameTable.TypeNameB));
-		this.SetSecondResolvedType(this.FindType(array, TypeNameTable.TypeNameC));
-		this.SetThirdResolvedType(this.FindType(array, TypeNameTable.TypeNameD));
-		this.SetFourthResolvedType(this.FindType(array, TypeNameTable.TypeNameE));
-		this.SetFifthResolvedType(this.FindType(array, TypeNameTable.TypeNameF));
-		this.SetSixthResolvedType(this.FindType(array, TypeNameTable.TypeNameG));
+		Type[] allTypes = driverAssembly.GetTypes();
+		this.SetFirstResolvedType(this.FindType(allTypes, TypeNameTable.TypeNameB));
+		this.SetSecondResolvedType(this.FindType(allTypes, TypeNameTable.TypeNameC));
+		this.SetThirdResolvedType(this.FindType(allTypes, TypeNameTable.TypeNameD));
+		this.SetFourthResolvedType(this.FindType(allTypes, TypeNameTable.TypeNameE));
+		this.SetFifthResolvedType(this.FindType(allTypes, TypeNameTable.TypeNameF));
+		this.SetSixthResolvedType(this.FindType(allTypes, TypeNameTable.TypeNameG));
 		// Must be resolved before the filtered query below is enumerated, because that filter
 		// calls IsAssignableFrom on this type.
-		this.SetSeventhResolvedType(this.FindType(array, TypeNameTable.TypeNameH));
-		this.SetTwentiethResolvedType(this.FindType(array, TypeNameTable.TypeNameU));
-		this.SetTwentyFirstResolvedType(this.FindType(array, TypeNameTable.TypeNameV));
-		this.SetTwentySecondResolvedType(this.FindType(array, TypeNameTable.TypeNameW));
-		this.SetTwentyThirdResolvedType(this.FindType(array, TypeNameTable.TypeNameX));
-		this.SetTwentyFifthResolvedType(this.FindType(array, TypeNameTable.TypeNameZ));
+		this.SetSeventhResolvedType(this.FindType(allTypes, TypeNameTable.TypeNameH));
+		this.SetTwentiethResolvedType(this.FindType(allTypes, TypeNameTable.TypeNameU));
+		this.SetTwentyFirstResolvedType(this.FindType(allTypes, TypeNameTable.TypeNameV));
+		this.SetTwentySecondResolvedType(this.FindType(allTypes, TypeNameTable.TypeNameW));
+		this.SetTwentyThirdResolvedType(this.FindType(allTypes, TypeNameTable.TypeNameX));
+		this.SetTwentyFifthResolvedType(this.FindType(allTypes, TypeNameTable.TypeNameZ));
 		// Deferred LINQ query: nothing runs here. It is re-evaluated over the full array on each
 		// FindType call below. If the seventh type was not found, the first enumeration, at line
 		// 222, throws NullReferenceException from inside the filter.
 		IEnumerable<Type> types = 
-			from t in array
+			from t in allTypes
 			where this.MatchesSeventhType(t)
 			select t;
 		this.SetEighthResolvedType(this.FindType(types, TypeNameTable.TypeNameI));
