@@ -64,7 +64,7 @@ internal class DriverAttributeCollector : DriverMemberVisitor
     /// <param name="propertyDefinition">The property being visited.</param>
     protected sealed override void VisitDriverProperty(IPropertyDefinition propertyDefinition)
     {
-        var attributes = PropertyExtensions.GetCustomAttributes2(
+        var attributes = PropertyExtensions.GetCustomAttributes(
             propertyDefinition,
             this.CurrentlyVisitedType,
             this.CodeGeneratorHost.ClrDriverTypes.H()).ToList();

@@ -68,7 +68,7 @@ internal abstract class DriverCodeGenerator : CodeGeneratorBase
 
     AttributeReader reader;
     string[] names;
-    foreach (Attribute attribute in PropertyExtensions.GetCustomAttributes2(property, clrDriverType, attributeType))
+    foreach (Attribute attribute in PropertyExtensions.GetCustomAttributes(property, clrDriverType, attributeType))
     {
       reader = new AttributeReader(attribute);
       names = reader.GetValue<string[]>(StringDecoder.Decode("ᒶᓘᓍᓎᓕᓜ"));

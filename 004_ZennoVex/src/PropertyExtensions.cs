@@ -21,7 +21,7 @@ static class PropertyExtensions
         return propertyDef.EnumerateCustomAttributes(containingCLRType, clrAttributeType, inherit).FirstOrDefault();
     }
 
-    public static IEnumerable<Attribute> GetCustomAttributes2(this IPropertyDefinition propertyDef, Type containingCLRType, Type clrAttributeType)
+    public static IEnumerable<Attribute> GetCustomAttributes(this IPropertyDefinition propertyDef, Type containingCLRType, Type clrAttributeType)
     {
         return propertyDef.EnumerateCustomAttributes(containingCLRType, clrAttributeType, false);
     }

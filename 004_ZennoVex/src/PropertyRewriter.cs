@@ -51,7 +51,7 @@ internal class PropertyRewriter : DriverCodeGenerator {
 
       if ( propertyDefinition != null ) {
          isStatic = PropertyExtensions.IsStaticProperty( propertyDefinition );
-         attributes = PropertyExtensions.GetCustomAttributes2( propertyDefinition , clrDriverType , this.PlugIn.ClrDriverTypes.ClrAttributeType() );
+         attributes = PropertyExtensions.GetCustomAttributes( propertyDefinition , clrDriverType , this.PlugIn.ClrDriverTypes.ClrAttributeType() );
       } else if ( eventDefinition != null ) {
          isStatic = EventAttributeExtensions.IsStaticEvent( eventDefinition );
          attributes = EventAttributeExtensions.GetEventAttributes( eventDefinition , clrDriverType , this.PlugIn.ClrDriverTypes.ClrAttributeType() );
