@@ -68,7 +68,7 @@ internal class PropertyAccessorGenerator : CodeGeneratorBase
 		// original first and last instructions of the body.
 		IOperation operation = operations[0];
 		IOperation operation2 = operations[operations.Count - 1];
-		int num = 0;
+		int instructionIndex = 0;
 		if (methodBody.LocalVariables == null)
 		{
 			methodBody.LocalVariables = new List<ILocalDefinition>();
@@ -85,7 +85,7 @@ internal class PropertyAccessorGenerator : CodeGeneratorBase
 			Type = GetDriverMethodDefinition().MsCorLib.SystemBoolean
 		};
 		methodBody.LocalVariables.Add(localDefinition);
-		operations.Insert(num++, new Operation
+		operations.Insert(instructionIndex++, new Operation
 		{
 			OperationCode = OperationCode.Ldarg_0,
 			Location = SourceDummy.PrimarySourceLocation
@@ -94,35 +94,35 @@ internal class PropertyAccessorGenerator : CodeGeneratorBase
 		// FirstCheckProperty's getter on that result, then SecondCheckProperty's getter on that
 		// result. The final value is compared with 1, so the flag is set only when the chain
 		// yields true.
-		operations.Insert(num++, new Operation
+		operations.Insert(instructionIndex++, new Operation
 		{
 			OperationCode = OperationCode.Callvirt,
 			Value = propertyDefinition2.Getter.ResolvedMethod,
 			Location = SourceDummy.PrimarySourceLocation
 		});
-		operations.Insert(num++, new Operation
+		operations.Insert(instructionIndex++, new Operation
 		{
 			OperationCode = OperationCode.Call,
 			Value = FirstCheckProperty.Getter.ResolvedMethod,
 			Location = SourceDummy.PrimarySourceLocation
 		});
-		operations.Insert(num++, new Operation
+		operations.Insert(instructionIndex++, new Operation
 		{
 			OperationCode = OperationCode.Call,
 			Value = SecondCheckProperty.Getter.ResolvedMethod,
 			Location = SourceDummy.PrimarySourceLocation
 		});
-		operations.Insert(num++, new Operation
+		operations.Insert(instructionIndex++, new Operation
 		{
 			OperationCode = OperationCode.Ldc_I4_1,
 			Location = SourceDummy.PrimarySourceLocation
 		});
-		operations.Insert(num++, new Operation
+		operations.Insert(instructionIndex++, new Operation
 		{
 			OperationCode = OperationCode.Ceq,
 			Location = SourceDummy.PrimarySourceLocation
 		});
-		operations.Insert(num++, new Operation
+		operations.Insert(instructionIndex++, new Operation
 		{
 			OperationCode = OperationCode.Stloc,
 			Value = localDefinition,
@@ -132,7 +132,7 @@ internal class PropertyAccessorGenerator : CodeGeneratorBase
 		// before any original instruction.
 		List<IOperation> operationsOfConvertToRawType = GetRawValueOperations(typeDefinition, methodBody, propertyDefinition.Type.ResolvedType);
 		List<IOperation> list = GuardWithFlag(methodBody, localDefinition, operationsOfConvertToRawType);
-		operations.InsertRange(num, list);
+		operations.InsertRange(instructionIndex, list);
 		ITypeDefinition resolvedType = propertyDefinition.Type.ResolvedType;
 		LocalDefinition localDefinition2 = new LocalDefinition
 		{
@@ -166,7 +166,7 @@ internal class PropertyAccessorGenerator : CodeGeneratorBase
 			});
 		}
 
-		int num = 0;
+		int instructionIndex = 0;
 
 		// Initialize local variables if not done already
 		if (methodBody.LocalVariables == null)
@@ -184,46 +184,46 @@ internal class PropertyAccessorGenerator : CodeGeneratorBase
 		};
 		methodBody.LocalVariables.Add(localDefinition);
 
-		operations.Insert(num++, new Operation
+		operations.Insert(instructionIndex++, new Operation
 		{
 			OperationCode = OperationCode.Ldarg_0,
 			Location = SourceDummy.PrimarySourceLocation
 		});
 
-		operations.Insert(num++, new Operation
+		operations.Insert(instructionIndex++, new Operation
 		{
 			OperationCode = OperationCode.Callvirt,
 			Value = propertyDefinition2.Getter.ResolvedMethod,
 			Location = SourceDummy.PrimarySourceLocation
 		});
 
-		operations.Insert(num++, new Operation
+		operations.Insert(instructionIndex++, new Operation
 		{
 			OperationCode = OperationCode.Call,
 			Value = FirstCheckProperty.Getter.ResolvedMethod,
 			Location = SourceDummy.PrimarySourceLocation
 		});
 
-		operations.Insert(num++, new Operation
+		operations.Insert(instructionIndex++, new Operation
 		{
 			OperationCode = OperationCode.Call,
 			Value = SecondCheckProperty.Getter.ResolvedMethod,
 			Location = SourceDummy.PrimarySourceLocation
 		});
 
-		operations.Insert(num++, new Operation
+		operations.Insert(instructionIndex++, new Operation
 		{
 			OperationCode = OperationCode.Ldc_I4_1,
 			Location = SourceDummy.PrimarySourceLocation
 		});
 
-		operations.Insert(num++, new Operation
+		operations.Insert(instructionIndex++, new Operation
 		{
 			OperationCode = OperationCode.Ceq,
 			Location = SourceDummy.PrimarySourceLocation
 		});
 
-		operations.Insert(num++, new Operation
+		operations.Insert(instructionIndex++, new Operation
 		{
 			OperationCode = OperationCode.Stloc,
 			Value = localDefinition,
@@ -239,7 +239,7 @@ internal class PropertyAccessorGenerator : CodeGeneratorBase
 
 		List<IOperation> operationsToSetValue = GetSetValueOperations(typeDefinition, methodBody, propertyDefinition.Type.ResolvedType, operation);
 		List<IOperation> list = GuardWithFlag(methodBody, localDefinition, operationsToSetValue);
-		operations.InsertRange(num, list);
+		operations.InsertRange(instructionIndex, list);
 	}
 
 	/// <summary>
