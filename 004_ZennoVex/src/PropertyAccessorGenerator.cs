@@ -286,7 +286,7 @@ internal class PropertyAccessorGenerator : CodeGeneratorBase
 		List<IOperation> list = new List<IOperation>();
 		// Both driver methods take object, so value-type property values are boxed first. For
 		// example, an int property value 5 becomes a boxed Int32.
-		bool flag = !typeOfProperty.IsReferenceType;
+		bool isValueType = !typeOfProperty.IsReferenceType;
 		IMethodDefinition firstMethod = TypeExtensions.FindMethod(typeDefinition, GetDriverMethodDefinition().MetadataHost.NameTable.GetNameFor(StringDecoder.Decode("ᒬᓊᓌᓑᓎᒬᓘᓗᓝᓊᓒᓗᓜᒿᓊᓕᓞᓎ")), new ITypeReference[] { ObjectType });
 		IMethodDefinition method = TypeHelper.GetMethod(typeDefinition, GetDriverMethodDefinition().MetadataHost.NameTable.GetNameFor(StringDecoder.Decode("ᒾᓙᓍᓊᓝᓎᒬᓊᓌᓑᓎᒿᓊᓕᓞᓎ")), new ITypeReference[] { ObjectType });
 		list.Add(new Operation
@@ -295,7 +295,7 @@ internal class PropertyAccessorGenerator : CodeGeneratorBase
 			Location = SourceDummy.PrimarySourceLocation
 		});
 		list.Add(stLocInstruction);
-		if (flag)
+		if (isValueType)
 		{
 			list.Add(new Operation
 			{
@@ -350,7 +350,7 @@ internal class PropertyAccessorGenerator : CodeGeneratorBase
 			OperationCode = OperationCode.Ldarg_1,
 			Location = SourceDummy.PrimarySourceLocation
 		});
-		if (flag)
+		if (isValueType)
 		{
 			list.Add(new Operation
 			{
@@ -381,10 +381,10 @@ internal class PropertyAccessorGenerator : CodeGeneratorBase
 		}
 		methodBody.LocalsAreZeroed = true;
 		List<IOperation> list = new List<IOperation>();
-		bool flag = !typeOfProperty.IsReferenceType;
+		bool isValueType = !typeOfProperty.IsReferenceType;
 		// Unbox_Any yields the raw value for value types. Castclass checks the type for reference
 		// types. Either one throws at run time if the stored object has a different type.
-		OperationCode operationCode = flag ? OperationCode.Unbox_Any : OperationCode.Castclass;
+		OperationCode operationCode = isValueType ? OperationCode.Unbox_Any : OperationCode.Castclass;
 		IMethodDefinition operationArg = TypeExtensions.FindMethod(typeDefinition, GetDriverMethodDefinition().MetadataHost.NameTable.GetNameFor(StringDecoder.Decode("ᒰᓎᓝᒬᓊᓌᓑᓎᒿᓊᓕᓞᓎ")), new ITypeReference[] { ObjectPointerType });
 		Operation operation = new Operation
 		{
@@ -460,7 +460,7 @@ internal class PropertyAccessorGenerator : CodeGeneratorBase
 	private List<Operation> GetStoreValueOperations(ITypeDefinition typeDefinition, MethodBody methodBody, LocalDefinition localVariable, ITypeDefinition typeOfProperty)
 	{
 		List<Operation> list = new List<Operation>();
-		bool flag = !typeOfProperty.IsReferenceType;
+		bool isValueType = !typeOfProperty.IsReferenceType;
 		IMethodDefinition method = TypeHelper.GetMethod(typeDefinition, GetDriverMethodDefinition().MetadataHost.NameTable.GetNameFor(StringDecoder.Decode("ᒾᓙᓍᓊᓝᓎᒬᓊᓌᓑᓎᒿᓊᓕᓞᓎ")), new ITypeReference[] { GetDriverMethodDefinition().MsCorLib.SystemObject });
 		list.Add(new Operation
 		{
@@ -479,7 +479,7 @@ internal class PropertyAccessorGenerator : CodeGeneratorBase
 			Value = localVariable,
 			Location = SourceDummy.PrimarySourceLocation
 		});
-		if (flag)
+		if (isValueType)
 		{
 			list.Add(new Operation
 			{
