@@ -66,8 +66,8 @@ internal class PropertyAccessorGenerator : CodeGeneratorBase
 	{
 		// Both operations are captured before anything is inserted, so they still refer to the
 		// original first and last instructions of the body.
-		IOperation operation = operations[0];
-		IOperation operation2 = operations[operations.Count - 1];
+		IOperation firstOriginalOperation = operations[0];
+		IOperation lastOriginalOperation = operations[operations.Count - 1];
 		int instructionIndex = 0;
 		if (methodBody.LocalVariables == null)
 		{
@@ -139,7 +139,7 @@ internal class PropertyAccessorGenerator : CodeGeneratorBase
 			Type = resolvedType
 		};
 		methodBody.LocalVariables.Add(localDefinition2);
-		List<IOperation> returnOperations = GetReturnOperations(operations, operation, operation2);
+		List<IOperation> returnOperations = GetReturnOperations(operations, firstOriginalOperation, lastOriginalOperation);
 		TypeHelper.GetMethod(typeDefinition, GetDriverMethodDefinition().MetadataHost.NameTable.GetNameFor(StringDecoder.Decode("ᒾᓙᓍᓊᓝᓎᒬᓊᓌᓑᓎᒿᓊᓕᓞᓎ")), new ITypeReference[] { ObjectType });
 		// A fresh block is built for each point, because a single operation instance cannot be
 		// inserted in more than one place.
