@@ -318,8 +318,8 @@ internal sealed class PropertyCodeGenerator : DriverCodeGenerator
         if (body.LocalVariables == null) body.LocalVariables = new List<ILocalDefinition>();
 
         body.LocalsAreZeroed = true;
-        LocalDefinition local1 = new LocalDefinition { Type = CodeGeneratorHost.MsCorLib.SystemBoolean };
-        body.LocalVariables.Add(local1);
+        LocalDefinition checkFailedLocal = new LocalDefinition { Type = CodeGeneratorHost.MsCorLib.SystemBoolean };
+        body.LocalVariables.Add(checkFailedLocal);
 
         // If the check fails, run the original code
         bodyOperations.Insert(instructionIndex++, new Operation { OperationCode = OperationCode.Ldarg_0, Location = SourceDummy.PrimarySourceLocation });
@@ -331,8 +331,8 @@ internal sealed class PropertyCodeGenerator : DriverCodeGenerator
         // instruction is taken when the check yields false; only a true result falls through into
         // the simulated code.
         bodyOperations.Insert(instructionIndex++, new Operation { OperationCode = OperationCode.Ceq, Location = SourceDummy.PrimarySourceLocation });
-        bodyOperations.Insert(instructionIndex++, new Operation { OperationCode = OperationCode.Stloc, Value = local1, Location = SourceDummy.PrimarySourceLocation });
-        bodyOperations.Insert(instructionIndex++, new Operation { OperationCode = OperationCode.Ldloc, Value = local1, Location = SourceDummy.PrimarySourceLocation });
+        bodyOperations.Insert(instructionIndex++, new Operation { OperationCode = OperationCode.Stloc, Value = checkFailedLocal, Location = SourceDummy.PrimarySourceLocation });
+        bodyOperations.Insert(instructionIndex++, new Operation { OperationCode = OperationCode.Ldloc, Value = checkFailedLocal, Location = SourceDummy.PrimarySourceLocation });
         bodyOperations.Insert(instructionIndex++, new Operation { OperationCode = OperationCode.Brtrue, Value = instruction0, Location = SourceDummy.PrimarySourceLocation });
         // The simulated code is placed right after the state check and ahead of the original body.
         // Every simulated path ends in a ret, so the original body only runs when the check
