@@ -749,7 +749,7 @@ internal sealed class RewriteEngine : MetadataRewriter, ICodeGeneratorHost
 
         // An empty body falls back to the dummy source location.
         ILocation currentSourceLocation = operations.Count > 0 ? operations[0].Location : SourceDummy.PrimarySourceLocation;
-        bool last = true;
+        bool isFirstOperation = true;
         // Every binding whose attribute the member carries runs, in list order, on the same
         // operations list, so each generator sees the edits of the ones before it. KnownType09
         // drives three generators and KnownType10 two, so reordering this list changes the output.
@@ -768,7 +768,7 @@ internal sealed class RewriteEngine : MetadataRewriter, ICodeGeneratorHost
 
         foreach (Microsoft.Cci.IOperation op in operations)
         {
-            this.WriteCustomOperationBeforeRewrite(op, last, currentSourceLocation);
+            this.WriteCustomOperationBeforeRewrite(op, isFirstOperation, currentSourceLocation);
             this.MarkOperationIfNeeded(op);
 
             if (op is OperationBase)
@@ -781,7 +781,7 @@ internal sealed class RewriteEngine : MetadataRewriter, ICodeGeneratorHost
             }
 
             // Only the first operation is written with force set.
-            last = false;
+            isFirstOperation = false;
         }
 
         this.FinishLabels(methodBody);
