@@ -516,21 +516,21 @@ internal sealed class RewriteEngine : MetadataRewriter, ICodeGeneratorHost
     /// Add the ExternalDriverInterface Attribute 
     /// to the input IMethodDefinition.
     /// </summary>
-    /// <param name="type">
+    /// <param name="attributes">
     /// The IMethodDefinition who will be added the ExternalDriverInterface Attribute.
     /// </param>
-    private void AddExternalDriverInterfaceAttribute(List<ICustomAttribute> type)
+    private void AddExternalDriverInterfaceAttribute(List<ICustomAttribute> attributes)
     {
         CustomAttribute att = new CustomAttribute();
         // The parameterless overload is used, so the attribute carries no arguments.
         att.Constructor = this._SetCustomAttributesMethodArgsDef;
-        type.Add(att);
+        attributes.Add(att);
     }
 
     /// <summary>
     /// Add the ResourceVersion Attribute  to the assembly
     /// </summary>
-    private void AddResourceVersionAttribute(List<ICustomAttribute> type, string fileVersion)
+    private void AddResourceVersionAttribute(List<ICustomAttribute> attributes, string fileVersion)
     {
         MetadataConstant version = new MetadataConstant();
         version.Type = this.MsCorLib.SystemString.ResolvedType;
@@ -541,7 +541,7 @@ internal sealed class RewriteEngine : MetadataRewriter, ICodeGeneratorHost
         att.Constructor = this._SetCustomAttributesMethodDef;
         att.Arguments = new List<IMetadataExpression>() { version };
 
-        type.Add(att);
+        attributes.Add(att);
     }
 
     /// <summary>
