@@ -713,7 +713,7 @@ internal sealed class RewriteEngine : MetadataRewriter, ICodeGeneratorHost
         member = null;
         IPropertyDefinition property = GetContextPropertyForMethod(methodDef);
         IEventDefinition evt = GetContextEventForMethod(methodDef);
-        bool iviDriver = HasAddedMethodAttribute(methodDef);
+        bool featuredMethod = HasAddedMethodAttribute(methodDef);
 
         // An accessor counts only if its property carries the KnownType09 attribute and the
         // property is declared on a non-interface type assignable to KnownType01.
@@ -727,7 +727,7 @@ internal sealed class RewriteEngine : MetadataRewriter, ICodeGeneratorHost
         {
             member = evt;
         }
-        else if (iviDriver)
+        else if (featuredMethod)
         {
             member = methodDef;
         }
