@@ -242,10 +242,10 @@ internal sealed class RewriteEngine : MetadataRewriter, ICodeGeneratorHost
     private void PopulateLabelsForOpsCollection(IEnumerable<IOperation> ops)
     {
         // Labels are needed for the targets of single branches and for the targets of switch cases.
-        var query1 = from op in ops
+        var branchTargets = from op in ops
                      where op.Value is OperationHolder
                      select (OperationHolder)op.Value;
-        foreach (OperationHolder holder in query1)
+        foreach (OperationHolder holder in branchTargets)
         {
             if (!this._branchLabels.ContainsKey(holder.Operation()))
             {
@@ -253,11 +253,11 @@ internal sealed class RewriteEngine : MetadataRewriter, ICodeGeneratorHost
             }
         }
 
-        var query = from op in ops
+        var switchTargets = from op in ops
                     where op.Value is OperationHolder[]
                     from holder in (OperationHolder[])op.Value
                     select holder;
-        foreach (OperationHolder holder in query)
+        foreach (OperationHolder holder in switchTargets)
         {
             if (!this._branchLabels.ContainsKey(holder.Operation()))
             {
