@@ -6,11 +6,11 @@ static class OperationListExtensions
     /// Sums the encoded sizes of the instructions before the given one, found by reference; if it
     /// is absent, the total size of the list is returned.
     /// </summary>
-    public static uint GetOffsetBefore(this System.Collections.Generic.List<IOperation> by, IOperation instruction)
+    public static uint GetOffsetBefore(this System.Collections.Generic.List<IOperation> operations, IOperation instruction)
     {
         uint offset = 0;
 
-        foreach (IOperation currentInstruction in by)
+        foreach (IOperation currentInstruction in operations)
         {
             if (ReferenceEquals(currentInstruction, instruction))
                 break;
