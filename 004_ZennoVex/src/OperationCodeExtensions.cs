@@ -44,12 +44,12 @@ static class OperationCodeExtensions
     /// <summary>
     /// The int argument is used only for Switch, as its number of targets; other opcodes ignore it.
     /// </summary>
-    public static uint GetEncodedSize(this OperationCode by, int localVariableOnlyMakesSenseForSwitchOpCommand)
+    public static uint GetEncodedSize(this OperationCode operationCode, int localVariableOnlyMakesSenseForSwitchOpCommand)
     {
         bool hasStructure = false;
         int size = 0;
 
-        switch (by)
+        switch (operationCode)
         {
             // These CCI array operations get a fixed five bytes: a one-byte opcode plus a
             // four-byte token.
@@ -67,7 +67,7 @@ static class OperationCodeExtensions
         {
             // Opcodes ordered before Arglist take one opcode byte; later ones take the two-byte
             // prefixed form.
-            if (by < OperationCode.Arglist)
+            if (operationCode < OperationCode.Arglist)
             {
                 size++;
             }
@@ -76,7 +76,7 @@ static class OperationCodeExtensions
                 size += 2;
             }
 
-            switch (by)
+            switch (operationCode)
             {
                 default:
                     break;
