@@ -73,31 +73,31 @@ class GrowableStringBuilder
         return _value == null ? null : _value.ToString();
     }
 
-    public static void InvokeWithBufferRetry(Func<int> getVersionName, params GrowableStringBuilder[] stringBuilders)
+    public static void InvokeWithBufferRetry(Func<int> action, params GrowableStringBuilder[] stringBuilders)
     {
-        InvokeWithBufferRetryAndAction(getVersionName, () => { }, stringBuilders);
+        InvokeWithBufferRetryAndAction(action, () => { }, stringBuilders);
     }
 
     /// <summary>
     /// Repeats the call while it reports an insufficient buffer and at least one builder grew; the
     /// final code is thrown as an exception unless it signals success.
     /// </summary>
-    public static void InvokeWithBufferRetryAndAction(Func<int> getVersionName, Action reinitializeVersions, params GrowableStringBuilder[] versionNames)
+    public static void InvokeWithBufferRetryAndAction(Func<int> action, Action resetAction, params GrowableStringBuilder[] stringBuilders)
     {
         int returnCode = HResult.S_OK;
         while (true)
         {
-            returnCode = getVersionName();
+            returnCode = action();
 
             if (returnCode != HResult.ERROR_INSUFFICIENT_BUFFER)
                 break;
 
             // Count() forces every builder to be resized, not just the first one that needs it.
-            int builderAdjustedSizeCount = versionNames.Where((s) => s.TryResizeSystemStringBuilder()).Count();
+            int builderAdjustedSizeCount = stringBuilders.Where((s) => s.TryResizeSystemStringBuilder()).Count();
             if (builderAdjustedSizeCount == 0)
                 break;
 
-            reinitializeVersions();
+            resetAction();
         }
 
         Marshal.ThrowExceptionForHR(returnCode);
