@@ -138,12 +138,12 @@ abstract class AttributeGeneratorBase : DriverCodeGenerator
         // Compares the value on the stack with zero. A zero result makes this push 1, so Brtrue
         // skips attributeOps and jumps straight to the original code. Any nonzero value falls
         // through into attributeOps first.
-        Operation doload = new Operation
+        Operation ceq = new Operation
         {
             OperationCode = OperationCode.Ceq,
             Location = SourceDummy.PrimarySourceLocation
         };
-        operations.Insert(i++, doload);
+        operations.Insert(i++, ceq);
         Operation brTrue = new Operation
         {
             OperationCode = OperationCode.Brtrue,
