@@ -355,8 +355,7 @@ internal class DriverConfigBuilder
         if (instanceName == null)
             throw new ArgumentNullException(StringDecoder.Decode("ᓒᓗᓜᓝᓊᓗᓌᓎᒷᓊᓖᓎ"));
 
-        var content = ConfigStoreXmlFileTemplate.Port;
-        var builder = new StringBuilder(content);
+        var builder = new StringBuilder(ConfigStoreXmlFileTemplate.Port);
         builder.Replace(StringDecoder.Decode("ᒎᒲᓗᓍᓎᓡᒎ"), index.ToString());
         builder.Replace(StringDecoder.Decode("ᒎᒻᓎᓙᒬᓊᓙᒷᓊᓖᓎᒎ"), repCapName);
         // With qualified names on, the rep-cap name and the separator are put in front of the
