@@ -367,12 +367,12 @@ internal class DriverConfigBuilder
     internal string RenderPhysicalNameRange(int index, string repCapName, string instanceName, bool useQualifiedNames)
     {
         // Empty pieces are dropped, so "1-" or "-5" gives one part and is rejected.
-        var name = instanceName.Split(new[] { '-' }, StringSplitOptions.RemoveEmptyEntries);
-        if (name.Length != 2)
+        var rangeEnds = instanceName.Split(new[] { '-' }, StringSplitOptions.RemoveEmptyEntries);
+        if (rangeEnds.Length != 2)
             throw new ArgumentException(StringDecoder.Decode("ᒲᓗᓟᓊᓕᓒᓍᒉᓘᓛᒉᓞᓗᓜᓞᓙᓙᓘᓛᓝᓎᓍᒉᓙᓑᓢᓜᓒᓌᓊᓕᒉᓛᓊᓗᓐᓎᒉᓏᓘᓛᓖᓊᓝᒗ"), StringDecoder.Decode("ᓒᓗᓜᓝᓊᓗᓌᓎᒷᓊᓖᓎ"));
 
-        var match1 = _portNameRangeRegex.Match(name[0]);
-        var match2 = _portNameRangeRegex.Match(name[1]);
+        var match1 = _portNameRangeRegex.Match(rangeEnds[0]);
+        var match2 = _portNameRangeRegex.Match(rangeEnds[1]);
         if (!match1.Success || !match2.Success || (match1.Groups[StringDecoder.Decode("ᓙᓛᓎᓏᓒᓡ")] == null) || (match1.Groups[StringDecoder.Decode("ᓗᓞᓖ")] == null) || (match2.Groups[StringDecoder.Decode("ᓙᓛᓎᓏᓒᓡ")] == null) || (match2.Groups[StringDecoder.Decode("ᓗᓞᓖ")] == null))
             throw new ArgumentException(StringDecoder.Decode("ᒲᓗᓟᓊᓕᓒᓍᒉᓘᓛᒉᓞᓗᓜᓞᓙᓙᓘᓛᓝᓎᓍᒉᓙᓑᓢᓜᓒᓌᓊᓕᒉᓛᓊᓗᓐᓎᒉᓏᓘᓛᓖᓊᓝᒗ"), StringDecoder.Decode("ᓒᓗᓜᓝᓊᓗᓌᓎᒷᓊᓖᓎ"));
 
