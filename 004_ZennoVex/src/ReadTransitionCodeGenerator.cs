@@ -247,7 +247,7 @@ sealed class ReadTransitionCodeGenerator : AttributeGeneratorBase
             newOperations.Add( new Operation
             {
                 OperationCode = OperationCode.Ldc_R8,
-                Value = Convert.ToDouble( transition.From ),
+                Value = transition.From,
                 Location = SourceDummy.PrimarySourceLocation
             } );
 
@@ -255,7 +255,7 @@ sealed class ReadTransitionCodeGenerator : AttributeGeneratorBase
             newOperations.Add( new Operation
             {
                 OperationCode = OperationCode.Ldc_R8,
-                Value = Convert.ToDouble( transition.To ),
+                Value = transition.To,
                 Location = SourceDummy.PrimarySourceLocation
             } );
 
