@@ -66,9 +66,9 @@ internal class PropertyAccessorGenerator : CodeGeneratorBase
 	{
 		// Both operations are captured before anything is inserted, so they still refer to the
 		// original first and last instructions of the body.
-		IOperation operation = operations[0];
-		IOperation operation2 = operations[operations.Count - 1];
-		int num = 0;
+		IOperation firstOriginalOperation = operations[0];
+		IOperation lastOriginalOperation = operations[operations.Count - 1];
+		int instructionIndex = 0;
 		if (methodBody.LocalVariables == null)
 		{
 			methodBody.LocalVariables = new List<ILocalDefinition>();
@@ -85,7 +85,7 @@ internal class PropertyAccessorGenerator : CodeGeneratorBase
 			Type = GetDriverMethodDefinition().MsCorLib.SystemBoolean
 		};
 		methodBody.LocalVariables.Add(localDefinition);
-		operations.Insert(num++, new Operation
+		operations.Insert(instructionIndex++, new Operation
 		{
 			OperationCode = OperationCode.Ldarg_0,
 			Location = SourceDummy.PrimarySourceLocation
@@ -94,35 +94,35 @@ internal class PropertyAccessorGenerator : CodeGeneratorBase
 		// FirstCheckProperty's getter on that result, then SecondCheckProperty's getter on that
 		// result. The final value is compared with 1, so the flag is set only when the chain
 		// yields true.
-		operations.Insert(num++, new Operation
+		operations.Insert(instructionIndex++, new Operation
 		{
 			OperationCode = OperationCode.Callvirt,
 			Value = propertyDefinition2.Getter.ResolvedMethod,
 			Location = SourceDummy.PrimarySourceLocation
 		});
-		operations.Insert(num++, new Operation
+		operations.Insert(instructionIndex++, new Operation
 		{
 			OperationCode = OperationCode.Call,
 			Value = FirstCheckProperty.Getter.ResolvedMethod,
 			Location = SourceDummy.PrimarySourceLocation
 		});
-		operations.Insert(num++, new Operation
+		operations.Insert(instructionIndex++, new Operation
 		{
 			OperationCode = OperationCode.Call,
 			Value = SecondCheckProperty.Getter.ResolvedMethod,
 			Location = SourceDummy.PrimarySourceLocation
 		});
-		operations.Insert(num++, new Operation
+		operations.Insert(instructionIndex++, new Operation
 		{
 			OperationCode = OperationCode.Ldc_I4_1,
 			Location = SourceDummy.PrimarySourceLocation
 		});
-		operations.Insert(num++, new Operation
+		operations.Insert(instructionIndex++, new Operation
 		{
 			OperationCode = OperationCode.Ceq,
 			Location = SourceDummy.PrimarySourceLocation
 		});
-		operations.Insert(num++, new Operation
+		operations.Insert(instructionIndex++, new Operation
 		{
 			OperationCode = OperationCode.Stloc,
 			Value = localDefinition,
@@ -132,14 +132,14 @@ internal class PropertyAccessorGenerator : CodeGeneratorBase
 		// before any original instruction.
 		List<IOperation> operationsOfConvertToRawType = GetRawValueOperations(typeDefinition, methodBody, propertyDefinition.Type.ResolvedType);
 		List<IOperation> list = GuardWithFlag(methodBody, localDefinition, operationsOfConvertToRawType);
-		operations.InsertRange(num, list);
+		operations.InsertRange(instructionIndex, list);
 		ITypeDefinition resolvedType = propertyDefinition.Type.ResolvedType;
 		LocalDefinition localDefinition2 = new LocalDefinition
 		{
 			Type = resolvedType
 		};
 		methodBody.LocalVariables.Add(localDefinition2);
-		List<IOperation> returnOperations = GetReturnOperations(operations, operation, operation2);
+		List<IOperation> returnOperations = GetReturnOperations(operations, firstOriginalOperation, lastOriginalOperation);
 		TypeHelper.GetMethod(typeDefinition, GetDriverMethodDefinition().MetadataHost.NameTable.GetNameFor(StringDecoder.Decode("ᒾᓙᓍᓊᓝᓎᒬᓊᓌᓑᓎᒿᓊᓕᓞᓎ")), new ITypeReference[] { ObjectType });
 		// A fresh block is built for each point, because a single operation instance cannot be
 		// inserted in more than one place.
@@ -166,7 +166,7 @@ internal class PropertyAccessorGenerator : CodeGeneratorBase
 			});
 		}
 
-		int num = 0;
+		int instructionIndex = 0;
 
 		// Initialize local variables if not done already
 		if (methodBody.LocalVariables == null)
@@ -184,46 +184,46 @@ internal class PropertyAccessorGenerator : CodeGeneratorBase
 		};
 		methodBody.LocalVariables.Add(localDefinition);
 
-		operations.Insert(num++, new Operation
+		operations.Insert(instructionIndex++, new Operation
 		{
 			OperationCode = OperationCode.Ldarg_0,
 			Location = SourceDummy.PrimarySourceLocation
 		});
 
-		operations.Insert(num++, new Operation
+		operations.Insert(instructionIndex++, new Operation
 		{
 			OperationCode = OperationCode.Callvirt,
 			Value = propertyDefinition2.Getter.ResolvedMethod,
 			Location = SourceDummy.PrimarySourceLocation
 		});
 
-		operations.Insert(num++, new Operation
+		operations.Insert(instructionIndex++, new Operation
 		{
 			OperationCode = OperationCode.Call,
 			Value = FirstCheckProperty.Getter.ResolvedMethod,
 			Location = SourceDummy.PrimarySourceLocation
 		});
 
-		operations.Insert(num++, new Operation
+		operations.Insert(instructionIndex++, new Operation
 		{
 			OperationCode = OperationCode.Call,
 			Value = SecondCheckProperty.Getter.ResolvedMethod,
 			Location = SourceDummy.PrimarySourceLocation
 		});
 
-		operations.Insert(num++, new Operation
+		operations.Insert(instructionIndex++, new Operation
 		{
 			OperationCode = OperationCode.Ldc_I4_1,
 			Location = SourceDummy.PrimarySourceLocation
 		});
 
-		operations.Insert(num++, new Operation
+		operations.Insert(instructionIndex++, new Operation
 		{
 			OperationCode = OperationCode.Ceq,
 			Location = SourceDummy.PrimarySourceLocation
 		});
 
-		operations.Insert(num++, new Operation
+		operations.Insert(instructionIndex++, new Operation
 		{
 			OperationCode = OperationCode.Stloc,
 			Value = localDefinition,
@@ -239,7 +239,7 @@ internal class PropertyAccessorGenerator : CodeGeneratorBase
 
 		List<IOperation> operationsToSetValue = GetSetValueOperations(typeDefinition, methodBody, propertyDefinition.Type.ResolvedType, operation);
 		List<IOperation> list = GuardWithFlag(methodBody, localDefinition, operationsToSetValue);
-		operations.InsertRange(num, list);
+		operations.InsertRange(instructionIndex, list);
 	}
 
 	/// <summary>
@@ -286,7 +286,7 @@ internal class PropertyAccessorGenerator : CodeGeneratorBase
 		List<IOperation> list = new List<IOperation>();
 		// Both driver methods take object, so value-type property values are boxed first. For
 		// example, an int property value 5 becomes a boxed Int32.
-		bool flag = !typeOfProperty.IsReferenceType;
+		bool isValueType = !typeOfProperty.IsReferenceType;
 		IMethodDefinition firstMethod = TypeExtensions.FindMethod(typeDefinition, GetDriverMethodDefinition().MetadataHost.NameTable.GetNameFor(StringDecoder.Decode("ᒬᓊᓌᓑᓎᒬᓘᓗᓝᓊᓒᓗᓜᒿᓊᓕᓞᓎ")), new ITypeReference[] { ObjectType });
 		IMethodDefinition method = TypeHelper.GetMethod(typeDefinition, GetDriverMethodDefinition().MetadataHost.NameTable.GetNameFor(StringDecoder.Decode("ᒾᓙᓍᓊᓝᓎᒬᓊᓌᓑᓎᒿᓊᓕᓞᓎ")), new ITypeReference[] { ObjectType });
 		list.Add(new Operation
@@ -295,7 +295,7 @@ internal class PropertyAccessorGenerator : CodeGeneratorBase
 			Location = SourceDummy.PrimarySourceLocation
 		});
 		list.Add(stLocInstruction);
-		if (flag)
+		if (isValueType)
 		{
 			list.Add(new Operation
 			{
@@ -350,7 +350,7 @@ internal class PropertyAccessorGenerator : CodeGeneratorBase
 			OperationCode = OperationCode.Ldarg_1,
 			Location = SourceDummy.PrimarySourceLocation
 		});
-		if (flag)
+		if (isValueType)
 		{
 			list.Add(new Operation
 			{
@@ -381,10 +381,10 @@ internal class PropertyAccessorGenerator : CodeGeneratorBase
 		}
 		methodBody.LocalsAreZeroed = true;
 		List<IOperation> list = new List<IOperation>();
-		bool flag = !typeOfProperty.IsReferenceType;
+		bool isValueType = !typeOfProperty.IsReferenceType;
 		// Unbox_Any yields the raw value for value types. Castclass checks the type for reference
 		// types. Either one throws at run time if the stored object has a different type.
-		OperationCode operationCode = flag ? OperationCode.Unbox_Any : OperationCode.Castclass;
+		OperationCode operationCode = isValueType ? OperationCode.Unbox_Any : OperationCode.Castclass;
 		IMethodDefinition operationArg = TypeExtensions.FindMethod(typeDefinition, GetDriverMethodDefinition().MetadataHost.NameTable.GetNameFor(StringDecoder.Decode("ᒰᓎᓝᒬᓊᓌᓑᓎᒿᓊᓕᓞᓎ")), new ITypeReference[] { ObjectPointerType });
 		Operation operation = new Operation
 		{
@@ -460,7 +460,7 @@ internal class PropertyAccessorGenerator : CodeGeneratorBase
 	private List<Operation> GetStoreValueOperations(ITypeDefinition typeDefinition, MethodBody methodBody, LocalDefinition localVariable, ITypeDefinition typeOfProperty)
 	{
 		List<Operation> list = new List<Operation>();
-		bool flag = !typeOfProperty.IsReferenceType;
+		bool isValueType = !typeOfProperty.IsReferenceType;
 		IMethodDefinition method = TypeHelper.GetMethod(typeDefinition, GetDriverMethodDefinition().MetadataHost.NameTable.GetNameFor(StringDecoder.Decode("ᒾᓙᓍᓊᓝᓎᒬᓊᓌᓑᓎᒿᓊᓕᓞᓎ")), new ITypeReference[] { GetDriverMethodDefinition().MsCorLib.SystemObject });
 		list.Add(new Operation
 		{
@@ -479,7 +479,7 @@ internal class PropertyAccessorGenerator : CodeGeneratorBase
 			Value = localVariable,
 			Location = SourceDummy.PrimarySourceLocation
 		});
-		if (flag)
+		if (isValueType)
 		{
 			list.Add(new Operation
 			{

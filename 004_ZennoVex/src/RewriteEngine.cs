@@ -242,10 +242,10 @@ internal sealed class RewriteEngine : MetadataRewriter, ICodeGeneratorHost
     private void PopulateLabelsForOpsCollection(IEnumerable<IOperation> ops)
     {
         // Labels are needed for the targets of single branches and for the targets of switch cases.
-        var query1 = from op in ops
+        var branchTargets = from op in ops
                      where op.Value is OperationHolder
                      select (OperationHolder)op.Value;
-        foreach (OperationHolder holder in query1)
+        foreach (OperationHolder holder in branchTargets)
         {
             if (!this._branchLabels.ContainsKey(holder.Operation()))
             {
@@ -253,11 +253,11 @@ internal sealed class RewriteEngine : MetadataRewriter, ICodeGeneratorHost
             }
         }
 
-        var query = from op in ops
+        var switchTargets = from op in ops
                     where op.Value is OperationHolder[]
                     from holder in (OperationHolder[])op.Value
                     select holder;
-        foreach (OperationHolder holder in query)
+        foreach (OperationHolder holder in switchTargets)
         {
             if (!this._branchLabels.ContainsKey(holder.Operation()))
             {
@@ -516,21 +516,21 @@ internal sealed class RewriteEngine : MetadataRewriter, ICodeGeneratorHost
     /// Add the ExternalDriverInterface Attribute 
     /// to the input IMethodDefinition.
     /// </summary>
-    /// <param name="type">
+    /// <param name="attributes">
     /// The IMethodDefinition who will be added the ExternalDriverInterface Attribute.
     /// </param>
-    private void AddExternalDriverInterfaceAttribute(List<ICustomAttribute> type)
+    private void AddExternalDriverInterfaceAttribute(List<ICustomAttribute> attributes)
     {
         CustomAttribute att = new CustomAttribute();
         // The parameterless overload is used, so the attribute carries no arguments.
         att.Constructor = this._SetCustomAttributesMethodArgsDef;
-        type.Add(att);
+        attributes.Add(att);
     }
 
     /// <summary>
     /// Add the ResourceVersion Attribute  to the assembly
     /// </summary>
-    private void AddResourceVersionAttribute(List<ICustomAttribute> type, string fileVersion)
+    private void AddResourceVersionAttribute(List<ICustomAttribute> attributes, string fileVersion)
     {
         MetadataConstant version = new MetadataConstant();
         version.Type = this.MsCorLib.SystemString.ResolvedType;
@@ -541,7 +541,7 @@ internal sealed class RewriteEngine : MetadataRewriter, ICodeGeneratorHost
         att.Constructor = this._SetCustomAttributesMethodDef;
         att.Arguments = new List<IMetadataExpression>() { version };
 
-        type.Add(att);
+        attributes.Add(att);
     }
 
     /// <summary>
@@ -713,7 +713,7 @@ internal sealed class RewriteEngine : MetadataRewriter, ICodeGeneratorHost
         member = null;
         IPropertyDefinition property = GetContextPropertyForMethod(methodDef);
         IEventDefinition evt = GetContextEventForMethod(methodDef);
-        bool iviDriver = HasAddedMethodAttribute(methodDef);
+        bool featuredMethod = HasAddedMethodAttribute(methodDef);
 
         // An accessor counts only if its property carries the KnownType09 attribute and the
         // property is declared on a non-interface type assignable to KnownType01.
@@ -727,7 +727,7 @@ internal sealed class RewriteEngine : MetadataRewriter, ICodeGeneratorHost
         {
             member = evt;
         }
-        else if (iviDriver)
+        else if (featuredMethod)
         {
             member = methodDef;
         }
@@ -749,7 +749,7 @@ internal sealed class RewriteEngine : MetadataRewriter, ICodeGeneratorHost
 
         // An empty body falls back to the dummy source location.
         ILocation currentSourceLocation = operations.Count > 0 ? operations[0].Location : SourceDummy.PrimarySourceLocation;
-        bool last = true;
+        bool isFirstOperation = true;
         // Every binding whose attribute the member carries runs, in list order, on the same
         // operations list, so each generator sees the edits of the ones before it. KnownType09
         // drives three generators and KnownType10 two, so reordering this list changes the output.
@@ -768,7 +768,7 @@ internal sealed class RewriteEngine : MetadataRewriter, ICodeGeneratorHost
 
         foreach (Microsoft.Cci.IOperation op in operations)
         {
-            this.WriteCustomOperationBeforeRewrite(op, last, currentSourceLocation);
+            this.WriteCustomOperationBeforeRewrite(op, isFirstOperation, currentSourceLocation);
             this.MarkOperationIfNeeded(op);
 
             if (op is OperationBase)
@@ -781,7 +781,7 @@ internal sealed class RewriteEngine : MetadataRewriter, ICodeGeneratorHost
             }
 
             // Only the first operation is written with force set.
-            last = false;
+            isFirstOperation = false;
         }
 
         this.FinishLabels(methodBody);

@@ -172,12 +172,12 @@ namespace ZennoVex.IviNetDriver.ObjectModel
             
             // Picks simulatable properties of driver-node classes, leaving out those that
             // implement inherent interfaces.
-            var driverNodes = from n in driver.IviNet.Assembly.Classes.Where(n => n.IsDriverNode)
+            var simulatableProperties = from n in driver.IviNet.Assembly.Classes.Where(n => n.IsDriverNode)
                               from p in n.Properties.Where(p => p.CanSimulate(driver.IviNetTypeCache) && !p.IsImplementingInherentInterface(driver.IviNetTypeCache.InherentTypes))
                               select p;
             // This must run after all instrument classes are added, or their properties would miss
             // the simulation defaults.
-            driverNodes.ForEach(m =>
+            simulatableProperties.ForEach(m =>
                 {
                     m.Simulation.Style = SimulationStyle.UseLastValueForAnySettingIfNoExactMatch;
                     // Clearing first keeps exactly one entry: the empty key mapped to the factory
@@ -201,13 +201,13 @@ namespace ZennoVex.IviNetDriver.ObjectModel
                 disposeMethod.HelpSummary = HelpSummaries.IDisposable_Dispose;
             }
 
-            var privateDriver = from n in driver.IviNet.Assembly.RootClass.Methods
+            var getServiceCandidates = from n in driver.IviNet.Assembly.RootClass.Methods
                                 where n.Name == StringDecoder.Decode("ᒰᓎᓝᒼᓎᓛᓟᓒᓌᓎ")
                                    && 1 == n.GetImplementedInterfaces().Count()
                                    && StringDecoder.Decode("ᒲᒼᓎᓛᓟᓒᓌᓎᒹᓛᓘᓟᓒᓍᓎᓛ") == n.GetImplementedInterfaces().First().Name
                                 select n;
             // Same rule as above: zero matches skip the help text, more than one throws.
-            IviNetMethod getServiceMethod = privateDriver.SingleOrDefault();
+            IviNetMethod getServiceMethod = getServiceCandidates.SingleOrDefault();
             if (null != getServiceMethod)
             {
                 getServiceMethod.HelpSummary = HelpSummaries.IServiceProvder_GetService;
