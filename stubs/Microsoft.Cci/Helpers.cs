@@ -277,7 +277,7 @@ namespace Microsoft.Cci
             MutableCodeModel.Assembly mutable = (MutableCodeModel.Assembly)assembly;
             foreach (TypeDefinition type in mutable.Definition.MainModule.Types.ToList())
             {
-                this.TraverseChildren((INamespaceTypeDefinition)mutable.Host.WrapDefinition(type));
+                this.TraverseChildren(mutable.Host.WrapDefinition(type));
             }
         }
 
