@@ -424,7 +424,7 @@ namespace Microsoft.Cci.MutableCodeModel
             {
                 this.Rewrite((INamespaceTypeDefinition)this.Host.WrapDefinition(type));
             }
-            return this.Rewrite((IAssembly)mutable);
+            return this.Rewrite(mutable);
         }
 
         public virtual INamespaceTypeDefinition Rewrite(INamespaceTypeDefinition namespaceTypeDefinition)
