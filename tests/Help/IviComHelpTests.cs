@@ -22,7 +22,7 @@ namespace ZennoVex.Tests.Help
     /// <summary>The GenerateIviComDriverHelp task, run under xbuild on IVI-COM projects the object model saved.</summary>
     public class IviComHelpTests
     {
-        private static string Template => Path.Combine(Tools.Root, "002_ZennoVexIviDriverCodeGenerators/templates/IviComDriverHtmlTemplate.resx");
+        private static string Template => Path.Combine(Tools.Root, "ZennoVex.IviDriver.CodeGenerators/templates/IviComDriverHtmlTemplate.resx");
 
         private static string RunHelp(string project, string output)
         {

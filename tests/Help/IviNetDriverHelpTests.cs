@@ -15,7 +15,7 @@ namespace ZennoVex.Tests.Help
     public class IviNetDriverHelpTests
     {
         private static readonly string TemplatePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
-            "..", "..", "..", "..", "002_ZennoVexIviDriverCodeGenerators", "templates", "IviNetDriverHtmlTemplate.resx");
+            "..", "..", "..", "..", "ZennoVex.IviDriver.CodeGenerators", "templates", "IviNetDriverHtmlTemplate.resx");
 
         /// <summary>A driver whose root interface has one method, property and event, implemented by the driver class.</summary>
         /// <remarks>IviTestMeter is the instrument class whose root interface tests/ObjectModel declares.</remarks>

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace ZennoVex.Tests.Tasks
 {
-    /// <summary>Runs the README's example projects under xbuild, which loads the tasks from the built 004 assembly.</summary>
+    /// <summary>Runs the README's example projects under xbuild, which loads the tasks from the built build tool assembly.</summary>
     public class XbuildTests
     {
         [Fact]
