@@ -243,8 +243,8 @@ internal sealed class RewriteEngine : MetadataRewriter, ICodeGeneratorHost
     {
         // Labels are needed for the targets of single branches and for the targets of switch cases.
         var branchTargets = from op in ops
-                     where op.Value is OperationHolder
-                     select (OperationHolder)op.Value;
+                            where op.Value is OperationHolder
+                            select (OperationHolder)op.Value;
         foreach (OperationHolder holder in branchTargets)
         {
             if (!this._branchLabels.ContainsKey(holder.Operation()))
@@ -254,9 +254,9 @@ internal sealed class RewriteEngine : MetadataRewriter, ICodeGeneratorHost
         }
 
         var switchTargets = from op in ops
-                    where op.Value is OperationHolder[]
-                    from holder in (OperationHolder[])op.Value
-                    select holder;
+                            where op.Value is OperationHolder[]
+                            from holder in (OperationHolder[])op.Value
+                            select holder;
         foreach (OperationHolder holder in switchTargets)
         {
             if (!this._branchLabels.ContainsKey(holder.Operation()))

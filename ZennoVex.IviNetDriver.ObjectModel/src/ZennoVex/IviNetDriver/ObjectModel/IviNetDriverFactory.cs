@@ -173,8 +173,8 @@ namespace ZennoVex.IviNetDriver.ObjectModel
             // Picks simulatable properties of driver-node classes, leaving out those that
             // implement inherent interfaces.
             var simulatableProperties = from n in driver.IviNet.Assembly.Classes.Where(n => n.IsDriverNode)
-                              from p in n.Properties.Where(p => p.CanSimulate(driver.IviNetTypeCache) && !p.IsImplementingInherentInterface(driver.IviNetTypeCache.InherentTypes))
-                              select p;
+                                        from p in n.Properties.Where(p => p.CanSimulate(driver.IviNetTypeCache) && !p.IsImplementingInherentInterface(driver.IviNetTypeCache.InherentTypes))
+                                        select p;
             // This must run after all instrument classes are added, or their properties would miss
             // the simulation defaults.
             simulatableProperties.ForEach(m =>
@@ -202,10 +202,10 @@ namespace ZennoVex.IviNetDriver.ObjectModel
             }
 
             var getServiceCandidates = from n in driver.IviNet.Assembly.RootClass.Methods
-                                where n.Name == StringDecoder.Decode("ᒰᓎᓝᒼᓎᓛᓟᓒᓌᓎ")
-                                   && 1 == n.GetImplementedInterfaces().Count()
-                                   && StringDecoder.Decode("ᒲᒼᓎᓛᓟᓒᓌᓎᒹᓛᓘᓟᓒᓍᓎᓛ") == n.GetImplementedInterfaces().First().Name
-                                select n;
+                                       where n.Name == StringDecoder.Decode("ᒰᓎᓝᒼᓎᓛᓟᓒᓌᓎ")
+                                          && 1 == n.GetImplementedInterfaces().Count()
+                                          && StringDecoder.Decode("ᒲᒼᓎᓛᓟᓒᓌᓎᒹᓛᓘᓟᓒᓍᓎᓛ") == n.GetImplementedInterfaces().First().Name
+                                       select n;
             // Same rule as above: zero matches skip the help text, more than one throws.
             IviNetMethod getServiceMethod = getServiceCandidates.SingleOrDefault();
             if (null != getServiceMethod)
