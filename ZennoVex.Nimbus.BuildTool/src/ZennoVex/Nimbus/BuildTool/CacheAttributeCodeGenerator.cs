@@ -156,11 +156,7 @@ namespace ZennoVex.Nimbus.BuildTool
             foreach (IOperation returnOperationToReplace in operationsToReplace)
             {
                 // generate the operations for caching the value before returning
-                List<Operation> cachingCodeOperations = GenerateCacheReturnValue(sessionType, body, tempReturnValue, returnType);
-                // skip the cache update when caching is disabled, jumping straight to the reload
-                var reloadOperation = cachingCodeOperations[cachingCodeOperations.Count - 1];
-                cachingCodeOperations.Insert(1, new Operation() { OperationCode = OperationCode.Ldloc, Value = cachingEnabledVar, Location = SourceDummy.PrimarySourceLocation });
-                cachingCodeOperations.Insert(2, new Operation() { OperationCode = OperationCode.Brfalse, Value = new Label(reloadOperation), Location = SourceDummy.PrimarySourceLocation });
+                List<Operation> cachingCodeOperations = GenerateCacheReturnValue(sessionType, body, tempReturnValue, returnType, cachingEnabledVar);
 
                 // A new list is built for every return, so no Operation instance appears twice in
                 // the body. Each ret gets its own store, cache update and reload.
@@ -343,7 +339,7 @@ namespace ZennoVex.Nimbus.BuildTool
         /// The returned sequence leaves the stack depth unchanged: one value in, the same value
         /// out.
         /// </summary>
-        private List<Operation> GenerateCacheReturnValue(ITypeDefinition containingType, MethodBody body, LocalDefinition tempReturnValueVar, ITypeDefinition returnType)
+        private List<Operation> GenerateCacheReturnValue(ITypeDefinition containingType, MethodBody body, LocalDefinition tempReturnValueVar, ITypeDefinition returnType, LocalDefinition cachingEnabledVar)
         {
             var ops = new List<Operation>();
             // True for value types. The stored return value is boxed only in that case, before it
@@ -357,6 +353,11 @@ namespace ZennoVex.Nimbus.BuildTool
             // again. The stack at the following ret is exactly what the original code left there.
             ops.Add(new Operation() { OperationCode = OperationCode.Stloc, Value = tempReturnValueVar, Location = SourceDummy.PrimarySourceLocation});
 
+            // The cache update is skipped when caching is disabled, jumping straight to the reload.
+            var reloadOperation = new Operation() { OperationCode = OperationCode.Ldloc, Value = tempReturnValueVar, Location = SourceDummy.PrimarySourceLocation};
+            ops.Add(new Operation() { OperationCode = OperationCode.Ldloc, Value = cachingEnabledVar, Location = SourceDummy.PrimarySourceLocation});
+            ops.Add(new Operation() { OperationCode = OperationCode.Brfalse, Value = new Label(reloadOperation), Location = SourceDummy.PrimarySourceLocation});
+
             ops.Add(new Operation() { OperationCode = OperationCode.Ldarg_0, Location = SourceDummy.PrimarySourceLocation});
             ops.Add(new Operation() { OperationCode = OperationCode.Ldloc, Value = tempReturnValueVar, Location = SourceDummy.PrimarySourceLocation});
 
@@ -366,7 +367,7 @@ namespace ZennoVex.Nimbus.BuildTool
             }
 
             ops.Add(new Operation() { OperationCode = OperationCode.Callvirt, Value = updateCacheMethod, Location = SourceDummy.PrimarySourceLocation});
-            ops.Add(new Operation() { OperationCode = OperationCode.Ldloc, Value = tempReturnValueVar, Location = SourceDummy.PrimarySourceLocation});
+            ops.Add(reloadOperation);
             return ops;
         }
     }
