@@ -72,6 +72,12 @@ namespace ZennoVex.Tests.Generators
             Assert.Contains("\"Overflow\" COUNT9_ATTR_OVERFLOW ViBoolean R", sub);
             Assert.Contains("\"Ticks\" COUNT9_ATTR_TICKS ViInt64", sub);
             Assert.Contains("\"Count\" COUNT9_ATTR_COUNT ViInt32", sub);
+
+            // A value set entry whose last constant has no comment loads.
+            var valueSet = new FPSubValueSet(new FunctionPanelSubFile(null), "Gate");
+            valueSet.Load("23 Gate SHORT (0) LONG (1)");
+            Assert.Equal(new[] { "SHORT 0", "LONG 1" }, valueSet.Values.Cast<FPSubValueSetConstantValue>().Select(v => v.Name + " " + v.Value));
+            Assert.Contains("value set 'Gate' constant 'BAD'", Assert.Throws<FPFormatException>(() => valueSet.Load("23 Gate BAD 1")).Message);
         }
 
         [Fact]
@@ -107,6 +113,15 @@ namespace ZennoVex.Tests.Generators
             Assert.Equal("CNT", store.SelectSingleNode("//DriverPrefix").InnerText);
             Assert.Equal("n104", ((XmlElement)store.SelectNodes(names)[4]).GetAttribute("Alias"));
             Assert.Equal("p51", ((XmlElement)store.SelectSingleNode(api + "InstrumentDriver/InstrumentDriverRef")).GetAttribute("Alias"));
+
+            // A name that another rep cap holds bare is prefixed there and qualified in the new entry; a removed name, bare or qualified,
+            // takes its entry along.
+            modifier.AddPhysicalNames(store, "Trace", new[] { "CH1" });
+            modifier.RemovePhysicalNames(store, "Channel", new[] { "CH2" });
+            modifier.SetDefaultInstrumentModel(store, "C9B");
+            Assert.Equal(new[] { "n100 Channel::CH1", "n102 Trace/CH2", "n103 T1", "n104 CH3", "n105 Trace/CH1" },
+                store.SelectNodes(names).Cast<XmlElement>().Select(e => e.GetAttribute("Alias") + " " + e.SelectSingleNode("Name")?.InnerText));
+            Assert.Equal("C9B", ((XmlElement)store.SelectSingleNode("//Simulation")).GetAttribute("Model"));
         }
 
         [Fact]

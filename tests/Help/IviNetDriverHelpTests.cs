@@ -37,10 +37,10 @@ namespace ZennoVex.Tests.Help
             return driver;
         }
 
-        internal static string Build(Driver driver)
+        internal static string Build(Driver driver, string templatePath = null)
         {
             string output = Path.Combine(Path.GetTempPath(), "nethelp-" + Guid.NewGuid().ToString("N"));
-            new IviNetDriverHelpBuilder(IviNetDriverHelpFormats.All).BuildHelp(driver, new IviNetDriverHtmlTemplate(TemplatePath), output, "Help3", false);
+            new IviNetDriverHelpBuilder(IviNetDriverHelpFormats.All).BuildHelp(driver, new IviNetDriverHtmlTemplate(templatePath ?? TemplatePath), output, "Help3", false);
             return output;
         }
 
@@ -52,8 +52,16 @@ namespace ZennoVex.Tests.Help
         [Fact]
         public void BuildHelpWritesTopicsAndHelpFiles()
         {
+            // The second driver's event is static; its template carries an image and a boilerplate page.
+            Driver scope = Create("Scope7", "Time", "IviTestMeter");
+            scope.IviNet.Assembly.RootInterface.Events.Single().IsStatic = true;
+            string template = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".resx");
+            File.WriteAllText(template, File.ReadAllText(TemplatePath)
+                .Replace("&lt;Files /&gt;", "&lt;Files&gt;&lt;File Name=\"logo.png\" Folder=\"bin\" /&gt;&lt;/Files&gt;&lt;Boilerplate&gt;&lt;File Name=\"Support.html\" /&gt;&lt;/Boilerplate&gt;")
+                .Replace("</root>", "<data name=\"logo.png\" type=\"System.Byte[], mscorlib\"><value>iVBORw0K</value></data>"
+                    + "<data name=\"Support.html\"><value>&lt;html&gt;&lt;head&gt;&lt;title&gt;Support&lt;/title&gt;&lt;/head&gt;&lt;body&gt;Call us.&lt;/body&gt;&lt;/html&gt;</value></data></root>"));
             string first = Build(Create("DMM2030", "Volt"));
-            string second = Build(Create("Scope7", "Time", "IviTestMeter"));
+            string second = Build(scope, template);
             try
             {
                 string topics = Topics(first);
@@ -69,6 +77,9 @@ namespace ZennoVex.Tests.Help
                 Assert.DoesNotContain("VoltMeasure", Topics(second));
                 Assert.Contains("TimeMeasure", Topics(second));
                 Assert.Contains("IIviTestMeter", Topics(second));
+                Assert.Matches("TimeOverload Shared Shared .*TimeOverload static static", Topics(second).Replace("\n", " "));
+                Assert.Equal(Convert.FromBase64String("iVBORw0K"), File.ReadAllBytes(Path.Combine(second, "bin", "logo.png")));
+                Assert.Contains("Call us.", File.ReadAllText(Path.Combine(second, "bin", "Support.html")));
 
                 Assert.Contains("VoltMeasure", File.ReadAllText(Path.Combine(first, "DMM2030.hhc")));
                 Assert.True(File.Exists(Path.Combine(first, "DMM2030.hhp")));
@@ -92,6 +103,7 @@ namespace ZennoVex.Tests.Help
             {
                 Directory.Delete(first, true);
                 Directory.Delete(second, true);
+                File.Delete(template);
             }
         }
 

@@ -117,11 +117,12 @@ namespace ZennoVex.Tests.HelpTasks
                 Assert.Contains("No Help 3 viewer", Assert.Single(engine.Errors));
 
                 string viewer1 = Install("HelpLibManager", "HelpLibManager.exe", programFiles, "Microsoft Help Viewer", "v1.0");
-                Install("HelpLibManager", "HlpCtntMgr.exe", programFiles, "Microsoft Help Viewer", "v2.0");
+                string viewer2 = Install("HelpLibManager", "HlpCtntMgr.exe", programFiles, "Microsoft Help Viewer", "v2.0");
                 engine = new TestBuildEngine();
                 Assert.True(new MergeHelp3Content { BuildEngine = engine, HelpSourceMediaPath = media, SilentInstall = true }.Execute(),
                     string.Join("\n", engine.Errors));
                 Assert.True(File.Exists(Path.Combine(viewer1, "Library/VS/en-us/Sample Driver/SampleDriver/topic.htm")));
+                Assert.Equal(media + "\t", File.ReadAllText(Path.Combine(viewer2, "Library/catalogs.txt")).Trim('\n'));
             });
         }
 

@@ -43,7 +43,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.DriverProject
             if (configStore == null) throw new ArgumentNullException("configStore");
             if (model == null) throw new ArgumentNullException("model");
 
-            XmlElement instrumentModel = configStore.SelectSingleNode("/IviConfigurationStore/Grouping/Driver/Paths/VisaResourceDescriptor/Simulation/@Model") as XmlElement;
+            XmlAttribute instrumentModel = configStore.SelectSingleNode("/IviConfigurationStore/Grouping/Driver/Paths/VisaResourceDescriptor/Simulation/@Model") as XmlAttribute;
             if (instrumentModel != null)
             {
                 instrumentModel.InnerText = model;
@@ -218,7 +218,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.DriverProject
                 if (configStoreInitValues != null)
                 {
                     bool physicalNameConflict = false;
-                    XmlElement conflictingPhysicalName = configStoreInitValues.SelectSingleNode(string.Format("/IviPhysicalName/Name[text() = '{0}/*']", item)) as XmlElement;
+                    XmlElement conflictingPhysicalName = configStoreInitValues.SelectSingleNode(string.Format("IviPhysicalName[Name/text() = '{0}']", item)) as XmlElement;
                     if (conflictingPhysicalName != null)
                     {
                         UpdatePrefixedName(conflictingPhysicalName, item, true);
@@ -268,20 +268,20 @@ namespace ZennoVex.IviDriver.CodeGenerators.DriverProject
                     repCapName, item)) as XmlElement;
                 if (physicalName != null)
                 {
-                    physicalName.ParentNode.RemoveChild(physicalName);
+                    physicalName.ParentNode.ParentNode.RemoveChild(physicalName.ParentNode);
                 }
                 else
                 {
                     //
                     // If that doesn't work, then find the prefixed name (if there are any)
                     //
-                    physicalName = configStore.SelectSingleNode(string.Format("/IviConfigurationStore/Grouping/Driver/InitializationValues/PhysicalNames/IviPhysicalName/Name[text()='{0}/{1}']/../PrefixedName[text()='{0}::{1}']", repCapName, item)) as XmlElement;
+                    physicalName = configStore.SelectSingleNode(string.Format("/IviConfigurationStore/Grouping/Driver/InitializationValues/PhysicalNames/IviPhysicalName/Name[text()='{0}/{1}']/../PrefixedName[text()='{0}']", repCapName, item)) as XmlElement;
                     if (physicalName != null)
                     {
                         //
-                        // Now also remove the prefix
+                        // Now remove the prefixed entry
                         //
-                        physicalName.ParentNode.RemoveChild(physicalName);
+                        physicalName.ParentNode.ParentNode.RemoveChild(physicalName.ParentNode);
                         // Once the prefixed entry is gone, a single remaining holder of this name
                         // no longer clashes with anything, so its Name is reset to the bare name.
                         // When two or more holders remain, they keep their prefixes.

@@ -279,9 +279,9 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
         }
 
         /// <summary>
-        /// This reads the same File entries as CopyBinariesToHelpProject. Each selected file is
-        /// also rendered as HTML for the driver, written into folderPath, and added as a topic
-        /// under folderName.
+        /// This reads the Boilerplate entries, which have the same form as the File entries that
+        /// CopyBinariesToHelpProject reads. Each selected page is rendered as HTML for the driver,
+        /// written into folderPath, and added as a topic under folderName.
         /// </summary>
         void CopyBoilerplateFilesToHelpProject(DriverBase driver, IviNetDriverHelpTopicGenerator gen,
             string folderName, string folderPath, HelpProject helpProject, XmlDocument templateXml)
@@ -289,7 +289,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             XmlNamespaceManager namespaceManager = new XmlNamespaceManager(templateXml.NameTable);
             namespaceManager.AddNamespace(HelpDefinitionNamespacePrefix, HelpDefinitionNamespace);
 
-            foreach (XmlElement element in templateXml.SelectNodes("//hlp:IviDriver/hlp:Files/hlp:File", namespaceManager))
+            foreach (XmlElement element in templateXml.SelectNodes("//hlp:IviDriver/hlp:Boilerplate/hlp:File", namespaceManager))
             {
                 string fileName = element.GetAttribute("Name");
                 string condition = element.GetAttribute("Condition");

@@ -107,7 +107,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             // This chooses whether the static keyword appears in the Visual Basic declaration.
             if (evt.IsStatic)
             {
-                s.Replace(Strings.TemplateTag_IviNetEventStaticKeyword, Template.CommonSyntaxCSharpStaticKeyword);
+                s.Replace(Strings.TemplateTag_IviNetEventStaticKeyword, Template.CommonSyntaxVisualBasicStaticKeyword);
             }
             else
             {
@@ -131,7 +131,7 @@ namespace ZennoVex.IviDriver.CodeGenerators.Help
             // This chooses whether the static keyword appears in the C# declaration.
             if (evt.IsStatic)
             {
-                s.Replace(Strings.TemplateTag_IviNetEventStaticKeyword, Template.CommonSyntaxVisualBasicStaticKeyword);
+                s.Replace(Strings.TemplateTag_IviNetEventStaticKeyword, Template.CommonSyntaxCSharpStaticKeyword);
             }
             else
             {

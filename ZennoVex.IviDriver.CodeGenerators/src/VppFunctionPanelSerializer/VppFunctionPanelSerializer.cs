@@ -1117,12 +1117,12 @@ namespace ZennoVex.IviDriver.CodeGenerators.VppFunctionPanelSerializer
 					if (ranges.Length != 3)
 					{
 						throw new FPFormatException(
-							string.Format("Function panel file value set '{0}' constant '{1}' incorrectly specified.", constName, this.Name));
+							string.Format("Function panel file value set '{0}' constant '{1}' incorrectly specified.", this.Name, constName));
 					}
 					string constRange = ranges[1];
 
 					string helpText = string.Empty;
-					if(items[k+1].StartsWith("*"))
+					if(k + 1 < items.Length && items[k+1].StartsWith("*"))
 					{
 						k++;
 						helpText = items[k].Trim().Trim(new char[] {'"'}).Trim();

@@ -83,13 +83,14 @@ namespace ZennoVex.Nimbus.BuildTool
 
                         string libraryManagerArguments;
 
-                        // The title argument is an empty quoted string.
-                        libraryManagerArguments = String.Format("/catalogname:\"{0}\" /title:\"\"",
+                        // An earlier registration is removed first; exit code 200 says there was none.
+                        libraryManagerArguments = String.Format("/catalogname:\"{0}\" /unregister",
                             HelpSourceMediaPath);
 
                         LaunchHelpLibraryManager(HelpViewerUtility.Help20LibManagerPath, libraryManagerArguments);
 
-                        libraryManagerArguments = String.Format("{0} /catalogname:\"{1}\" /unregister",
+                        // The title argument is an empty quoted string.
+                        libraryManagerArguments = String.Format("{0} /catalogname:\"{1}\" /title:\"\"",
                             commandLine,
                             HelpSourceMediaPath);
 
@@ -104,12 +105,12 @@ namespace ZennoVex.Nimbus.BuildTool
 
                         string libraryManagerArguments;
 
-                        libraryManagerArguments = String.Format("/catalogname:\"{0}\" /title:\"\"",
+                        libraryManagerArguments = String.Format("/catalogname:\"{0}\" /unregister",
                             HelpSourceMediaPath);
 
                         LaunchHelpLibraryManager(HelpViewerUtility.Help21LibManagerPath, libraryManagerArguments);
 
-                        libraryManagerArguments = String.Format("{0} /catalogname:\"{1}\" /unregister",
+                        libraryManagerArguments = String.Format("{0} /catalogname:\"{1}\" /title:\"\"",
                             commandLine,
                             HelpSourceMediaPath);
 
